@@ -1,0 +1,12 @@
+using UnityEngine;
+using SelveLix.Data;
+using Jalneno.MainUI.Module.Shop;
+
+public class StoreKitEventListener : MonoBehaviour
+{
+	/// <summary>
+	/// Same command numbers as TWMStoreEventListener.
+	/// </summary>
+	public const int CMD_PAYMENT_REQUEST = 1014;
+	public const int CMD_COMPLETE_PAYMENT = 1015;
+}

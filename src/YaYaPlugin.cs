@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class YaYaPlugin : MonoBehaviour {
+	
+	public YaYaPlugin()
+	{
+		
+	}
+
+}
