@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 using SelveLix.Data;
-using Admin.data;
-using Admin.Data.Request;
 
 //公告内容控制器
 public class AnnContentCtrl : AbstractCommonListItemCtrl

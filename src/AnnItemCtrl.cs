@@ -1,8 +1,6 @@
 using UnityEngine;
 using SelveLix.Data;
-using Admin.data;
 
-using Admin.Data.Request;
 
 public class AnnItemCtrl : MonoBehaviour
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using SelveLix;
 using SelveLix.Data;
-using EZGUI.Theme;
 
 /// <summary>
 /// Shows the knockout bracket, the champion's portrait and four rewards.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using SelveLix;
 using SelveLix.Data;
-using EZGUI.Theme;
 using System.Collections.Generic;
 
 /// <summary>

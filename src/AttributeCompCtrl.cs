@@ -1,6 +1,4 @@
 using UnityEngine;
-using DarkTonic.MasterAudio;
-using DG.Tweening;
 
 /// <summary>
 /// Two-column label pair, such as an attribute name and its value.

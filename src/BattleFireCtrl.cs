@@ -1,7 +1,6 @@
 using UnityEngine;
 using SelveLix.Data;
 using System.Collections.Generic;
-using SelveLix.Battle.Data;
 
 /// <summary>
 /// Fire zone that damages army and enemy units standing inside it, then stops emitting after

@@ -1,7 +1,6 @@
 using UnityEngine;
 using SelveLix.Data;
 using SelveLix;
-using Global;
 
 
 /// <summary>

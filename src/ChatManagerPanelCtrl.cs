@@ -1,9 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
-using GameDataModule;
 using UnityEngine;
 using System.Text;
-using Util;
 /// <summary>
 /// Chat window with world, alliance and private tabs. Tab index, say-channel index and wire channel
 /// differ by one: tab/say 0,1,2 map to channel 1,2,3.

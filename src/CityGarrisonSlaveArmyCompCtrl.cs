@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Util;
 
 /// <summary>
 /// Shows the leading general and up to MAX_ARMYS_LENGTH army slots for one garrison.

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Proto;
-using Util;
 
 public class CityGarrisonSlaveResCompItemCtrl : MonoBehaviour
 {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Proto;
-using ProtoBuf;
 using System;
 
 /// <summary>

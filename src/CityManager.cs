@@ -3,9 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using SelveLix;
 using SelveLix.Data;
-using SelveLix.Protocol;
 using System;
-using Util;
 
 public class CityManager : MonoBehaviour
 {

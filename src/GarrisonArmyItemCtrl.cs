@@ -1,5 +1,4 @@
 using System;
-using GameDataModule;
 using UnityEngine;
 
 /// <summary>

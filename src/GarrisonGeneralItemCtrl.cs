@@ -1,4 +1,3 @@
-using GameDataModule;
 using UnityEngine;
 
 /// <summary>

@@ -8,7 +8,6 @@ using System.Collections.Generic;
 
 using Debug = UnityEngine.Debug;
 
-using Util;
 
 /// <summary>
 /// The single garrison tab: lists generals and armies from the server content, tracks the player's

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Cross;
 
 /// <summary>
 /// Shows a hero's base and advanced attributes, each as a labelled value plus a star bar whose

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Cross;
 
 /// <summary>
 /// One skill row in the recruit content list; the last row hides its divider line.

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Cross;
 
 /// <summary>
 /// One selectable hero entry in the recruit list. All entries share a radio group, so selecting one

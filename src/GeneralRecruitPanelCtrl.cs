@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Cross;
 
 /// <summary>
 /// Recruit tab: the hero list on the left, the selected hero's details and cost on the right, and a

@@ -1,10 +1,6 @@
 using UnityEngine;
-using ProtoBuf;
 using System.Collections.Generic;
-using Proto;
 using System;
-using Util;
-using DataTable;
 
 /// <summary>
 /// 将领治疗面板.

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Game.MessageClient.Protocols.MsgParser;
 
 /// <summary>
 /// Detail panel for one league city; its action buttons change with whether the map is the player's

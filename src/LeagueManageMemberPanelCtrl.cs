@@ -1,10 +1,6 @@
 using System;
 using System.Security.Cryptography;
 using UnityEngine;
-using Phantom;
-using Obsanex.JsonContracts;
-using LuaPhantom;
-using Util;
 
 public class LeagueManageMemberPanelCtrl : AbstractTabPanelCtrl {
     public const int BTN_INDEX_FIRE = 0;

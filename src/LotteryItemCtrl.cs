@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using SelveLix.Data;
-using PRINODOR.Common.Message;
 
 /// <summary>
 /// Controls one reward card. The card keeps its place in the draw while state is 1 and is ruled out

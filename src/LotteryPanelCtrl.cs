@@ -2,8 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using SelveLix.Data;
-using PRINODOR.Common.Message;
-using NGUI.Meteor.PopUpCenter;
 
 public class LotteryPanelCtrl : AbstractBasePanelCtrl {
 	public SpriteText jadeAmount;

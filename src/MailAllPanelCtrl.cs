@@ -3,7 +3,6 @@ using SelveLix.Data;
 using System.Collections.Generic;
 using System;
 
-using Loong.Game;
 
 
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Game.UI.UICommon;
 using UnityEngine;
 
 /// <summary>

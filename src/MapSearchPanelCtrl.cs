@@ -1,7 +1,6 @@
 using UnityEngine;
 using SelveLix;
 using SelveLix.Data;
-using SelveLix.Util;
 
 public class MapSearchPanelCtrl : AbstractBasePanelCtrl
 {

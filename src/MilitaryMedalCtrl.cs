@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using SelveLix.Battle.Data;
 using SelveLix.Data;
 using System.Collections.Generic;
 

@@ -1,9 +1,6 @@
-using EZThreads;
-using Util;
 using SelveLix;
 using SelveLix.Data;
 using UnityEngine;
-using SelveLix.Util;
 
 public class MissionQuickUnreadNumTipCtrl : MonoBehaviour {
 

@@ -17,11 +17,11 @@ public class NearAttItemCompCtrl : AbstractCompCtrl {
 	/// <summary>
 	/// Nothing is loaded here. All display happens in UpdateContent.
 	/// </summary>
-	protected override void LoadContent(object sender, PRINODOR.Common.Message.ChangeUIEventArgs args) {
+	protected override void LoadContent(object sender, ChangeUIEventArgs args) {
 
 	}
 	
-	protected override void UpdateContent(object sender, PRINODOR.Common.Message.ChangeUIEventArgs args) {
+	protected override void UpdateContent(object sender, ChangeUIEventArgs args) {
 		PlayerDetailData data = args.Data as PlayerDetailData;
 		playerItemCompCtrl.FlushContent (sender, args);
 		

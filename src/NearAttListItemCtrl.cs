@@ -1,5 +1,4 @@
 using UnityEngine;
-using PRINODOR.Common.Message;
 
 /// <summary>
 /// List row for a recent attacker. It passes its data straight to the component control.

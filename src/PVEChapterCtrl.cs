@@ -1,5 +1,4 @@
 using UnityEngine;
-using SimpleModel;
 using System.Collections.Generic;
 
 /// <summary>

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using SelveLix.Data;
-using SelveLix.Battle;
 using System;
-using SelveLix.Constants.ErrLog;
 
 /// <summary>
 /// Story dialogue with text typed one character at a time and optional yes and no choices that

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-public delegate void PVEUnitStateChangedDelegate(IPVEUnitCtrl sender);
 
 /// <summary>
 /// Base class for a battle unit on the PVE field. It holds the army data, the state and the

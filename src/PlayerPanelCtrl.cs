@@ -2,14 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using ProtoBuf;
-using Proto;
-using Module.Log;
-using Module.Serialize.Bson;
 using System.Security.Cryptography;
-using Module.HttpApi;
-using Module.Pattern;
-using EZReport;
 
 /// <summary>
 /// Top bar of the city screen: player name, rank, fame, league, VIP badge, truce countdown and the

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Util;
 
 /// <summary>
 /// Shows scout results: resources, troops, defences and the garrison general, filled from a

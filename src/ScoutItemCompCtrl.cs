@@ -1,5 +1,4 @@
 using UnityEngine;
-using Util;
 
 /// <summary>
 /// One slot of the scout report; null args hide it instead of drawing.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Util;
 
 /// <summary>
 /// One paid scouting option; all three buttons share the handler and carry the option's data.

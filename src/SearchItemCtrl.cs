@@ -1,5 +1,4 @@
 using UnityEngine;
-using Util;
 
 /// <summary>
 /// List item for search results; every override is empty, so it only keeps the base list behaviour.

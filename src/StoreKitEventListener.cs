@@ -1,6 +1,5 @@
 using UnityEngine;
 using SelveLix.Data;
-using Jalneno.MainUI.Module.Shop;
 
 public class StoreKitEventListener : MonoBehaviour
 {

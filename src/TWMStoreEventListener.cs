@@ -1,5 +1,4 @@
 using UnityEngine;
-using Jalneno.MainUI.Module.Shop;
 
 public class TWMStoreEventListener : MonoBehaviour
 {

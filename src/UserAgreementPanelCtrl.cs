@@ -1,7 +1,5 @@
-using DG.Tweening;
 using SelveLix.Data;
 using UnityEngine;
-using DG.Tweening.Plugins;
 /// <summary>
 /// Fetches the user agreement from the server and shows it as a single scrolling item.
 /// </summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Jalneno.Resources;
 public class VIPListItemCtrl : AbstractCommonListItemCtrl
 {
 	

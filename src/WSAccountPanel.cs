@@ -1,5 +1,4 @@
 using UnityEngine;
-using Admin.Data.Request;
 
 public class WSAccountPanel : MonoBehaviour {
 	

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Com.Dranenex.Sdk.Core;
 
 public class WSForGalvoRio : MonoBehaviour
 {

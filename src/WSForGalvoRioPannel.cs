@@ -1,9 +1,4 @@
-using Admin.Data.Request;
 using UnityEngine;
-using data.set;
-using Admin;
-using Resmgr;
-using data;
 
 public class WSForGalvoRioPannel : MonoBehaviour
 {

@@ -1,0 +1,4 @@
+public class ConstInGame {
+	public enum EventType {
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class GateEntry : MonoBehaviour {
+	public virtual void Init() {
+	}
+
+	public virtual void CheckAccount(bool check) {
+	}
+}

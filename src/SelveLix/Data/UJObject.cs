@@ -1,0 +1,4 @@
+namespace SelveLix.Data {
+	public class UJObject {
+	}
+}

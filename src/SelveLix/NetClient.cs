@@ -1,0 +1,4 @@
+namespace SelveLix {
+	public class NetClient {
+	}
+}
