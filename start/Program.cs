@@ -1,0 +1,116 @@
+// The start: does the host's part, as Unity's player would. It builds scene 0 from the scene table,
+// runs frames, and reads typed lines on standard input as the stand-in for the touch screen.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+
+public static class Program {
+	public static int Main(string[] args) {
+		Boot();
+		string line;
+		while ((line = Console.ReadLine()) != null) {
+			if (!Execute(line)) {
+				break;
+			}
+		}
+		return 0;
+	}
+
+	/// <summary>Builds scene 0 as Unity's player loads the first scene, then runs its first frame.</summary>
+	public static void Boot() {
+		Player.SceneBuilder = SceneTable.Build;
+		Application.LoadLevel(0);
+		Player.Frame();
+	}
+
+	/// <summary>Runs one console command; false on quit.</summary>
+	public static bool Execute(string line) {
+		string[] parts = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+		if (parts.Length == 0) {
+			return true;
+		}
+		switch (parts[0]) {
+		case "tap":
+			Report(parts, EZTouch.Tap(FindPath(Arg(parts, 1))));
+			break;
+		case "type":
+			string text = parts.Length > 2 ? parts[2] : "";
+			Report(parts, EZTouch.Type(FindPath(Arg(parts, 1)), text));
+			break;
+		case "wait":
+			Wait(float.Parse(Arg(parts, 1) ?? "1", CultureInfo.InvariantCulture));
+			break;
+		case "screen":
+			foreach (string shown in Screen()) {
+				Console.WriteLine(shown);
+			}
+			break;
+		case "quit":
+			return false;
+		default:
+			Console.WriteLine("commands: tap PATH | type PATH TEXT | wait SECONDS | screen | quit");
+			break;
+		}
+		return true;
+	}
+
+	/// <summary>Lets pending requests finish, then runs that much game time in frames.</summary>
+	public static void Wait(float seconds) {
+		float end = Time.time + seconds;
+		do {
+			Player.WaitForRequests(10000);
+			Player.Frame();
+		} while (Time.time < end || Player.PendingRequests > 0);
+	}
+
+	/// <summary>Every active object's path, with the text it shows.</summary>
+	public static List<string> Screen() {
+		var lines = new List<string>();
+		foreach (GameObject root in Player.RootObjects.ToList()) {
+			Collect(root.transform, root.name, lines);
+		}
+		return lines;
+	}
+
+	static void Collect(Transform t, string path, List<string> lines) {
+		if (!t.gameObject.activeInHierarchy) {
+			return;
+		}
+		string text = EZTouch.TextOf(t.gameObject);
+		lines.Add(string.IsNullOrEmpty(text) ? path : path + " = " + text);
+		for (int i = 0; i < t.childCount; i++) {
+			Transform child = t.GetChild(i);
+			Collect(child, path + "/" + child.name, lines);
+		}
+	}
+
+	/// <summary>The active object at a path of names from a root object.</summary>
+	public static GameObject FindPath(string path) {
+		if (string.IsNullOrEmpty(path)) {
+			return null;
+		}
+		string[] names = path.Split('/');
+		foreach (GameObject root in Player.RootObjects.ToList()) {
+			if (root.name != names[0] || !root.activeInHierarchy) {
+				continue;
+			}
+			Transform t = names.Length == 1 ? root.transform : root.transform.Find(string.Join("/", names, 1, names.Length - 1));
+			if (t != null && t.gameObject.activeInHierarchy) {
+				return t.gameObject;
+			}
+		}
+		return null;
+	}
+
+	static string Arg(string[] parts, int i) {
+		return parts.Length > i ? parts[i] : null;
+	}
+
+	static void Report(string[] parts, bool done) {
+		if (!done) {
+			Console.WriteLine("no enabled control at " + Arg(parts, 1));
+		}
+	}
+}
