@@ -101,7 +101,7 @@ public class CityImproveTabCtrl : AbstractTabPanelCtrl
 			int tid = curLevel.Tid;
 			// cbLevel is the storage building's own level, attached by the manager panel.
 			int cbLevel = (int)args.Attachment["cbLevel"];
-			submitBtn.data = data;
+			submitBtn.Data = data;
 			
 			mailTitle.Text = I18NManager.Instance.GetProp("improve.mailtitle." + tid);
 			descGroupPic.Text = I18NManager.Instance.GetProp("improve.desc.title." + tid);

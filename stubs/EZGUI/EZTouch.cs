@@ -1,0 +1,51 @@
+// Stand-in for the EZ GUI widget kit: the host's touch screen. The start's console and the tests press
+// controls, type into text fields and read shown text through it.
+using UnityEngine;
+
+public static class EZTouch
+{
+	// Presses the control on target as a touch would; false when there is no enabled, shown control on
+	// an active object, or input is locked.
+	public static bool Tap(GameObject target)
+	{
+		ControlBase control = Control(target);
+		if (control == null)
+			return false;
+		control.Tap();
+		return true;
+	}
+
+	// Focuses the text field on target, fills it with text and commits it.
+	public static bool Type(GameObject target, string text)
+	{
+		UITextField field = Control(target) as UITextField;
+		if (field == null)
+			return false;
+		field.TypeAndCommit(text);
+		return true;
+	}
+
+	// The text shown by the control or SpriteText on target, or null.
+	public static string TextOf(GameObject target)
+	{
+		if (target == null)
+			return null;
+		AutoSpriteControlBase control = target.GetComponent<AutoSpriteControlBase>();
+		if (control != null)
+			return control.Text;
+		SpriteText spriteText = target.GetComponent<SpriteText>();
+		if (spriteText != null)
+			return spriteText.Text;
+		return null;
+	}
+
+	private static ControlBase Control(GameObject target)
+	{
+		if (target == null || !target.activeInHierarchy || UIManager.instance.IsInputLocked)
+			return null;
+		ControlBase control = target.GetComponent<ControlBase>();
+		if (control == null || !control.controlIsEnabled || control.IsHidden())
+			return null;
+		return control;
+	}
+}

@@ -1,0 +1,207 @@
+// Stand-in for the EZ GUI widget kit: panels, the panel manager, transitions and the position animation.
+// Every transition completes at once: the panel's GameObject is activated or deactivated and the
+// transition-complete delegates fire before StartTransition returns.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class EZTransition
+{
+	public string name;
+
+	public EZTransition(string name)
+	{
+		this.name = name;
+	}
+}
+
+public class UIPanelBase : ControlBase
+{
+	public delegate void TransitionCompleteDelegate(UIPanelBase panel, EZTransition transition);
+
+	private TransitionCompleteDelegate tempTransCompleteDel;
+	private TransitionCompleteDelegate transCompleteDel;
+
+	public void AddTempTransitionDelegate(TransitionCompleteDelegate del)
+	{
+		tempTransCompleteDel += del;
+	}
+
+	public void AddTransitionCompleteDelegate(TransitionCompleteDelegate del)
+	{
+		transCompleteDel += del;
+	}
+
+	public void RemoveTransitionCompleteDelegate(TransitionCompleteDelegate del)
+	{
+		transCompleteDel -= del;
+	}
+
+	public virtual void StartTransition(UIPanelManager.SHOW_MODE mode)
+	{
+		gameObject.SetActive(UIPanelManager.IsBringIn(mode));
+		EZTransition transition = new EZTransition(UIPanelManager.TransitionName(mode));
+		// Temporary delegates are used up by this transition; one may register again while it runs.
+		TransitionCompleteDelegate temp = tempTransCompleteDel;
+		tempTransCompleteDel = null;
+		if (temp != null)
+			temp(this, transition);
+		if (transCompleteDel != null)
+			transCompleteDel(this, transition);
+	}
+
+	public void BringIn()
+	{
+		StartTransition(UIPanelManager.SHOW_MODE.BringInForward);
+	}
+
+	public void Dismiss()
+	{
+		StartTransition(UIPanelManager.SHOW_MODE.DismissForward);
+	}
+
+	protected override void OnTapped()
+	{
+	}
+}
+
+public class UIPanel : UIPanelBase
+{
+}
+
+public class UIPanelManager : UIPanelBase
+{
+	public enum SHOW_MODE
+	{
+		BringInForward,
+		BringInBack,
+		DismissForward,
+		DismissBack,
+		RIGHT_TO_LEFT,
+		LEFT_TO_RIGHT,
+		SHOW_IMMEDIATE,
+		HIDE_IMMEDIATE
+	}
+
+	public enum MENU_DIRECTION
+	{
+		Right,
+		Left
+	}
+
+	private UIPanelBase curPanel;
+
+	public UIPanelBase CurrentPanel { get { return curPanel; } }
+
+	internal static bool IsBringIn(SHOW_MODE mode)
+	{
+		return mode == SHOW_MODE.BringInForward || mode == SHOW_MODE.BringInBack
+			|| mode == SHOW_MODE.RIGHT_TO_LEFT || mode == SHOW_MODE.SHOW_IMMEDIATE;
+	}
+
+	internal static string TransitionName(SHOW_MODE mode)
+	{
+		switch (mode)
+		{
+			case SHOW_MODE.BringInForward: return "Bring In Forward";
+			case SHOW_MODE.BringInBack: return "Bring In Back";
+			case SHOW_MODE.DismissForward: return "Dismiss Forward";
+			case SHOW_MODE.DismissBack: return "Dismiss Back";
+			case SHOW_MODE.RIGHT_TO_LEFT: return "Right To Left";
+			case SHOW_MODE.LEFT_TO_RIGHT: return "Left To Right";
+			case SHOW_MODE.SHOW_IMMEDIATE: return "Show Immediate";
+			default: return "Hide Immediate";
+		}
+	}
+
+	// The current panel goes out and the given one comes in; Right moves forward, Left back.
+	public void BringIn(UIPanelBase panel, MENU_DIRECTION dir)
+	{
+		if (panel == null || panel == curPanel)
+			return;
+		if (curPanel != null)
+			curPanel.StartTransition(dir == MENU_DIRECTION.Left ? SHOW_MODE.DismissBack : SHOW_MODE.DismissForward);
+		curPanel = panel;
+		panel.StartTransition(dir == MENU_DIRECTION.Left ? SHOW_MODE.BringInBack : SHOW_MODE.BringInForward);
+	}
+
+	public void BringIn(UIPanelBase panel)
+	{
+		BringIn(panel, MENU_DIRECTION.Right);
+	}
+
+	public void Dismiss(MENU_DIRECTION dir)
+	{
+		if (curPanel == null)
+			return;
+		UIPanelBase panel = curPanel;
+		curPanel = null;
+		panel.StartTransition(dir == MENU_DIRECTION.Left ? SHOW_MODE.DismissBack : SHOW_MODE.DismissForward);
+	}
+
+	public new void Dismiss()
+	{
+		Dismiss(MENU_DIRECTION.Right);
+	}
+}
+
+public class EZAnimation
+{
+	public enum ANIM_MODE
+	{
+		To,
+		By,
+		FromTo
+	}
+
+	public enum EASING_TYPE
+	{
+		Linear,
+		ExponentialInOut
+	}
+
+	public delegate float Interpolator(float time, float start, float delta, float duration);
+	public delegate void CompletionDelegate(EZAnimation anim);
+
+	public GameObject subject;
+
+	public static Interpolator GetInterpolator(EASING_TYPE type)
+	{
+		if (type == EASING_TYPE.ExponentialInOut)
+			return ExponentialInOut;
+		return Linear;
+	}
+
+	private static float Linear(float time, float start, float delta, float duration)
+	{
+		return start + delta * (time / duration);
+	}
+
+	private static float ExponentialInOut(float time, float start, float delta, float duration)
+	{
+		if (time <= 0f)
+			return start;
+		if (time >= duration)
+			return start + delta;
+		time /= duration / 2f;
+		if (time < 1f)
+			return delta / 2f * Mathf.Pow(2f, 10f * (time - 1f)) + start;
+		return delta / 2f * (2f - Mathf.Pow(2f, -10f * (time - 1f))) + start;
+	}
+}
+
+public class AnimatePosition : EZAnimation
+{
+	// Moves the object's local position to (To) or by (By) dest; the move completes at once.
+	public static AnimatePosition Do(GameObject sub, ANIM_MODE mode, Vector3 dest, Interpolator interp, float dur, float delay, CompletionDelegate startDel, CompletionDelegate finishDel)
+	{
+		AnimatePosition anim = new AnimatePosition();
+		anim.subject = sub;
+		if (startDel != null)
+			startDel(anim);
+		Transform t = sub.transform;
+		t.localPosition = mode == ANIM_MODE.By ? t.localPosition + dest : dest;
+		if (finishDel != null)
+			finishDel(anim);
+		return anim;
+	}
+}
