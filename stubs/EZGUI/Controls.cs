@@ -345,6 +345,11 @@ public class UIStateToggleBtn : AutoSpriteControlBase
 		SetToggleState(stateName, false);
 	}
 
+	public void SetState(int s)
+	{
+		SetToggleState(s, true);
+	}
+
 	public void ToggleState()
 	{
 		SetToggleState((curStateIndex + 1) % Math.Max(states.Count, 2), false);

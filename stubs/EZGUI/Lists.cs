@@ -56,7 +56,7 @@ public class UIScrollList : ControlBase
 
 	public void InsertItem(IUIListObject item, int position)
 	{
-		item.transform.SetParent(transform);
+		item.transform.parent = transform;
 		item.SetList(this);
 		items.Insert(Mathf.Clamp(position, 0, items.Count), item);
 		PositionItems();

@@ -101,6 +101,7 @@ public class SpriteBase : SpriteRoot
 }
 
 // One of an animated sprite's animations: a named run of frames.
+[System.Serializable]
 public class UVAnimation
 {
 	public string name = "";
