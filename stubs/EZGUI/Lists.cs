@@ -123,10 +123,11 @@ public class UIScrollList : ControlBase
 		}
 	}
 
-	// Each frame (and when a caller forces it) the layout follows the items still in the list.
+	// Each frame: items destroyed elsewhere leave the list, and the rest close up.
 	public void LateUpdate()
 	{
-		RepositionItems();
+		if (items.RemoveAll(item => item == null || item.gameObject == null) > 0)
+			PositionItems();
 	}
 
 	public void RepositionItems()
