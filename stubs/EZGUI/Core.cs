@@ -1,5 +1,4 @@
 // Stand-in for the EZ GUI widget kit: the interfaces, delegates, pointer and drag-drop data, and the input lock.
-using System.Collections.Generic;
 using UnityEngine;
 
 public delegate void EZValueChangedDelegate(IUIObject obj);

@@ -1,7 +1,6 @@
 // Stand-in for the EZ GUI widget kit: panels, the panel manager, transitions and the position animation.
 // Every transition completes at once: the panel's GameObject is activated or deactivated and the
 // transition-complete delegates fire before StartTransition returns.
-using System.Collections.Generic;
 using UnityEngine;
 
 public class EZTransition

@@ -1,5 +1,4 @@
 // Stand-in for the EZ GUI widget kit (and its sprite layer): sprites hold their size, UVs, colour, animation and hidden state.
-using System.Collections.Generic;
 using UnityEngine;
 
 public class SpriteRoot : MonoBehaviour
