@@ -201,7 +201,7 @@ public class ArmyBuildingCtrl :AbstractCityBuildingCtrl {
 			switch(other.State){
 			case TargetState.UPGRADING://old value
 				selfCityBuilding.UpdateUpgradeState(other);
-				this.upgradeTimeState=UpgradeTimeState.UPGRADING;
+				this.upgradeTimeState=global::UpgradeTimeState.UPGRADING;
 				break;
 			// Upgrading to protected means the upgrade finished: remove the effect, refresh the
 			// look, play the completion effect and stop polling.
@@ -210,7 +210,7 @@ public class ArmyBuildingCtrl :AbstractCityBuildingCtrl {
 				AutoUpgradingEffectLogic(selfCityBuilding.State);
 				cityManager.RefreshCityStyleByUpgrade(this.selfCityBuilding);
 				OpenUpgradeEffect(Vector3.zero,audioSource);
-				this.upgradeTimeState=UpgradeTimeState.PROTECTED;
+				this.upgradeTimeState=global::UpgradeTimeState.PROTECTED;
 				break;
 			}
 			break;
@@ -222,7 +222,7 @@ public class ArmyBuildingCtrl :AbstractCityBuildingCtrl {
 				selfCityBuilding.UpdateUpgradeState(other);
 				AutoUpgradingEffectLogic(selfCityBuilding.State);
 				cityManager.RefreshCityStyleByUpgrade(this.selfCityBuilding);
-				this.upgradeTimeState=UpgradeTimeState.CLEAR;
+				this.upgradeTimeState=global::UpgradeTimeState.CLEAR;
 				break;
 			case TargetState.PROTECTED:
 				selfCityBuilding.UpdateUpgradeState(other);
@@ -263,20 +263,20 @@ public class ArmyBuildingCtrl :AbstractCityBuildingCtrl {
 		// UPGRADING polls the finish time; once it passes, CLEAR sends one completion request,
 		// then moves to PROTECTED so it isn't sent again.
 		switch(this.upgradeTimeState){
-		case UpgradeTimeState.PROTECTED://if its already protected state
-		case UpgradeTimeState.INIT:
+		case global::UpgradeTimeState.PROTECTED://if its already protected state
+		case global::UpgradeTimeState.INIT:
 			break;
-		case UpgradeTimeState.UPGRADING://show upgrading state
+		case global::UpgradeTimeState.UPGRADING://show upgrading state
 			long lastSec;
 			bool b=Util.QuickJudgeTimeState(this.selfCityBuilding.FinishTime,out lastSec);
 			if(!b){
-				this.upgradeTimeState=UpgradeTimeState.CLEAR;
+				this.upgradeTimeState=global::UpgradeTimeState.CLEAR;
 			}
 			break;
-		case UpgradeTimeState.CLEAR://Time up, ask for state
+		case global::UpgradeTimeState.CLEAR://Time up, ask for state
 			cityManager.SendLoadBuildingComplete(this.selfCityBuilding.Id);
 			
-			this.upgradeTimeState=UpgradeTimeState.PROTECTED;
+			this.upgradeTimeState=global::UpgradeTimeState.PROTECTED;
 			break;
 		}
 	}

@@ -15,6 +15,17 @@ public class CityBuilding {
     public const int UST_INACTIVE = -2;
     public const int UST_IDEL = 1;
     public const int UST_UPGRADE = 2;
+    // Names other callers use for the same upgrade states, and two more server states.
+    public const int BUILDING_STATE_NORMAL = UST_IDEL;
+    public const int BUILDING_STATE_UPGRADING = UST_UPGRADE;
+    public const int UPGRADING = UST_UPGRADE;
+    public const int BUILDING_STATE_CREATING = 3;
+    public const int BUILDING_STATE_FINISH_ONLY = 4;
+    // The display codes GetResBuildingState returns.
+    public const int IDLE_BUILDING = 1;
+    public const int NEED_AUTOREFRESH_BUILDING = 2;
+    public const int FINISH_HARVEST = 3;
+    public const int IDLED_BUILDING = 4;
     
     private long   id;
 	private int    prototypeId;

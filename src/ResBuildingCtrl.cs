@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using System.Collections;
 using UnityEngine;
+using static UpgradeTimeState;
 
 /// <summary>
 /// Controller for one resource building in the city scene: keeps its model, its effects and its
@@ -611,7 +612,7 @@ public class ResBuildingCtrl : AbstractCityBuildingCtrl
 	void ProducePanelCallBack(int callBackCMD ,object sender ,ChangeUIEventArgs args ,out bool destoryCallBack,out bool closePanel,ChangeUIEventArgs attr){
 		destoryCallBack = closePanel = false;
 		switch(callBackCMD){
-			case ProducePanelCtrl.FINISHED:{
+			case ProducePanelCtrl.BTN_CMD_TIME_END:{
 					
 				destoryCallBack = closePanel = true;
 				break;

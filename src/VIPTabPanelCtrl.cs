@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using static Const;
 
 /// <summary>
 /// 月卡VIP的tab控制

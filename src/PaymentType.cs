@@ -1,0 +1,6 @@
+/// <summary>
+/// Payment channels of a shop order.
+/// </summary>
+public enum PaymentType {
+	Gama
+}
