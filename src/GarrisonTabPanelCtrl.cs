@@ -627,7 +627,7 @@ public class GarrisonTabPanelCtrl : AbstractTabPanelCtrl
         cUIArgs.Attachment = new Dictionary<string, object>();
         cUIArgs.Attachment["GeneralInfo"] = info;
         cUIArgs.Attachment["defPlanIndex"] = defPlanIndex;
-        cUIArgs.Attachment["armynumber"] = new UIEventHandler(SetArmyNum);
+        cUIArgs.Attachment["armynumber"] = new Util.UIEventHandler(SetArmyNum);
         df.InitItem(this, cUIArgs);
 
         return item;

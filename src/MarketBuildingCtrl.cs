@@ -43,7 +43,7 @@ public class MarketBuildingCtrl : AbstractCityBuildingCtrl {
                 {
                     ChangeUIEventArgs args0 = SpeedUpPanelCtrl.CreateArgs(1, selfCityBuilding.Id);
                     SpeedUpPanelCtrl panelCtrl2 = ResourceLoader.Instance.GetObjectOf<SpeedUpPanelCtrl>();
-                    panelCtrl2.OpenSelf(this, new ChangeUIEventCallBack(SpeedUpCallback), new ChangeUIEventArgs(), args0);
+                    panelCtrl2.OpenSelf(this, new Util.ChangeUIEventCallBack(SpeedUpCallback), new ChangeUIEventArgs(), args0);
                 }
                 closePanel = destoryCallBack = true;
                 break;
