@@ -23,6 +23,10 @@ public class PVEArmy
 	public static int CAMP_PLAYER = 1;
 	public static int CAMP_NPC = 2;
 	public static int CAMP_FRIENDLY = 3;
+	public static int ARMY_GENERAL = 13;
+	public static int ARMY_GENERAL_CAR_2 = 9;
+	public static int ARMY_HORSE_TRANSPORT = 11;
+	public static int ARMY_HERO_DIVINER = 12;
 	public long id;
 	public long caid;
 	public int count;
