@@ -251,11 +251,10 @@ public class BattleManager : MonoBehaviour {
 				GameObject remain = Instantiate(remainTimePrefab) as GameObject;
 				remain.GetComponent<BattleRemainTimeCtrl>().Init(endTime);
 			}
-			if (battle.state < BattleInfo.BT_BATTLESTATE_END) {
-				ChangeState(State.Running);
-			}
+			// A battle that is already over runs for this reply only: its batstate finishes it.
+			ChangeState(State.Running);
 		}
-		if (battle == null || state == State.Finished) {
+		if (state != State.Running) {
 			return;
 		}
 		ApplyPlayers(param.GetUJArray("players"));
