@@ -376,7 +376,7 @@ public class WSAccMgr : MonoBehaviour
 	{
 		resp = resp.Replace("/","\\/");
 		JsonData j = JsonMapper.ToObject(resp);
-		if (j.Contains("resultType"))
+		if (j.ContainsKey("resultType"))
 			Debug.Log("///>>>>>>>>>>>result type " + j["resultType"]);
 		
 		switch (cmd)

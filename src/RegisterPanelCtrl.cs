@@ -77,7 +77,7 @@ public class RegisterPanelCtrl : AbstractBasePanelCtrl
     {
         base.Init();
 
-        client = SelveLix.SelveLixManager.Instance.Client;
+        client = SelveLixManager.Instance.Client;
 
         // The listener sees every response on the shared client, so OnResponse filters by command
         // id.

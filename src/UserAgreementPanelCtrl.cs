@@ -26,7 +26,7 @@ public class UserAgreementPanelCtrl : AbstractBasePanelCtrl
     {
         base.Init();
         closeBtn.SetValueChangedDelegate(OnCloseBtnPress);
-        client = SelveLix.SelveLixManager.Instance.Client;
+        client = SelveLixManager.Instance.Client;
 
         client.AddResponseListener(OnResponse);
     }
