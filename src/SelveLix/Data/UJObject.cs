@@ -21,7 +21,7 @@ namespace SelveLix.Data {
 		/// </summary>
 		public static UJObject NewFromJsonString(string json){
 			JsonData j = JsonMapper.ToObject(json);
-			if (!j.IsObject) {
+			if (j == null || !j.IsObject) {
 				throw new JsonException("JSON text is not an object");
 			}
 			return (UJObject)FromJson(j).GetObject();
