@@ -1,10 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Net;
-using System.Net.Http;
 using System.Text;
-using System.Threading.Tasks;
 using SelveLix.Data;
+using UnityEngine;
 
 namespace SelveLix {
 	/// <summary>
@@ -12,9 +11,9 @@ namespace SelveLix {
 	/// to the URL given, or else to ScopeHolder.attr["http_svr_url"]; every reply goes to the
 	/// CommandHandler, whose "OnResponse" event reaches the response listeners. HttpGet fetches a
 	/// plain URL and hands the text to the HTTP response listeners.
-	/// Requests go out one at a time in the order sent, on a background task; the reply, or the
-	/// failure (a WebException for network errors), is delivered by Update on the frame loop,
-	/// followed by the close listeners with the request's locker id.
+	/// Each request goes out at once with UnityEngine.WWW; Update, on the frame loop, delivers the
+	/// ends in the order the requests were sent: the reply, or the failure as a WebException to the
+	/// error listeners, then the close listeners with the request's locker id.
 	/// </summary>
 	public class NetClient {
 		public delegate void OnResponseDelegate(int cmd, UJObject param);
@@ -31,21 +30,18 @@ namespace SelveLix {
 		private OnHttpResponseDelegate onHttpResponse;
 		private OnHttpCloseDelegate onHttpClose;
 
-		private static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
-
 		private class Job {
-			public string url;
 			public int cmd;
-			public UJObject param;
 			public bool get;
 			public bool sync;
 			public int lk;
-			public Task<string> task;
+			public WWW www;
+			public Exception error;
 		}
 
 		private CommandHandler handler;
-		private Queue<Job> queue = new Queue<Job>();
-		private Job current;
+		// Requests in the order sent, until their end is delivered.
+		private List<Job> jobs = new List<Job>();
 
 		public NetClient(){
 			handler = new CommandHandler(this);
@@ -60,7 +56,7 @@ namespace SelveLix {
 		/// Requests sent whose end has not been delivered yet.
 		/// </summary>
 		public int PendingCount {
-			get { return queue.Count + (current != null ? 1 : 0); }
+			get { return jobs.Count; }
 		}
 
 		public void AddResponseListener(OnResponseDelegate listener){
@@ -101,7 +97,24 @@ namespace SelveLix {
 		/// listeners.
 		/// </summary>
 		public void SendRequest(string url, int cmd, UJObject param, bool sync, int lk){
-			Enqueue(new Job { url = url, cmd = cmd, param = param, sync = sync, lk = lk });
+			if (url == null) {
+				url = ScopeHolder.attr["http_svr_url"] as string;
+			}
+			UJObject req = UJObject.NewInstance();
+			req.PutInt("c", cmd);
+			req.PutUJObject("p", param);
+			req.PutUtfString("jid", Convert.ToString(ScopeHolder.attr["session_id"]));
+			string body = req.ToJson();
+			Debug.Log("request:==cmd = " + cmd + " url = " + url + " data = " + body);
+			Job job = new Job { cmd = cmd, sync = sync, lk = lk };
+			if (string.IsNullOrEmpty(url)) {
+				job.error = new InvalidOperationException("No server URL to send command " + cmd + " to");
+			} else {
+				Dictionary<string, string> headers = new Dictionary<string, string>();
+				headers["Content-Type"] = "application/json; charset=utf-8";
+				job.www = new WWW(url, Encoding.UTF8.GetBytes(body), headers);
+			}
+			Add(job);
 		}
 
 		/// <summary>
@@ -126,7 +139,8 @@ namespace SelveLix {
 					sep = '&';
 				}
 			}
-			Enqueue(new Job { url = sb.ToString(), cmd = cmd, get = true, sync = sync, lk = cmd });
+			Debug.Log("request:==get url = " + sb);
+			Add(new Job { cmd = cmd, get = true, sync = sync, lk = cmd, www = new WWW(sb.ToString()) });
 		}
 
 		public void DispatchEvent(SelveLixEvent evt){
@@ -138,63 +152,36 @@ namespace SelveLix {
 		}
 
 		/// <summary>
-		/// Delivers the end of the request in flight, if it has ended, and starts the next one.
-		/// Called each frame by SelveLixManager.
+		/// Delivers the ends of the requests that are done, in the order they were sent; a request
+		/// still waiting holds back those sent after it. Called each frame by SelveLixManager.
 		/// </summary>
 		public void Update(){
-			if (current == null || !current.task.IsCompleted) {
-				return;
+			// Requests that listeners send meanwhile wait for the next frame.
+			int n = jobs.Count;
+			while (n-- > 0 && jobs.Count > 0 && (jobs[0].www == null || jobs[0].www.isDone)) {
+				Job job = jobs[0];
+				jobs.RemoveAt(0);
+				Finish(job);
 			}
-			// current stays set while the listeners run, so requests they send queue behind
-			// those already waiting.
-			Finish(current);
-			current = null;
-			StartNext();
 		}
 
-		private void Enqueue(Job job){
+		private void Add(Job job){
 			RequestSyncLocker.Instance.FireSync(job.lk, job.sync);
-			queue.Enqueue(job);
-			if (current == null) {
-				StartNext();
-			}
-		}
-
-		private void StartNext(){
-			if (queue.Count == 0) {
-				return;
-			}
-			Job job = queue.Dequeue();
-			current = job;
-			string url = job.url;
-			string body = null;
-			if (!job.get) {
-				if (url == null) {
-					url = ScopeHolder.attr["http_svr_url"] as string;
-				}
-				UJObject req = UJObject.NewInstance();
-				req.PutInt("c", job.cmd);
-				req.PutUJObject("p", job.param);
-				req.PutUtfString("jid", Convert.ToString(ScopeHolder.attr["session_id"]));
-				body = req.ToJson();
-				Debug.Log("request:==cmd = " + job.cmd + " url = " + url + " data = " + body);
-			} else {
-				Debug.Log("request:==get url = " + url);
-			}
-			job.task = Task.Run(() => Fetch(url, body));
+			jobs.Add(job);
 		}
 
 		private void Finish(Job job){
-			Exception error = null;
-			if (job.task.IsFaulted) {
-				error = job.task.Exception.InnerException;
-			} else if (job.get) {
-				string text = job.task.Result;
+			Exception error = job.error;
+			if (error == null && !string.IsNullOrEmpty(job.www.error)) {
+				error = ToException(job.www.error);
+			}
+			if (error == null && job.get) {
+				string text = job.www.text;
 				Call(onHttpResponse, l => l(job.cmd, text));
-			} else {
+			} else if (error == null) {
 				UJObject reply = null;
 				try {
-					reply = UJObject.NewFromJsonString(job.task.Result);
+					reply = UJObject.NewFromJsonString(job.www.text);
 				} catch (Exception e) {
 					error = e;
 				}
@@ -221,6 +208,20 @@ namespace SelveLix {
 		}
 
 		/// <summary>
+		/// The WWW error text as the WebException that the gate entries' error handlers sort by
+		/// status: a timeout, an HTTP error status, or else a failed connection.
+		/// </summary>
+		private static WebException ToException(string error){
+			WebExceptionStatus status = WebExceptionStatus.ConnectFailure;
+			if (error.IndexOf("timeout", StringComparison.OrdinalIgnoreCase) >= 0 || error.IndexOf("timed out", StringComparison.OrdinalIgnoreCase) >= 0) {
+				status = WebExceptionStatus.Timeout;
+			} else if (error.Length >= 3 && char.IsDigit(error[0]) && char.IsDigit(error[1]) && char.IsDigit(error[2])) {
+				status = WebExceptionStatus.ProtocolError;
+			}
+			return new WebException(error, status);
+		}
+
+		/// <summary>
 		/// Calls each listener in turn; one that throws is logged and the others still run.
 		/// </summary>
 		private static void Call<T>(T listeners, Action<T> call) where T : Delegate {
@@ -233,44 +234,6 @@ namespace SelveLix {
 				} catch (Exception e) {
 					Debug.LogError(e.ToString());
 				}
-			}
-		}
-
-		/// <summary>
-		/// Runs off the frame loop. Network failures come out as WebException with the status
-		/// that says what went wrong, as the gate entries' error handlers expect.
-		/// </summary>
-		private static async Task<string> Fetch(string url, string body){
-			try {
-				using (HttpRequestMessage msg = new HttpRequestMessage(body == null ? HttpMethod.Get : HttpMethod.Post, url)) {
-					if (body != null) {
-						msg.Content = new StringContent(body, Encoding.UTF8, "application/json");
-					}
-					using (HttpResponseMessage resp = await http.SendAsync(msg)) {
-						string text = await resp.Content.ReadAsStringAsync();
-						if (!resp.IsSuccessStatusCode) {
-							throw new WebException(string.Format("The remote server returned an error: ({0}) {1}.", (int)resp.StatusCode, resp.ReasonPhrase),
-								null, WebExceptionStatus.ProtocolError, null);
-						}
-						return text;
-					}
-				}
-			} catch (TaskCanceledException e) {
-				throw new WebException("The operation has timed out.", e, WebExceptionStatus.Timeout, null);
-			} catch (HttpRequestException e) {
-				WebExceptionStatus status = WebExceptionStatus.UnknownError;
-				switch (e.HttpRequestError) {
-				case HttpRequestError.NameResolutionError:
-					status = WebExceptionStatus.NameResolutionFailure;
-					break;
-				case HttpRequestError.ConnectionError:
-					status = WebExceptionStatus.ConnectFailure;
-					break;
-				case HttpRequestError.SecureConnectionError:
-					status = WebExceptionStatus.SecureChannelFailure;
-					break;
-				}
-				throw new WebException(e.Message, e, status, null);
 			}
 		}
 	}
