@@ -5,6 +5,7 @@ using UnityEngine;
 /// </summary>
 public abstract class AbstractDynamicManagerPanelCtrl : AbstractManagerPanelCtrl
 {
+	public UIPanelManager holdPanelManager ;
 	/// <summary>
 	/// Every override in this class only calls the base method, so the behaviour is the same as
 	/// AbstractManagerPanelCtrl.
