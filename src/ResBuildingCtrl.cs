@@ -611,7 +611,7 @@ public class ResBuildingCtrl : AbstractCityBuildingCtrl
 	void ProducePanelCallBack(int callBackCMD ,object sender ,ChangeUIEventArgs args ,out bool destoryCallBack,out bool closePanel,ChangeUIEventArgs attr){
 		destoryCallBack = closePanel = false;
 		switch(callBackCMD){
-			case ProducePanelCtrl.FINISHED:{
+			case ProducePanelCtrl.BTN_CMD_TIME_END:{
 					
 				destoryCallBack = closePanel = true;
 				break;
