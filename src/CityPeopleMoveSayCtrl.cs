@@ -92,7 +92,7 @@ public class CityPeopleMoveSayCtrl : CityPeopleMoveCtrl {
 	public void BubblePanelCallback(int callBackCMD, object sender, ChangeUIEventArgs args, out bool destoryCallBack, out bool closePanel, ChangeUIEventArgs attr) {
 		destoryCallBack = closePanel = false;
 		switch(callBackCMD) {
-			case BubblePanelCtrl.BTN_CMD_CLOSE_PANEL:
+			case BubblePanelCtrl.CALL_CONFIRM:
 				destoryCallBack = closePanel = true;
 				break;
 		}

@@ -121,7 +121,7 @@ public class CityStorageBuildingCtrl : AbstractCityBuildingCtrl {
 			case CityUpgradePanelCtrl.BTN_CMD_CANCEL:
 				closePanel = destoryCallBack = true;
 				break;
-			case CityUpgradePanelCtrl.LOAD_BUILDING_UPGRADE_INFO:
+			case CityUpgradePanelCtrl.BTN_CMD_START_SHOW:
 				// While upgrade info loads, the two-button panel is hidden so the two panels do
 				// not overlap.
 				doubleBtnPanel.HidePanel();

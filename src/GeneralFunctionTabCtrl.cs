@@ -167,7 +167,7 @@ public class GeneralFunctionTabCtrl : AbstractTabPanelCtrl {
         destoryCallBack = closePanel = false;
         
         switch (callBackCMD) {
-            case (int)BubblePanelCtrl.CAL_BAC_CANCEL:
+            case (int)BubblePanelCtrl.CALL_CONFIRM:
                 destoryCallBack = closePanel = true;
                 // Closing the bubble reloads the posts so the list shows the result of the
                 // assignment.

@@ -191,7 +191,7 @@ public class GeneralJiangJunFuTabCtrl : AbstractTabPanelCtrl {
         destoryCallBack = closePanel = false;
         
         switch (callBackCMD) {
-            case (int)BubblePanelCtrl.CAL_BAC_CANCEL:
+            case (int)BubblePanelCtrl.CALL_CONFIRM:
                 destoryCallBack = closePanel = true;
                 // Closing the bubble reloads the general posts to show the result.
                 generalManagerPanelCtrl.SendLoadFunctionList(UserManager.Instance.playerInfo.CityId, (int)Util.GeneralRoleType.JiangJun);

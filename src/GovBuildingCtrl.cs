@@ -31,14 +31,14 @@ public class GovBuildingCtrl : AbstractCityBuildingCtrl
 			case CityTwoBtnUICtrl.BTN_CMD_CANCEL:
 				closePanel = destoryCallBack = true;
 				break;
-			case CityTwoBtnUICtrl.BTN_CMD_START_SHOW:
+			case CityTwoBtnUICtrl.BTN_CMD_COMPLETE_BRING_IN:
 				//不用加载，加载完成的话会自动弹出
 				break;
-			case CityTwoBtnUICtrl.BTN_CMD_MANAGER:
+			case CityTwoBtnUICtrl.BTN_CMD_LEFT_PRESSED:
 				managerpanel.OpenSelf(0);
 				closePanel = destoryCallBack = true;
 				break;
-			case CityTwoBtnUICtrl.BTN_CMD_UPGRADE:
+			case CityTwoBtnUICtrl.BTN_CMD_RIGHT_PRESSED:
 				switch (this.selfCityBuilding.State)
 				{
 					case CityBuilding.BUILDING_STATE_NORMAL:
