@@ -37,6 +37,10 @@ public class TipBoxCtrl : AbstractBasePanelCtrl {
 		Show(msg, callback, null, ChangeUIEventArgs.Empty);
 	}
 
+	public void Show(string msg, Util.UIEventHandler callback, object sender) {
+		Show(msg, callback, sender, ChangeUIEventArgs.Empty);
+	}
+
 	/// <summary>
 	/// A Show while the box is up replaces the text and the pending handler.
 	/// </summary>
