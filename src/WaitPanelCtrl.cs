@@ -15,8 +15,8 @@ public class WaitPanelCtrl : AbstractBasePanelCtrl {
 		}
 	}
 
-	public override void Init() {
-		base.Init();
+	protected override void Awake() {
+		base.Awake();
 		client = SelveLixManager.Instance.Client;
 		client.AddResponseListener(OnResponse);
 	}
@@ -33,8 +33,6 @@ public class WaitPanelCtrl : AbstractBasePanelCtrl {
 
 	protected override void OnDestroy() {
 		base.OnDestroy();
-		if (client != null) {
-			client.RemoveResponseListener(OnResponse);
-		}
+		client.RemoveResponseListener(OnResponse);
 	}
 }
