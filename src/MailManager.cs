@@ -1,0 +1,18 @@
+/// <summary>
+/// Mail codes sent with the mailbox requests, on the numbering of MailReadData: the box (mail
+/// type) to list, the mail type of a player's letter, and the read state of an opened mail.
+/// </summary>
+public static class MailManager {
+	public enum MAIL_BOX {
+		SYSTEM = MailReadData.MAI_TY_SYSTEM,
+		PLAYER = MailReadData.MAI_TY_ORDINARY
+	}
+
+	public enum MAIL_TYPE {
+		USER = MailReadData.MAI_TY_ORDINARY
+	}
+
+	public enum MAIL_READ {
+		READING = MailReadData.MAI_ST_READ
+	}
+}
