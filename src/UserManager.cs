@@ -78,9 +78,14 @@ public class UserManager {
 		cityResourceChanged -= handler;
 	}
 
-	/// <summary>Loads the player of the signed-in account (the session identifies it); OnPlayerInfoLoaded follows.</summary>
+	/// <summary>
+	/// Loads the player of the account in ScopeHolder.attr["account_id"] (-1 when the gate login
+	/// left it unknown, and the session tells the server); OnPlayerInfoLoaded follows.
+	/// </summary>
 	public void InitPlayerByAccount(bool sync) {
-		client.SendRequest(CMD_LOAD_PLAYER_INFO, UJObject.NewInstance(), sync);
+		UJObject param = UJObject.NewInstance();
+		param.PutLong("aid", Convert.ToInt64(ScopeHolder.attr["account_id"]));
+		client.SendRequest(CMD_LOAD_PLAYER_INFO, param, sync);
 	}
 
 	public void SendLoadCityResource(bool sync) {
