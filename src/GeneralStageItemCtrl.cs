@@ -120,7 +120,7 @@ public class GeneralStageItemCtrl : AbstractCommonListItemCtrl
                     {
                         searchingTime = data.SearchingTime;
                     }
-                    long endTime = searchingTime - UserManager.curTime; 
+                    long endTime = searchingTime - (long)UserManager.curTime; 
                     searchTime.Text = DateTimeUtil.GetTimeStr(endTime<0?0:endTime,
                                                               DateTimeUtil.TIME_FORMAT_STYLE.ENGLISH_COUNT_DOWN);
                     break;

@@ -154,7 +154,7 @@ public class LeagueCityDetailPanelCtrl : AbstractBasePanelCtrl
 		{
 			// The first text is ProtectTime minus the current time; Update refreshes it each frame
 			// once the flag is set.
-			protectTimeAtt.LoadContent(I18NManager.Instance.GetProp("lea.city.detail.protecttime"), DateTimeUtil.GetTimeStr(detail.ProtectTime - UserManager.curTime, DateTimeUtil.TIME_FORMAT_STYLE.ENGLISH_COUNT_DOWN));
+			protectTimeAtt.LoadContent(I18NManager.Instance.GetProp("lea.city.detail.protecttime"), DateTimeUtil.GetTimeStr(detail.ProtectTime - (long)UserManager.curTime, DateTimeUtil.TIME_FORMAT_STYLE.ENGLISH_COUNT_DOWN));
 			// This flag also blocks the battle button in OnCmdPressed while the shield runs.
 			initedProtectedTimer = true;
 		}
@@ -167,7 +167,7 @@ public class LeagueCityDetailPanelCtrl : AbstractBasePanelCtrl
 		}
 		if (detail.HasNoWarTime())
 		{
-			noWarTimeRight.Text = DateTimeUtil.GetTimeStr(detail.NoWarTime - UserManager.curTime, DateTimeUtil.TIME_FORMAT_STYLE.ENGLISH_COUNT_DOWN);
+			noWarTimeRight.Text = DateTimeUtil.GetTimeStr(detail.NoWarTime - (long)UserManager.curTime, DateTimeUtil.TIME_FORMAT_STYLE.ENGLISH_COUNT_DOWN);
 			ChangeUIEventArgs args = new ChangeUIEventArgs();
 			args.Attachment = new Dictionary<string, object>();
 			args.Attachment["wh"] = new Vector2(64, 64);

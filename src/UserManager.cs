@@ -88,7 +88,7 @@ public class UserManager {
 		client.SendRequest(CMD_LOAD_PLAYER_INFO, param, sync);
 	}
 
-	public void SendLoadCityResource(bool sync) {
+	public void SendLoadCityResource(bool sync = false) {
 		UJObject param = UJObject.NewInstance();
 		param.PutLong("cid", playerInfo.CityId);
 		client.SendRequest(CMD_LOAD_CITY_RESOURCE, param, sync);
