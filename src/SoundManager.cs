@@ -86,7 +86,7 @@ public class SoundManager {
 	private AudioClip GetClip(string name) {
 		AudioClip clip;
 		if (!clips.TryGetValue(name, out clip)) {
-			clip = Resources.Load(SOUND_PATH + name) as AudioClip;
+			clip = Resources.Load(SOUND_PATH + name, typeof(AudioClip)) as AudioClip;
 			clips[name] = clip;
 		}
 		return clip;
