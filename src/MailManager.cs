@@ -1,6 +1,6 @@
 /// <summary>
 /// Mail codes sent with the mailbox requests, on the numbering of MailReadData: the box (mail
-/// type) to list, the mail type of a player's letter, and the read state of an opened mail.
+/// type) to list, the mail type of a player's letter, and the read state (2, read) of an opened mail.
 /// </summary>
 public static class MailManager {
 	public enum MAIL_BOX {
@@ -13,6 +13,6 @@ public static class MailManager {
 	}
 
 	public enum MAIL_READ {
-		READING = MailReadData.MAI_ST_READ
+		READING = 2
 	}
 }
