@@ -26,8 +26,8 @@ public class MailReadData
 	public const int MAI_ST_OLD = 2;//旧信件
 	private int newMailState;
 	
-	public const int MAI_ST_UNREAD = 1;//未读 
-	public const int MAI_ST_READ = 2;//已读 
+	public const int UNREAD_MAIL_ST = 1;//未读 
+	public const int READ_MAIL_ST = 2;//已读 
 	private int readMailState;
 	
 	private long createTime;//创建时间 
