@@ -8,7 +8,7 @@ using UnityEngine;
 /// Controls the garrison setup panel: sends the garrison requests to the server, routes the replies
 /// to the garrison tab, and reports lifecycle events to the caller's callback given in OpenSelf.
 /// </summary>
-public class GarrisonManagerPanelCtrl : AbstractManagerPanelCtrl
+public partial class GarrisonManagerPanelCtrl : AbstractManagerPanelCtrl
 {
 	public const int CMD_LOAD_ONE_GENERAL_DETAIL = 503;
 	public const int CMD_CITY_GARRISON_CONTENT = 1802;

@@ -28,6 +28,7 @@ public class LeagueManagePanelCtrl : AbstractDynamicManagerPanelCtrl {
     public UIButton exitButton;
     public Transform[] allTabPoint;
     public GameObject uiTabPrefab;
+    public UIPanelManager holdPanelManager;
     List<DynamicTabCtrlData> dyTabCtrls;
     private SelveLix.NetClient client;
     LeagueMapManager leagueMapManager;

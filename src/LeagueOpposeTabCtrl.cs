@@ -210,7 +210,7 @@ public class LeagueOpposeTabCtrl : AbstractTabPanelCtrl
     protected override void UpdateContent(object sender, ChangeUIEventArgs args)
     {
         int id = args.Id;
-        if (id == (int)LeagueOpposeManagerCtrl.CMD.LOAD_OPPOSE_LIST_PAGE)
+        if (id == LeagueOpposeManagerCtrl.CMD_LOAD_OPPOSE_LIST)
         {
             pageData = args.Data as PageList<LeagueOpposeListItemData>;
 

@@ -81,7 +81,7 @@ public class MailAllPanelCtrl : AbstractTabPanelCtrl {
         int cmd = args.Id;
 		switch (cmd)
 		{
-		case MailManagerPanelCtrl.CMD_RECEIVE_MAIL :
+		case MailManagerPanelCtrl.CMD_LOAD_MAIL_BOX :
 			mailReceiveBoxData = args.Data as MailReceiveBoxData;
 			// A PageNum of 0 means the mailbox is empty, so the list, the paging buttons and the
 			// content view are all cleared.
@@ -126,7 +126,7 @@ public class MailAllPanelCtrl : AbstractTabPanelCtrl {
                  mailManagerPanelCtrl.OnPanelCompleteBring += OnMailAllPanelCompleteBring;
 			}
 			break;
-		case MailManagerPanelCtrl.CMD_CONTENT_MAIL :
+		case MailManagerPanelCtrl.CMD_LOAD_MAIL_CONTENT :
 			args.EnumST = MailContentCtrl.MAIL_CONTENT_ST.SHOW_CONTENT;
 			MailContentData data = args.Data as MailContentData;
 			UpdateMailBoxTitle(true,data.UnReadMailNum);
@@ -143,7 +143,7 @@ public class MailAllPanelCtrl : AbstractTabPanelCtrl {
 				mailManagerPanelCtrl.ShowPanel();
 			}
 			break;
-		case MailManagerPanelCtrl.CMD_DELETE_MAIL:
+		case MailManagerPanelCtrl.CMD_INVITE_MAIL:
 			int retState = (int)args.Data;
 			TipBoxCtrl.Instance.Show(args.Name,
 				delegate(object sender1, ChangeUIEventArgs callbackArgs)
@@ -162,7 +162,7 @@ public class MailAllPanelCtrl : AbstractTabPanelCtrl {
 			mailManagerPanelCtrl.SendReceiveMailBox(currentPage, 0, ChangeUIEventArgs.Empty,UserManager.Instance.playerInfo.CityId);
 			break;
 			
-		case MailManagerPanelCtrl.CMD_MAIL_EQUIP :
+		case MailManagerPanelCtrl.CMD_GET_MAIL_ITEM :
 			TipBoxCtrl.Instance.Show(args.Name,GetMailEquipSuccCallBack, this, ChangeUIEventArgs.Empty);
 			break;
 		}

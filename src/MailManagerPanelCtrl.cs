@@ -26,6 +26,7 @@ public class MailManagerPanelCtrl : AbstractManagerPanelCtrl
     /// Invitation reply uses a command outside the 1101 to 1106 mail range.
     /// </summary>
     public const int CMD_INVITE_MAIL = 1729;
+    public const int PAGE_SETTING_ALL = 0;
     
     /// <summary>
     /// Negative ids are local only and never sent; they just route ReloadContent to the write tab.

@@ -16,8 +16,8 @@ public class MailReadData
 	public const int MAI_TY_ANNOUNCENMENT = 4;//联盟公告 
 	private int mailSendType;
 	
-	public const int MAI_ATTACHMENT_NONE = 0;//无附件 
-	public const int MAI_ATTACHMENT_EXIST = 1;// 存在附件 
+	public const int NO_EFFECT = 0;//无附件 
+	public const int HAS_EFFECT = 1;// 存在附件 
 	private int attachment;
 	
 	private string title;//'邮件标题 '
