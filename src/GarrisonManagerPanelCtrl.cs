@@ -202,7 +202,7 @@ public partial class GarrisonManagerPanelCtrl : AbstractManagerPanelCtrl
     }
 
     // 打开派遣界面
-    public void OpenSelf(long gaid, object sender, Util.ChangeUIEventCallBack callback, ChangeUIEventArgs attribute)
+    public void OpenSelf(long gaid, object sender, Util.ChangeUIEventCallBack callback, ChangeUIEventArgs attribute = null)
     {
         this.garrisonId = gaid;
         this.callback = callback;
