@@ -16,8 +16,8 @@ public class MailReadData
 	public const int MAI_TY_ANNOUNCENMENT = 4;//联盟公告 
 	private int mailSendType;
 	
-	public const int MAI_ATTACHMENT_NONE = 0;//无附件 
-	public const int MAI_ATTACHMENT_EXIST = 1;// 存在附件 
+	public const int NO_EFFECT = 0;//无附件 
+	public const int HAS_EFFECT = 1;// 存在附件 
 	private int attachment;
 	
 	private string title;//'邮件标题 '
@@ -26,8 +26,8 @@ public class MailReadData
 	public const int MAI_ST_OLD = 2;//旧信件
 	private int newMailState;
 	
-	public const int MAI_ST_UNREAD = 1;//未读 
-	public const int MAI_ST_READ = 2;//已读 
+	public const int UNREAD_MAIL_ST = 1;//未读 
+	public const int READ_MAIL_ST = 2;//已读 
 	private int readMailState;
 	
 	private long createTime;//创建时间 
