@@ -37,7 +37,7 @@ public class CityTalkDataHolder : MonoBehaviour {
 		for(int i = 0; i < peopleData.Count; i++) {
 			JsonData people = peopleData[i];
 
-			if(!people.Contains("id")) continue;
+			if(!people.ContainsKey("id")) continue;
 			int pId = (int)people["id"];
 			if(pId != peopleId) continue;
 			
@@ -48,7 +48,7 @@ public class CityTalkDataHolder : MonoBehaviour {
 	
 	public string GetPeopleName(JsonData people) {
 		string result = null;
-		if(people.Contains("name")) {
+		if(people.ContainsKey("name")) {
 			result = (string)people["name"];
 		}else {
 			// A missing name gives an empty string, never null.
@@ -59,7 +59,7 @@ public class CityTalkDataHolder : MonoBehaviour {
 	
 	public int GetPeopleAvatar(JsonData people) {
 		// A missing "avata" field gives 0.
-		if(!people.Contains("avata"))
+		if(!people.ContainsKey("avata"))
 			return 0;
 		return (int)people["avata"];
 	}
@@ -71,7 +71,7 @@ public class CityTalkDataHolder : MonoBehaviour {
 		for(int i = 0, size = dialogueData.Count; i < size; i++) {
 			JsonData dialogue = dialogueData[i];
 			
-			if(!dialogue.Contains("lv")) continue;
+			if(!dialogue.ContainsKey("lv")) continue;
 			int lvValue = (int)dialogue["lv"];
 			if(targetLv != lvValue) continue;
 			

@@ -189,7 +189,7 @@ public class DranenexUser
         {
             Debug.Log("///////rcv sp user data: " + data.ToString());
 
-            if (!spUsersJson.isArray())
+            if (!spUsersJson.IsArray)
             {
                 string json = spUsersJson.ToJson();
                 if (json.StartsWith("\"") || json.StartsWith("'"))
@@ -204,8 +204,8 @@ public class DranenexUser
                 spUsersJson = JsonMapper.ToObject(json);
             }
 
-            Debug.Log("spUsers IsArray " + spUsersJson.isArray());
-            if (spUsersJson.isArray())
+            Debug.Log("spUsers IsArray " + spUsersJson.IsArray);
+            if (spUsersJson.IsArray)
             {
                 spUsers = new List<DranenexSPUser>();
                 for (int i = 0; i < spUsersJson.Count; i++)

@@ -175,7 +175,7 @@ public class GeneralEquipmentPanelCtrl : MonoBehaviour
     }
 
     // 更新包裹道具位置请求
-    public void SendUpdateBagItemSlot(BagItem[] itemList)
+    public void SendUpdateBagItemSlot(params BagItem[] itemList)
     {
         UJObject param = UJObject.NewInstance();
         UJArray arr = UJArray.NewInstance();

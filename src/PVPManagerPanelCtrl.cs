@@ -412,7 +412,7 @@ public class PVPManagerPanelCtrl : AbstractBasePanelCtrl
 								// Only the first item with a matching CityId is selected.
 								if(imageComp.Data.CityId == playerDetailData.CityId)
 								{
-									imageComp.SetSelect(true);
+									imageComp.SetSelect(true, true);
 									break;
 								}
 							}

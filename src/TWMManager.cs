@@ -156,7 +156,7 @@ public class TWMUser
 				u.id = (string)item["id"];
 				u.bindId = (string)item["bid"];
 				u.uuid = (string)item["uuid"];
-                if (!item.Contains("seckey") || !Util.MD5Hex( string.Format(keyFormat, u.id, u.bindId, u.uuid)).Equals( (string)item["seckey"] ))
+                if (!item.ContainsKey("seckey") || !Util.MD5Hex( string.Format(keyFormat, u.id, u.bindId, u.uuid)).Equals( (string)item["seckey"] ))
                 {
                     File.Delete(filePath);
                     Debug.Log("invalid seckey, delete it " + filePath);

@@ -20,7 +20,7 @@ public class TestMD5 : MonoBehaviour
 
 		if (!string.IsNullOrEmpty(datas.ToString())){
 
-			if(!datas.isArray()){
+			if(!datas.IsArray){
 
 				string json = datas.ToJson();
 				
@@ -41,9 +41,9 @@ public class TestMD5 : MonoBehaviour
 
 			}
 
-			Debug.Log("spUsers IsArray " + datas.isArray());
+			Debug.Log("spUsers IsArray " + datas.IsArray);
 
-			if(datas.isArray()){
+			if(datas.IsArray){
 
 				foreach (JsonData item in datas) {
 					// Explicit casts throw if spUserType is not an int or the other fields are not

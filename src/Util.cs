@@ -207,7 +207,7 @@ public static class Util {
 	}
 
 	/// <summary>Puts child under parent at the parent's origin, unrotated and unscaled.</summary>
-	public static void AsChild(Transform child, Transform parent) {
+	public static void AsChild(this Transform child, Transform parent) {
 		child.parent = parent;
 		child.localPosition = Vector3.zero;
 		child.localRotation = Quaternion.identity;

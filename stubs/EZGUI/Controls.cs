@@ -345,7 +345,7 @@ public class UIStateToggleBtn : AutoSpriteControlBase
 		SetToggleState(stateName, false);
 	}
 
-	public void SetState(int s)
+	public new void SetState(int s)
 	{
 		SetToggleState(s, true);
 	}

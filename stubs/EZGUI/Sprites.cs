@@ -142,6 +142,12 @@ public class AutoSpriteBase : SpriteBase
 		curAnim.SetCurrentFrame(0);
 	}
 
+	/// <summary>Shows the control state whose animation stands at that index.</summary>
+	public void SetState(int index)
+	{
+		PlayAnim(index);
+	}
+
 	public void PlayAnim(string name)
 	{
 		if (animations != null)

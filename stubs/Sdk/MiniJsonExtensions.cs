@@ -1,10 +1,14 @@
-// Stand-in for the MiniJSON plug-in's MiniJsonExtensions (JSON text to ArrayList / Hashtable, as the
-// channel SDK wrappers read their callbacks), written on System.Text.Json. Numbers come out as
-// double, as MiniJSON gives them; invalid JSON gives null.
+// Stand-in for the MiniJSON plug-in's MiniJsonExtensions (JSON text to ArrayList / Hashtable, and a
+// string dictionary to JSON text, as the channel SDK wrappers use them), written on System.Text.Json.
+// Numbers come out as double, as MiniJSON gives them; invalid JSON gives null.
 using System.Collections;
 using System.Text.Json;
 
 public static class MiniJsonExtensions {
+	public static string toJson(this System.Collections.Generic.Dictionary<string, string> obj){
+		return JsonSerializer.Serialize(obj);
+	}
+
 	public static ArrayList arrayListFromJson(this string json){
 		try {
 			using (JsonDocument doc = JsonDocument.Parse(json)) {
