@@ -1,0 +1,270 @@
+// Stand-in for the Unity engine: the built-in components (camera, colliders, renderers, animation,
+// audio, particles, navigation, GUI texture). Nothing is drawn, simulated or heard: they are plain
+// objects that hold the values set on them.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public partial class Camera : Behaviour
+	{
+		public float orthographicSize { get; set; } = 5f;
+		public bool orthographic { get; set; }
+		public float fieldOfView { get; set; } = 60f;
+		public float nearClipPlane { get; set; } = 0.3f;
+		public float farClipPlane { get; set; } = 1000f;
+		public float depth { get; set; }
+		public int cullingMask { get; set; } = -1;
+		public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
+		public int pixelWidth { get { return Screen.width; } }
+		public int pixelHeight { get { return Screen.height; } }
+
+		public static Camera main { get { return GameObject.FindGameObjectWithTag("MainCamera") is GameObject go ? go.GetComponent<Camera>() : null; } }
+		public static Camera mainCamera { get { return main; } }
+		public static Camera[] allCameras
+		{
+			get
+			{
+				List<Camera> list = new List<Camera>();
+				foreach (Object o in FindObjectsOfType(typeof(Camera))) if (((Camera)o).enabled) list.Add((Camera)o);
+				return list.ToArray();
+			}
+		}
+
+		// A plain orthographic mapping: the camera looks down its forward axis, orthographicSize world
+		// units fill half the screen height.
+		float PixelsPerUnit { get { return Screen.height / (2f * (orthographicSize == 0f ? 1f : orthographicSize)); } }
+		public Vector3 WorldToScreenPoint(Vector3 position)
+		{
+			Vector3 l = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+			return new Vector3(l.x * PixelsPerUnit + Screen.width / 2f, l.y * PixelsPerUnit + Screen.height / 2f, l.z);
+		}
+		public Vector3 ScreenToWorldPoint(Vector3 position)
+		{
+			Vector3 l = new Vector3((position.x - Screen.width / 2f) / PixelsPerUnit, (position.y - Screen.height / 2f) / PixelsPerUnit, position.z);
+			return transform.position + transform.rotation * l;
+		}
+		public Ray ScreenPointToRay(Vector3 position)
+		{
+			return new Ray(ScreenToWorldPoint(new Vector3(position.x, position.y, 0f)), transform.forward);
+		}
+	}
+
+	public partial class Collider : Component
+	{
+		public bool enabled { get; set; } = true;
+		public bool isTrigger { get; set; }
+	}
+
+	public partial class BoxCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public Vector3 size { get; set; } = Vector3.one;
+	}
+
+	public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+
+	public partial class CharacterController : Collider
+	{
+		public Vector3 velocity { get; private set; }
+		public bool isGrounded { get { return true; } }
+		public float radius { get; set; } = 0.5f;
+		public float height { get; set; } = 2f;
+		public Vector3 center { get; set; }
+		// No physics: the move is made in full.
+		public CollisionFlags Move(Vector3 motion)
+		{
+			transform.position += motion;
+			velocity = motion / Time.deltaTime;
+			return CollisionFlags.None;
+		}
+		public bool SimpleMove(Vector3 speed) { Move(speed * Time.deltaTime); return true; }
+	}
+
+	public partial class ControllerColliderHit
+	{
+		public CharacterController controller { get; internal set; }
+		public Collider collider { get; internal set; }
+		public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
+		public Transform transform { get { return collider != null ? collider.transform : null; } }
+		public Vector3 point { get; internal set; }
+		public Vector3 normal { get; internal set; }
+		public Vector3 moveDirection { get; internal set; }
+		public float moveLength { get; internal set; }
+	}
+
+	public partial class Renderer : Component
+	{
+		Material[] m_Materials = { new Material() };
+		[System.NonSerialized] bool m_Own;
+		public bool enabled { get; set; } = true;
+		public bool castShadows { get; set; }
+		public bool receiveShadows { get; set; }
+		// Like Unity, material/materials give this renderer its own copies; sharedMaterial does not.
+		public Material sharedMaterial { get { return m_Materials.Length > 0 ? m_Materials[0] : null; } set { m_Materials = new[] { value }; } }
+		public Material[] sharedMaterials { get { return (Material[])m_Materials.Clone(); } set { m_Materials = (Material[])value.Clone(); } }
+		public Material material
+		{
+			get { return materials.Length > 0 ? m_Materials[0] : null; }
+			set { m_Materials = new[] { value }; m_Own = true; }
+		}
+		public Material[] materials
+		{
+			get
+			{
+				if (!m_Own)
+				{
+					m_Own = true;
+					for (int i = 0; i < m_Materials.Length; i++) if (m_Materials[i] != null) m_Materials[i] = new Material(m_Materials[i]);
+				}
+				return m_Materials;
+			}
+			set { m_Materials = (Material[])value.Clone(); m_Own = true; }
+		}
+	}
+
+	public partial class MeshRenderer : Renderer { }
+
+	public partial class LineRenderer : Renderer
+	{
+		readonly List<Vector3> m_Positions = new List<Vector3>();
+		public int positionCount { get { return m_Positions.Count; } }
+		public void SetVertexCount(int count)
+		{
+			while (m_Positions.Count < count) m_Positions.Add(Vector3.zero);
+			if (m_Positions.Count > count) m_Positions.RemoveRange(count, m_Positions.Count - count);
+		}
+		public void SetPosition(int index, Vector3 position) { m_Positions[index] = position; }
+		public Vector3 GetPosition(int index) { return m_Positions[index]; }
+		public void SetWidth(float start, float end) { }
+		public void SetColors(Color start, Color end) { }
+	}
+
+	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
+	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
+
+	public partial class AnimationClip : Object
+	{
+		public float length { get; set; } = 1f;
+		public WrapMode wrapMode { get; set; }
+	}
+
+	public partial class AnimationState
+	{
+		public string name { get; internal set; }
+		public AnimationClip clip { get; internal set; }
+		public bool enabled { get; set; }
+		public int layer { get; set; }
+		public float speed { get; set; } = 1f;
+		public float time { get; set; }
+		public float normalizedTime { get; set; }
+		public float weight { get; set; }
+		public float length { get { return clip.length; } }
+		public WrapMode wrapMode { get; set; }
+	}
+
+	// Animation holds the states asked for and which one plays; no time passes inside it.
+	public partial class Animation : Behaviour, IEnumerable
+	{
+		readonly Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
+		string m_Playing;
+		public WrapMode wrapMode { get; set; }
+		public bool playAutomatically { get; set; } = true;
+		public AnimationClip clip { get; set; }
+		public bool isPlaying { get { return m_Playing != null; } }
+
+		public AnimationState this[string name]
+		{
+			get
+			{
+				if (!m_States.TryGetValue(name, out AnimationState s))
+					m_States[name] = s = new AnimationState { name = name, clip = new AnimationClip { name = name }, wrapMode = wrapMode };
+				return s;
+			}
+		}
+		public IEnumerator GetEnumerator() { return new List<AnimationState>(m_States.Values).GetEnumerator(); }
+		public AnimationClip GetClip(string name) { return this[name].clip; }
+		public void AddClip(AnimationClip clip, string newName) { this[newName].clip = clip; }
+		public int GetClipCount() { return m_States.Count; }
+		public bool IsPlaying(string name) { return m_Playing == name; }
+		public bool Play() { return clip != null && Play(clip.name); }
+		public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
+		public bool Play(string animation, PlayMode mode)
+		{
+			AnimationState s = this[animation];
+			s.enabled = true; s.time = 0f; s.weight = 1f;
+			m_Playing = animation;
+			return true;
+		}
+		public void CrossFade(string animation) { Play(animation); }
+		public void CrossFade(string animation, float fadeLength) { Play(animation); }
+		public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
+		public void Stop() { m_Playing = null; foreach (AnimationState s in m_States.Values) s.enabled = false; }
+		public void Stop(string name) { if (m_Playing == name) m_Playing = null; this[name].enabled = false; }
+		public void Sample() { }
+	}
+
+	public partial class AudioSource : Behaviour
+	{
+		public AudioClip clip { get; set; }
+		public float volume { get; set; } = 1f;
+		public float pitch { get; set; } = 1f;
+		public bool loop { get; set; }
+		public bool mute { get; set; }
+		public bool playOnAwake { get; set; } = true;
+		public bool isPlaying { get; private set; }
+		public void Play() { isPlaying = clip != null; }
+		public void Stop() { isPlaying = false; }
+		public void Pause() { isPlaying = false; }
+		public void PlayOneShot(AudioClip clip) { }
+		public void PlayOneShot(AudioClip clip, float volumeScale) { }
+	}
+
+	public partial class ParticleEmitter : Component
+	{
+		public bool enabled { get; set; } = true;
+		public bool emit { get; set; } = true;
+		public float minEmission { get; set; }
+		public float maxEmission { get; set; }
+		public int particleCount { get { return 0; } }
+		public void Emit() { }
+		public void Emit(int count) { }
+		public void ClearParticles() { }
+	}
+
+	public enum ObstacleAvoidanceType
+	{
+		NoObstacleAvoidance = 0, LowQualityObstacleAvoidance = 1, MedQualityObstacleAvoidance = 2,
+		GoodQualityObstacleAvoidance = 3, HighQualityObstacleAvoidance = 4
+	}
+
+	// No navigation mesh: the agent keeps its destination and never moves by itself.
+	public partial class NavMeshAgent : Behaviour
+	{
+		Vector3 m_Destination;
+		bool m_HasPath;
+		public Vector3 destination { get { return m_Destination; } set { SetDestination(value); } }
+		public bool SetDestination(Vector3 target) { m_Destination = target; m_HasPath = true; return true; }
+		public void ResetPath() { m_HasPath = false; }
+		public bool hasPath { get { return m_HasPath; } }
+		public bool pathPending { get { return false; } }
+		public Vector3 desiredVelocity { get { return Vector3.zero; } }
+		public Vector3 velocity { get; set; }
+		public float speed { get; set; } = 3.5f;
+		public float radius { get; set; } = 0.5f;
+		public float stoppingDistance { get; set; }
+		public float remainingDistance { get { return m_HasPath ? Vector3.Distance(transform.position, m_Destination) : 0f; } }
+		public bool updatePosition { get; set; } = true;
+		public bool updateRotation { get; set; } = true;
+		public ObstacleAvoidanceType obstacleAvoidanceType { get; set; } = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
+		public void Stop() { }
+		public void Resume() { }
+	}
+
+	public partial class GUITexture : Behaviour
+	{
+		public Texture texture { get; set; }
+		public Color color { get; set; } = new Color(0.5f, 0.5f, 0.5f, 0.5f);
+		public Rect pixelInset { get; set; }
+	}
+}
