@@ -13,6 +13,8 @@ namespace UnityEngine
 		public float fieldOfView { get; set; } = 60f;
 		public float nearClipPlane { get; set; } = 0.3f;
 		public float farClipPlane { get; set; } = 1000f;
+		public float near { get { return nearClipPlane; } set { nearClipPlane = value; } }
+		public float far { get { return farClipPlane; } set { farClipPlane = value; } }
 		public float depth { get; set; }
 		public int cullingMask { get; set; } = -1;
 		public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
