@@ -182,7 +182,7 @@ namespace UnityEngine
 				if (children && !includeInactive && !g.activeInHierarchy) continue;
 				foreach (Component c in g.m_Components) if (type.IsInstanceOfType(c)) list.Add(c);
 			}
-			if (children && !includeInactive && list.Count == 0 && go.m_Placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
+			if (children && !includeInactive && list.Count == 0 && go.m_Placeholder && Addable(type))
 				list.Add(go.AddComponent(type));
 			return list;
 		}
@@ -191,7 +191,7 @@ namespace UnityEngine
 		internal static Component AddComponent(GameObject go, Type type)
 		{
 			if (type == typeof(Transform)) return go.m_Transform;
-			if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract)
+			if (!Addable(type))
 			{
 				Debug.LogError("AddComponent: " + type + " is not a component type");
 				return null;
@@ -205,6 +205,11 @@ namespace UnityEngine
 			Fill(comp, go);
 			if (!go.m_Asset && comp is MonoBehaviour mb && go.activeInHierarchy && !mb.m_Awoken) Wake(mb);
 			return comp;
+		}
+		// A concrete component type; the bare script/behaviour bases can't be added, as in Unity.
+		internal static bool Addable(Type t)
+		{
+			return typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour);
 		}
 		static Component FirstOf(GameObject go, Type t)
 		{
@@ -293,8 +298,8 @@ namespace UnityEngine
 			if (t == typeof(string)) return "";
 			if (t.IsArray) return t.GetArrayRank() == 1 ? Array.CreateInstance(t.GetElementType(), 0) : null;
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
-			if (t.IsAbstract || t.IsInterface || filling.Contains(t)) return null;
-			if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
+			if (t.IsAbstract || t.IsInterface || filling.Exists(f => t.IsAssignableFrom(f))) return null;
+			if (t == typeof(GameObject) || Addable(t))
 			{
 				GameObject child = new GameObject(name, host.m_Asset);
 				child.m_Placeholder = true;

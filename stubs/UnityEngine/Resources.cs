@@ -40,7 +40,7 @@ namespace UnityEngine
 				go.m_Placeholder = true;
 				return go;
 			}
-			if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
+			if (Player.Addable(type))
 			{
 				GameObject go = new GameObject(name, true);
 				go.m_Placeholder = true;
