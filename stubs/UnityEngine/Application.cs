@@ -26,7 +26,6 @@ namespace UnityEngine
 			}
 		}
 		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
 		public static bool isLoadingLevel { get { return false; } }
 		public static int loadedLevel { get { return s_LoadedLevel; } }
 		public static string loadedLevelName { get { return s_LoadedLevelName; } }
@@ -41,8 +40,6 @@ namespace UnityEngine
 				return dir;
 			}
 		}
-		public static int targetFrameRate { get; set; }
-		public static bool runInBackground { get; set; }
 
 		public static void LoadLevel(int index) { Player.LoadLevel(index); }
 		public static void LoadLevel(string name)
@@ -65,7 +62,6 @@ namespace UnityEngine
 	public static class SystemInfo
 	{
 		public static string deviceModel { get { return "Stand-in (" + Environment.MachineName + ")"; } }
-		public static string deviceName { get { return Environment.MachineName; } }
 		public static string deviceUniqueIdentifier { get { return Environment.MachineName + "-" + Environment.UserName; } }
 		public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
 		public static string processorType { get { return System.Runtime.InteropServices.RuntimeInformation.ProcessArchitecture.ToString(); } }
@@ -85,23 +81,18 @@ namespace UnityEngine
 			Debug.Log("Handheld.PlayFullScreenMovie: " + path);
 			return false;
 		}
-		public static void Vibrate() { }
 	}
 
 	public static partial class Debug
 	{
-		public static void Log(object message) { Console.Out.WriteLine(message); }
+		public static void Log(object message) { Console.Out.WriteLine(message ?? "Null"); }
 		public static void Log(object message, Object context) { Log(message); }
-		public static void LogWarning(object message) { Console.Out.WriteLine("Warning: " + message); }
+		public static void LogWarning(object message) { Console.Out.WriteLine("Warning: " + (message ?? "Null")); }
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
-		public static void LogError(object message) { Console.Out.WriteLine("Error: " + message); }
+		public static void LogError(object message) { Console.Out.WriteLine("Error: " + (message ?? "Null")); }
 		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogException(Exception exception) { LogError(exception); }
 		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-		public static bool isDebugBuild { get { return true; } }
 	}
 }

@@ -9,13 +9,11 @@ namespace UnityEngine
 	public partial class Camera : Behaviour
 	{
 		public float orthographicSize { get; set; } = 5f;
-		public bool orthographic { get; set; }
 		public float fieldOfView { get; set; } = 60f;
 		public float nearClipPlane { get; set; } = 0.3f;
 		public float farClipPlane { get; set; } = 1000f;
 		public float near { get { return nearClipPlane; } set { nearClipPlane = value; } }
 		public float far { get { return farClipPlane; } set { farClipPlane = value; } }
-		public float depth { get; set; }
 		public int cullingMask { get; set; } = -1;
 		public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
 		public int pixelWidth { get { return Screen.width; } }
@@ -69,7 +67,6 @@ namespace UnityEngine
 	public partial class CharacterController : Collider
 	{
 		public Vector3 velocity { get; private set; }
-		public bool isGrounded { get { return true; } }
 		public float radius { get; set; } = 0.5f;
 		public float height { get; set; } = 2f;
 		public Vector3 center { get; set; }
@@ -80,7 +77,6 @@ namespace UnityEngine
 			velocity = motion / Time.deltaTime;
 			return CollisionFlags.None;
 		}
-		public bool SimpleMove(Vector3 speed) { Move(speed * Time.deltaTime); return true; }
 	}
 
 	public partial class ControllerColliderHit
@@ -92,7 +88,6 @@ namespace UnityEngine
 		public Vector3 point { get; internal set; }
 		public Vector3 normal { get; internal set; }
 		public Vector3 moveDirection { get; internal set; }
-		public float moveLength { get; internal set; }
 	}
 
 	public partial class Renderer : Component
@@ -100,11 +95,8 @@ namespace UnityEngine
 		Material[] m_Materials = { new Material() };
 		[System.NonSerialized] bool m_Own;
 		public bool enabled { get; set; } = true;
-		public bool castShadows { get; set; }
-		public bool receiveShadows { get; set; }
 		// Like Unity, material/materials give this renderer its own copies; sharedMaterial does not.
 		public Material sharedMaterial { get { return m_Materials.Length > 0 ? m_Materials[0] : null; } set { m_Materials = new[] { value }; } }
-		public Material[] sharedMaterials { get { return (Material[])m_Materials.Clone(); } set { m_Materials = (Material[])value.Clone(); } }
 		public Material material
 		{
 			get { return materials.Length > 0 ? m_Materials[0] : null; }
@@ -130,16 +122,12 @@ namespace UnityEngine
 	public partial class LineRenderer : Renderer
 	{
 		readonly List<Vector3> m_Positions = new List<Vector3>();
-		public int positionCount { get { return m_Positions.Count; } }
 		public void SetVertexCount(int count)
 		{
 			while (m_Positions.Count < count) m_Positions.Add(Vector3.zero);
 			if (m_Positions.Count > count) m_Positions.RemoveRange(count, m_Positions.Count - count);
 		}
 		public void SetPosition(int index, Vector3 position) { m_Positions[index] = position; }
-		public Vector3 GetPosition(int index) { return m_Positions[index]; }
-		public void SetWidth(float start, float end) { }
-		public void SetColors(Color start, Color end) { }
 	}
 
 	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
@@ -160,8 +148,6 @@ namespace UnityEngine
 		public float speed { get; set; } = 1f;
 		public float time { get; set; }
 		public float normalizedTime { get; set; }
-		public float weight { get; set; }
-		public float length { get { return clip.length; } }
 		public WrapMode wrapMode { get; set; }
 	}
 
@@ -171,9 +157,7 @@ namespace UnityEngine
 		readonly Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
 		string m_Playing;
 		public WrapMode wrapMode { get; set; }
-		public bool playAutomatically { get; set; } = true;
 		public AnimationClip clip { get; set; }
-		public bool isPlaying { get { return m_Playing != null; } }
 
 		public AnimationState this[string name]
 		{
@@ -186,15 +170,12 @@ namespace UnityEngine
 		}
 		public IEnumerator GetEnumerator() { return new List<AnimationState>(m_States.Values).GetEnumerator(); }
 		public AnimationClip GetClip(string name) { return this[name].clip; }
-		public void AddClip(AnimationClip clip, string newName) { this[newName].clip = clip; }
-		public int GetClipCount() { return m_States.Count; }
 		public bool IsPlaying(string name) { return m_Playing == name; }
-		public bool Play() { return clip != null && Play(clip.name); }
 		public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
 		public bool Play(string animation, PlayMode mode)
 		{
 			AnimationState s = this[animation];
-			s.enabled = true; s.time = 0f; s.weight = 1f;
+			s.enabled = true; s.time = 0f;
 			m_Playing = animation;
 			return true;
 		}
@@ -203,23 +184,15 @@ namespace UnityEngine
 		public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
 		public void Stop() { m_Playing = null; foreach (AnimationState s in m_States.Values) s.enabled = false; }
 		public void Stop(string name) { if (m_Playing == name) m_Playing = null; this[name].enabled = false; }
-		public void Sample() { }
 	}
 
 	public partial class AudioSource : Behaviour
 	{
 		public AudioClip clip { get; set; }
-		public float volume { get; set; } = 1f;
-		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
-		public bool mute { get; set; }
-		public bool playOnAwake { get; set; } = true;
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = clip != null; }
 		public void Stop() { isPlaying = false; }
-		public void Pause() { isPlaying = false; }
-		public void PlayOneShot(AudioClip clip) { }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
 	}
@@ -228,12 +201,6 @@ namespace UnityEngine
 	{
 		public bool enabled { get; set; } = true;
 		public bool emit { get; set; } = true;
-		public float minEmission { get; set; }
-		public float maxEmission { get; set; }
-		public int particleCount { get { return 0; } }
-		public void Emit() { }
-		public void Emit(int count) { }
-		public void ClearParticles() { }
 	}
 
 	public enum ObstacleAvoidanceType
@@ -250,25 +217,18 @@ namespace UnityEngine
 		public Vector3 destination { get { return m_Destination; } set { SetDestination(value); } }
 		public bool SetDestination(Vector3 target) { m_Destination = target; m_HasPath = true; return true; }
 		public void ResetPath() { m_HasPath = false; }
-		public bool hasPath { get { return m_HasPath; } }
 		public bool pathPending { get { return false; } }
 		public Vector3 desiredVelocity { get { return Vector3.zero; } }
 		public Vector3 velocity { get; set; }
-		public float speed { get; set; } = 3.5f;
 		public float radius { get; set; } = 0.5f;
-		public float stoppingDistance { get; set; }
-		public float remainingDistance { get { return m_HasPath ? Vector3.Distance(transform.position, m_Destination) : 0f; } }
 		public bool updatePosition { get; set; } = true;
 		public bool updateRotation { get; set; } = true;
 		public ObstacleAvoidanceType obstacleAvoidanceType { get; set; } = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
-		public void Stop() { }
-		public void Resume() { }
 	}
 
 	public partial class GUITexture : Behaviour
 	{
 		public Texture texture { get; set; }
-		public Color color { get; set; } = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 		public Rect pixelInset { get; set; }
 	}
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
 		internal bool m_Destroyed;
 
 		public virtual string name { get { return m_Name; } set { m_Name = value ?? ""; } }
-		public int GetInstanceID() { return m_Id; }
 		public override int GetHashCode() { return m_Id; }
 		public override bool Equals(object other) { return Compare(this, other as Object) && (other == null || other is Object); }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
@@ -40,7 +39,6 @@ namespace UnityEngine
 		}
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { if (obj != null) Player.ScheduleDestroy(obj, t); }
-		public static void DestroyImmediate(Object obj) { if (obj != null) Player.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
 			Transform t = Player.TransformOf(target);

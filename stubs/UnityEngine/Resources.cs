@@ -25,7 +25,6 @@ namespace UnityEngine
 			return asset;
 		}
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-		public static void UnloadUnusedAssets() { }
 
 		static Object Make(string path, Type type)
 		{
@@ -102,24 +101,18 @@ namespace UnityEngine
 				return enc.GetString(m_Bytes, skip, m_Bytes.Length - skip);
 			}
 		}
-		public override string ToString() { return text; }
 	}
 
 	public partial class Texture : Object
 	{
 		public virtual int width { get; set; } = 64;
 		public virtual int height { get; set; } = 64;
-		public TextureWrapMode wrapMode { get; set; }
 	}
 
-	public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
 
 	public partial class Texture2D : Texture
 	{
 		public Texture2D() { }
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-		public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
-		public void Apply() { }
 	}
 
 	public partial class Material : Object
@@ -137,18 +130,12 @@ namespace UnityEngine
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 		public Color GetColor(string propertyName) { return m_Colors.TryGetValue(propertyName, out Color c) ? c : Color.white; }
 		public void SetColor(string propertyName, Color color) { m_Colors[propertyName] = color; }
-		public Texture GetTexture(string propertyName) { return m_Textures.TryGetValue(propertyName, out Texture t) ? t : null; }
-		public void SetTexture(string propertyName, Texture texture) { m_Textures[propertyName] = texture; }
+		Texture GetTexture(string propertyName) { return m_Textures.TryGetValue(propertyName, out Texture t) ? t : null; }
+		void SetTexture(string propertyName, Texture texture) { m_Textures[propertyName] = texture; }
 	}
 
 	public partial class AudioClip : Object
 	{
 		public float length { get { return 0f; } }
-	}
-
-	public partial class ScriptableObject : Object
-	{
-		public static ScriptableObject CreateInstance(Type type) { return (ScriptableObject)Activator.CreateInstance(type, true); }
-		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
 	}
 }

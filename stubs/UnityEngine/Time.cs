@@ -10,7 +10,6 @@ namespace UnityEngine
 		public static float time { get { return (float)s_Time; } }
 		public static float fixedTime { get { return (float)s_Time; } }
 		public static float deltaTime { get { return Player.Step * timeScale; } }
-		public static float fixedDeltaTime { get { return Player.Step; } }
 		public static float realtimeSinceStartup { get { return (float)s_RealTime; } }
 		public static float timeSinceLevelLoad { get { return (float)(s_Time - s_LevelLoadTime); } }
 		public static int frameCount { get { return s_FrameCount; } }
@@ -20,9 +19,6 @@ namespace UnityEngine
 	{
 		public static int width { get; set; } = 960;
 		public static int height { get; set; } = 640;
-		public static float dpi { get { return 160f; } }
-		public static bool fullScreen { get; set; } = true;
-		public static int sleepTimeout { get; set; }
 	}
 
 	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
@@ -31,9 +27,6 @@ namespace UnityEngine
 	{
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -53,40 +46,25 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get { return Vector3.zero; } }
 		public static bool GetKey(KeyCode key) { return false; }
 		public static bool GetKeyDown(KeyCode key) { return false; }
-		public static bool GetKeyUp(KeyCode key) { return false; }
-		public static bool GetMouseButton(int button) { return false; }
 		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetMouseButtonUp(int button) { return false; }
 		public static float GetAxis(string axisName) { return 0f; }
 	}
 
 	public partial struct RaycastHit
 	{
 		public Vector3 point { get; set; }
-		public Vector3 normal { get; set; }
-		public float distance { get; set; }
 		public Collider collider { get; set; }
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 
 	public static class Physics
 	{
-		public const int DefaultRaycastLayers = -5;
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = default(RaycastHit); return false; }
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { hitInfo = default(RaycastHit); return false; }
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask) { hitInfo = default(RaycastHit); return false; }
-		public static bool Raycast(Ray ray, float distance) { return false; }
-		public static bool Raycast(Ray ray, float distance, int layerMask) { return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction) { return false; }
 		public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) { return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { hitInfo = default(RaycastHit); return false; }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance) { hitInfo = default(RaycastHit); return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask) { hitInfo = default(RaycastHit); return false; }
-		public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask) { return new RaycastHit[0]; }
-		public static Collider[] OverlapSphere(Vector3 position, float radius) { return new Collider[0]; }
 		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask) { return new Collider[0]; }
 		public static void IgnoreCollision(Collider collider1, Collider collider2) { }
-		public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore) { }
 	}
 }
