@@ -64,4 +64,6 @@ namespace UnityEngine
 			return (Object[])arr;
 		}
 	}
+
+	public partial class ScriptableObject : Object { }
 }
