@@ -172,6 +172,7 @@ namespace UnityEngine
 		public IEnumerator GetEnumerator() { return new List<AnimationState>(m_States.Values).GetEnumerator(); }
 		public AnimationClip GetClip(string name) { return this[name].clip; }
 		public bool IsPlaying(string name) { return m_Playing == name; }
+		public bool Play() { return clip != null && Play(clip.name); }
 		public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
 		public bool Play(string animation, PlayMode mode)
 		{
