@@ -100,8 +100,10 @@ namespace UnityEngine
 				}
 				coroutines.RemoveAll(c => c.m_Done);
 				RunEach(Behaviours(), "LateUpdate");
-				foreach (KeyValuePair<Object, double> d in destroys.ToArray())
-					if (d.Value <= Time.s_Time + 1e-4) { destroys.Remove(d); DestroyNow(d.Key); }
+				double now = Time.s_Time + 1e-4;
+				List<KeyValuePair<Object, double>> due = destroys.FindAll(d => d.Value <= now);
+				destroys.RemoveAll(d => d.Value <= now);
+				foreach (KeyValuePair<Object, double> d in due) DestroyNow(d.Key);
 			}
 			finally { inFrame = false; }
 			if (pendingLevel >= 0) { int level = pendingLevel; pendingLevel = -1; DoLoad(level); }
