@@ -86,7 +86,8 @@ namespace UnityEngine
 		public Component GetComponentInChildren(Type type)
 		{
 			List<Component> all = Player.Collect(this, type, true, false);
-			return all.Count > 0 ? all[0] : null;
+			if (all.Count > 0) return all[0];
+			return m_Placeholder && Player.Addable(type) ? AddComponent(type) : null;
 		}
 		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
 		public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }

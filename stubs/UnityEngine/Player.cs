@@ -184,8 +184,6 @@ namespace UnityEngine
 				if (children && !includeInactive && !g.activeInHierarchy) continue;
 				foreach (Component c in g.m_Components) if (type.IsInstanceOfType(c)) list.Add(c);
 			}
-			if (children && !includeInactive && list.Count == 0 && go.m_Placeholder && Addable(type))
-				list.Add(go.AddComponent(type));
 			return list;
 		}
 
