@@ -13,7 +13,7 @@ using System.Reflection;
 [assembly: System.Reflection.AssemblyCompanyAttribute("Sdk")]
 [assembly: System.Reflection.AssemblyConfigurationAttribute("Debug")]
 [assembly: System.Reflection.AssemblyFileVersionAttribute("1.0.0.0")]
-[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+6144bef2c58dcb9d0a101a6a46d03b2b82aa9351")]
+[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+5312498cc883123513ac209e029fb1200a075f60")]
 [assembly: System.Reflection.AssemblyProductAttribute("Sdk")]
 [assembly: System.Reflection.AssemblyTitleAttribute("Sdk")]
 [assembly: System.Reflection.AssemblyVersionAttribute("1.0.0.0")]
