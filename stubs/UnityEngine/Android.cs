@@ -20,9 +20,7 @@ namespace UnityEngine
 		public void CallStatic(string methodName, params object[] args) { Log(methodName, args); }
 		public T CallStatic<T>(string methodName, params object[] args) { Log(methodName, args); return default(T); }
 		public T Get<T>(string fieldName) { Log(fieldName, null); return default(T); }
-		public T GetStatic<T>(string fieldName) { Log(fieldName, null); return default(T); }
 		public void Set<T>(string fieldName, T val) { Log(fieldName, new object[] { val }); }
-		public void SetStatic<T>(string fieldName, T val) { Log(fieldName, new object[] { val }); }
 		public virtual void Dispose() { }
 	}
 

@@ -56,6 +56,5 @@ namespace UnityEngine
 		internal bool m_Done;
 		public bool isDone { get { return m_Done; } }
 		public float progress { get { return m_Done ? 1f : 0f; } }
-		public bool allowSceneActivation { get; set; } = true;
 	}
 }

@@ -27,12 +27,6 @@ namespace UnityEngine
 				m_LocalScale = new Vector3(Div(s.x, ps.x), Div(s.y, ps.y), Div(s.z, ps.z));
 			}
 		}
-		public void SetParent(Transform p) { SetParent(p, true); }
-		public void SetParent(Transform p, bool worldPositionStays)
-		{
-			if (worldPositionStays) parent = p;
-			else SetParentRaw(p);
-		}
 		static float Div(float a, float b) { return b == 0f ? a : a / b; }
 		internal void SetParentRaw(Transform value)
 		{

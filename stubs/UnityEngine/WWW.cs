@@ -21,7 +21,6 @@ namespace UnityEngine
 		volatile bool m_Done;
 		byte[] m_Bytes = new byte[0];
 		string m_Error;
-		Dictionary<string, string> m_Headers = new Dictionary<string, string>();
 
 		public WWW(string url) { m_Url = url; Begin(null, null); }
 		public WWW(string url, WWWForm form) { m_Url = url; Begin(form.data, form.headers); }
@@ -41,7 +40,6 @@ namespace UnityEngine
 		public string error { get { return m_Done ? m_Error : null; } }
 		public byte[] bytes { get { return m_Done ? m_Bytes : new byte[0]; } }
 		public string text { get { return m_Done ? Encoding.UTF8.GetString(m_Bytes) : ""; } }
-		public Dictionary<string, string> responseHeaders { get { return m_Done ? m_Headers : new Dictionary<string, string>(); } }
 		public Texture2D texture { get { return new Texture2D(); } }
 		public void Dispose() { }
 
@@ -74,11 +72,6 @@ namespace UnityEngine
 					using (HttpResponseMessage resp = await client.SendAsync(req).ConfigureAwait(false))
 					{
 						m_Bytes = await resp.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-						Dictionary<string, string> hs = new Dictionary<string, string>();
-						foreach (var h in resp.Headers) hs[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-						foreach (var h in resp.Content.Headers) hs[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-						hs["STATUS"] = "HTTP/1.1 " + (int)resp.StatusCode + " " + resp.ReasonPhrase;
-						m_Headers = hs;
 						if (!resp.IsSuccessStatusCode) m_Error = (int)resp.StatusCode + " " + resp.ReasonPhrase;
 					}
 				}
@@ -96,7 +89,6 @@ namespace UnityEngine
 		}
 
 		public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? "").Replace("%20", "+"); }
-		public static string UnEscapeURL(string s) { return Uri.UnescapeDataString((s ?? "").Replace("+", " ")); }
 	}
 
 	public sealed class WWWForm
