@@ -217,10 +217,9 @@ namespace UnityEngine
 	public partial class NavMeshAgent : Behaviour
 	{
 		Vector3 m_Destination;
-		bool m_HasPath;
 		public Vector3 destination { get { return m_Destination; } set { SetDestination(value); } }
-		public bool SetDestination(Vector3 target) { m_Destination = target; m_HasPath = true; return true; }
-		public void ResetPath() { m_HasPath = false; }
+		public bool SetDestination(Vector3 target) { m_Destination = target; return true; }
+		public void ResetPath() { m_Destination = transform.position; }
 		public bool pathPending { get { return false; } }
 		public Vector3 desiredVelocity { get { return Vector3.zero; } }
 		public Vector3 velocity { get; set; }
