@@ -3,7 +3,7 @@
 using System;
 using UnityEngine;
 
-public static class SceneTable {
+public static partial class SceneTable {
 	public static void Build(int index) {
 		switch (index) {
 		case 0:
