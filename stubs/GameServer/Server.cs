@@ -1,6 +1,7 @@
 // Stand-in for the game server: HttpListener on 127.0.0.1. A game request is a POST of the JSON
 // {c: command, p: payload, jid: session id}; the reply is {c, p, jid, rdurl}. The account SSO calls are
-// GETs under accountSSO/ with query parameters, answered with JSON.
+// GETs under accountSSO/ with query parameters, answered with JSON. A game server is a path under the
+// root (s1/, s2/...); the reply's rdurl is the URL the request reached.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -20,6 +21,7 @@ namespace GameServerStandIn {
 			Url = "http://127.0.0.1:" + port + "/";
 			State = new State(Url);
 			listener.Prefixes.Add(Url);
+			LoginCommands();
 		}
 
 		public static Server Start(int port) {
@@ -80,12 +82,13 @@ namespace GameServerStandIn {
 			JsonData p = request.ContainsKey("p") && request["p"] != null ? request["p"] : new JsonData();
 			string jid = request.ContainsKey("jid") && request["jid"] != null ? request["jid"].ToString() : "";
 			Session session = State.SessionOf(jid);
+			session.Server = State.ServerOf(path);
 			JsonData payload = Command(cmd, p, session);
 			JsonData reply = new JsonData();
 			reply["c"] = cmd;
 			reply["p"] = payload;
 			reply["jid"] = session.Id;
-			reply["rdurl"] = Url;
+			reply["rdurl"] = Url + path.TrimStart('/');
 			return reply.ToJson();
 		}
 
