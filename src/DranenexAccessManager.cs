@@ -169,6 +169,8 @@ public class WSAccMgr : MonoBehaviour
 	#region protocol API
 	public void Init()
 	{
+		SSOPath = ScopeHolder.globalAttr.GetValueOrDefault("sso_path", SSOPath);
+		URL_MY_Seivice = ScopeHolder.globalAttr.GetValueOrDefault("service_url", URL_MY_Seivice);
 		//基于EAS平台
 		macAddr = (string)ScopeHolder.attr["macaddr"];
 		androidSDCardPath = (string)ScopeHolder.attr["android_sdcard_path"];

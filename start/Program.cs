@@ -1,5 +1,6 @@
 // The start: does the host's part, as Unity's player would. It builds scene 0 from the scene table,
-// runs frames, and reads typed lines on standard input as the stand-in for the touch screen.
+// runs frames, and reads typed lines on standard input as the stand-in for the touch screen. A command
+// that fails prints its exception and the console goes on.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -9,6 +10,7 @@ using UnityEngine;
 public static class Program {
 	public static int Main(string[] args) {
 		Boot();
+		Wait(1f);
 		string line;
 		while ((line = Console.ReadLine()) != null) {
 			if (!Execute(line)) {
@@ -18,15 +20,24 @@ public static class Program {
 		return 0;
 	}
 
-	/// <summary>Builds scene 0 as Unity's player loads the first scene, then runs its first frame.</summary>
+	/// <summary>Builds scene 0 as Unity's player loads the first scene (Awake has run, no frame yet).</summary>
 	public static void Boot() {
 		Player.SceneBuilder = SceneTable.Build;
 		Application.LoadLevel(0);
-		Player.Frame();
 	}
 
 	/// <summary>Runs one console command; false on quit.</summary>
 	public static bool Execute(string line) {
+		try {
+			return Run(line);
+		} catch (Exception e) {
+			Console.WriteLine("command failed: " + e);
+			return true;
+		}
+	}
+
+	/// <summary>A touch lands within a frame: tap and type run one frame after the press.</summary>
+	static bool Run(string line) {
 		string[] parts = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
 		if (parts.Length == 0) {
 			return true;
@@ -34,10 +45,12 @@ public static class Program {
 		switch (parts[0]) {
 		case "tap":
 			Report(parts, EZTouch.Tap(FindPath(Arg(parts, 1))));
+			Player.Frame();
 			break;
 		case "type":
 			string text = parts.Length > 2 ? parts[2] : "";
 			Report(parts, EZTouch.Type(FindPath(Arg(parts, 1)), text));
+			Player.Frame();
 			break;
 		case "wait":
 			Wait(float.Parse(Arg(parts, 1) ?? "1", CultureInfo.InvariantCulture));
@@ -78,7 +91,10 @@ public static class Program {
 		if (!t.gameObject.activeInHierarchy) {
 			return;
 		}
-		string text = EZTouch.TextOf(t.gameObject);
+		// As EZTouch.TextOf, but by GetComponents: GetComponent on a placeholder would add the component.
+		AutoSpriteControlBase[] controls = t.gameObject.GetComponents<AutoSpriteControlBase>();
+		SpriteText[] texts = t.gameObject.GetComponents<SpriteText>();
+		string text = controls.Length > 0 ? controls[0].Text : texts.Length > 0 ? texts[0].Text : null;
 		lines.Add(string.IsNullOrEmpty(text) ? path : path + " = " + text);
 		for (int i = 0; i < t.childCount; i++) {
 			Transform child = t.GetChild(i);

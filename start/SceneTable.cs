@@ -1,5 +1,7 @@
 // The start's scene table: for each scene index that the game loads, the root objects and the game's
 // controllers on them, in the plainest form (the scenes themselves are engine data and not written).
+// Scene 0 holds the managers that outlive scene loads and the login gate; scene 1 is the login gate
+// again, as the account panel reloads it, with only the objects that a load destroys.
 using System;
 using UnityEngine;
 
@@ -8,8 +10,98 @@ public static partial class SceneTable {
 		switch (index) {
 		case 0:
 			Root("SelveLixManager", typeof(SelveLixManager));
+			Root("DetectGlobalArgs", typeof(DetectGlobalArgs));
+			Root("WSAccMgr", typeof(WSAccMgr));
+			AccountPanel();
+			Panel("LevelLoadCtrl", typeof(LevelLoadCtrl));
+			Root("GateManager4Dranenex", typeof(GateManager4Dranenex));
+			LoginGate();
+			break;
+		case 1:
+			LoginGate();
+			break;
+		default:
+			City(index);
 			break;
 		}
+	}
+
+	/// <summary>The city scenes (2, 3), in SceneTable.City.cs.</summary>
+	static partial void City(int index);
+
+	/// <summary>The login gate's own objects; GateManager starts the gate entry on its first frame.</summary>
+	static void LoginGate() {
+		Panel("TipBoxCtrl", typeof(TipBoxCtrl));
+		Panel("ConfirmBoxCtrl", typeof(ConfirmBoxCtrl));
+		Root("SendBindEmail", typeof(SendBindEmail));
+		Root("GateManager", typeof(GateManager));
+	}
+
+	/// <summary>
+	/// WSAccountPanel with its panel manager; its UIs are the children named after its fields (each a
+	/// UIPanel, dismissed until brought in), and the account item WSAccInfoUI, which the game lists in
+	/// the city's gov info panel, shown here as a child "accInfoUI" (see AccountItem).
+	/// </summary>
+	static void AccountPanel() {
+		GameObject go = new GameObject("WSAccountPanel");
+		go.SetActive(false);
+		go.AddComponent<UIPanelManager>();
+		WSAccountPanel panel = go.AddComponent<WSAccountPanel>();
+		Toggle(panel.loginUI.rememberPwd);
+		Toggle(panel.switchAccUI.rememberPwd);
+		foreach (Component ui in new Component[] { panel.loginUI, panel.registerUI, panel.modifyPwdUI, panel.switchAccUI, panel.tempAccTipUI }) {
+			ui.gameObject.AddComponent<UIPanel>();
+			ui.gameObject.SetActive(false);
+		}
+		GameObject info = new GameObject("accInfoUI");
+		info.transform.parent = go.transform;
+		info.AddComponent<WSAccInfoUI>();
+		info.AddComponent<AccountItem>();
+		go.SetActive(true);
+	}
+
+	/// <summary>
+	/// Stands in for the gov info panel that lists the account item (CityInfoPanelCtrl.CreateItem calls
+	/// InitItem(this, null)): once the gate has signed the account in, and again after each scene load,
+	/// the item is initialised so that its buttons open the account panel's UIs.
+	/// </summary>
+	class AccountItem : MonoBehaviour {
+		bool shown;
+
+		void OnLevelWasLoaded(int level) {
+			shown = false;
+		}
+
+		void Update() {
+			WSAccMgr accMgr = FindObjectOfType(typeof(WSAccMgr)) as WSAccMgr;
+			if (!shown && accMgr.dranenexUser != null && !string.IsNullOrEmpty(accMgr.dranenexUser._WST)) {
+				shown = true;
+				GetComponent<WSAccInfoUI>().InitItem(null, null);
+			}
+		}
+	}
+
+	/// <summary>The remember-password toggle: state 0 remembers, 1 does not.</summary>
+	static void Toggle(CustomUIToggle toggle) {
+		toggle.stateNames = new[] { "remember", "forget" };
+	}
+
+	/// <summary>
+	/// A panel controller whose EZ GUI panel is its first child "panel" (dismissed until shown), holding
+	/// the controls that the controller's fields name.
+	/// </summary>
+	static void Panel(string name, Type controller) {
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		GameObject panel = new GameObject("panel");
+		panel.transform.parent = go.transform;
+		panel.AddComponent<UIPanel>();
+		go.AddComponent(controller);
+		while (go.transform.childCount > 1) {
+			go.transform.GetChild(1).parent = panel.transform;
+		}
+		panel.SetActive(false);
+		go.SetActive(true);
 	}
 
 	/// <summary>A root object holding the given controllers.</summary>
