@@ -244,7 +244,7 @@ public class DranenexUser
     {
         RegexOptions options = RegexOptions.Multiline | RegexOptions.IgnorePatternWhitespace |
                                          RegexOptions.IgnoreCase;
-        string strRegex = @"^[\@A-Za-z0-9\!\#\$\%\^\&\*\.\~\_]{6,18}$";
+        string strRegex = @"^[\@A-Za-z0-9\!\#\$\%\^\&\*\.\~_]{6,18}$";
         Regex re = new Regex(strRegex, options);
         if (re.IsMatch(pwd))
             return (true);

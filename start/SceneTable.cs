@@ -33,6 +33,7 @@ public static partial class SceneTable {
 	static void LoginGate() {
 		Panel("TipBoxCtrl", typeof(TipBoxCtrl));
 		Panel("ConfirmBoxCtrl", typeof(ConfirmBoxCtrl));
+		Panel("WaitPanelCtrl", typeof(WaitPanelCtrl));
 		Root("SendBindEmail", typeof(SendBindEmail));
 		Root("GateManager", typeof(GateManager));
 	}
