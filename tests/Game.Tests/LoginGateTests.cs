@@ -1,0 +1,75 @@
+// The login gate's jobs as the start runs them: scene 0 from the scene table, typed console lines,
+// against the server stand-in started in-process on a free port.
+using System;
+using GameServerStandIn;
+using UnityEngine;
+using Xunit;
+
+[Collection("engine")]
+public class LoginGateTests {
+	/// <summary>Boots scene 0 with fresh PlayerPrefs and the settings pointed at a new server stand-in.</summary>
+	static Server Boot() {
+		Frames.Fresh();
+		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N"), "prefs.txt"));
+		Server server = Server.Start(ReplyServer.FreePort());
+		Program.Boot();
+		ScopeHolder.globalAttr[ScopeHolder.globalAttr["current_stype"] + ".gateUrl"] = server.Url;
+		ScopeHolder.globalAttr["sso_path"] = server.Url + "accountSSO/";
+		ScopeHolder.globalAttr["service_url"] = server.Url;
+		return server;
+	}
+
+	static void Run(params string[] lines) {
+		foreach (string line in lines) {
+			Assert.True(Program.Execute(line));
+		}
+	}
+
+	static string Text(string path) {
+		return Program.TextOf(Program.FindPath(path));
+	}
+
+	[Fact]
+	public void StartBuildsTheGateRunsTheGateEntryAndShowsTheLoadingPanel() {
+		using (Server server = Boot()) {
+			Assert.Equal("ANDROID_TSTORE", ScopeHolder.globalAttr["current_stype"]);
+			Player.Frame();
+			Assert.Equal("sg_add", ScopeHolder.attr["app_name"]);
+			Assert.NotNull(Program.FindPath("LevelLoadCtrl/panel"));
+			Run("wait 1");
+			WSAccMgr accMgr = UnityEngine.Object.FindObjectOfType(typeof(WSAccMgr)) as WSAccMgr;
+			Assert.Equal("ACC-WS-" + accMgr.dranenexUser._dranenex_id, ScopeHolder.attr["req_auth_key"]);
+			Assert.Equal(I18NManager.Instance.GetProp("dranenex.acc.title.register"), Text("WSAccountPanel/accInfoUI/btn1"));
+		}
+	}
+
+	[Fact]
+	public void LoginChecksTheEmailThenSignsInAndSavesTheUser() {
+		using (Server server = Boot()) {
+			Run("wait 1", "tap WSAccountPanel/accInfoUI/btn2", "wait 1", "type WSAccountPanel/loginUI/email player@", "type WSAccountPanel/loginUI/password secret1", "tap WSAccountPanel/loginUI/btnLogin");
+			Assert.Equal("Account email invalid", Text("TipBoxCtrl/panel/message"));
+			Assert.Equal(-1000, RequestSyncLocker.Instance.locker);
+			Run("tap TipBoxCtrl/panel/okBtn", "type WSAccountPanel/loginUI/email player@example.com", "tap WSAccountPanel/loginUI/btnLogin", "wait 1");
+			Assert.Equal("W100001", PlayerPrefs.GetString("dranenex_id"));
+			Assert.Equal("secret1", PlayerPrefs.GetString("dranenex_wsPassword"));
+		}
+	}
+
+	[Fact]
+	public void RegisterModifyPasswordAndSwitchAccountGoThroughTheServer() {
+		using (Server server = Boot()) {
+			Run("wait 1", "tap WSAccountPanel/accInfoUI/btn1", "type WSAccountPanel/registerUI/email new@example.com",
+				"type WSAccountPanel/registerUI/password pass123", "type WSAccountPanel/registerUI/retypePassword pass123",
+				"tap WSAccountPanel/registerUI/btnRegister", "wait 1");
+			Assert.Equal("Account register OK", Text("TipBoxCtrl/panel/message"));
+			Run("tap TipBoxCtrl/panel/okBtn", "tap WSAccountPanel/accInfoUI/btn1", "type WSAccountPanel/modifyPwdUI/oldPassword pass123",
+				"type WSAccountPanel/modifyPwdUI/newPassword pass456", "type WSAccountPanel/modifyPwdUI/retypePassword pass456",
+				"tap WSAccountPanel/modifyPwdUI/btnModify", "wait 1");
+			Assert.Equal("Account modif pwd OK", Text("TipBoxCtrl/panel/message"));
+			Assert.Equal("pass456", server.State.AccountByEmail("new@example.com").Password);
+			Run("tap TipBoxCtrl/panel/okBtn", "tap WSAccountPanel/accInfoUI/btn2", "wait 1", "type WSAccountPanel/switchAccUI/email player@example.com",
+				"type WSAccountPanel/switchAccUI/password secret1", "tap WSAccountPanel/switchAccUI/btnLogin", "wait 1");
+			Assert.Equal("W100001", PlayerPrefs.GetString("dranenex_id"));
+		}
+	}
+}
