@@ -44,7 +44,7 @@ public static class Program {
 		}
 		switch (parts[0]) {
 		case "tap":
-			Report(parts, EZTouch.Tap(FindPath(Arg(parts, 1))));
+			Report(parts, EZTouch.Tap(FindPath(line.Trim().Substring(4).Trim())));
 			Player.Frame();
 			break;
 		case "type":

@@ -35,6 +35,8 @@ public static partial class SceneTable {
 		Panel("ConfirmBoxCtrl", typeof(ConfirmBoxCtrl));
 		Root("SendBindEmail", typeof(SendBindEmail));
 		Root("GateManager", typeof(GateManager));
+		Panel("WaitPanelCtrl", typeof(WaitPanelCtrl));
+		RegisterPanel();
 	}
 
 	/// <summary>

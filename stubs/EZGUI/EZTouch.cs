@@ -30,12 +30,13 @@ public static class EZTouch
 	{
 		if (target == null)
 			return null;
-		AutoSpriteControlBase control = target.GetComponent<AutoSpriteControlBase>();
-		if (control != null)
-			return control.Text;
-		SpriteText spriteText = target.GetComponent<SpriteText>();
-		if (spriteText != null)
-			return spriteText.Text;
+		// GetComponents, as a placeholder would add the component that GetComponent asks for.
+		AutoSpriteControlBase[] controls = target.GetComponents<AutoSpriteControlBase>();
+		if (controls.Length > 0)
+			return controls[0].Text;
+		SpriteText[] spriteTexts = target.GetComponents<SpriteText>();
+		if (spriteTexts.Length > 0)
+			return spriteTexts[0].Text;
 		return null;
 	}
 

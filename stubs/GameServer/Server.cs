@@ -22,6 +22,8 @@ namespace GameServerStandIn {
 			State = new State(Url);
 			listener.Prefixes.Add(Url);
 			LoginCommands();
+			CityCommands();
+			GovCommands();
 		}
 
 		public static Server Start(int port) {

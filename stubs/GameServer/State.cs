@@ -38,6 +38,21 @@ namespace GameServerStandIn {
 		public long CityId;
 		public int Fame;
 		public int Level = 1;
+		public int Won;
+		public int Gold = 5000;
+		public int Food = 3000;
+		public int Wood = 3000;
+		public int Cash = 100;
+		public readonly List<Building> Buildings = new List<Building>();
+	}
+
+	public class Building {
+		public long Id;
+		public int Bid;
+		public string Name;
+		public int Level = 1;
+		public int Won;
+		public int Func = 1;
 	}
 
 	public partial class State {
@@ -56,7 +71,7 @@ namespace GameServerStandIn {
 			Servers.Add(new GameServer { Id = 1, Name = "Luoyang", ServerState = 1, Url = url + "s1/" });
 			Servers.Add(new GameServer { Id = 2, Name = "Chang'an", ServerState = 2, Url = url + "s2/" });
 			Servers.Add(new GameServer { Id = 3, Name = "Xuchang", ServerState = 3, State = 1, Url = url + "s3/" });
-			AddCommander("ACC-WS-W100001", 1, "CaoCao", 2);
+			AddCommander("ACC-WS-W100001", 1, "CaoCao", 2).Won = 3;
 			TakenNames.Add("LiuBei");
 		}
 
@@ -97,6 +112,9 @@ namespace GameServerStandIn {
 
 		public Commander AddCommander(string lid, int serverId, string name, int avatar) {
 			Commander player = new Commander { Aid = NextId(), Lid = lid, ServerId = serverId, Name = name, Avatar = avatar, CityId = NextId() };
+			player.Buildings.Add(new Building { Id = NextId(), Bid = 1, Name = "Government" });
+			player.Buildings.Add(new Building { Id = NextId(), Bid = 2, Name = "House", Func = 2 });
+			player.Buildings.Add(new Building { Id = NextId(), Bid = 7, Name = "Barracks" });
 			Commanders.Add(player);
 			TakenNames.Add(name);
 			return player;

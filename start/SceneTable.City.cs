@@ -1,0 +1,139 @@
+// The start's scene table, city part: scene 2 (the city: CityManager, its buildings, the government
+// panel with the server list) and scene 3 (the campaign map: PVEMapManager), with the objects the code
+// there finds by name or type. A prefab is an object under the inactive root "prefabs": its copies
+// come to life, the prefab itself does not.
+using System;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+public static partial class SceneTable {
+	static GameObject prefabs;
+
+	static partial void City(int index) {
+		prefabs = new GameObject("prefabs");
+		prefabs.SetActive(false);
+		switch (index) {
+		case 2:
+			CityManager city = (CityManager)Root("CityManager", typeof(CityManager)).GetComponent(typeof(CityManager));
+			GameObject gov = Prefab("gov building", typeof(GovBuildingCtrl), typeof(UIButton3D), typeof(AudioSource));
+			Child(gov.GetComponent<GovBuildingCtrl>().selectPivotPrefab, "xz_1").AddComponent<Renderer>();
+			city.govBuildingPrefab = gov;
+			Root("TimeManager", typeof(TimeManager));
+			Root("PinchCamera", typeof(PinchCamera));
+			Root("SmallGameCountDownPanel", typeof(SmallGameCountDownPanel));
+			Root("CityStyleCtrl", typeof(CityStyleCtrl));
+			Cells("pos", "pos_", 22);
+			Panel("WaitPanelCtrl", typeof(WaitPanelCtrl));
+			TwoButtons();
+			GovPanel();
+			break;
+		case 3:
+			Root("PVEMapManager", typeof(PVEMapManager));
+			Panel("PVEToolbarCtrl", typeof(PVEToolbarCtrl));
+			PVEToolbarCtrl toolbar = (PVEToolbarCtrl)Object.FindObjectOfType(typeof(PVEToolbarCtrl));
+			toolbar.contentPanel = toolbar.transform.GetChild(0).GetComponent<UIPanel>();
+			Root("PinchCamera", typeof(PinchCamera));
+			Panel("WaitPanelCtrl", typeof(WaitPanelCtrl));
+			Cells("pos_all", "pos_", 3);
+			foreach (Transform gate in Cells("up_all", "", 3).transform) {
+				Child(gate.gameObject, "up").AddComponent<Renderer>();
+			}
+			for (int i = 1; i <= 3; i++) {
+				Root("city_" + i, typeof(Renderer));
+			}
+			Child(new GameObject("tx_guild"), "tx_up");
+			Cells("yun_pvemap2", "", 1);
+			break;
+		}
+	}
+
+	/// <summary>
+	/// The commander registration panel of the login gate (scenes 0 and 1), with four avatars, each an
+	/// icon and its radio button in one group.
+	/// </summary>
+	static void RegisterPanel() {
+		Panel("RegisterPanelCtrl", typeof(RegisterPanelCtrl));
+		RegisterPanelCtrl reg = (RegisterPanelCtrl)Object.FindObjectOfType(typeof(RegisterPanelCtrl));
+		GameObject avatars = Child(reg.transform.GetChild(0).gameObject, "avatars");
+		reg.avatars = new SimpleSprite[4];
+		reg.avatarSelectors = new UIRadioBtn[4];
+		for (int i = 0; i < 4; i++) {
+			GameObject avatar = Child(avatars, "avatar " + (i + 1));
+			avatar.AddComponent<Renderer>();
+			reg.avatars[i] = avatar.AddComponent<SimpleSprite>();
+			reg.avatarSelectors[i] = avatar.AddComponent<UIRadioBtn>();
+		}
+	}
+
+	/// <summary>The panel that a pressed building shows: its name, a manage button (left) and upgrade/speed buttons (right).</summary>
+	static void TwoButtons() {
+		GameObject root = new GameObject("CityTwoBtnUICtrl");
+		root.SetActive(false);
+		GameObject panel = Child(root, "panel");
+		panel.AddComponent<UIPanel>();
+		panel.SetActive(false);
+		CityTwoBtnUICtrl ctrl = root.AddComponent<CityTwoBtnUICtrl>();
+		ctrl.leftBtns = new[] { Child(panel, "manage").AddComponent<UIButton>() };
+		ctrl.rightBtns = new[] { Child(panel, "upgrade").AddComponent<UIButton>(), Child(panel, "speed").AddComponent<UIButton>() };
+		root.SetActive(true);
+	}
+
+	/// <summary>
+	/// The government panel (GovManagerPanelCtrl) with its three tabs, named as GetTabIndexByUITab reads
+	/// them: "Info Tab" (CityInfoPanelCtrl), "Slave Tab" (SlaveTabPanelCtrl), "server tab"
+	/// (ServerSelectTabPanelCtrl, whose rows are copies of a prefab with ServerListItemCtrl).
+	/// </summary>
+	static void GovPanel() {
+		GameObject root = new GameObject("GovManagerPanelCtrl");
+		root.SetActive(false);
+		GameObject panel = Child(root, "panel");
+		panel.SetActive(false);
+		GovManagerPanelCtrl gov = root.AddComponent<GovManagerPanelCtrl>();
+		gov.panel = panel.AddComponent<UIPanel>();
+		GameObject tabs = Child(panel, "tabs");
+		Type[] types = { typeof(CityInfoPanelCtrl), typeof(SlaveTabPanelCtrl), typeof(ServerSelectTabPanelCtrl) };
+		string[] names = { "Info Tab", "Slave Tab", "server tab" };
+		gov.allTabCtrls = new AbstractTabPanelCtrl[types.Length];
+		for (int i = 0; i < types.Length; i++) {
+			GameObject content = Child(panel, types[i].Name);
+			UIPanelTab tab = Child(tabs, names[i]).AddComponent<UIPanelTab>();
+			tab.panel = content.AddComponent<UIPanel>();
+			tab.panelManager = null;
+			AbstractTabPanelCtrl ctrl = (AbstractTabPanelCtrl)content.AddComponent(types[i]);
+			ctrl.managerPanelCtrl = gov;
+			ctrl.holdTab = tab;
+			gov.allTabCtrls[i] = ctrl;
+		}
+		CityInfoPanelCtrl info = (CityInfoPanelCtrl)gov.allTabCtrls[0];
+		info.soundCtrls = new[] { Child(info.gameObject, "sound on").AddComponent<SoundItemCompCtrl>(), Child(info.gameObject, "sound off").AddComponent<SoundItemCompCtrl>() };
+		ServerSelectTabPanelCtrl servers = (ServerSelectTabPanelCtrl)gov.allTabCtrls[2];
+		GameObject row = Prefab("server row", typeof(CustomUIListItemContainer), typeof(ServerListItemCtrl));
+		row.GetComponent<ServerListItemCtrl>().btn.SetGroup(2);
+		servers.serverListPrefab = row;
+		root.SetActive(true);
+	}
+
+	/// <summary>A prefab holding the given controllers, kept under the inactive root "prefabs".</summary>
+	static GameObject Prefab(string name, params Type[] controllers) {
+		GameObject go = Child(prefabs, name);
+		foreach (Type type in controllers) {
+			go.AddComponent(type);
+		}
+		return go;
+	}
+
+	static GameObject Child(GameObject parent, string name) {
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		return go;
+	}
+
+	/// <summary>A root object with children named prefix + 1..count, the cells the code places things in.</summary>
+	static GameObject Cells(string name, string prefix, int count) {
+		GameObject root = new GameObject(name);
+		for (int i = 1; i <= count; i++) {
+			Child(root, prefix + i);
+		}
+		return root;
+	}
+}

@@ -1,0 +1,48 @@
+// Stand-in for the game server's city commands that the city scene sends on entry: city info 300,
+// city resources 301, building list 304, device token 108, the chat login 1903 and queue 1905, the
+// upgrading buildings 2400, the battle warnings 826 and the unread count 310. Nobody writes to the
+// stand-in's chat, upgrades or attacks, so those lists are empty.
+using System.Collections.Generic;
+using LitJson;
+
+namespace GameServerStandIn {
+	public partial class Server {
+		void CityCommands() {
+			On(300, (p, s) => {
+				Commander c = CommanderOfCity(p, "id", s);
+				return Obj("state", 1, "id", c.CityId, "name", c.Name, "avata", c.Avatar, "level", c.Level, "title", "Commoner",
+					"area", 1, "distr", 1, "posit", c.CityId % 100, "lord", c.Name, "cstate", 1, "areaname", s.Server.Name, "permsg", "");
+			});
+			On(301, (p, s) => {
+				Commander c = CommanderOfCity(p, "cid", s);
+				return Obj("state", 1, "cityid", c.CityId, "gold", c.Gold, "food", c.Food, "wood", c.Wood, "stone", 0, "iron", 0, "cash", c.Cash,
+					"skpoint", 0, "actpoint", 20, "maxactpoint", 20, "pocap", 100, "focap", 5000, "wocap", 5000, "ircap", 5000, "stcap", 5000,
+					"defcap", 100, "gencap", 5, "genseekcap", 3, "deacap", 1000, "fame", c.Fame, "truce", Obj("state", 1, "finish", 0));
+			});
+			On(304, (p, s) => {
+				Commander c = CommanderOfCity(p, "cid", s);
+				List<JsonData> list = new List<JsonData>();
+				foreach (Building b in c.Buildings) {
+					list.Add(Obj("cbid", b.Id, "bid", b.Bid, "name", b.Name, "level", b.Level, "func", b.Func, "ustate", 1, "uftime", 0, "desc", b.Name));
+				}
+				return Obj("state", 1, "svrtime", Now(), "data", Arr(list));
+			});
+			On(108, (p, s) => Obj("state", 1));
+			On(1903, (p, s) => Obj("state", 1, "jid", s.Id));
+			On(1905, (p, s) => Obj("state", 1, "msgdata", Obj("world", Empty(), "private", Empty(), "league", Empty(), "notice", Empty())));
+			On(2400, (p, s) => Obj("state", 1, "data", Empty()));
+			On(826, (p, s) => Obj("state", 1, "sid", p["sid"], "systime", Now(), "data", Empty()));
+			On(310, (p, s) => Obj("state", 1, "type", p["type"], "unread", 0));
+		}
+
+		static JsonData Empty() {
+			return Arr(new JsonData[0]);
+		}
+
+		/// <summary>The commander of the city named in the request, else the session's.</summary>
+		Commander CommanderOfCity(JsonData p, string key, Session s) {
+			long cid = p.ContainsKey(key) ? long.Parse(p[key].ToString()) : -1;
+			return State.Commanders.Find(c => c.CityId == cid) ?? State.CommanderByAid(s.AccountId);
+		}
+	}
+}
