@@ -91,21 +91,12 @@ public static class Program {
 		if (!t.gameObject.activeInHierarchy) {
 			return;
 		}
-		string text = TextOf(t.gameObject);
+		string text = EZTouch.TextOf(t.gameObject);
 		lines.Add(string.IsNullOrEmpty(text) ? path : path + " = " + text);
 		for (int i = 0; i < t.childCount; i++) {
 			Transform child = t.GetChild(i);
 			Collect(child, path + "/" + child.name, lines);
 		}
-	}
-
-	/// <summary>
-	/// As EZTouch.TextOf, but by GetComponents: GetComponent on a placeholder would add the component.
-	/// </summary>
-	public static string TextOf(GameObject go) {
-		AutoSpriteControlBase[] controls = go.GetComponents<AutoSpriteControlBase>();
-		SpriteText[] texts = go.GetComponents<SpriteText>();
-		return controls.Length > 0 ? controls[0].Text : texts.Length > 0 ? texts[0].Text : null;
 	}
 
 	/// <summary>The active object at a path of names from a root object.</summary>

@@ -36,7 +36,6 @@ public static partial class SceneTable {
 		Panel("WaitPanelCtrl", typeof(WaitPanelCtrl));
 		Root("SendBindEmail", typeof(SendBindEmail));
 		Root("GateManager", typeof(GateManager));
-		Panel("WaitPanelCtrl", typeof(WaitPanelCtrl));
 		RegisterPanel();
 	}
 

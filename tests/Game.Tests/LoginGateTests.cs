@@ -26,7 +26,7 @@ public class LoginGateTests {
 	}
 
 	static string Text(string path) {
-		return Program.TextOf(Program.FindPath(path));
+		return EZTouch.TextOf(Program.FindPath(path));
 	}
 
 	[Fact]
