@@ -7,10 +7,15 @@ using Xunit;
 
 [Collection("engine")]
 public class LoginGateTests {
-	/// <summary>Boots scene 0 with fresh PlayerPrefs and the settings pointed at a new server stand-in.</summary>
+	/// <summary>Boots scene 0 on a new device (empty PlayerPrefs and data folder) and the settings pointed at a new server stand-in.</summary>
 	static Server Boot() {
 		Frames.Fresh();
-		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N"), "prefs.txt"));
+		// A new file path each time, as PlayerPrefs keeps the values of the path it read last.
+		string device = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "login-gate-test");
+		if (System.IO.Directory.Exists(device)) {
+			System.IO.Directory.Delete(device, true);
+		}
+		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", System.IO.Path.Combine(device, Guid.NewGuid().ToString("N"), "prefs.txt"));
 		Server server = Server.Start(ReplyServer.FreePort());
 		Program.Boot();
 		ScopeHolder.globalAttr[ScopeHolder.globalAttr["current_stype"] + ".gateUrl"] = server.Url;
