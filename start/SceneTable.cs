@@ -1,7 +1,8 @@
 // The start's scene table: for each scene index that the game loads, the root objects and the game's
 // controllers on them, in the plainest form (the scenes themselves are engine data and not written).
 // Scene 0 holds the managers that outlive scene loads and the login gate; scene 1 is the login gate
-// again, as the account panel reloads it, with only the objects that a load destroys.
+// again, as the account panel reloads it, with only the objects that a load destroys. Order counts:
+// Start runs in build order, and WSAccMgr takes its client in Start before GateManager starts the gate.
 using System;
 using UnityEngine;
 
