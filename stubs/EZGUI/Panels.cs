@@ -1,6 +1,8 @@
 // Stand-in for the EZ GUI widget kit: panels, the panel manager, transitions and the position animation.
-// Every transition completes at once: the panel's GameObject is activated or deactivated and the
-// transition-complete delegates fire before StartTransition returns.
+// Every transition completes at once: the panel's GameObject is activated and the transition-complete
+// delegates fire before StartTransition returns. A dismissed panel goes inactive two frames later, as the
+// real dismiss takes a moment, so what the game starts on it as it dismisses it (a scene load) still runs.
+using System.Collections;
 using UnityEngine;
 
 public class EZTransition
@@ -35,9 +37,17 @@ public class UIPanelBase : ControlBase
 		transCompleteDel -= del;
 	}
 
+	private int transitionCount;
+
 	public virtual void StartTransition(UIPanelManager.SHOW_MODE mode)
 	{
-		gameObject.SetActive(UIPanelManager.IsBringIn(mode));
+		transitionCount++;
+		if (UIPanelManager.IsBringIn(mode))
+			gameObject.SetActive(true);
+		else if (gameObject.activeInHierarchy)
+			StartCoroutine(DeactivateAfterDismiss(transitionCount));
+		else
+			gameObject.SetActive(false);
 		EZTransition transition = new EZTransition(UIPanelManager.TransitionName(mode));
 		// Temporary delegates are used up by this transition; one may register again while it runs.
 		TransitionCompleteDelegate temp = tempTransCompleteDel;
@@ -46,6 +56,14 @@ public class UIPanelBase : ControlBase
 			temp(this, transition);
 		if (transCompleteDel != null)
 			transCompleteDel(this, transition);
+	}
+
+	private IEnumerator DeactivateAfterDismiss(int transition)
+	{
+		yield return null;
+		yield return null;
+		if (transition == transitionCount)
+			gameObject.SetActive(false);
 	}
 
 	public void BringIn()
