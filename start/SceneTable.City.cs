@@ -18,6 +18,7 @@ public static partial class SceneTable {
 			GameObject gov = Prefab("gov building", typeof(GovBuildingCtrl), typeof(UIButton3D), typeof(AudioSource));
 			Child(gov.GetComponent<GovBuildingCtrl>().selectPivotPrefab, "xz_1").AddComponent<Renderer>();
 			city.govBuildingPrefab = gov;
+			city.camera = MainCamera();
 			Root("TimeManager", typeof(TimeManager));
 			Root("PinchCamera", typeof(PinchCamera));
 			Root("SmallGameCountDownPanel", typeof(SmallGameCountDownPanel));
@@ -28,7 +29,7 @@ public static partial class SceneTable {
 			GovPanel();
 			break;
 		case 3:
-			Root("PVEMapManager", typeof(PVEMapManager));
+			((PVEMapManager)Root("PVEMapManager", typeof(PVEMapManager)).GetComponent(typeof(PVEMapManager))).camera = MainCamera();
 			Panel("PVEToolbarCtrl", typeof(PVEToolbarCtrl));
 			PVEToolbarCtrl toolbar = (PVEToolbarCtrl)Object.FindObjectOfType(typeof(PVEToolbarCtrl));
 			toolbar.contentPanel = toolbar.transform.GetChild(0).GetComponent<UIPanel>();
@@ -87,9 +88,11 @@ public static partial class SceneTable {
 		GameObject root = new GameObject("GovManagerPanelCtrl");
 		root.SetActive(false);
 		GameObject panel = Child(root, "panel");
-		panel.SetActive(false);
 		GovManagerPanelCtrl gov = root.AddComponent<GovManagerPanelCtrl>();
 		gov.panel = panel.AddComponent<UIPanel>();
+		while (root.transform.childCount > 1) {
+			root.transform.GetChild(1).parent = panel.transform;
+		}
 		GameObject tabs = Child(panel, "tabs");
 		Type[] types = { typeof(CityInfoPanelCtrl), typeof(SlaveTabPanelCtrl), typeof(ServerSelectTabPanelCtrl) };
 		string[] names = { "Info Tab", "Slave Tab", "server tab" };
@@ -108,9 +111,17 @@ public static partial class SceneTable {
 		info.soundCtrls = new[] { Child(info.gameObject, "sound on").AddComponent<SoundItemCompCtrl>(), Child(info.gameObject, "sound off").AddComponent<SoundItemCompCtrl>() };
 		ServerSelectTabPanelCtrl servers = (ServerSelectTabPanelCtrl)gov.allTabCtrls[2];
 		GameObject row = Prefab("server row", typeof(CustomUIListItemContainer), typeof(ServerListItemCtrl));
-		row.GetComponent<ServerListItemCtrl>().btn.SetGroup(2);
+		row.GetComponent<ServerListItemCtrl>().btn.radioGroup = 2;
 		servers.serverListPrefab = row;
 		root.SetActive(true);
+		panel.SetActive(false);
+	}
+
+	/// <summary>The main camera, whose animation flies it over the scene.</summary>
+	static Camera MainCamera() {
+		GameObject go = Root("Main Camera", typeof(Camera), typeof(Animation));
+		go.tag = "MainCamera";
+		return go.GetComponent<Camera>();
 	}
 
 	/// <summary>A prefab holding the given controllers, kept under the inactive root "prefabs".</summary>

@@ -33,9 +33,9 @@ public static partial class SceneTable {
 	static void LoginGate() {
 		Panel("TipBoxCtrl", typeof(TipBoxCtrl));
 		Panel("ConfirmBoxCtrl", typeof(ConfirmBoxCtrl));
+		Panel("WaitPanelCtrl", typeof(WaitPanelCtrl));
 		Root("SendBindEmail", typeof(SendBindEmail));
 		Root("GateManager", typeof(GateManager));
-		Panel("WaitPanelCtrl", typeof(WaitPanelCtrl));
 		RegisterPanel();
 	}
 

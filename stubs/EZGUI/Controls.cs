@@ -247,10 +247,11 @@ public class UIRadioBtn : AutoSpriteControlBase
 		InvokeMethod();
 	}
 
-	// Buttons share a group when SetGroup gave them the same id, or else when they have the same parent.
+	// Buttons share a group when SetGroup or the saved control gave them the same id (not 0), or else
+	// when they have the same parent.
 	private object GroupKey()
 	{
-		if (groupSet)
+		if (groupSet || radioGroup != 0)
 			return radioGroup;
 		Transform p = transform.parent;
 		return p == null ? null : p.gameObject;
