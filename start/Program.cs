@@ -91,10 +91,7 @@ public static class Program {
 		if (!t.gameObject.activeInHierarchy) {
 			return;
 		}
-		// As EZTouch.TextOf, but by GetComponents: GetComponent on a placeholder would add the component.
-		AutoSpriteControlBase[] controls = t.gameObject.GetComponents<AutoSpriteControlBase>();
-		SpriteText[] texts = t.gameObject.GetComponents<SpriteText>();
-		string text = controls.Length > 0 ? controls[0].Text : texts.Length > 0 ? texts[0].Text : null;
+		string text = EZTouch.TextOf(t.gameObject);
 		lines.Add(string.IsNullOrEmpty(text) ? path : path + " = " + text);
 		for (int i = 0; i < t.childCount; i++) {
 			Transform child = t.GetChild(i);
