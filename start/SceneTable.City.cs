@@ -29,10 +29,13 @@ public static partial class SceneTable {
 			GovPanel();
 			break;
 		case 3:
-			((PVEMapManager)Root("PVEMapManager", typeof(PVEMapManager)).GetComponent(typeof(PVEMapManager))).camera = MainCamera();
+			PVEMapManager map = (PVEMapManager)Root("PVEMapManager", typeof(PVEMapManager)).GetComponent(typeof(PVEMapManager));
+			map.camera = MainCamera();
+			Child(map.gateScoreBarPrefab, "bar").AddComponent<UIProgressBar>();
 			Panel("PVEToolbarCtrl", typeof(PVEToolbarCtrl));
 			PVEToolbarCtrl toolbar = (PVEToolbarCtrl)Object.FindObjectOfType(typeof(PVEToolbarCtrl));
 			toolbar.contentPanel = toolbar.transform.GetChild(0).GetComponent<UIPanel>();
+			Drop(toolbar.transform.GetChild(0), "contentPanel");
 			Root("PinchCamera", typeof(PinchCamera));
 			Panel("WaitPanelCtrl", typeof(WaitPanelCtrl));
 			Cells("pos_all", "pos_", 3);
@@ -106,6 +109,8 @@ public static partial class SceneTable {
 			ctrl.managerPanelCtrl = gov;
 			ctrl.holdTab = tab;
 			gov.allTabCtrls[i] = ctrl;
+			Drop(tab, "panel", "panelManager");
+			Drop(ctrl, "holdTab", "serverListPrefab");
 		}
 		CityInfoPanelCtrl info = (CityInfoPanelCtrl)gov.allTabCtrls[0];
 		info.soundCtrls = new[] { Child(info.gameObject, "sound on").AddComponent<SoundItemCompCtrl>(), Child(info.gameObject, "sound off").AddComponent<SoundItemCompCtrl>() };
@@ -131,6 +136,16 @@ public static partial class SceneTable {
 			go.AddComponent(type);
 		}
 		return go;
+	}
+
+	/// <summary>Drops the stand-ins that the editor's serializer made for fields the table then set.</summary>
+	static void Drop(Component owner, params string[] names) {
+		foreach (string name in names) {
+			Transform t = owner.transform.Find(name);
+			if (t != null) {
+				Object.Destroy(t.gameObject);
+			}
+		}
 	}
 
 	static GameObject Child(GameObject parent, string name) {
