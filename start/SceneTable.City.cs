@@ -27,6 +27,7 @@ public static partial class SceneTable {
 			Panel("WaitPanelCtrl", typeof(WaitPanelCtrl));
 			TwoButtons();
 			GovPanel();
+			GeneralPanel();
 			break;
 		case 3:
 			PVEMapManager map = (PVEMapManager)Root("PVEMapManager", typeof(PVEMapManager)).GetComponent(typeof(PVEMapManager));
@@ -83,43 +84,64 @@ public static partial class SceneTable {
 	}
 
 	/// <summary>
-	/// The government panel (GovManagerPanelCtrl) with its three tabs, named as GetTabIndexByUITab reads
-	/// them: "Info Tab" (CityInfoPanelCtrl), "Slave Tab" (SlaveTabPanelCtrl), "server tab"
-	/// (ServerSelectTabPanelCtrl, whose rows are copies of a prefab with ServerListItemCtrl).
+	/// The government panel with its tabs, named as GetTabIndexByUITab reads them; the server tab's
+	/// rows are copies of a prefab with ServerListItemCtrl, one radio group.
 	/// </summary>
 	static void GovPanel() {
-		GameObject root = new GameObject("GovManagerPanelCtrl");
+		AbstractManagerPanelCtrl gov = ManagerPanel(typeof(GovManagerPanelCtrl), new[] { "Info Tab", "Slave Tab", "server tab" },
+			typeof(CityInfoPanelCtrl), typeof(SlaveTabPanelCtrl), typeof(ServerSelectTabPanelCtrl));
+		CityInfoPanelCtrl info = (CityInfoPanelCtrl)gov.allTabCtrls[0];
+		info.soundCtrls = new[] { Child(info.gameObject, "sound on").AddComponent<SoundItemCompCtrl>(), Child(info.gameObject, "sound off").AddComponent<SoundItemCompCtrl>() };
+		GameObject row = Prefab("server row", typeof(CustomUIListItemContainer), typeof(ServerListItemCtrl));
+		row.GetComponent<ServerListItemCtrl>().btn.radioGroup = 2;
+		((ServerSelectTabPanelCtrl)gov.allTabCtrls[2]).serverListPrefab = row;
+		Drop(gov.allTabCtrls[2], "serverListPrefab");
+		Activate(gov);
+	}
+
+	/// <summary>The generals' panel, which the city preloads, with its eight tabs.</summary>
+	static void GeneralPanel() {
+		Activate(ManagerPanel(typeof(GeneralManagerPanelCtrl),
+			new[] { "tab search", "tab recruit", "tab my", "tab treat", "tab improve", "tab function", "tab jiangjunfu", "tab junjichu" },
+			typeof(GeneralSearchTabCtrl), typeof(GeneralRecruitPanelCtrl), typeof(GeneralMyPanelCtrl), typeof(GeneralTreatPanelCtrl),
+			typeof(CityImproveTabCtrl), typeof(GeneralFunctionTabCtrl), typeof(GeneralJiangJunFuTabCtrl), typeof(GeneralJunJiChuTabCtrl)));
+	}
+
+	/// <summary>
+	/// A manager panel (inactive until Activate) whose base panel holds its tabs and, for each, the
+	/// content panel with its tab controller.
+	/// </summary>
+	static AbstractManagerPanelCtrl ManagerPanel(Type type, string[] names, params Type[] types) {
+		GameObject root = new GameObject(type.Name);
 		root.SetActive(false);
 		GameObject panel = Child(root, "panel");
-		GovManagerPanelCtrl gov = root.AddComponent<GovManagerPanelCtrl>();
-		gov.panel = panel.AddComponent<UIPanel>();
+		AbstractManagerPanelCtrl manager = (AbstractManagerPanelCtrl)root.AddComponent(type);
+		manager.panel = panel.AddComponent<UIPanel>();
 		while (root.transform.childCount > 1) {
 			root.transform.GetChild(1).parent = panel.transform;
 		}
+		Drop(panel.transform, "panel");
 		GameObject tabs = Child(panel, "tabs");
-		Type[] types = { typeof(CityInfoPanelCtrl), typeof(SlaveTabPanelCtrl), typeof(ServerSelectTabPanelCtrl) };
-		string[] names = { "Info Tab", "Slave Tab", "server tab" };
-		gov.allTabCtrls = new AbstractTabPanelCtrl[types.Length];
+		manager.allTabCtrls = new AbstractTabPanelCtrl[types.Length];
 		for (int i = 0; i < types.Length; i++) {
 			GameObject content = Child(panel, types[i].Name);
 			UIPanelTab tab = Child(tabs, names[i]).AddComponent<UIPanelTab>();
 			tab.panel = content.AddComponent<UIPanel>();
 			tab.panelManager = null;
 			AbstractTabPanelCtrl ctrl = (AbstractTabPanelCtrl)content.AddComponent(types[i]);
-			ctrl.managerPanelCtrl = gov;
+			ctrl.managerPanelCtrl = manager;
 			ctrl.holdTab = tab;
-			gov.allTabCtrls[i] = ctrl;
+			manager.allTabCtrls[i] = ctrl;
 			Drop(tab, "panel", "panelManager");
-			Drop(ctrl, "holdTab", "serverListPrefab");
+			Drop(ctrl, "holdTab");
 		}
-		CityInfoPanelCtrl info = (CityInfoPanelCtrl)gov.allTabCtrls[0];
-		info.soundCtrls = new[] { Child(info.gameObject, "sound on").AddComponent<SoundItemCompCtrl>(), Child(info.gameObject, "sound off").AddComponent<SoundItemCompCtrl>() };
-		ServerSelectTabPanelCtrl servers = (ServerSelectTabPanelCtrl)gov.allTabCtrls[2];
-		GameObject row = Prefab("server row", typeof(CustomUIListItemContainer), typeof(ServerListItemCtrl));
-		row.GetComponent<ServerListItemCtrl>().btn.radioGroup = 2;
-		servers.serverListPrefab = row;
-		root.SetActive(true);
-		panel.SetActive(false);
+		return manager;
+	}
+
+	/// <summary>Wakes a manager panel and its tabs, then hides its base panel until it is shown.</summary>
+	static void Activate(AbstractManagerPanelCtrl manager) {
+		manager.gameObject.SetActive(true);
+		manager.panel.gameObject.SetActive(false);
 	}
 
 	/// <summary>The main camera, whose animation flies it over the scene.</summary>
