@@ -99,7 +99,7 @@ namespace GameServerStandIn {
 
 		/// <summary>The game server a request reached, by the first segment of its path (s1, s2...); the gate otherwise.</summary>
 		public GameServer ServerOf(string path) {
-			return Servers.Find(s => s.Url.EndsWith(path.TrimStart('/'))) ?? Servers[0];
+			return Servers.Find(s => s.Url == Url + path.TrimStart('/')) ?? Servers[0];
 		}
 
 		public Commander CommanderOf(string lid, int serverId) {
