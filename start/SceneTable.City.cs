@@ -72,15 +72,11 @@ public static partial class SceneTable {
 
 	/// <summary>The panel that a pressed building shows: its name, a manage button (left) and upgrade/speed buttons (right).</summary>
 	static void TwoButtons() {
-		GameObject root = new GameObject("CityTwoBtnUICtrl");
-		root.SetActive(false);
-		GameObject panel = Child(root, "panel");
-		panel.AddComponent<UIPanel>();
-		panel.SetActive(false);
-		CityTwoBtnUICtrl ctrl = root.AddComponent<CityTwoBtnUICtrl>();
+		Panel("CityTwoBtnUICtrl", typeof(CityTwoBtnUICtrl));
+		CityTwoBtnUICtrl ctrl = (CityTwoBtnUICtrl)Object.FindObjectOfType(typeof(CityTwoBtnUICtrl));
+		GameObject panel = ctrl.transform.GetChild(0).gameObject;
 		ctrl.leftBtns = new[] { Child(panel, "manage").AddComponent<UIButton>() };
 		ctrl.rightBtns = new[] { Child(panel, "upgrade").AddComponent<UIButton>(), Child(panel, "speed").AddComponent<UIButton>() };
-		root.SetActive(true);
 	}
 
 	/// <summary>
