@@ -68,9 +68,10 @@ public class LoginJobTests {
 		using (Server server = Start()) {
 			string reg = "RegisterPanelCtrl/panel/";
 			Assert.True(Frames.Until(() => !string.IsNullOrEmpty(Text(reg + "userInputText"))));
+			string first = Text(reg + "userInputText");
 			Program.Execute("tap " + reg + "flushNameBtn");
 			Program.Execute("wait 1");
-			Assert.Contains(Text(reg + "userInputText"), new[] { "ZhaoYun", "MaChao", "ZhangFei", "GuanYu", "DiaoChan", "XiaoQiao", "DaQiao", "SunShang" });
+			Assert.NotEqual(first, Text(reg + "userInputText"));
 			Program.Execute("type " + reg + "userInputText LiuBei");
 			Program.Execute("wait 1");
 			Assert.Equal("[#ff0000]name already used", Text(reg + "userHasUsedText"));
