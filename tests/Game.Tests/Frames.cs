@@ -1,12 +1,21 @@
-// Test helper: a fresh engine for each test, and frames run until a condition holds.
+// Test helper: a fresh engine (and fresh game singletons) for each test, and frames run until a condition holds.
 using System;
 using System.Collections;
+using System.Reflection;
 using UnityEngine;
 
 public static class Frames {
 	public static void Fresh() {
 		Player.Reset();
 		ScopeHolder.attr = new Hashtable();
+		// The game's plain singletons outlive the engine's reset; a new game makes them anew.
+		foreach (Type type in new[] { typeof(UserManager), typeof(RequestSyncLocker), typeof(UIManager) }) {
+			foreach (FieldInfo field in type.GetFields(BindingFlags.NonPublic | BindingFlags.Static)) {
+				if (field.FieldType == type) {
+					field.SetValue(null, null);
+				}
+			}
+		}
 	}
 
 	/// <summary>Runs frames, letting requests finish, until the condition holds (or fails after a bound).</summary>

@@ -1,7 +1,6 @@
 // The login jobs that reach the game server stand-in: the server list of the government panel and the
 // commander registration, each typed at the start's console against the stand-in on a free port.
 using System;
-using System.Reflection;
 using GameServerStandIn;
 using UnityEngine;
 using Xunit;
@@ -10,16 +9,8 @@ using Xunit;
 public class LoginJobTests {
 	/// <summary>Boots scene 0 against a fresh stand-in; prefs (key, value pairs) are saved before the start.</summary>
 	static Server Start(params string[] prefs) {
-		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", System.IO.Path.GetTempFileName());
 		Frames.Fresh();
-		// The game's plain singletons outlive the engine's reset; a new game makes them anew.
-		foreach (Type type in new[] { typeof(UserManager), typeof(RequestSyncLocker), typeof(UIManager) }) {
-			foreach (FieldInfo field in type.GetFields(BindingFlags.NonPublic | BindingFlags.Static)) {
-				if (field.FieldType == type) {
-					field.SetValue(null, null);
-				}
-			}
-		}
+		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N"), "prefs.txt"));
 		for (int i = 0; i + 1 < prefs.Length; i += 2) {
 			PlayerPrefs.SetString(prefs[i], prefs[i + 1]);
 		}
