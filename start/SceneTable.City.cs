@@ -18,6 +18,7 @@ public static partial class SceneTable {
 			GameObject gov = Prefab("gov building", typeof(GovBuildingCtrl), typeof(UIButton3D), typeof(AudioSource));
 			Child(gov.GetComponent<GovBuildingCtrl>().selectPivotPrefab, "xz_1").AddComponent<Renderer>();
 			city.govBuildingPrefab = gov;
+			city.camera = MainCamera();
 			Root("TimeManager", typeof(TimeManager));
 			Root("PinchCamera", typeof(PinchCamera));
 			Root("SmallGameCountDownPanel", typeof(SmallGameCountDownPanel));
@@ -26,12 +27,16 @@ public static partial class SceneTable {
 			Panel("WaitPanelCtrl", typeof(WaitPanelCtrl));
 			TwoButtons();
 			GovPanel();
+			GeneralPanel();
 			break;
 		case 3:
-			Root("PVEMapManager", typeof(PVEMapManager));
+			PVEMapManager map = (PVEMapManager)Root("PVEMapManager", typeof(PVEMapManager)).GetComponent(typeof(PVEMapManager));
+			map.camera = MainCamera();
+			Child(map.gateScoreBarPrefab, "bar").AddComponent<UIProgressBar>();
 			Panel("PVEToolbarCtrl", typeof(PVEToolbarCtrl));
 			PVEToolbarCtrl toolbar = (PVEToolbarCtrl)Object.FindObjectOfType(typeof(PVEToolbarCtrl));
 			toolbar.contentPanel = toolbar.transform.GetChild(0).GetComponent<UIPanel>();
+			Drop(toolbar.transform.GetChild(0), "contentPanel");
 			Root("PinchCamera", typeof(PinchCamera));
 			Panel("WaitPanelCtrl", typeof(WaitPanelCtrl));
 			Cells("pos_all", "pos_", 3);
@@ -67,50 +72,79 @@ public static partial class SceneTable {
 
 	/// <summary>The panel that a pressed building shows: its name, a manage button (left) and upgrade/speed buttons (right).</summary>
 	static void TwoButtons() {
-		GameObject root = new GameObject("CityTwoBtnUICtrl");
-		root.SetActive(false);
-		GameObject panel = Child(root, "panel");
-		panel.AddComponent<UIPanel>();
-		panel.SetActive(false);
-		CityTwoBtnUICtrl ctrl = root.AddComponent<CityTwoBtnUICtrl>();
+		Panel("CityTwoBtnUICtrl", typeof(CityTwoBtnUICtrl));
+		CityTwoBtnUICtrl ctrl = (CityTwoBtnUICtrl)Object.FindObjectOfType(typeof(CityTwoBtnUICtrl));
+		GameObject panel = ctrl.transform.GetChild(0).gameObject;
 		ctrl.leftBtns = new[] { Child(panel, "manage").AddComponent<UIButton>() };
 		ctrl.rightBtns = new[] { Child(panel, "upgrade").AddComponent<UIButton>(), Child(panel, "speed").AddComponent<UIButton>() };
-		root.SetActive(true);
 	}
 
 	/// <summary>
-	/// The government panel (GovManagerPanelCtrl) with its three tabs, named as GetTabIndexByUITab reads
-	/// them: "Info Tab" (CityInfoPanelCtrl), "Slave Tab" (SlaveTabPanelCtrl), "server tab"
-	/// (ServerSelectTabPanelCtrl, whose rows are copies of a prefab with ServerListItemCtrl).
+	/// The government panel with its tabs, named as GetTabIndexByUITab reads them; the server tab's
+	/// rows are copies of a prefab with ServerListItemCtrl, one radio group.
 	/// </summary>
 	static void GovPanel() {
-		GameObject root = new GameObject("GovManagerPanelCtrl");
+		AbstractManagerPanelCtrl gov = ManagerPanel(typeof(GovManagerPanelCtrl), new[] { "Info Tab", "Slave Tab", "server tab" },
+			typeof(CityInfoPanelCtrl), typeof(SlaveTabPanelCtrl), typeof(ServerSelectTabPanelCtrl));
+		CityInfoPanelCtrl info = (CityInfoPanelCtrl)gov.allTabCtrls[0];
+		info.soundCtrls = new[] { Child(info.gameObject, "sound on").AddComponent<SoundItemCompCtrl>(), Child(info.gameObject, "sound off").AddComponent<SoundItemCompCtrl>() };
+		GameObject row = Prefab("server row", typeof(CustomUIListItemContainer), typeof(ServerListItemCtrl));
+		row.GetComponent<ServerListItemCtrl>().btn.radioGroup = 2;
+		((ServerSelectTabPanelCtrl)gov.allTabCtrls[2]).serverListPrefab = row;
+		Drop(gov.allTabCtrls[2], "serverListPrefab");
+		Activate(gov);
+	}
+
+	/// <summary>The generals' panel, which the city preloads, with its eight tabs.</summary>
+	static void GeneralPanel() {
+		Activate(ManagerPanel(typeof(GeneralManagerPanelCtrl),
+			new[] { "tab search", "tab recruit", "tab my", "tab treat", "tab improve", "tab function", "tab jiangjunfu", "tab junjichu" },
+			typeof(GeneralSearchTabCtrl), typeof(GeneralRecruitPanelCtrl), typeof(GeneralMyPanelCtrl), typeof(GeneralTreatPanelCtrl),
+			typeof(CityImproveTabCtrl), typeof(GeneralFunctionTabCtrl), typeof(GeneralJiangJunFuTabCtrl), typeof(GeneralJunJiChuTabCtrl)));
+	}
+
+	/// <summary>
+	/// A manager panel (inactive until Activate) whose base panel holds its tabs and, for each, the
+	/// content panel with its tab controller.
+	/// </summary>
+	static AbstractManagerPanelCtrl ManagerPanel(Type type, string[] names, params Type[] types) {
+		GameObject root = new GameObject(type.Name);
 		root.SetActive(false);
 		GameObject panel = Child(root, "panel");
-		panel.SetActive(false);
-		GovManagerPanelCtrl gov = root.AddComponent<GovManagerPanelCtrl>();
-		gov.panel = panel.AddComponent<UIPanel>();
+		AbstractManagerPanelCtrl manager = (AbstractManagerPanelCtrl)root.AddComponent(type);
+		manager.panel = panel.AddComponent<UIPanel>();
+		while (root.transform.childCount > 1) {
+			root.transform.GetChild(1).parent = panel.transform;
+		}
+		Drop(panel.transform, "panel");
 		GameObject tabs = Child(panel, "tabs");
-		Type[] types = { typeof(CityInfoPanelCtrl), typeof(SlaveTabPanelCtrl), typeof(ServerSelectTabPanelCtrl) };
-		string[] names = { "Info Tab", "Slave Tab", "server tab" };
-		gov.allTabCtrls = new AbstractTabPanelCtrl[types.Length];
+		manager.allTabCtrls = new AbstractTabPanelCtrl[types.Length];
 		for (int i = 0; i < types.Length; i++) {
 			GameObject content = Child(panel, types[i].Name);
 			UIPanelTab tab = Child(tabs, names[i]).AddComponent<UIPanelTab>();
 			tab.panel = content.AddComponent<UIPanel>();
 			tab.panelManager = null;
 			AbstractTabPanelCtrl ctrl = (AbstractTabPanelCtrl)content.AddComponent(types[i]);
-			ctrl.managerPanelCtrl = gov;
+			ctrl.managerPanelCtrl = manager;
 			ctrl.holdTab = tab;
-			gov.allTabCtrls[i] = ctrl;
+			manager.allTabCtrls[i] = ctrl;
+			Drop(tab, "panel", "panelManager");
+			Drop(ctrl, "holdTab");
 		}
-		CityInfoPanelCtrl info = (CityInfoPanelCtrl)gov.allTabCtrls[0];
-		info.soundCtrls = new[] { Child(info.gameObject, "sound on").AddComponent<SoundItemCompCtrl>(), Child(info.gameObject, "sound off").AddComponent<SoundItemCompCtrl>() };
-		ServerSelectTabPanelCtrl servers = (ServerSelectTabPanelCtrl)gov.allTabCtrls[2];
-		GameObject row = Prefab("server row", typeof(CustomUIListItemContainer), typeof(ServerListItemCtrl));
-		row.GetComponent<ServerListItemCtrl>().btn.SetGroup(2);
-		servers.serverListPrefab = row;
-		root.SetActive(true);
+		return manager;
+	}
+
+	/// <summary>Wakes a manager panel and its tabs, then hides its base panel until it is shown.</summary>
+	static void Activate(AbstractManagerPanelCtrl manager) {
+		manager.gameObject.SetActive(true);
+		manager.panel.gameObject.SetActive(false);
+	}
+
+	/// <summary>The main camera, whose animation flies it over the scene.</summary>
+	static Camera MainCamera() {
+		GameObject go = Root("Main Camera", typeof(Camera), typeof(Animation));
+		go.tag = "MainCamera";
+		return go.GetComponent<Camera>();
 	}
 
 	/// <summary>A prefab holding the given controllers, kept under the inactive root "prefabs".</summary>
@@ -120,6 +154,16 @@ public static partial class SceneTable {
 			go.AddComponent(type);
 		}
 		return go;
+	}
+
+	/// <summary>Drops the stand-ins that the editor's serializer made for fields the table then set.</summary>
+	static void Drop(Component owner, params string[] names) {
+		foreach (string name in names) {
+			Transform t = owner.transform.Find(name);
+			if (t != null) {
+				Object.Destroy(t.gameObject);
+			}
+		}
 	}
 
 	static GameObject Child(GameObject parent, string name) {
