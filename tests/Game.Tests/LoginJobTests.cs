@@ -42,10 +42,10 @@ public class LoginJobTests {
 			Program.Execute("tap GovManagerPanelCtrl/panel/tabs/server tab");
 			Program.Execute("wait 1");
 			string tab = "GovManagerPanelCtrl/panel/ServerSelectTabPanelCtrl/";
-			Assert.Equal("Server name format: 1 / Luoyang", Text(tab + "curServerName"));
-			Assert.Equal("Server state 1", Text(tab + "curServerStateDesc"));
-			Assert.Equal("Server state 2", Text(tab + "serverScrollList/item- 2 - 1/serverState"));
-			Assert.Equal("Server state 4", Text(tab + "serverScrollList/item- 3 - 1/serverState"));
+			Assert.Equal("1 - Luoyang", Text(tab + "curServerName"));
+			Assert.Equal("Smooth", Text(tab + "curServerStateDesc"));
+			Assert.Equal("Full", Text(tab + "serverScrollList/item- 2 - 1/serverState"));
+			Assert.Equal("Maintenance", Text(tab + "serverScrollList/item- 3 - 1/serverState"));
 			Assert.False(Enabled(tab + "enterBtn"));
 			Program.Execute("tap " + tab + "serverScrollList/item- 2 - 1/btn");
 			Program.Execute("tap " + tab + "enterBtn");
