@@ -1,5 +1,5 @@
 // Stand-in for the game server's login commands: gate login 105, account login 100, random name 103,
-// name check 104, commander registration 102 and the player info load 200.
+// name check 104, commander registration 102, the player info load 200 and the e-mail bind notice 3301.
 using System;
 using LitJson;
 
@@ -44,6 +44,10 @@ namespace GameServerStandIn {
 				Commander commander = State.AddCommander((string)p["lid"], s.Server.Id, name, (int)p["ava"]);
 				s.AccountId = commander.Aid;
 				return Obj("state", 1, "aid", commander.Aid);
+			});
+			On(3301, (p, s) => {
+				s.Email = (string)p["email"];
+				return Obj("state", 1);
 			});
 			On(200, (p, s) => {
 				long aid = Convert.ToInt64(p["aid"].ToString());

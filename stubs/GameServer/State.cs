@@ -8,6 +8,7 @@ namespace GameServerStandIn {
 		public string Id;
 		public string Lid;
 		public long AccountId = -1;
+		public string Email;
 		public GameServer Server;
 	}
 
