@@ -7,24 +7,12 @@ using Xunit;
 
 [Collection("engine")]
 public class LoginJobTests {
-	/// <summary>Boots scene 0 against a fresh stand-in; prefs (key, value pairs) are saved before the start.</summary>
 	static Server Start(params string[] prefs) {
-		Frames.Fresh();
-		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N"), "prefs.txt"));
-		for (int i = 0; i + 1 < prefs.Length; i += 2) {
-			PlayerPrefs.SetString(prefs[i], prefs[i + 1]);
-		}
-		Server server = Server.Start(ReplyServer.FreePort());
-		Program.Boot();
-		foreach (string key in new[] { ScopeHolder.globalAttr["current_stype"] + ".gateUrl", "test_gate_url", "service_url" }) {
-			ScopeHolder.globalAttr[key] = server.Url;
-		}
-		ScopeHolder.globalAttr["sso_path"] = server.Url + "accountSSO/";
-		return server;
+		return GameRun.Start(prefs);
 	}
 
 	static string Text(string path) {
-		return EZTouch.TextOf(Program.FindPath(path));
+		return GameRun.Text(path);
 	}
 
 	static bool Enabled(string path) {
@@ -33,9 +21,8 @@ public class LoginJobTests {
 
 	[Fact]
 	public void GovServerTabListsServersAndEnterSwitchesServer() {
-		using (Server server = Start("dranenex_id", "W100001", "dranenex_wsPassword", "secret1")) {
+		using (Server server = GameRun.City()) {
 			string gov = "cb-1-" + server.State.Commanders[0].Buildings[0].Id;
-			Assert.True(Frames.Until(() => Application.loadedLevel == 2 && Program.FindPath(gov) != null && !UIManager.instance.IsInputLocked));
 			Program.Execute("tap " + gov);
 			Program.Execute("tap CityTwoBtnUICtrl/panel/manage");
 			Program.Execute("wait 1");

@@ -1,0 +1,44 @@
+// Test helper: the game booted from the start against a fresh server stand-in on a free port, and the
+// console's lines and screen as the tests read them.
+using System;
+using GameServerStandIn;
+using UnityEngine;
+using Xunit;
+
+public static class GameRun {
+	/// <summary>Boots scene 0 on a new device against a fresh stand-in; prefs (key, value pairs) are saved before the start.</summary>
+	public static Server Start(params string[] prefs) {
+		Frames.Fresh();
+		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N"), "prefs.txt"));
+		for (int i = 0; i + 1 < prefs.Length; i += 2) {
+			PlayerPrefs.SetString(prefs[i], prefs[i + 1]);
+		}
+		Server server = Server.Start(ReplyServer.FreePort());
+		Program.Boot();
+		foreach (string key in new[] { ScopeHolder.globalAttr["current_stype"] + ".gateUrl", "test_gate_url", "service_url" }) {
+			ScopeHolder.globalAttr[key] = server.Url;
+		}
+		ScopeHolder.globalAttr["sso_path"] = server.Url + "accountSSO/";
+		return server;
+	}
+
+	/// <summary>Boots as the seeded account player@example.com and waits until its city (scene 2) takes touches.</summary>
+	public static Server City() {
+		Server server = Start("dranenex_id", "W100001", "dranenex_wsPassword", "secret1");
+		string gov = "cb-1-" + server.State.Commanders[0].Buildings[0].Id;
+		Assert.True(Frames.Until(() => Application.loadedLevel == 2 && Program.FindPath(gov) != null && !UIManager.instance.IsInputLocked));
+		return server;
+	}
+
+	/// <summary>Types the lines at the console.</summary>
+	public static void Run(params string[] lines) {
+		foreach (string line in lines) {
+			Assert.True(Program.Execute(line));
+		}
+	}
+
+	/// <summary>The text that the object at the path shows.</summary>
+	public static string Text(string path) {
+		return EZTouch.TextOf(Program.FindPath(path));
+	}
+}
