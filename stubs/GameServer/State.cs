@@ -4,7 +4,7 @@
 using System.Collections.Generic;
 
 namespace GameServerStandIn {
-	public class Session {
+	public partial class Session {
 		public string Id;
 		public string Lid;
 		public long AccountId = -1;
@@ -12,7 +12,7 @@ namespace GameServerStandIn {
 		public GameServer Server;
 	}
 
-	public class Account {
+	public partial class Account {
 		public string Id;
 		public string Email;
 		public string Password;
@@ -30,7 +30,7 @@ namespace GameServerStandIn {
 		public string Url;
 	}
 
-	public class Commander {
+	public partial class Commander {
 		public long Aid;
 		public string Lid;
 		public int ServerId;
@@ -47,7 +47,7 @@ namespace GameServerStandIn {
 		public readonly List<Building> Buildings = new List<Building>();
 	}
 
-	public class Building {
+	public partial class Building {
 		public long Id;
 		public int Bid;
 		public string Name;
