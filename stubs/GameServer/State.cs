@@ -69,10 +69,12 @@ namespace GameServerStandIn {
 		public State(string url) {
 			Url = url;
 			Accounts.Add(new Account { Id = "W100001", Email = "player@example.com", Password = "secret1", Username = "player" });
+			Accounts.Add(new Account { Id = "W100002", Email = "second@example.com", Password = "secret2", Username = "second" });
 			Servers.Add(new GameServer { Id = 1, Name = "Luoyang", ServerState = 1, Url = url + "s1/" });
 			Servers.Add(new GameServer { Id = 2, Name = "Chang'an", ServerState = 2, Url = url + "s2/" });
 			Servers.Add(new GameServer { Id = 3, Name = "Xuchang", ServerState = 3, State = 1, Url = url + "s3/" });
 			AddCommander("ACC-WS-W100001", 1, "CaoCao", 2).Won = 3;
+			AddCommander("ACC-WS-W100002", 1, "SunQuan", 1);
 			TakenNames.Add("LiuBei");
 		}
 
