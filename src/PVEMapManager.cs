@@ -53,6 +53,7 @@ public class PVEMapManager : MonoBehaviour {
 
 		client = SelveLixManager.Instance.Client;
 		client.AddResponseListener(OnResponse);
+		chaptCtrl = (PVEChapterCtrl)Object.FindObjectOfType(typeof(PVEChapterCtrl));
 
 		// The static mode would otherwise carry over from an earlier visit to this scene, so it is
 		// reset to normal.
@@ -351,6 +352,7 @@ public class PVEMapManager : MonoBehaviour {
 				gateList.Add(gate);
 			}
 		}
+		chaptCtrl.Init(gateGroupList);
 		Init();
 	}
 }

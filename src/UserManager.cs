@@ -120,8 +120,17 @@ public class UserManager {
 			playerInfo = new PlayerInfo();
 		}
 		playerInfo.LoadFromUJObject(param);
-		if (OnPlayerInfoLoaded != null) {
-			OnPlayerInfoLoaded(playerInfo);
+		if (OnPlayerInfoLoaded == null) {
+			return;
+		}
+		// Each listener in turn, as NetClient calls its own: one left by a destroyed scene's panel
+		// that throws is logged, and the current scene's listeners still run.
+		foreach (Action<PlayerInfo> listener in OnPlayerInfoLoaded.GetInvocationList()) {
+			try {
+				listener(playerInfo);
+			} catch (Exception e) {
+				Debug.LogError(e.ToString());
+			}
 		}
 	}
 

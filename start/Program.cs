@@ -48,8 +48,14 @@ public static class Program {
 			Player.Frame();
 			break;
 		case "type":
-			string text = parts.Length > 2 ? parts[2] : "";
-			Report(parts, EZTouch.Type(FindPath(Arg(parts, 1)), text));
+			// The path is the shortest start of the line that names an object (paths may hold spaces).
+			string rest = line.Trim().Substring(4).Trim();
+			int cut = rest.IndexOf(' ');
+			while (cut >= 0 && FindPath(rest.Substring(0, cut)) == null) {
+				cut = rest.IndexOf(' ', cut + 1);
+			}
+			string text = cut < 0 ? "" : rest.Substring(cut + 1);
+			Report(parts, EZTouch.Type(FindPath(cut < 0 ? rest : rest.Substring(0, cut)), text));
 			Player.Frame();
 			break;
 		case "wait":
@@ -109,9 +115,29 @@ public static class Program {
 			if (root.name != names[0] || !root.activeInHierarchy) {
 				continue;
 			}
-			Transform t = names.Length == 1 ? root.transform : root.transform.Find(string.Join("/", names, 1, names.Length - 1));
+			Transform t = Walk(root.transform, names, 1);
 			if (t != null && t.gameObject.activeInHierarchy) {
 				return t.gameObject;
+			}
+		}
+		return null;
+	}
+
+	/// <summary>The child at the names from index i; "name#N" is the Nth active child of that name (from 1), as copies share a name.</summary>
+	static Transform Walk(Transform t, string[] names, int i) {
+		if (t == null || i == names.Length) {
+			return t;
+		}
+		int hash = names[i].LastIndexOf('#');
+		if (hash < 0) {
+			return Walk(t.Find(names[i]), names, i + 1);
+		}
+		string name = names[i].Substring(0, hash);
+		int n = int.Parse(names[i].Substring(hash + 1));
+		for (int c = 0; c < t.childCount; c++) {
+			Transform child = t.GetChild(c);
+			if (child.name == name && child.gameObject.activeInHierarchy && --n == 0) {
+				return Walk(child, names, i + 1);
 			}
 		}
 		return null;

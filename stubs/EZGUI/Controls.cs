@@ -444,9 +444,10 @@ public class UISlider : AutoSpriteControlBase
 {
 	private float m_value;
 
+	// As the kit's slider, a new value (dragged or set) reaches the value-changed delegate.
 	public float Value
 	{
 		get { return m_value; }
-		set { m_value = Mathf.Clamp01(value); }
+		set { m_value = Mathf.Clamp01(value); FireValueChanged(); }
 	}
 }

@@ -15,9 +15,15 @@ public static class EZTouch
 		return true;
 	}
 
-	// Focuses the text field on target, fills it with text and commits it.
+	// Focuses the text field on target, fills it with text and commits it; a slider is dragged to the value text.
 	public static bool Type(GameObject target, string text)
 	{
+		UISlider slider = Control(target) as UISlider;
+		if (slider != null)
+		{
+			slider.Value = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+			return true;
+		}
 		UITextField field = Control(target) as UITextField;
 		if (field == null)
 			return false;

@@ -1,0 +1,68 @@
+// The campaign jobs typed at the start's console against the server stand-in: the campaign task from the
+// city, the chapters and gates of the map (normal and hard mode), the gate intro and the expedition setup.
+using System;
+using GameServerStandIn;
+using UnityEngine;
+using Xunit;
+
+[Collection("engine")]
+public class PVETests {
+	const string Exp = "ExpPanelCtrl/panel/";
+
+	static string Text(string path) {
+		return GameRun.Text(path);
+	}
+
+	/// <summary>CaoCao's city, the campaign task (the next open gate) accepted: the map opens on that gate's intro.</summary>
+	static Server TaskToMap() {
+		Server server = GameRun.City();
+		Assert.True(Frames.Until(() => Program.FindPath("PVETaskBtnCtrl(Clone)/contentPanel/btn") != null));
+		GameRun.Run("tap PVETaskBtnCtrl(Clone)/contentPanel/btn", "wait 1");
+		Assert.Equal("[#000000]Take Sishui Pass!", Text("PVETaskCtrl/panel/taskText"));
+		GameRun.Run("tap PVETaskCtrl/panel/okBtn");
+		Assert.True(Frames.Until(() => Application.loadedLevel == 3 && Program.FindPath("GateIntroCtrl/panel/content") != null, 600));
+		return server;
+	}
+
+	/// <summary>From the intro's OK to the expedition panel with the first general picked.</summary>
+	static void Setup() {
+		GameRun.Run("wait 3", "tap GateIntroCtrl/panel/bgBtn", "wait 3", "tap GateIntroCtrl/panel/okeyBtn", "wait 2");
+		Assert.Equal("[#000000]XiahouDun", Text(Exp + "generalInfoCompCtrl/genName"));
+	}
+
+	[Fact]
+	public void TaskOpensMapWithChaptersGatesScoresAndHardMode() {
+		using (Server server = TaskToMap()) {
+			Assert.Equal("Sishui Pass", Text("pos_all/pos_1/name-1"));
+			Assert.Null(Program.FindPath("pos_all/pos_2/name-2"));
+			Assert.Equal("Dong Zhuo", Text("PVEChapterCtrl/title"));
+			GameRun.Run("wait 3", "tap GateIntroCtrl/panel/bgBtn", "wait 3", "tap GateIntroCtrl/panel/cancelBtn");
+			GameRun.Run("tap PVEChapterCtrl/scrollList/chapter(Clone)#1/btn", "wait 3");
+			Assert.Equal("Xingyang", Text("pos_all/pos_3/name-3"));
+			Assert.Equal(6 / 8f, Program.FindPath("pos_all/pos_3/ProgressBar-3/bar").GetComponent<UIProgressBar>().Value);
+			Assert.Equal("[#D6F048]Chapter 2", Text("PVEChapterCtrl/scrollList/chapter(Clone)#2/btn"));
+			GameRun.Run("tap PVEToolbarCtrl/panel/hardMode", "wait 3");
+			Assert.Equal(1, PVEMapManager.PVEType);
+			Assert.Equal("Zhuo County", Text("pos_all/pos_1/name-1"));
+			Assert.Null(Program.FindPath("pos_all/pos_1/ProgressBar-1"));
+			Assert.NotNull(Program.FindPath("PVEToolbarCtrl/panel/pveButton"));
+		}
+	}
+
+	[Fact]
+	public void SetupRefusesHurtGeneralAndTooFewActionPoints() {
+		using (Server server = TaskToMap()) {
+			Setup();
+			GameRun.Run("tap " + Exp + "generalScroll/gen - " + server.State.Commanders[0].Generals[1].Id + " - 1/signSelect", "wait 1");
+			GameRun.Run("type " + Exp + "armyScroll/exp army(Clone)#1/slider 0.5", "tap " + Exp + "expBtn");
+			Assert.Equal("The general is too badly hurt to lead an army.", Text("TipBoxCtrl/panel/message"));
+			GameRun.Run("tap TipBoxCtrl/panel/okBtn", "tap " + Exp + "generalScroll/gen - " + server.State.Commanders[0].Generals[0].Id + " - 0/signSelect", "wait 1");
+			GameRun.Run("type " + Exp + "armyScroll/exp army(Clone)#1/slider 1");
+			Assert.Equal("150/150", Text(Exp + "totalExpCount/rightContent"));
+			server.State.Commanders[0].ActPoint = 2;
+			GameRun.Run("tap " + Exp + "closeBtn", "tap pos_all/pos_1/gateCityPrefab(Clone)", "wait 3", "tap GateIntroCtrl/panel/bgBtn", "wait 3");
+			GameRun.Run("tap GateIntroCtrl/panel/okeyBtn", "wait 2", "type " + Exp + "armyScroll/exp army(Clone)#1/slider 0.5", "tap " + Exp + "expBtn");
+			Assert.Equal("Not enough action points.", Text("TipBoxCtrl/panel/message"));
+		}
+	}
+}
