@@ -58,6 +58,16 @@ public static class Program {
 			Report(parts, EZTouch.Type(FindPath(cut < 0 ? rest : rest.Substring(0, cut)), text));
 			Player.Frame();
 			break;
+		case "drag":
+			// drag PATH > PATH (onto an object) or drag PATH > X Z (onto the ground).
+			string[] ends = line.Trim().Substring(4).Split('>');
+			string[] xz = ends[1].Trim().Split(' ');
+			GameObject onto = FindPath(ends[1].Trim());
+			Vector3 to = onto != null || xz.Length != 2 ? onto.transform.position
+				: new Vector3(float.Parse(xz[0], CultureInfo.InvariantCulture), 0f, float.Parse(xz[1], CultureInfo.InvariantCulture));
+			Report(parts, EZTouch.Drag(FindPath(ends[0].Trim()), to));
+			Player.Frame();
+			break;
 		case "wait":
 			Wait(float.Parse(Arg(parts, 1) ?? "1", CultureInfo.InvariantCulture));
 			break;
@@ -69,19 +79,19 @@ public static class Program {
 		case "quit":
 			return false;
 		default:
-			Console.WriteLine("commands: tap PATH | type PATH TEXT | wait SECONDS | screen | quit");
+			Console.WriteLine("commands: tap PATH | type PATH TEXT | drag PATH > PATH | drag PATH > X Z | wait SECONDS | screen | quit");
 			break;
 		}
 		return true;
 	}
 
-	/// <summary>Lets pending requests finish, then runs that much game time in frames.</summary>
+	/// <summary>Lets pending requests finish, then runs that many seconds of frames (real time: a paused game still waits).</summary>
 	public static void Wait(float seconds) {
-		float end = Time.time + seconds;
+		float end = Time.realtimeSinceStartup + seconds;
 		do {
 			Player.WaitForRequests(10000);
 			Player.Frame();
-		} while (Time.time < end || Player.PendingRequests > 0);
+		} while (Time.realtimeSinceStartup < end || Player.PendingRequests > 0);
 	}
 
 	/// <summary>Every active object's path, with the text it shows.</summary>

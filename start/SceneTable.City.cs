@@ -51,6 +51,9 @@ public static partial class SceneTable {
 			Cells("yun_pvemap2", "", 1);
 			CampaignMap();
 			break;
+		case 4: case 5: case 6: case 7: case 8: case 9: case 10:
+			PVEBattle();
+			break;
 		}
 	}
 

@@ -1,6 +1,8 @@
 // The start's scene table, campaign part: the campaign map's own panels (scene 3: the chapter list,
-// the gate intro, the expedition panel with its army and general rows), with the objects the code
-// there finds by name or type.
+// the gate intro, the expedition panel with its army and general rows) and the PVE battle (scenes
+// 4 to 10, 3 + scene id), with the objects the code there finds by name or type. The battle's unit
+// prefabs are the placeholders Resources.Load gives, shaped as the saved prefabs are: a collider,
+// pivots with one centre, a path agent, a damage point and a weapon (archers throw, the rest strike).
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -19,6 +21,7 @@ public static partial class SceneTable {
 		Child(btn, "active");
 		Drop(chapters, "chapterPrefab");
 		ExpPanelCtrl exp = (ExpPanelCtrl)PanelOn("ExpPanelCtrl", typeof(ExpPanelCtrl), "mailPanel");
+		exp.gameObject.AddComponent<AudioSource>();
 		exp.expArmyPrefab = Row("exp army", typeof(ExpArmyInfoCtrl));
 		exp.expGeneralPrefab = Row("exp general", typeof(ExpGeneralsItemCtrl));
 		Drop(exp, "expArmyPrefab", "expGeneralPrefab");
@@ -49,5 +52,152 @@ public static partial class SceneTable {
 		controller.GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).SetValue(ctrl, panel.GetComponent<UIPanel>());
 		Drop(panel.transform, field);
 		return ctrl;
+	}
+
+	/// <summary>Level action prefabs, named by the type id that the server's level actions give.</summary>
+	static readonly Type[] levelActions = {
+		null, typeof(AllNPCUnitDie), typeof(AllSelfUnitDie), typeof(UnitDie), typeof(SpecifiedUnitsDie), typeof(UnitEscapeSuccess),
+		typeof(UnitReachSpecifiedPosition), typeof(UnitOnHealth), typeof(BattleOnTime), null, null, typeof(FinishBattle), typeof(GoalChanged),
+		typeof(OpenDialog), typeof(IncreaseUnit), typeof(ChangeUnitAI), typeof(ChangeUnitHealth), typeof(ActiveGroup), typeof(ExtraReward),
+		typeof(FireAddReward),
+	};
+
+	/// <summary>A PVE battle: the manager and the panels it and its units find.</summary>
+	static void PVEBattle() {
+		GameObject root = Root("PVEBattleManager", typeof(AudioSource));
+		root.SetActive(false);
+		PVEBattleManager manager = root.AddComponent<PVEBattleManager>();
+		manager.mainCam = MainCamera();
+		manager.leaveWarBtn = Prefab("leaveWarBtn", typeof(UIButton));
+		manager.lifebarPrefabs = new[] { Prefab("1", typeof(LifeBarCtrl), typeof(BillboardCtrl)), Prefab("2", typeof(LifeBarCtrl), typeof(BillboardCtrl)) };
+		manager.flyPickupPrefab = new GameObject[4];
+		for (int i = 0; i < 4; i++) {
+			manager.flyPickupPrefab[i] = Prefab("fly pickup " + i, typeof(FlyPickupTipCtrl));
+		}
+		Drop(manager, "mainCam", "leaveWarBtn");
+		root.SetActive(true);
+		Root("TimeManager", typeof(TimeManager));
+		Root("PinchCamera", typeof(PinchCamera));
+		Root("Spawner", typeof(Spawner));
+		Root("BattleTitleCtrl", typeof(BattleTitleCtrl));
+		Root("PVEFingerHelpCtrl", typeof(PVEFingerHelpCtrl));
+		Root("pos_chengqiang");
+		GameObject ground = Root("ground", typeof(BoxCollider));
+		ground.layer = BattleLayer.GroundLayer;
+		ground.GetComponent<BoxCollider>().size = new Vector3(200f, 1f, 200f);
+		ground.GetComponent<BoxCollider>().center = new Vector3(0f, -0.5f, 0f);
+		Panel("TipBoxCtrl", typeof(TipBoxCtrl));
+		Panel("ConfirmBoxCtrl", typeof(ConfirmBoxCtrl));
+		Panel("WaitPanelCtrl", typeof(WaitPanelCtrl));
+		PanelOn("PVEBattleTimeCtrl", typeof(PVEBattleTimeCtrl), "contentPanel");
+		GoalPanel();
+		DialogPanel();
+		SkillPanel();
+		ReportPanel();
+		GameObject behavior = new GameObject("BehaviorCtrl");
+		behavior.SetActive(false);
+		BehaviorCtrl bc = behavior.AddComponent<BehaviorCtrl>();
+		bc.actPrefabs = new GameObject[0];
+		for (int i = 0; i < levelActions.Length; i++) {
+			if (levelActions[i] != null) {
+				Array.Resize(ref bc.actPrefabs, bc.actPrefabs.Length + 1);
+				bc.actPrefabs[bc.actPrefabs.Length - 1] = Prefab(i.ToString(), levelActions[i]);
+			}
+		}
+		behavior.SetActive(true);
+		foreach (string side in new[] { "", "blue/" }) {
+			Unit("prefab/pve_units/" + side + "army_group_1", false);
+			Unit("prefab/pve_units/" + side + "army_group_5", true);
+		}
+	}
+
+	/// <summary>
+	/// Shapes a unit prefab once: collider, three pivots (the middle one the centre), agent, damage point,
+	/// weapon, and the motor, saved disabled (the unit enables it as the battle starts).
+	/// </summary>
+	static void Unit(string path, bool archer) {
+		GameObject unit = (GameObject)Resources.Load(path);
+		if (unit.GetComponents<CharacterController>().Length > 0) {
+			return;
+		}
+		unit.AddComponent<CharacterController>().radius = 1.5f;
+		Child(unit, "damage point");
+		Child(unit, "lightPivot").AddComponent<Renderer>();
+		Child(unit, "agent").AddComponent<NavMeshAgent>();
+		for (int i = 0; i < 3; i++) {
+			GameObject pivot = Child(unit, "pivot " + i);
+			pivot.AddComponent<Animation>();
+			Child(pivot, "ring").AddComponent<Renderer>();
+			ArmyPivotCtrl ctrl = pivot.AddComponent<ArmyPivotCtrl>();
+			ctrl.id = i;
+			ctrl.center = i == 1;
+		}
+		NavMovementMotor motor = unit.AddComponent<NavMovementMotor>();
+		motor.enabled = false;
+		Drop(motor, "unitCtrl");
+		if (archer) {
+			ThrowBulletFire fire = unit.AddComponent<ThrowBulletFire>();
+			fire.bulletPrefab = Prefab("arrow", typeof(ThrowBulletCtrl));
+			fire.firePoint = unit.transform.Find("damage point");
+			Drop(fire, "bulletPrefab", "firePoint");
+		} else {
+			unit.AddComponent<RaycastFire>();
+		}
+	}
+
+	static void GoalPanel() {
+		GameObject root = new GameObject("PVEGoalPanelCtrl");
+		root.SetActive(false);
+		PVEGoalPanelCtrl goals = root.AddComponent<PVEGoalPanelCtrl>();
+		GameObject title = Child(goals.conPanel.gameObject, "title_1");
+		title.AddComponent<Renderer>();
+		goals.bigTitles = new[] { title.AddComponent<SpriteText>() };
+		goals.itemPrefab = Prefab("goal", typeof(SpriteText));
+		Child(goals.itemPrefab, "line").AddComponent<Renderer>();
+		Drop(goals, "itemPrefab");
+		root.SetActive(true);
+	}
+
+	static void DialogPanel() {
+		PVEDialogPanelCtrl dialog = (PVEDialogPanelCtrl)PanelOn("PVEDialogPanelCtrl", typeof(PVEDialogPanelCtrl), "contentPanel");
+		GameObject panel = dialog.transform.GetChild(0).gameObject;
+		GameObject icon = Child(panel, "icon_1");
+		GameObject mask = Child(icon, "icon mask");
+		mask.AddComponent<Renderer>();
+		mask.AddComponent<SimpleSprite>();
+		Child(icon, "name").AddComponent<SpriteText>();
+		dialog.iconList = new[] { icon.transform };
+		dialog.bgList = new[] { Child(panel, "bg_1").transform };
+	}
+
+	static void SkillPanel() {
+		GameObject root = new GameObject("PVEGeneralSkillPanelCtrl");
+		root.SetActive(false);
+		PVEGeneralSkillPanelCtrl skills = root.AddComponent<PVEGeneralSkillPanelCtrl>();
+		GameObject skill = Prefab("skill_1", typeof(UIListItemContainer), typeof(GeneralSkillReactCtrl));
+		Child(skill, "level").AddComponent<SpriteText>();
+		skills.skillPrefabs = new[] { skill };
+		skills.skillEffectPrefabs = new[] { Prefab("effect_1"), Prefab("effect_2"), Prefab("effect_3") };
+		skills.skillEffect2Prefabs = new[] { Prefab("effect2_1"), Prefab("effect2_2"), Prefab("effect2_3") };
+		skills.contentPanel.gameObject.SetActive(false);
+		root.SetActive(true);
+	}
+
+	static void ReportPanel() {
+		BattleReportV2Ctrl report = (BattleReportV2Ctrl)PanelOn("BattleReportV2Ctrl", typeof(BattleReportV2Ctrl), "contentPanel");
+		report.scrollList.AddItem(Child(report.scrollList.gameObject, "sides").AddComponent<UIListItemContainer>());
+		foreach (Transform cells in new[] { report.attackDamageCells, report.defenseDamageCells, report.normalRewardCells }) {
+			for (int i = 1; i <= 7; i++) {
+				Child(cells.gameObject, "cell_" + i);
+			}
+		}
+		report.specialTrans = new[] { Child(report.transform.GetChild(0).gameObject, "lottery").transform, Child(report.transform.GetChild(0).gameObject, "evaluate").transform };
+		report.resIconPrefab = Prefab("res icon");
+		Child(report.resIconPrefab, "count").AddComponent<SpriteText>();
+		Child(report.resIconPrefab, "item icon").AddComponent<SimpleSprite>();
+		report.bagItemPrefab = Prefab("bag item", typeof(UIStateToggleBtn));
+		Child(report.bagItemPrefab, "level").AddComponent<SpriteText>();
+		Child(report.bagItemPrefab, "icon").AddComponent<SimpleSprite>();
+		Drop(report, "resIconPrefab", "bagItemPrefab");
 	}
 }

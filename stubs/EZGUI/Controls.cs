@@ -89,6 +89,18 @@ public class ControlBase : AutoSpriteBase, IUIObject
 		dragDropDelegate = del;
 	}
 
+	// One event of a touch that presses on this control and moves on: the ray from the screen point.
+	internal void Touch(POINTER_INFO.INPUT_EVENT evt, Ray ray)
+	{
+		POINTER_INFO ptr = new POINTER_INFO();
+		ptr.active = true;
+		ptr.targetObj = this;
+		ptr.evt = evt;
+		ptr.ray = ray;
+		if (inputDelegate != null)
+			inputDelegate(ref ptr);
+	}
+
 	// A touch that presses and releases on this control: PRESS then TAP to the input delegates, then
 	// the control's own response, then the list item holding it (if any) is selected in its list.
 	internal void Tap()

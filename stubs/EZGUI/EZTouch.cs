@@ -31,6 +31,27 @@ public static class EZTouch
 		return true;
 	}
 
+	// A finger pressed on the control on target and drawn over the ground to a point (x, z), then
+	// lifted: PRESS, a DRAG every half unit along the line, RELEASE, each with the ray from above.
+	public static bool Drag(GameObject target, Vector3 to)
+	{
+		ControlBase control = Control(target);
+		if (control == null)
+			return false;
+		Vector3 from = target.transform.position;
+		int steps = Mathf.Max(1, Mathf.CeilToInt(Vector3.Distance(from, to) / 0.5f));
+		control.Touch(POINTER_INFO.INPUT_EVENT.PRESS, Down(from));
+		for (int i = 1; i <= steps; i++)
+			control.Touch(POINTER_INFO.INPUT_EVENT.DRAG, Down(Vector3.Lerp(from, to, (float)i / steps)));
+		control.Touch(POINTER_INFO.INPUT_EVENT.RELEASE, Down(to));
+		return true;
+	}
+
+	private static Ray Down(Vector3 p)
+	{
+		return new Ray(new Vector3(p.x, 50f, p.z), Vector3.down);
+	}
+
 	// The text shown by the control or SpriteText on target, or null.
 	public static string TextOf(GameObject target)
 	{

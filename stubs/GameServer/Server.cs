@@ -25,6 +25,7 @@ namespace GameServerStandIn {
 			CityCommands();
 			GovCommands();
 			PVECommands();
+			PVEBattleCommands();
 		}
 
 		public static Server Start(int port) {

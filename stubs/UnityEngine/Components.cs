@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: the built-in components (camera, colliders, renderers, animation,
-// audio, particles, navigation, GUI texture). Nothing is drawn, simulated or heard: they are plain
+// audio, particles, GUI texture; navigation is in Navigation.cs). Nothing is drawn, simulated or heard: they are plain
 // objects that hold the values set on them.
 using System.Collections;
 using System.Collections.Generic;
@@ -211,22 +211,6 @@ namespace UnityEngine
 	{
 		NoObstacleAvoidance = 0, LowQualityObstacleAvoidance = 1, MedQualityObstacleAvoidance = 2,
 		GoodQualityObstacleAvoidance = 3, HighQualityObstacleAvoidance = 4
-	}
-
-	// No navigation mesh: the agent keeps its destination and never moves by itself.
-	public partial class NavMeshAgent : Behaviour
-	{
-		Vector3 m_Destination;
-		public Vector3 destination { get { return m_Destination; } set { SetDestination(value); } }
-		public bool SetDestination(Vector3 target) { m_Destination = target; return true; }
-		public void ResetPath() { m_Destination = transform.position; }
-		public bool pathPending { get { return false; } }
-		public Vector3 desiredVelocity { get { return Vector3.zero; } }
-		public Vector3 velocity { get; set; }
-		public float radius { get; set; } = 0.5f;
-		public bool updatePosition { get; set; } = true;
-		public bool updateRotation { get; set; } = true;
-		public ObstacleAvoidanceType obstacleAvoidanceType { get; set; } = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
 	}
 
 	public partial class GUITexture : Behaviour

@@ -83,6 +83,7 @@ namespace UnityEngine
 					mb.m_Started = true;
 					if (Call(mb, "Start") is IEnumerator e) StartCoroutine(mb, e, null);
 				}
+				Physics.FireTriggers();
 				RunEach(all, "Update");
 				foreach (InvokeEntry inv in invokes.ToArray())
 				{
@@ -299,6 +300,13 @@ namespace UnityEngine
 			if (t.IsArray) return t.GetArrayRank() == 1 ? Array.CreateInstance(t.GetElementType(), 0) : null;
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
 			if (t.IsAbstract || t.IsInterface || filling.Exists(f => t.IsAssignableFrom(f))) return null;
+			if (typeof(MonoBehaviour).IsAssignableFrom(t))
+			{
+				// A scene's manager (a root object named after its script) is that object, as the saved
+				// reference to it would be; the field gets no copy of its own.
+				foreach (GameObject root in RootObjects)
+					if (root != host && !root.m_Asset && root.name == t.Name && FirstOf(root, t) != null) return FirstOf(root, t);
+			}
 			if (t == typeof(GameObject) || Addable(t))
 			{
 				GameObject child = new GameObject(name, host.m_Asset);

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: the frame clock (fixed step per frame, no wall clock), the screen,
-// input (no touches, no keys) and physics (nothing is ever hit).
+// input (no touches, no keys); physics is in Physics.cs.
 namespace UnityEngine
 {
 	public static class Time
@@ -48,23 +48,5 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) { return false; }
 		public static bool GetMouseButtonDown(int button) { return false; }
 		public static float GetAxis(string axisName) { return 0f; }
-	}
-
-	public partial struct RaycastHit
-	{
-		public Vector3 point { get; set; }
-		public Collider collider { get; set; }
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
-	}
-
-	public static class Physics
-	{
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = default(RaycastHit); return false; }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { hitInfo = default(RaycastHit); return false; }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask) { hitInfo = default(RaycastHit); return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance) { hitInfo = default(RaycastHit); return false; }
-		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask) { return new Collider[0]; }
-		public static void IgnoreCollision(Collider collider1, Collider collider2) { }
 	}
 }

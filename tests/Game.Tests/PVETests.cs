@@ -66,3 +66,45 @@ public class PVETests {
 		}
 	}
 }
+
+[Collection("engine")]
+public class PVEBattleTests {
+	static string Text(string path) {
+		return GameRun.Text(path);
+	}
+
+	/// <summary>A new commander's first gate, sent from the map with the guide's half of each troop: the battle opens on its dialog.</summary>
+	static Server FirstBattle() {
+		Server server = GameRun.Start();
+		Assert.True(Frames.Until(() => Program.FindPath("RegisterPanelCtrl/panel/okBtn") != null && !string.IsNullOrEmpty(Text("RegisterPanelCtrl/panel/userInputText"))));
+		GameRun.Run("tap RegisterPanelCtrl/panel/okBtn");
+		Assert.True(Frames.Until(() => Application.loadedLevel == 3 && Program.FindPath("pos_all/pos_1/gateCityPrefab(Clone)") != null && !UIManager.instance.IsInputLocked, 600));
+		GameRun.Run("tap pos_all/pos_1/gateCityPrefab(Clone)", "wait 3", "tap GateIntroCtrl/panel/bgBtn", "wait 3", "tap GateIntroCtrl/panel/okeyBtn", "wait 2");
+		GameRun.Run("tap ExpPanelCtrl/panel/expBtn");
+		Assert.True(Frames.Until(() => Application.loadedLevel == 4 && Program.FindPath("PVEDialogPanelCtrl/panel/yesBtn") != null, 600));
+		return server;
+	}
+
+	static PVEUnitCtrl Unit(string name) {
+		return Program.FindPath(name).GetComponent<PVEUnitCtrl>();
+	}
+
+	[Fact]
+	public void BattleArmiesFightByOrdersAndLevelActionsSpawnAndFinish() {
+		using (Server server = FirstBattle()) {
+			Assert.Equal("Offense name: " + UserManager.Instance.playerInfo.Name, Text("BattleTitleCtrl/leftText"));
+			Assert.Equal(100, Unit("self-Spearmen").health);
+			Assert.Equal(0f, Time.timeScale);
+			GameRun.Run("wait 3", "tap PVEDialogPanelCtrl/panel/yesBtn");
+			Assert.Equal(PVEBattleManager.State.Running, ((PVEBattleManager)UnityEngine.Object.FindObjectOfType(typeof(PVEBattleManager))).state);
+			PVEUnitCtrl rebels = Unit("Rebels");
+			GameRun.Run("drag self-Spearmen > Rebels", "drag self-Archers > Rebel Archers", "wait 10");
+			Assert.True(rebels.Dead);
+			Assert.True(Unit("self-Spearmen").health < 100);
+			Assert.Equal("2.Beat the reinforcements", Text("PVEGoalPanelCtrl/conPanel/title_1/goal(Clone)#2"));
+			GameRun.Run("drag self-Spearmen > Reinforcements", "drag self-Archers > Reinforcements", "wait 20");
+			Assert.Equal(PVEBattleManager.State.Finished, ((PVEBattleManager)UnityEngine.Object.FindObjectOfType(typeof(PVEBattleManager))).state);
+			Assert.True(server.State.Commanders[server.State.Commanders.Count - 1].Gates.ContainsKey("0-1"));
+		}
+	}
+}

@@ -1,0 +1,118 @@
+// Stand-in for the game server's campaign battle commands: the battle 802 (the player's armies as
+// sent, the gate's rebels with their AI policy, a reinforcement army, the level actions, the opening
+// dialog and the goal), the sync 829, the result 903 (survivors go home; a win keeps the gate's best
+// stars and score and pays its loot) and the report 812 that the result names.
+using System;
+using System.Collections.Generic;
+using LitJson;
+
+namespace GameServerStandIn {
+	public partial class Server {
+		const int BattleTime = 180;
+		readonly Dictionary<long, JsonData> reports = new Dictionary<long, JsonData>();
+
+		void PVEBattleCommands() {
+			On(802, (p, s) => {
+				PVEBattleState b;
+				if (!State.Battles.TryGetValue(Long(p["bid"]), out b) || b.Done) {
+					return Obj("state", -1, "msg", "no such battle");
+				}
+				Commander c = Campaigner(s);
+				List<JsonData> own = new List<JsonData>();
+				int x = -12;
+				foreach (KeyValuePair<long, int> sent in b.Sent) {
+					Troop t = c.Troops.Find(tr => tr.Caid == sent.Key);
+					own.Add(Army(sent.Key, sent.Key, t.Proto, 1, sent.Value, t.Name, x, -6 * own.Count, 0, 0));
+				}
+				int n = b.Gate.Id * 10;
+				JsonData[] rebels = {
+					Army(1, 1, 1, 2, 40 + n, "Rebels", 12, 0, 1, 0), Army(2, 2, 5, 2, 20 + n, "Rebel Archers", 16, -6, 1, 0),
+					Army(3, 3, 1, 2, 30, "Reinforcements", 16, 6, 1, 1),
+				};
+				JsonData self = Obj("uid", c.CityId, "name", c.Name, "avatar", c.Avatar, "walllv", 0, "battype", 1, "type", 1, "level", c.Level,
+					"gen", Obj("function", 1, "data", GeneralData(b.General), "spell", Arr(new[] { SkillData(b.General) })), "army", Arr(own));
+				JsonData npc = Obj("uid", b.Gate.Id, "name", b.Gate.Name, "avatar", 1, "walllv", 0, "battype", 2, "type", 2, "level", b.Gate.Id,
+					"army", Arr(rebels));
+				return Obj("state", 1, "bid", b.Bid, "bmode", b.Mode, "dbid", "", "sceid", 1, "dtime", BattleTime, "sections", b.Gate.Section,
+					"chapter", b.Gate.Chapter, "svrtime", Now(), "svrmstime", Now() * 1000, "batarr", Arr(new[] { self, npc }),
+					"lvacts", Arr(new[] {
+						Group(1, Act(8, "0"), Act(13, "1")),
+						Group(2, Act(1), Act(12, "1"), Act(11, "1")),
+						Group(3, Act(2), Act(11, "0")),
+						Group(4, Act(8, BattleTime.ToString()), Act(11, "0")),
+						Group(5, Act(3, "Rebels"), Act(14, "3", "1", "1"), Act(12, "2")),
+					}),
+					"policy", Arr(new[] { Obj("id", 1, "walktype", 2, "camp", 2, "policerange", 10, "maxattrange", 20, "hategroup", 1, "escapelife", 0) }),
+					"dialog", Arr(new[] { Obj("id", 1, "icon", 1, "name", "Scout", "align", 1, "text", "Rebels hold " + b.Gate.Name + ". Lead your troops onto them!",
+						"yes", "Attack", "yesaid", "", "no", "", "noaid", "") }),
+					"task", Arr(new[] { Obj("id", 1, "type", 1, "description", "Defeat every rebel", "state", 1),
+						Obj("id", 2, "type", 1, "description", "Beat the reinforcements", "state", 0) }));
+			});
+			On(829, (p, s) => Obj("state", 1));
+			On(903, (p, s) => {
+				PVEBattleState b;
+				if (!State.Battles.TryGetValue(Long(p["bid"]), out b) || b.Done) {
+					return Obj("state", -1, "msg", "no such battle");
+				}
+				Commander c = Campaigner(s);
+				b.Done = true;
+				bool won = ((string)p["result"]).StartsWith(c.CityId + "-1");
+				int sent = 0, left = 0;
+				List<JsonData> losses = new List<JsonData>();
+				foreach (JsonData a in p["sadata"]) {
+					Troop t = c.Troops.Find(tr => tr.Caid == Long(a["caid"]));
+					int alive = Math.Max(0, Math.Min((int)a["count"], b.Sent[t.Caid]));
+					t.Count += alive;
+					sent += b.Sent[t.Caid];
+					left += alive;
+					losses.Add(Obj("name", t.Name, "armyid", t.Proto, "count", b.Sent[t.Caid], "loss", b.Sent[t.Caid] - alive));
+				}
+				int score = sent == 0 ? 0 : 100 * left / sent;
+				List<JsonData> loot = new List<JsonData>();
+				if (won) {
+					GateProgress best = Progress(c, b.Hard, b.Gate.Id) ?? (c.Gates[b.Hard + "-" + b.Gate.Id] = new GateProgress());
+					best.Score = Math.Max(best.Score, score);
+					best.Stars = Math.Max(best.Stars, score >= 70 ? 3 : score >= 40 ? 2 : 1);
+					c.Gold += 100 * b.Gate.Id;
+					c.Food += 50 * b.Gate.Id;
+					loot.Add(Obj("class", 1, "display", 10, "name", "Gold", "count", 100 * b.Gate.Id));
+					loot.Add(Obj("class", 1, "display", 33, "name", "Food", "count", 50 * b.Gate.Id));
+				}
+				long rid = State.NextId();
+				reports[rid] = Obj("state", 1, "id", rid, "batmode", 2, "score", score, "subject", b.Gate.Name, "title", b.Gate.Name, "result", won ? 1 : 2,
+					"army", Arr(new[] {
+						Obj("id", c.CityId, "faction", 1, "name", c.Name, "gennam", b.General.Name, "avata", 1, "level", b.General.Level,
+							"hplim", b.General.HpMax, "currhp", b.General.Hp, "army", Arr(losses)),
+						Obj("id", b.Gate.Id, "faction", 2, "name", b.Gate.Name, "gennam", "", "army", Empty()) }),
+					"lootarr", Arr(loot));
+				return Obj("state", 1, "rid", rid);
+			});
+			On(812, (p, s) => {
+				JsonData report;
+				return reports.TryGetValue(Long(p["rid"]), out report) ? report : Obj("state", -1, "msg", "no such report");
+			});
+		}
+
+		/// <summary>A battle army: stats by prototype (1 spearmen, 5 archers), placed at x, z.</summary>
+		static JsonData Army(long aid, long caid, int proto, int camp, int count, string name, float x, float z, int ai, int extra) {
+			bool archer = proto == 5;
+			return Obj("aid", aid, "caid", caid, "proid", proto, "type", 7, "camp", camp, "battype", camp, "count", count, "name", name,
+				"control", camp == 1 ? 1 : 0, "extra", extra, "aiid", ai, "life", count, "defen", 5.0, "attack", archer ? 4.0 : 3.0,
+				"maxAttack", 6.0, "citatt", 1.0, "attrange", archer ? 10.0 : 3.0, "attblind", 0.0, "attspeed", 2.0, "movspeed", 4.0,
+				"polrange", 8.0, "force", 1, "corr", 1.0, "dambonus", "", "model", proto, "level", 1,
+				"transform", Obj("px", x, "py", 0.0, "pz", z, "rx", 0.0, "ry", camp == 1 ? 90.0 : 270.0, "rz", 0.0));
+		}
+
+		static JsonData Group(int id, params JsonData[] acts) {
+			return Obj("id", id, "active", 1, "acts", Arr(acts));
+		}
+
+		static JsonData Act(int type, params string[] ps) {
+			JsonData act = Obj("type", type);
+			for (int i = 0; i < ps.Length; i++) {
+				act["p" + (i + 1)] = ps[i];
+			}
+			return act;
+		}
+	}
+}
