@@ -1,7 +1,7 @@
 // Stand-in for the game server's city commands that the city scene sends on entry: city info 300,
-// city resources 301, building list 304, device token 108, the chat login 1903 and queue 1905, the
-// upgrading buildings 2400, the battle warnings 826 and the unread count 310. Nobody writes to the
-// stand-in's chat, upgrades or attacks, so those lists are empty.
+// city resources 301, building list 304, device token 108, the chat login 1903, the upgrading buildings
+// 2400 and the battle warnings 826. Nobody writes to the stand-in's upgrades or attacks, so those lists
+// are empty. The chat queue 1905 and the unread count 310 are in Mail.cs.
 using System.Collections.Generic;
 using LitJson;
 
@@ -29,10 +29,8 @@ namespace GameServerStandIn {
 			});
 			On(108, (p, s) => Obj("state", 1));
 			On(1903, (p, s) => Obj("state", 1, "jid", s.Id));
-			On(1905, (p, s) => Obj("state", 1, "msgdata", Obj("world", Empty(), "private", Empty(), "league", Empty(), "notice", Empty())));
 			On(2400, (p, s) => Obj("state", 1, "data", Empty()));
 			On(826, (p, s) => Obj("state", 1, "sid", p["sid"], "systime", Now(), "data", Empty()));
-			On(310, (p, s) => Obj("state", 1, "type", p["type"], "unread", 0));
 		}
 
 		static JsonData Empty() {
