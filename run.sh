@@ -7,4 +7,4 @@ dotnet stubs/GameServer/bin/Debug/net10.0/GameServer.dll --port 8090 </dev/null 
 server=$!
 trap 'kill $server 2>/dev/null' EXIT
 sleep 1
-dotnet start/bin/Debug/net10.0/Start.dll
+dotnet start/bin/Debug/net10.0/Start.dll "$@"

@@ -355,6 +355,7 @@ public class GateManagerPP : GateEntry
 		}
 		Debug.Log("login gate ok "+lid);
 		DuoKuPlugin p = DuoKuPlugin.Instance();
+		p.OnUpdateBack = OnversionUpdate;
 		// Unlike the tstore variant, this does not call LoginAccount directly. The account login
 		// comes from the version check in OnversionUpdate.
 		p.UpdateVersion();

@@ -9,6 +9,9 @@ using UnityEngine;
 
 public static class Program {
 	public static int Main(string[] args) {
+		if (args.Length > 0) {
+			SceneTable.Channel = args[0];
+		}
 		Boot();
 		Wait(1f);
 		string line;

@@ -15,8 +15,8 @@ public static partial class SceneTable {
 			Root("WSAccMgr", typeof(WSAccMgr));
 			AccountPanel();
 			Panel("LevelLoadCtrl", typeof(LevelLoadCtrl));
-			Root("GateManager4Dranenex", typeof(GateManager4Dranenex));
 			LoginGate();
+			ChannelGate();
 			break;
 		case 1:
 			LoginGate();

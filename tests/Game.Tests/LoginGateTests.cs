@@ -11,7 +11,7 @@ public class LoginGateTests {
 	static Server Boot() {
 		Frames.Fresh();
 		// A new file path each time, as PlayerPrefs keeps the values of the path it read last.
-		string device = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "login-gate-test");
+		string device = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "login-gate-test-" + Environment.ProcessId);
 		if (System.IO.Directory.Exists(device)) {
 			System.IO.Directory.Delete(device, true);
 		}
