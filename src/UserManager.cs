@@ -121,6 +121,14 @@ public class UserManager {
 		}
 		playerInfo.LoadFromUJObject(param);
 		if (OnPlayerInfoLoaded != null) {
+			// A handler of a panel that a scene load has destroyed goes with the panel.
+			foreach (Action<PlayerInfo> handler in OnPlayerInfoLoaded.GetInvocationList()) {
+				if (handler.Target is UnityEngine.Object && (UnityEngine.Object)handler.Target == null) {
+					OnPlayerInfoLoaded -= handler;
+				}
+			}
+		}
+		if (OnPlayerInfoLoaded != null) {
 			OnPlayerInfoLoaded(playerInfo);
 		}
 	}

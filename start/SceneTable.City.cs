@@ -28,6 +28,7 @@ public static partial class SceneTable {
 			TwoButtons();
 			GovPanel();
 			GeneralPanel();
+			Gov(city);
 			break;
 		case 3:
 			PVEMapManager map = (PVEMapManager)Root("PVEMapManager", typeof(PVEMapManager)).GetComponent(typeof(PVEMapManager));
@@ -80,14 +81,19 @@ public static partial class SceneTable {
 	}
 
 	/// <summary>
-	/// The government panel with its tabs, named as GetTabIndexByUITab reads them; the server tab's
-	/// rows are copies of a prefab with ServerListItemCtrl, one radio group.
+	/// The government panel with its tabs, named as GetTabIndexByUITab reads them. The info tab's list
+	/// holds the city info item and gets the account item (attachPrefabs[0], WSAccInfoUI, the current
+	/// channel's item) on its first showing, whose switch account finds SendBindEmail; the server tab's rows are copies of a prefab with
+	/// ServerListItemCtrl, one radio group.
 	/// </summary>
 	static void GovPanel() {
 		AbstractManagerPanelCtrl gov = ManagerPanel(typeof(GovManagerPanelCtrl), new[] { "Info Tab", "Slave Tab", "server tab" },
 			typeof(CityInfoPanelCtrl), typeof(SlaveTabPanelCtrl), typeof(ServerSelectTabPanelCtrl));
 		CityInfoPanelCtrl info = (CityInfoPanelCtrl)gov.allTabCtrls[0];
 		info.soundCtrls = new[] { Child(info.gameObject, "sound on").AddComponent<SoundItemCompCtrl>(), Child(info.gameObject, "sound off").AddComponent<SoundItemCompCtrl>() };
+		info.contentScrollList.AddItem(Child(info.contentScrollList.gameObject, "city info").AddComponent<UIListItemContainer>());
+		info.attachPrefabs = new[] { Prefab("account item", typeof(CustomUIListItemContainer), typeof(WSAccInfoUI)) };
+		Root("SendBindEmail", typeof(SendBindEmail));
 		GameObject row = Prefab("server row", typeof(CustomUIListItemContainer), typeof(ServerListItemCtrl));
 		row.GetComponent<ServerListItemCtrl>().btn.radioGroup = 2;
 		((ServerSelectTabPanelCtrl)gov.allTabCtrls[2]).serverListPrefab = row;

@@ -42,8 +42,8 @@ public static partial class SceneTable {
 
 	/// <summary>
 	/// WSAccountPanel with its panel manager; its UIs are the children named after its fields (each a
-	/// UIPanel, dismissed until brought in), and the account item WSAccInfoUI, which the game lists in
-	/// the city's gov info panel, shown here as a child "accInfoUI" (see AccountItem).
+	/// UIPanel, dismissed until brought in). The account item that opens them is listed in the city's
+	/// gov info panel (SceneTable.City.cs).
 	/// </summary>
 	static void AccountPanel() {
 		GameObject go = new GameObject("WSAccountPanel");
@@ -56,32 +56,7 @@ public static partial class SceneTable {
 			ui.gameObject.AddComponent<UIPanel>();
 			ui.gameObject.SetActive(false);
 		}
-		GameObject info = new GameObject("accInfoUI");
-		info.transform.parent = go.transform;
-		info.AddComponent<WSAccInfoUI>();
-		info.AddComponent<AccountItem>();
 		go.SetActive(true);
-	}
-
-	/// <summary>
-	/// Stands in for the gov info panel that lists the account item (CityInfoPanelCtrl.CreateItem calls
-	/// InitItem(this, null)): once the gate has signed the account in, and again after each scene load,
-	/// the item is initialised so that its buttons open the account panel's UIs.
-	/// </summary>
-	class AccountItem : MonoBehaviour {
-		bool shown;
-
-		void OnLevelWasLoaded(int level) {
-			shown = false;
-		}
-
-		void Update() {
-			WSAccMgr accMgr = FindObjectOfType(typeof(WSAccMgr)) as WSAccMgr;
-			if (!shown && accMgr.dranenexUser != null && !string.IsNullOrEmpty(accMgr.dranenexUser._WST)) {
-				shown = true;
-				GetComponent<WSAccInfoUI>().InitItem(null, null);
-			}
-		}
 	}
 
 	/// <summary>The remember-password toggle: state 0 remembers, 1 does not.</summary>

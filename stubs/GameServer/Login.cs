@@ -59,7 +59,7 @@ namespace GameServerStandIn {
 					"ranking", Obj("mine", "-", "win", 0, "lose", 0));
 				JsonData config = Obj("vip", 1, "switch1", 1, "switch2", 0, "switch3", 1, "leaguelevel", 3, "blacklist", "", "pvpsyncinterval", 1.0);
 				return Obj("state", 1, "name", c.Name, "avatar", c.Avatar, "fame", c.Fame, "posid", 1, "posname", "Commoner", "cid", c.CityId,
-					"pvplevel", 5, "hardmode_rlevel", 1, "data", data, "serverconfig", config, "updatecityname", 50, "generalfigcap", 5);
+					"pvplevel", 5, "hardmode_rlevel", 1, "data", data, "serverconfig", config, "updatecityname", RenameCash, "generalfigcap", 5);
 			});
 		}
 

@@ -14,20 +14,32 @@ public static class GameRun {
 			PlayerPrefs.SetString(prefs[i], prefs[i + 1]);
 		}
 		Server server = Server.Start(ReplyServer.FreePort());
+		Boot(server);
+		return server;
+	}
+
+	/// <summary>Builds scene 0 with the settings pointed at the server; after Frames.Fresh, the next start on the same device.</summary>
+	public static void Boot(Server server) {
 		Program.Boot();
 		foreach (string key in new[] { ScopeHolder.globalAttr["current_stype"] + ".gateUrl", "test_gate_url", "service_url" }) {
 			ScopeHolder.globalAttr[key] = server.Url;
 		}
 		ScopeHolder.globalAttr["sso_path"] = server.Url + "accountSSO/";
+	}
+
+	/// <summary>
+	/// Boots as a seeded account (player@example.com unless another is given; W100003 is a guest
+	/// without e-mail) and waits until its city (scene 2) takes touches.
+	/// </summary>
+	public static Server City(string account = "W100001", string password = "secret1") {
+		Server server = Start("dranenex_id", account, "dranenex_wsPassword", password);
+		WaitForCity(server, account);
 		return server;
 	}
 
-	/// <summary>Boots as the seeded account player@example.com and waits until its city (scene 2) takes touches.</summary>
-	public static Server City() {
-		Server server = Start("dranenex_id", "W100001", "dranenex_wsPassword", "secret1");
-		string gov = "cb-1-" + server.State.Commanders[0].Buildings[0].Id;
+	public static void WaitForCity(Server server, string account) {
+		string gov = "cb-1-" + server.State.Commanders.Find(c => c.Lid == "ACC-WS-" + account).Buildings[0].Id;
 		Assert.True(Frames.Until(() => Application.loadedLevel == 2 && Program.FindPath(gov) != null && !UIManager.instance.IsInputLocked));
-		return server;
 	}
 
 	/// <summary>Types the lines at the console.</summary>
