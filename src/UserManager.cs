@@ -120,16 +120,17 @@ public class UserManager {
 			playerInfo = new PlayerInfo();
 		}
 		playerInfo.LoadFromUJObject(param);
-		if (OnPlayerInfoLoaded != null) {
-			// A handler of a panel that a scene load has destroyed goes with the panel.
-			foreach (Action<PlayerInfo> handler in OnPlayerInfoLoaded.GetInvocationList()) {
-				if (handler.Target is UnityEngine.Object && (UnityEngine.Object)handler.Target == null) {
-					OnPlayerInfoLoaded -= handler;
-				}
-			}
+		if (OnPlayerInfoLoaded == null) {
+			return;
 		}
-		if (OnPlayerInfoLoaded != null) {
-			OnPlayerInfoLoaded(playerInfo);
+		// Each listener in turn, as NetClient calls its own: one left by a destroyed scene's panel
+		// that throws is logged, and the current scene's listeners still run.
+		foreach (Action<PlayerInfo> listener in OnPlayerInfoLoaded.GetInvocationList()) {
+			try {
+				listener(playerInfo);
+			} catch (Exception e) {
+				Debug.LogError(e.ToString());
+			}
 		}
 	}
 

@@ -29,6 +29,7 @@ public static partial class SceneTable {
 			GovPanel();
 			GeneralPanel();
 			Gov(city);
+			CampaignTasks(city);
 			break;
 		case 3:
 			PVEMapManager map = (PVEMapManager)Root("PVEMapManager", typeof(PVEMapManager)).GetComponent(typeof(PVEMapManager));
@@ -49,6 +50,7 @@ public static partial class SceneTable {
 			}
 			Child(new GameObject("tx_guild"), "tx_up");
 			Cells("yun_pvemap2", "", 1);
+			CampaignMap();
 			break;
 		}
 	}

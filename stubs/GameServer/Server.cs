@@ -25,6 +25,7 @@ namespace GameServerStandIn {
 			CityCommands();
 			GovCommands();
 			GovInfoCommands();
+			PVECommands();
 		}
 
 		public static Server Start(int port) {

@@ -77,6 +77,7 @@ namespace GameServerStandIn {
 			AddCommander("ACC-WS-W100002", 1, "SunQuan", 1);
 			TakenNames.Add("LiuBei");
 			SeedGov();
+			PVESeed();
 		}
 
 		public Session SessionOf(string jid) {
