@@ -25,6 +25,8 @@ namespace GameServerStandIn {
 			CityCommands();
 			GovCommands();
 			MailCommands();
+			GovInfoCommands();
+			PVECommands();
 		}
 
 		public static Server Start(int port) {

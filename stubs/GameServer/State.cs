@@ -77,6 +77,8 @@ namespace GameServerStandIn {
 			AddCommander("ACC-WS-W100002", 1, "SunQuan", 1);
 			TakenNames.Add("LiuBei");
 			SeedMail();
+			SeedGov();
+			PVESeed();
 		}
 
 		public Session SessionOf(string jid) {
