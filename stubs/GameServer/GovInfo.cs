@@ -31,6 +31,7 @@ namespace GameServerStandIn {
 		void SeedGov() {
 			Accounts.Add(new Account { Id = "W100003", Username = "guest100003" });
 			AddCommander("ACC-WS-W100003", 1, "MaTeng", 3);
+			SeedMarket();
 		}
 	}
 }

@@ -25,6 +25,7 @@ namespace GameServerStandIn {
 			CityCommands();
 			GovCommands();
 			GovInfoCommands();
+			MarketCommands();
 			PVECommands();
 		}
 

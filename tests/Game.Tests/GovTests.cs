@@ -1,5 +1,5 @@
 // The government building's jobs as the start runs them: the city info tab with the account item and
-// the rename, and the sound switch kept over a restart.
+// the rename, the sound switch kept over a restart, and the market.
 using GameServerStandIn;
 using UnityEngine;
 using Xunit;
@@ -50,6 +50,29 @@ public class GovTests {
 			OpenGov(server);
 			Assert.Equal(2, Program.FindPath(Info + "sound off/stateToggle").GetComponent<CustomUIToggle>().StateNum);
 			Assert.Equal(1, Program.FindPath(Info + "sound on/stateToggle").GetComponent<CustomUIToggle>().StateNum);
+		}
+	}
+
+	[Fact]
+	public void MarketBuysAndSellsAndRefusesASaleAboveWhatIsHeld() {
+		using (Server server = GameRun.City()) {
+			Commander c = server.State.Commanders[0];
+			string market = "MarketManagerPanelCtrl/panel/";
+			GameRun.Run("tap cb-10-" + c.Buildings.Find(b => b.Bid == 10).Id, "tap CityTwoBtnUICtrl/panel/manage", "wait 1",
+				"type " + market + "buyPanelCtrl/slider food 0.3", "type " + market + "buyPanelCtrl/slider wood 0.1");
+			Assert.Equal("[#000000]4350", GameRun.Text(market + "buyPanelCtrl/resGold"));
+			GameRun.Run("tap " + market + "buyPanelCtrl/confirmBtn", "wait 1", "tap TipBoxCtrl/okBtn", "wait 1");
+			Assert.Equal("3300", GameRun.Text("resourcePanelPrefab(Clone)/food"));
+			Assert.Equal("4350", GameRun.Text("resourcePanelPrefab(Clone)/gold"));
+			Assert.Equal("99", GameRun.Text("resourcePanelPrefab(Clone)/cash"));
+			GameRun.Run("tap " + market + "Tab Sell", "wait 1", "type " + market + "sellPanelCtrl/slider wood 1",
+				"tap " + market + "sellPanelCtrl/confirmBtn", "wait 1");
+			Assert.Equal("You do not hold that much food or wood.", GameRun.Text("TipBoxCtrl/message"));
+			Assert.Equal(3100, c.Wood);
+			GameRun.Run("tap TipBoxCtrl/okBtn", "type " + market + "sellPanelCtrl/slider wood 0", "type " + market + "sellPanelCtrl/slider food 0.1",
+				"tap " + market + "sellPanelCtrl/confirmBtn", "wait 1", "tap TipBoxCtrl/okBtn", "wait 1");
+			Assert.Equal("2800", GameRun.Text("resourcePanelPrefab(Clone)/food"));
+			Assert.Equal("4850", GameRun.Text("resourcePanelPrefab(Clone)/gold"));
 		}
 	}
 }
