@@ -19,6 +19,7 @@ public static partial class SceneTable {
 			Child(gov.GetComponent<GovBuildingCtrl>().selectPivotPrefab, "xz_1").AddComponent<Renderer>();
 			city.govBuildingPrefab = gov;
 			city.camera = MainCamera();
+			Toolbar(city);
 			Root("TimeManager", typeof(TimeManager));
 			Root("PinchCamera", typeof(PinchCamera));
 			Root("SmallGameCountDownPanel", typeof(SmallGameCountDownPanel));

@@ -61,7 +61,7 @@ namespace GameServerStandIn {
 			} catch (Exception e) {
 				Console.Error.WriteLine(e);
 				status = 500;
-				reply = "{\"error\":" + JsonMapper.ToJson(e.Message) + "}";
+				reply = Obj("error", e.Message).ToJson();
 			}
 			byte[] bytes = Encoding.UTF8.GetBytes(reply);
 			context.Response.StatusCode = status;
