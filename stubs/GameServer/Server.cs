@@ -40,7 +40,7 @@ namespace GameServerStandIn {
 					context = listener.GetContext();
 				} catch (HttpListenerException) {
 					return;
-				} catch (ObjectDisposedException) {
+				} catch (Exception e) when (e is ObjectDisposedException || e is HttpListenerException) {
 					return;
 				}
 				ThreadPool.QueueUserWorkItem(_ => Answer(context));
@@ -64,11 +64,15 @@ namespace GameServerStandIn {
 				reply = Obj("error", e.Message).ToJson();
 			}
 			byte[] bytes = Encoding.UTF8.GetBytes(reply);
-			context.Response.StatusCode = status;
-			context.Response.ContentType = "application/json; charset=utf-8";
-			context.Response.ContentLength64 = bytes.Length;
-			context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-			context.Response.Close();
+			try {
+				context.Response.StatusCode = status;
+				context.Response.ContentType = "application/json; charset=utf-8";
+				context.Response.ContentLength64 = bytes.Length;
+				context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+				context.Response.Close();
+			} catch (Exception e) when (e is ObjectDisposedException || e is HttpListenerException) {
+				// the server stopped, or the caller left, while it answered
+			}
 		}
 
 		/// <summary>Answers one request: an SSO call by its path, else a game command.</summary>
