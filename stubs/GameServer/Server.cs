@@ -24,6 +24,8 @@ namespace GameServerStandIn {
 			LoginCommands();
 			CityCommands();
 			GovCommands();
+			GovInfoCommands();
+			PVECommands();
 		}
 
 		public static Server Start(int port) {
@@ -40,7 +42,7 @@ namespace GameServerStandIn {
 					context = listener.GetContext();
 				} catch (HttpListenerException) {
 					return;
-				} catch (Exception e) when (e is ObjectDisposedException || e is HttpListenerException) {
+				} catch (ObjectDisposedException) {
 					return;
 				}
 				ThreadPool.QueueUserWorkItem(_ => Answer(context));
