@@ -26,7 +26,7 @@ public class GovTests {
 			Assert.Equal("name already used", GameRun.Text("TipBoxCtrl/message"));
 			GameRun.Run("tap TipBoxCtrl/okBtn", "type " + Info + "nameText Mengde", "tap " + Info + "editNameBtn", "wait 1");
 			Assert.Equal("Mengde", server.State.Commanders[0].Name);
-			Assert.Equal("Mengde", GameRun.Text("playerPanelPrefab(Clone)/nickname"));
+			Assert.Equal("Mengde", GameRun.Text("PlayerPanelCtrl(Clone)/panel/nickname"));
 			Assert.Equal("50", GameRun.Text("resourcePanelPrefab(Clone)/cash"));
 			// The second rename leaves 0 cash; the third is stopped at the client with the code's tip.
 			GameRun.Run("tap TipBoxCtrl/okBtn", "wait 1", "type " + Info + "nameText Xiangguo", "tap " + Info + "editNameBtn", "wait 1",
