@@ -1,0 +1,57 @@
+// The barracks' jobs typed at the start against the server stand-in: training troops (the queue ends
+// and the troops are counted), a full queue (the VIP offer), and treating the wounded.
+using System.Threading;
+using GameServerStandIn;
+using Xunit;
+
+[Collection("engine")]
+public class ArmyTests {
+	const string Mgr = "ArmyManagerCtrl/panel/";
+	const string Troops = Mgr + "ArmyManagerPanelCtrl/";
+
+	static Commander OpenBarracks() {
+		Server server = GameRun.City();
+		Commander c = server.State.Commanders[0];
+		GameRun.Run("tap cb-7-" + c.Buildings.Find(b => b.Bid == 7).Id, "tap CityTwoBtnUICtrl/panel/manage", "wait 1");
+		return c;
+	}
+
+	[Fact]
+	public void TrainingQueuesTroopsPaysAndCountsThemWhenTheQueueEnds() {
+		Commander c = OpenBarracks();
+		Assert.Equal("Troops: 20", GameRun.Text(Troops + "selectScrollList/select 0/count"));
+		Assert.Equal("63", GameRun.Text(Troops + "maxPricCount"));
+		Assert.False(Program.FindPath(Troops + "pricBtn").GetComponent<UIButton>().controlIsEnabled);
+		GameRun.Run("type " + Troops + "pricSlider 0.1", "tap " + Troops + "pricBtn", "wait 1");
+		Assert.Equal("Training 6 Spearman.", GameRun.Text("TipBoxCtrl/message"));
+		Assert.Equal(3000 - 6 * 20, c.Food);
+		GameRun.Run("tap TipBoxCtrl/okBtn", "wait 1");
+		Assert.Equal("Count: 6", GameRun.Text(Mgr + "CityPricingPanelCtrl/scrollList/pric-" + c.Training[0].Id + "/count"));
+		Thread.Sleep(3100);
+		GameRun.Run("wait 1", "tap " + Mgr + "tabs/Army Mgr Tab", "wait 1");
+		Assert.Equal("Troops: 26", GameRun.Text(Troops + "selectScrollList/select 0/count"));
+		Assert.Empty(c.Training);
+	}
+
+	[Fact]
+	public void AFullQueueOffersVip() {
+		Commander c = OpenBarracks();
+		for (int i = 0; i < 2; i++) {
+			GameRun.Run("type " + Troops + "pricSlider 0.2", "tap " + Troops + "pricBtn", "wait 1", "tap TipBoxCtrl/okBtn", "wait 1", "tap " + Mgr + "tabs/Army Mgr Tab", "wait 1");
+		}
+		GameRun.Run("type " + Troops + "pricSlider 0.2", "tap " + Troops + "pricBtn", "wait 1");
+		Assert.Equal(2, c.Training.Count);
+		Assert.Equal("The training queue is full. Become a VIP for more training places?", GameRun.Text("ConfirmBoxCtrl/message"));
+	}
+
+	[Fact]
+	public void TreatingAllWoundedPaysGoldAndReturnsThemToTheTroops() {
+		Commander c = OpenBarracks();
+		GameRun.Run("tap " + Mgr + "tabs/Ill Tab", "wait 1");
+		Assert.Equal("[#000000]32", GameRun.Text(Mgr + "ArmyIllPanelCtrl/treatAllGroup/rightContent"));
+		GameRun.Run("tap " + Mgr + "ArmyIllPanelCtrl/treatAllBtn", "wait 1");
+		Assert.Equal(5000 - 32, c.Gold);
+		Assert.Equal(25, c.Troops[1]);
+		Assert.Equal("No wounded troops.", GameRun.Text(Mgr + "ArmyIllPanelCtrl/noQueueText"));
+	}
+}
