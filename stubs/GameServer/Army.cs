@@ -31,45 +31,54 @@ namespace GameServerStandIn {
 	}
 
 	public partial class Commander {
-		public readonly Dictionary<int, int> Troops = new Dictionary<int, int>();
 		public readonly Dictionary<int, int> Wounded = new Dictionary<int, int>();
 		public readonly List<TrainingOrder> Training = new List<TrainingOrder>();
-		public int PopulationCap = 100;
+		public int PopulationCap = 1000;
 	}
 
 	public partial class State {
 		/// <summary>Milliseconds a troop takes to train.</summary>
-		public const int TrainMs = 500;
+		public const int TrainMs = 200;
 		public const int QueueCap = 2;
 
 		public static readonly TroopKind[] TroopKinds = {
-			new TroopKind { Aid = 1, Name = "Spearman", Food = 20, Wood = 10, Gold = 5, Pop = 1, Level = 1, Attack = 8, Defence = 6, Range = 1, Speed = 3, Heal = 4 },
-			new TroopKind { Aid = 2, Name = "Archer", Food = 15, Wood = 25, Gold = 10, Pop = 1, Level = 1, Attack = 10, Defence = 3, Range = 5, Speed = 3, Heal = 6 },
+			new TroopKind { Aid = 1, Name = "Spearmen", Food = 20, Wood = 10, Gold = 5, Pop = 1, Level = 1, Attack = 8, Defence = 6, Range = 1, Speed = 3, Heal = 4 },
+			new TroopKind { Aid = 5, Name = "Archers", Food = 15, Wood = 25, Gold = 10, Pop = 1, Level = 1, Attack = 10, Defence = 3, Range = 5, Speed = 3, Heal = 6 },
 			new TroopKind { Aid = 3, Name = "Cavalry", Food = 40, Wood = 20, Gold = 30, Pop = 2, Level = 3, Attack = 14, Defence = 8, Range = 1, Speed = 6, Heal = 10 },
 		};
 
 		void SeedArmy() {
 			foreach (Commander c in Commanders) {
 				c.Buildings.Add(new Building { Id = NextId(), Bid = 8, Name = "Generals' Hall" });
-				c.Troops[1] = 20;
-				c.Troops[2] = 10;
 				c.Wounded[1] = 5;
-				c.Wounded[2] = 2;
+				c.Wounded[5] = 2;
 			}
 		}
 
 		/// <summary>Counts the orders whose time is up into the troops.</summary>
-		public static void Settle(Commander c, long now) {
+		public void Settle(Commander c, long now) {
 			foreach (TrainingOrder order in c.Training.Where(o => o.Finish <= now).ToList()) {
-				c.Troops[order.Kind.Aid] = c.Troops.GetValueOrDefault(order.Kind.Aid) + order.Count;
+				AddTroops(c, order.Kind, order.Count);
 				c.Training.Remove(order);
 			}
+		}
+
+		public void AddTroops(Commander c, TroopKind kind, int count) {
+			Troop troop = c.Troops.Find(t => t.Proto == kind.Aid);
+			if (troop == null) {
+				c.Troops.Add(troop = new Troop { Caid = NextId(), Proto = kind.Aid, Name = kind.Name });
+			}
+			troop.Count += count;
+		}
+
+		public static int TroopCount(Commander c, int proto) {
+			return c.Troops.Where(t => t.Proto == proto).Sum(t => t.Count);
 		}
 
 		public static int FreePopulation(Commander c) {
 			int used = 0;
 			foreach (TroopKind kind in TroopKinds) {
-				used += kind.Pop * (c.Troops.GetValueOrDefault(kind.Aid) + c.Wounded.GetValueOrDefault(kind.Aid));
+				used += kind.Pop * (TroopCount(c, kind.Aid) + c.Wounded.GetValueOrDefault(kind.Aid));
 			}
 			return c.PopulationCap - used - c.Training.Sum(o => o.Kind.Pop * o.Count);
 		}
@@ -85,7 +94,7 @@ namespace GameServerStandIn {
 				foreach (TroopKind k in State.TroopKinds) {
 					list.Add(Obj("pid", k.Aid, "aid", k.Aid, "name", k.Name, "descr", k.Name + " of the city's barracks.", "type", 1, "level", k.Level,
 						"cosfood", k.Food, "coswood", k.Wood, "cosgold", k.Gold, "cospop", k.Pop, "distime", State.TrainMs, "minAttack", k.Attack,
-						"maxAttack", k.Attack, "defence", k.Defence, "attrange", k.Range, "movspeed", k.Speed, "count", c.Troops.GetValueOrDefault(k.Aid),
+						"maxAttack", k.Attack, "defence", k.Defence, "attrange", k.Range, "movspeed", k.Speed, "count", State.TroopCount(c, k.Aid),
 						"surcount", free, "addition", 0.0, "burden", k.Pop, "reqbui", Arr(new[] { Obj("rpid", 7, "rpname", "Barracks", "rpl", k.Level) })));
 				}
 				return Obj("state", 1, "buildid", p["cbid"], "surcount", free, "slacity", Arr(list));
@@ -144,9 +153,9 @@ namespace GameServerStandIn {
 					return Obj("state", -1, "msg", "Not enough gold to treat the wounded.");
 				}
 				c.Gold -= cost;
-				foreach (int aid in aids) {
-					c.Troops[aid] = c.Troops.GetValueOrDefault(aid) + c.Wounded.GetValueOrDefault(aid);
-					c.Wounded.Remove(aid);
+				foreach (TroopKind k in State.TroopKinds.Where(k => aids.Contains(k.Aid) && c.Wounded.ContainsKey(k.Aid))) {
+					State.AddTroops(c, k, c.Wounded[k.Aid]);
+					c.Wounded.Remove(k.Aid);
 				}
 				return Obj("state", 1);
 			});

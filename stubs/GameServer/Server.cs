@@ -24,6 +24,8 @@ namespace GameServerStandIn {
 			LoginCommands();
 			CityCommands();
 			GovCommands();
+			GovInfoCommands();
+			PVECommands();
 			ArmyCommands();
 		}
 

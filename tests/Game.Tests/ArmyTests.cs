@@ -19,17 +19,17 @@ public class ArmyTests {
 	[Fact]
 	public void TrainingQueuesTroopsPaysAndCountsThemWhenTheQueueEnds() {
 		Commander c = OpenBarracks();
-		Assert.Equal("Troops: 20", GameRun.Text(Troops + "selectScrollList/select 0/count"));
-		Assert.Equal("63", GameRun.Text(Troops + "maxPricCount"));
+		Assert.Equal("Troops: 200", GameRun.Text(Troops + "selectScrollList/select 0/count"));
+		Assert.Equal("150", GameRun.Text(Troops + "maxPricCount"));
 		Assert.False(Program.FindPath(Troops + "pricBtn").GetComponent<UIButton>().controlIsEnabled);
 		GameRun.Run("type " + Troops + "pricSlider 0.1", "tap " + Troops + "pricBtn", "wait 1");
-		Assert.Equal("Training 6 Spearman.", GameRun.Text("TipBoxCtrl/message"));
-		Assert.Equal(3000 - 6 * 20, c.Food);
+		Assert.Equal("Training 15 Spearmen.", GameRun.Text("TipBoxCtrl/message"));
+		Assert.Equal(3000 - 15 * 20, c.Food);
 		GameRun.Run("tap TipBoxCtrl/okBtn", "wait 1");
-		Assert.Equal("Count: 6", GameRun.Text(Mgr + "CityPricingPanelCtrl/scrollList/pric-" + c.Training[0].Id + "/count"));
+		Assert.Equal("Count: 15", GameRun.Text(Mgr + "CityPricingPanelCtrl/scrollList/pric-" + c.Training[0].Id + "/count"));
 		Thread.Sleep(3100);
 		GameRun.Run("wait 1", "tap " + Mgr + "tabs/Army Mgr Tab", "wait 1");
-		Assert.Equal("Troops: 26", GameRun.Text(Troops + "selectScrollList/select 0/count"));
+		Assert.Equal("Troops: 215", GameRun.Text(Troops + "selectScrollList/select 0/count"));
 		Assert.Empty(c.Training);
 	}
 
@@ -51,7 +51,7 @@ public class ArmyTests {
 		Assert.Equal("[#000000]32", GameRun.Text(Mgr + "ArmyIllPanelCtrl/treatAllGroup/rightContent"));
 		GameRun.Run("tap " + Mgr + "ArmyIllPanelCtrl/treatAllBtn", "wait 1");
 		Assert.Equal(5000 - 32, c.Gold);
-		Assert.Equal(25, c.Troops[1]);
+		Assert.Equal(205, State.TroopCount(c, 1));
 		Assert.Equal("No wounded troops.", GameRun.Text(Mgr + "ArmyIllPanelCtrl/noQueueText"));
 	}
 }
