@@ -31,6 +31,7 @@ public static partial class SceneTable {
 			GeneralPanel();
 			Gov(city);
 			CampaignTasks(city);
+			Army(city);
 			break;
 		case 3:
 			PVEMapManager map = (PVEMapManager)Root("PVEMapManager", typeof(PVEMapManager)).GetComponent(typeof(PVEMapManager));

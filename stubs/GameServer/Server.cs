@@ -26,6 +26,7 @@ namespace GameServerStandIn {
 			GovCommands();
 			GovInfoCommands();
 			PVECommands();
+			ArmyCommands();
 		}
 
 		public static Server Start(int port) {

@@ -78,6 +78,7 @@ namespace GameServerStandIn {
 			TakenNames.Add("LiuBei");
 			SeedGov();
 			PVESeed();
+			SeedArmy();
 			SeedCity();
 		}
 
