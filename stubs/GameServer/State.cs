@@ -78,6 +78,8 @@ namespace GameServerStandIn {
 			TakenNames.Add("LiuBei");
 			SeedGov();
 			PVESeed();
+			SeedArmy();
+			SeedCity();
 		}
 
 		public Session SessionOf(string jid) {
