@@ -19,6 +19,7 @@ public static partial class SceneTable {
 			Child(gov.GetComponent<GovBuildingCtrl>().selectPivotPrefab, "xz_1").AddComponent<Renderer>();
 			city.govBuildingPrefab = gov;
 			city.camera = MainCamera();
+			Toolbar(city);
 			Root("TimeManager", typeof(TimeManager));
 			Root("PinchCamera", typeof(PinchCamera));
 			Root("SmallGameCountDownPanel", typeof(SmallGameCountDownPanel));
@@ -31,6 +32,7 @@ public static partial class SceneTable {
 			Messaging();
 			Gov(city);
 			CampaignTasks(city);
+			Army(city);
 			break;
 		case 3:
 			PVEMapManager map = (PVEMapManager)Root("PVEMapManager", typeof(PVEMapManager)).GetComponent(typeof(PVEMapManager));

@@ -79,6 +79,8 @@ namespace GameServerStandIn {
 			SeedMail();
 			SeedGov();
 			PVESeed();
+			SeedArmy();
+			SeedCity();
 		}
 
 		public Session SessionOf(string jid) {
