@@ -22,13 +22,16 @@ public static class Util {
 		Ckkb = 4
 	}
 
+	// The function list type the tabs reload (GeneralManagerPanelCtrl.TYPE_*): the function tab sends
+	// LieUtenant (TYPE_GENERAL_FUNCTION), the jiangjunfu tab JiangJun (TYPE_JIANGJUNFU).
 	public enum GeneralRoleType {
-		JiangJun = 1,
-		LieUtenant = 2
+		LieUtenant = 1,
+		JiangJun = 2
 	}
 
+	// The free generals' list of the function tabs: they send Normal and take only the reply of sid 3.
 	public enum GeneralFreeState {
-		Normal = 1
+		Normal = 3
 	}
 
 	public const int CONSTANT_1 = 1;

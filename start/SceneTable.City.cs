@@ -108,10 +108,21 @@ public static partial class SceneTable {
 
 	/// <summary>The generals' panel, which the city preloads, with its eight tabs.</summary>
 	static void GeneralPanel() {
-		Activate(ManagerPanel(typeof(GeneralManagerPanelCtrl),
+		AbstractManagerPanelCtrl generals = ManagerPanel(typeof(GeneralManagerPanelCtrl),
 			new[] { "tab search", "tab recruit", "tab my", "tab treat", "tab improve", "tab function", "tab jiangjunfu", "tab junjichu" },
 			typeof(GeneralSearchTabCtrl), typeof(GeneralRecruitPanelCtrl), typeof(GeneralMyPanelCtrl), typeof(GeneralTreatPanelCtrl),
-			typeof(CityImproveTabCtrl), typeof(GeneralFunctionTabCtrl), typeof(GeneralJiangJunFuTabCtrl), typeof(GeneralJunJiChuTabCtrl)));
+			typeof(CityImproveTabCtrl), typeof(GeneralFunctionTabCtrl), typeof(GeneralJiangJunFuTabCtrl), typeof(GeneralJunJiChuTabCtrl));
+		GeneralSearchTabCtrl search = (GeneralSearchTabCtrl)generals.allTabCtrls[0];
+		search.conditionDescs = new[] { Child(search.gameObject, "condition 1").AddComponent<SpriteText>(), Child(search.gameObject, "condition 2").AddComponent<SpriteText>() };
+		GeneralCostItemCtrl cost = Prefab("general cost", typeof(CustomUIListItemContainer), typeof(GeneralCostItemCtrl)).GetComponent<GeneralCostItemCtrl>();
+		cost.iconCompCtrl = new[] { Child(cost.gameObject, "gold").AddComponent<IconAndContentCompCtrl>(), Child(cost.gameObject, "cash").AddComponent<IconAndContentCompCtrl>() };
+		((GeneralRecruitPanelCtrl)generals.allTabCtrls[1]).generalCostListItemPrefab = cost.gameObject;
+		Drop(generals.allTabCtrls[1], "generalCostListItemPrefab");
+		GenFunctionItemCtrl function = Prefab("general function", typeof(CustomUIListItemContainer), typeof(GenFunctionItemCtrl)).GetComponent<GenFunctionItemCtrl>();
+		function.stateTrans = new[] { Child(function.gameObject, "empty").transform, Child(function.gameObject, "held").transform };
+		((GeneralFunctionTabCtrl)generals.allTabCtrls[5]).functionPrefab = function.gameObject;
+		Drop(generals.allTabCtrls[5], "functionPrefab");
+		Dismissed(generals);
 	}
 
 	/// <summary>

@@ -29,6 +29,7 @@ namespace GameServerStandIn {
 			MarketCommands();
 			PVECommands();
 			ArmyCommands();
+			GeneralCommands();
 		}
 
 		public static Server Start(int port) {

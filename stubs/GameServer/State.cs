@@ -81,6 +81,7 @@ namespace GameServerStandIn {
 			PVESeed();
 			SeedArmy();
 			SeedCity();
+			SeedGenerals();
 		}
 
 		public Session SessionOf(string jid) {

@@ -1,0 +1,62 @@
+// The generals' hall typed at the start against the server stand-in: searching finds a general for the
+// recruit list, recruiting pays and stops at the hall's cap with the server's tip, my generals show
+// their attributes and skill, the wounded wait for treatment, and a general is appointed to a function
+// and dismissed from it.
+using GameServerStandIn;
+using Xunit;
+
+[Collection("engine")]
+public class GeneralTests {
+	const string Gen = "GeneralManagerPanelCtrl/panel/";
+
+	static Commander OpenHall() {
+		Server server = GameRun.City();
+		Commander c = server.State.Commanders[0];
+		GameRun.Run("tap cb-8-" + c.Buildings.Find(b => b.Bid == 8).Id, "tap CityTwoBtnUICtrl/panel/manage", "wait 1");
+		return c;
+	}
+
+	[Fact]
+	public void SearchFindsAGeneralAndRecruitingStopsAtTheCap() {
+		Commander c = OpenHall();
+		Assert.Equal("XiahouDun", GameRun.Text(Gen + "GeneralSearchTabCtrl/genSelectGenCompCtrl/genMyIconCtrl/nameText"));
+		GameRun.Run("tap " + Gen + "GeneralSearchTabCtrl/beginSearchBtn", "wait 1");
+		Assert.Equal("YueJin", GameRun.Text("BubblePanelCtrl/genName"));
+		Assert.Equal(5000 - 100, c.Gold);
+		GameRun.Run("tap " + Gen + "tabs/tab recruit", "wait 1");
+		Assert.Equal("YueJin", GameRun.Text(Gen + "GeneralRecruitPanelCtrl/genScroll/gen-2-" + c.Recruits[2].Cgrid + "/nameText"));
+		GameRun.Run("tap " + Gen + "GeneralRecruitPanelCtrl/recruitBtn", "wait 1");
+		Assert.Equal("ZhangLiao joins your generals.", GameRun.Text("TipBoxCtrl/message"));
+		GameRun.Run("tap TipBoxCtrl/okBtn", "wait 1", "tap " + Gen + "GeneralRecruitPanelCtrl/recruitBtn", "wait 1", "tap TipBoxCtrl/okBtn", "wait 1");
+		Assert.Equal(4, c.Generals.Count);
+		GameRun.Run("tap " + Gen + "GeneralRecruitPanelCtrl/recruitBtn", "wait 1");
+		Assert.Equal("The generals' hall holds 4 generals; dismiss one first.", GameRun.Text("TipBoxCtrl/message"));
+		Assert.Equal(4, c.Generals.Count);
+	}
+
+	[Fact]
+	public void MyGeneralsShowAttributesAndTheWoundedWaitForTreatment() {
+		Commander c = OpenHall();
+		GameRun.Run("tap " + Gen + "tabs/tab my", "wait 1");
+		string att = Gen + "GeneralMyPanelCtrl/contentScrollList/generalMyAttItemPrefab(Clone)/genMyAttCompCtrl/";
+		Assert.Equal("[#000000]lv3", GameRun.Text(att + "nameAndLevel/rightContent"));
+		Assert.Equal("[#000000]150", GameRun.Text(att + "genAttCompCtrl/upLimit/rightContent"));
+		GameRun.Run("tap " + Gen + "tabs/tab treat", "wait 1");
+		string row = Gen + "GeneralTreatPanelCtrl/contentList/gen - " + c.Generals[1].Id + " - 0/";
+		Assert.Equal("[#000000]XuChu", GameRun.Text(row + "genName"));
+		Assert.Equal("Recruit experience: 50 / 100", GameRun.Text(row + "lifeBarLabel/rightContent"));
+	}
+
+	[Fact]
+	public void AGeneralIsAppointedToAFunctionAndDismissed() {
+		Commander c = OpenHall();
+		string row = Gen + "GeneralFunctionTabCtrl/scrollListFunction/func-0-1/";
+		GameRun.Run("tap " + Gen + "tabs/tab function", "wait 1", "tap " + row + "commissionBtn", "wait 1");
+		Assert.Equal(c.Generals[0].Id, c.Functions[1]);
+		GameRun.Run("tap BubblePanelCtrl/commandBtn", "wait 1");
+		Assert.Equal("XiahouDun", GameRun.Text(row + "generalMyIconCtrl/nameText"));
+		GameRun.Run("tap " + row + "commissionBtn", "wait 1");
+		Assert.Empty(c.Functions);
+		Assert.Equal("Appoint", GameRun.Text(row + "commissionBtn"));
+	}
+}
