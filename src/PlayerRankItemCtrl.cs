@@ -61,6 +61,7 @@ public class PlayerRankItemCtrl : AbstractCompCtrl
         selectMask.SetToggleState(PlayerRankItemCtrl.ST_UNSELECT, true);
         selectMask.Data = this;
         selectMask.SetValueChangedDelegate(OnSelectmaskPressed);
+        SetText(IsSelect());
 	}
 
     private void SetText(bool isSelect)

@@ -28,6 +28,7 @@ public static partial class SceneTable {
 			TwoButtons();
 			GovPanel();
 			GeneralPanel();
+			ShopPanels();
 			break;
 		case 3:
 			PVEMapManager map = (PVEMapManager)Root("PVEMapManager", typeof(PVEMapManager)).GetComponent(typeof(PVEMapManager));

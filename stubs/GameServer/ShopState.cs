@@ -1,0 +1,56 @@
+// Stand-in for the game server's state of the quick menu's parts: each commander's missions, sign-in
+// days, lottery prizes, VIP and shop orders; the redeem codes the server knows and which are used.
+using System.Collections.Generic;
+
+namespace GameServerStandIn {
+	public class Mission {
+		public long Ctid;
+		public int Type;
+		public string Name;
+		public string Target;
+		public bool Done;
+		public string Reward;
+		public int Amount;
+	}
+
+	public class Prize {
+		public long Lerid;
+		public string Title;
+		public string Reward;
+		public int Amount;
+		public bool Opened;
+	}
+
+	public class Order {
+		public long Prid;
+		public int Gid;
+		public string Name;
+		public float Price;
+		public long Time;
+		public bool Paid;
+	}
+
+	public partial class Commander {
+		public readonly List<Mission> Missions = new List<Mission>();
+		public bool MissionsSeeded;
+		public int SignedDays;
+		public long SignedOn = -1;
+		public readonly List<Prize> Prizes = new List<Prize>();
+		public bool Drawing;
+		public int Draws;
+		public int Refreshes;
+		public long VipExpire;
+		public readonly List<Order> Orders = new List<Order>();
+	}
+
+	public partial class State {
+		/// <summary>The redeem codes the server knows: code, resource and amount.</summary>
+		public readonly Dictionary<string, KeyValuePair<string, int>> Codes = new Dictionary<string, KeyValuePair<string, int>>();
+		public readonly HashSet<string> UsedCodes = new HashSet<string>();
+
+		void ShopSeed() {
+			Codes["WELCOME100"] = new KeyValuePair<string, int>("cash", 100);
+			Codes["HARVEST"] = new KeyValuePair<string, int>("food", 2000);
+		}
+	}
+}
