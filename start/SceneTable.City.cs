@@ -29,6 +29,7 @@ public static partial class SceneTable {
 			TwoButtons();
 			GovPanel();
 			GeneralPanel();
+			Messaging();
 			Gov(city);
 			CampaignTasks(city);
 			Army(city);

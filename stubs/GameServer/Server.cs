@@ -24,6 +24,7 @@ namespace GameServerStandIn {
 			LoginCommands();
 			CityCommands();
 			GovCommands();
+			MailCommands();
 			GovInfoCommands();
 			MarketCommands();
 			PVECommands();
