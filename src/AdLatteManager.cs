@@ -16,6 +16,7 @@ public class AdLatteManager : MonoBehaviour
 
 	private void Start()
 	{
+		this.requestUrl = ScopeHolder.globalAttr.GetValueOrDefault("adlatte_url", this.requestUrl);
 		this.client = SelveLixManager.Instance.Client;
 		this.client.AddHttpResponseListener(new NetClient.OnHttpResponseDelegate(this.OnHttpResponse));
 	}

@@ -18,7 +18,7 @@ public static partial class SceneTable {
 		{ "ANDROID_TWM", new[] { typeof(GateManager4TWMADD), typeof(TWMManager), typeof(TWMAndroidPlugin) } },
 		{ "IOS_TWM", new[] { typeof(GateManager4TWMIOS), typeof(TWMManager), typeof(TWMPlugin), typeof(GameCenterManager) } },
 		{ "ANDROID_SAMSUNG", new[] { typeof(GateManager4Samsung), typeof(SgameSamSung) } },
-		{ "ANDROID_TSTORE", new[] { typeof(GateManagerTstore), typeof(TStoreAndroidPluginManager) } },
+		{ "ANDROID_TSTORE", new[] { typeof(GateManagerTstore), typeof(TStoreAndroidPluginManager), typeof(AdLatteManager), typeof(TnkFactoryPlugin) } },
 		{ "ANDROID_DUOKU", new[] { typeof(GateManagerDUOKU), typeof(DuoKuPlugin) } },
 		{ "ANDROID_DANGLE", new[] { typeof(GateManagerDangLe), typeof(DangLePlugin) } },
 		{ "ANDROID_GALVORIO", new[] { typeof(GateManagerGALVORIO), typeof(WSForGalvoRioPannel), typeof(AndroidGalvoRioPlugin), typeof(AndroidGalvoRioCallBack), typeof(GalvoRioPayPlugin) } },

@@ -73,8 +73,11 @@ namespace GameServerStandIn {
 			context.Response.Close();
 		}
 
-		/// <summary>Answers one request: an SSO call by its path, else a game command.</summary>
+		/// <summary>Answers one request: the ad report or an SSO call by its path, else a game command.</summary>
 		public string Dispatch(string path, System.Collections.Specialized.NameValueCollection query, string body) {
+			if (path.EndsWith("appexec_encrypt.php", StringComparison.Ordinal)) {
+				return AdLatte(query);
+			}
 			int sso = path.IndexOf("accountSSO/", StringComparison.Ordinal);
 			if (sso >= 0) {
 				string call = path.Substring(sso + "accountSSO/".Length);

@@ -3,6 +3,7 @@
 // the gate) and the gate commands, and reaches the commander registration.
 using System;
 using GameServerStandIn;
+using UnityEngine;
 using Xunit;
 
 [Collection("engine")]
@@ -24,6 +25,15 @@ public class ChannelGateTests {
 			}
 		} finally {
 			SceneTable.Channel = null;
+		}
+	}
+
+	[Fact]
+	public void TstoreGateReportsTheLaunchToTheAdNetworkOnce() {
+		using (Server server = GameRun.Start()) {
+			Assert.True(Frames.Until(() => server.State.AdReports.Count > 0 && Program.FindPath("RegisterPanelCtrl/panel") != null));
+			Program.Execute("wait 2");
+			Assert.Equal(new[] { SystemInfo.deviceUniqueIdentifier }, server.State.AdReports);
 		}
 	}
 }

@@ -21,10 +21,10 @@ public static class GameRun {
 	/// <summary>Builds scene 0 with the settings pointed at the server; after Frames.Fresh, the next start on the same device.</summary>
 	public static void Boot(Server server) {
 		Program.Boot();
-		foreach (string key in new[] { ScopeHolder.globalAttr["current_stype"] + ".gateUrl", "test_gate_url", "service_url" }) {
-			ScopeHolder.globalAttr[key] = server.Url;
+		// Every address of the settings (the gates, SSO, services, ads) points at this stand-in's port instead.
+		foreach (string key in new System.Collections.Generic.List<string>(ScopeHolder.globalAttr.Keys)) {
+			ScopeHolder.globalAttr[key] = System.Text.RegularExpressions.Regex.Replace(ScopeHolder.globalAttr[key], @"http://127\.0\.0\.1:\d+/", server.Url);
 		}
-		ScopeHolder.globalAttr["sso_path"] = server.Url + "accountSSO/";
 	}
 
 	/// <summary>
