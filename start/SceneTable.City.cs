@@ -19,6 +19,7 @@ public static partial class SceneTable {
 			Child(gov.GetComponent<GovBuildingCtrl>().selectPivotPrefab, "xz_1").AddComponent<Renderer>();
 			city.govBuildingPrefab = gov;
 			city.camera = MainCamera();
+			Toolbar(city);
 			Root("TimeManager", typeof(TimeManager));
 			Root("PinchCamera", typeof(PinchCamera));
 			Root("SmallGameCountDownPanel", typeof(SmallGameCountDownPanel));
@@ -28,8 +29,10 @@ public static partial class SceneTable {
 			TwoButtons();
 			GovPanel();
 			GeneralPanel();
+			Messaging();
 			Gov(city);
 			CampaignTasks(city);
+			Army(city);
 			break;
 		case 3:
 			PVEMapManager map = (PVEMapManager)Root("PVEMapManager", typeof(PVEMapManager)).GetComponent(typeof(PVEMapManager));

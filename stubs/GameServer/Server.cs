@@ -24,8 +24,11 @@ namespace GameServerStandIn {
 			LoginCommands();
 			CityCommands();
 			GovCommands();
+			MailCommands();
 			GovInfoCommands();
+			MarketCommands();
 			PVECommands();
+			ArmyCommands();
 		}
 
 		public static Server Start(int port) {
@@ -63,14 +66,18 @@ namespace GameServerStandIn {
 			} catch (Exception e) {
 				Console.Error.WriteLine(e);
 				status = 500;
-				reply = "{\"error\":" + JsonMapper.ToJson(e.Message) + "}";
+				reply = Obj("error", e.Message).ToJson();
 			}
 			byte[] bytes = Encoding.UTF8.GetBytes(reply);
-			context.Response.StatusCode = status;
-			context.Response.ContentType = "application/json; charset=utf-8";
-			context.Response.ContentLength64 = bytes.Length;
-			context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-			context.Response.Close();
+			try {
+				context.Response.StatusCode = status;
+				context.Response.ContentType = "application/json; charset=utf-8";
+				context.Response.ContentLength64 = bytes.Length;
+				context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+				context.Response.Close();
+			} catch (Exception e) when (e is ObjectDisposedException || e is HttpListenerException) {
+				// the server stopped, or the caller left, while it answered
+			}
 		}
 
 		/// <summary>Answers one request: the ad report or an SSO call by its path, else a game command.</summary>
