@@ -232,6 +232,11 @@ public class SlaveTabPanelCtrl : AbstractTabPanelCtrl
     void OnSlaveSelectChanged(IUIObject uiObj)
     {
         SlaveListItemCtrl ctrl = (uiObj as IEZDragDrop).Data as SlaveListItemCtrl;
+        // The row that the radio group turns off fires too; only the chosen row loads its content.
+        if (!ctrl.CheckSelected())
+        {
+            return;
+        }
 
         govManagerPanelCtrl.SendLoadCityGarrisonContent(ctrl.SlaveItemData.Gaid);
     }

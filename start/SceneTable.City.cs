@@ -27,6 +27,7 @@ public static partial class SceneTable {
 			Panel("WaitPanelCtrl", typeof(WaitPanelCtrl));
 			TwoButtons();
 			GovPanel();
+			Map();
 			GeneralPanel();
 			break;
 		case 3:

@@ -449,4 +449,11 @@ public class UISlider : AutoSpriteControlBase
 		get { return m_value; }
 		set { m_value = Mathf.Clamp01(value); }
 	}
+
+	// A drag of the knob to value (0 to 1): the value changes, then the value-changed delegate fires.
+	internal void Slide(float value)
+	{
+		Value = value;
+		FireValueChanged();
+	}
 }

@@ -15,9 +15,16 @@ public static class EZTouch
 		return true;
 	}
 
-	// Focuses the text field on target, fills it with text and commits it.
+	// Focuses the text field on target, fills it with text and commits it; on a slider, drags its knob
+	// to the value typed (0 to 1).
 	public static bool Type(GameObject target, string text)
 	{
+		UISlider slider = Control(target) as UISlider;
+		if (slider != null)
+		{
+			slider.Slide(float.Parse(text, System.Globalization.CultureInfo.InvariantCulture));
+			return true;
+		}
 		UITextField field = Control(target) as UITextField;
 		if (field == null)
 			return false;

@@ -24,6 +24,8 @@ namespace GameServerStandIn {
 			LoginCommands();
 			CityCommands();
 			GovCommands();
+			MapCommands();
+			GarrisonCommands();
 		}
 
 		public static Server Start(int port) {

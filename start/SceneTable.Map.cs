@@ -1,0 +1,73 @@
+// The start's scene table, world-map part, in the city (scene 2): the gov panel's slave tab content
+// (its list row and the four content prefabs, whose army and resource slots the code indexes) and the
+// garrison panel, which the slave city's content finds in the scene, with its general and army rows,
+// three defence plans and three general and army plans.
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+public static partial class SceneTable {
+	static void Map() {
+		GovManagerPanelCtrl gov = GameObject.Find("GovManagerPanelCtrl").GetComponent<GovManagerPanelCtrl>();
+		SlaveTabPanelCtrl slave = (SlaveTabPanelCtrl)gov.allTabCtrls[GovManagerPanelCtrl.TAB_SLAVE];
+		GameObject row = Row("slave row", typeof(SlaveListItemCtrl));
+		row.GetComponent<SlaveListItemCtrl>().btn.radioGroup = 3;
+		slave.slaveListItemPrefab = row;
+		slave.mineCityNoSlavePrefab = Prefab("mine city", typeof(MineCityNoSlaveCompCtrl));
+		slave.mineCitySlaveByMinePrefab = Prefab("mine city garrisoned", typeof(MineCitySlaveByMineCompCtrl));
+		slave.mineCitySlaveByOtherPrefab = Prefab("mine city held", typeof(MineCitySlaveByOtherCompCtrl));
+		slave.otherCitySlavePrefab = Prefab("slave city", typeof(OtherCitySlaveCompCtrl));
+		Slots(slave.mineCitySlaveByMinePrefab.GetComponent<MineCitySlaveByMineCompCtrl>().cityGarrisonSlaveArmyCompCtrl);
+		Slots(slave.mineCitySlaveByOtherPrefab.GetComponent<MineCitySlaveByOtherCompCtrl>().cityGarrisonSlaveResCompCtrl);
+		Slots(slave.otherCitySlavePrefab.GetComponent<OtherCitySlaveCompCtrl>().cityGarrisonSlaveArmyCompCtrl);
+		Slots(slave.otherCitySlavePrefab.GetComponent<OtherCitySlaveCompCtrl>().cityGarrisonSlaveResCompCtrl);
+		Drop(slave, "slaveListItemPrefab", "mineCityNoSlavePrefab", "mineCitySlaveByMinePrefab", "mineCitySlaveByOtherPrefab", "otherCitySlavePrefab");
+
+		AbstractManagerPanelCtrl garrison = ManagerPanel(typeof(GarrisonManagerPanelCtrl), new[] { "garrison tab" }, typeof(GarrisonTabPanelCtrl));
+		GarrisonTabPanelCtrl tab = (GarrisonTabPanelCtrl)garrison.allTabCtrls[0];
+		tab.defSetupItemPrefab = Row("garrisonArmy", typeof(GarrisonArmyItemCtrl));
+		tab.defSetupItemPrefab.GetComponent<GarrisonArmyItemCtrl>().armyPlansCtrl = Plans(tab.defSetupItemPrefab);
+		tab.armyGeneralDefItemPrefab = Row("garrison general row", typeof(GarrisonGeneralItemCtrl));
+		tab.generalPlansComp = Plans(tab.gameObject);
+		tab.defensivePlanRadios = new UIRadioBtn[3];
+		for (int i = 0; i < 3; i++) {
+			tab.defensivePlanRadios[i] = Child(tab.gameObject, "defence plan " + i).AddComponent<UIRadioBtn>();
+			tab.defensivePlanRadios[i].radioGroup = 4;
+		}
+		Drop(tab, "defSetupItemPrefab", "armyGeneralDefItemPrefab");
+		Activate(garrison);
+	}
+
+	/// <summary>A list row prefab: its container holds the row's controller, as the editor sets it.</summary>
+	static GameObject Row(string name, System.Type controller) {
+		GameObject row = Prefab(name, typeof(CustomUIListItemContainer), controller);
+		row.GetComponent<CustomUIListItemContainer>().abstractCommonListItemCtrl = (AbstractCommonListItemCtrl)row.GetComponent(controller);
+		return row;
+	}
+
+	/// <summary>Three plans (0 to 2), each a toggle of three states: unselectable, selectable, selected.</summary>
+	static PlanGroupCompCtrl[] Plans(GameObject parent) {
+		PlanGroupCompCtrl[] plans = new PlanGroupCompCtrl[3];
+		for (int i = 0; i < plans.Length; i++) {
+			plans[i] = Child(parent, "plan " + i).AddComponent<PlanGroupCompCtrl>();
+			plans[i].stateToggle.stateNames = new[] { "unselect", "canselect", "select" };
+		}
+		return plans;
+	}
+
+	/// <summary>The four army slots of a garrison's army part.</summary>
+	static void Slots(CityGarrisonSlaveArmyCompCtrl army) {
+		army.armys = new IconAndContentCompCtrl[4];
+		for (int i = 0; i < 4; i++) {
+			army.armys[i] = Child(army.gameObject, "army " + (i + 1)).AddComponent<IconAndContentCompCtrl>();
+		}
+	}
+
+	/// <summary>The gold, food and wood rows of a slave city's resource part.</summary>
+	static void Slots(CityGarrisonSlaveResCompCtrl res) {
+		string[] names = { "gold", "food", "wood" };
+		res.resources = new CityGarrisonSlaveResCompItemCtrl[names.Length];
+		for (int i = 0; i < names.Length; i++) {
+			res.resources[i] = Child(res.gameObject, names[i]).AddComponent<CityGarrisonSlaveResCompItemCtrl>();
+		}
+	}
+}

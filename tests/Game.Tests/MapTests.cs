@@ -1,0 +1,61 @@
+// The world-map jobs that the city reaches, typed at the start's console against the server stand-in:
+// the gov panel's slave tab, the garrison panel it opens, scouting and the battle reports.
+using System;
+using GameServerStandIn;
+using UnityEngine;
+using Xunit;
+
+[Collection("engine")]
+public class MapTests {
+	const string Slave = "GovManagerPanelCtrl/panel/SlaveTabPanelCtrl/";
+	const string Garrison = "GarrisonManagerPanelCtrl/panel/GarrisonTabPanelCtrl/";
+
+	static string Text(string path) {
+		return GameRun.Text(path);
+	}
+
+	/// <summary>The city of the account, its gov panel's slave tab open.</summary>
+	static Server SlaveTab(Server server) {
+		Commander me = server.State.Commanders.Find(c => c.Lid == "ACC-WS-" + PlayerPrefs.GetString("dranenex_id"));
+		GameRun.Run("tap cb-1-" + me.Buildings[0].Id, "tap CityTwoBtnUICtrl/panel/manage", "wait 1", "tap GovManagerPanelCtrl/panel/tabs/Slave Tab", "wait 1");
+		return server;
+	}
+
+	[Fact]
+	public void SlaveTabShowsOwnCityAndSlaveCityWithGarrisonAndTribute() {
+		using (Server server = SlaveTab(GameRun.City())) {
+			Assert.Equal("[#000000]CaoCao", Text(Slave + "switchContentPoint/mine city(Clone)/lordName/rightContent"));
+			Assert.Equal("Garrison page format: 1 / 1", Text(Slave + "slavePageShow"));
+			GameRun.Run("tap " + Slave + "slaveScrollList/item- " + server.State.Commanders[1].CityId + " - 1/btn", "wait 1");
+			string city = Slave + "switchContentPoint/slave city(Clone)/";
+			Assert.Null(Program.FindPath(Slave + "switchContentPoint/mine city(Clone)"));
+			Assert.Equal("[#000000]SunQuan", Text(city + "lordName/rightContent"));
+			Assert.Equal("[#000000]ZhangLiao", Text(city + "cityGarrisonSlaveArmyCompCtrl/leadGeneral/rightContent"));
+			Assert.Equal("[#000000]80", Text(city + "cityGarrisonSlaveArmyCompCtrl/army 1/labelText"));
+			Assert.Equal("[#000000]500", Text(city + "cityGarrisonSlaveResCompCtrl/gold/taxToday"));
+		}
+	}
+
+	[Fact]
+	public void GarrisonSetsGeneralAndTroopsThenRecallsThem() {
+		using (Server server = SlaveTab(GameRun.City())) {
+			Commander cao = server.State.Commanders[0];
+			GameRun.Run("tap " + Slave + "switchContentPoint/mine city(Clone)/btnGarrison", "wait 1",
+				"tap " + Garrison + "gensScrollList/gen - " + cao.GarrisonGenerals[0].Id + " - 0/signSelect", "wait 2");
+			GarrisonArmy archers = cao.GarrisonArmies[1];
+			Assert.Equal("[#000000]250", Text(Garrison + "defSetupDefenceCountText/rightContent"));
+			GameRun.Run("type " + Garrison + "armyScrollList/garrisonArmy(Clone)-" + archers.Caid + "/slider 0.5");
+			Assert.Equal("Army: 1 / 4", Text(Garrison + "armyTitle"));
+			GameRun.Run("tap " + Garrison + "btnSubmit", "wait 2");
+			Assert.Equal(cao.GarrisonGenerals[0], cao.Garrison.General);
+			Assert.Equal(100, cao.Garrison.Troops[archers]);
+			Assert.Equal(100, archers.Count);
+			Assert.Equal("[#000000]100", Text(Slave + "switchContentPoint/mine city garrisoned(Clone)/cityGarrisonSlaveArmyCompCtrl/army 1/labelText"));
+			GameRun.Run("tap " + Slave + "switchContentPoint/mine city garrisoned(Clone)/btnGarrison", "wait 1", "tap " + Garrison + "btnWithdraw",
+				"tap ConfirmBoxCtrl/yesBtn", "wait 2");
+			Assert.Null(cao.Garrison);
+			Assert.Equal(200, archers.Count);
+			Assert.NotNull(Program.FindPath(Slave + "switchContentPoint/mine city(Clone)"));
+		}
+	}
+}
