@@ -37,13 +37,6 @@ public static partial class SceneTable {
 		Activate(garrison);
 	}
 
-	/// <summary>A list row prefab: its container holds the row's controller, as the editor sets it.</summary>
-	static GameObject Row(string name, System.Type controller) {
-		GameObject row = Prefab(name, typeof(CustomUIListItemContainer), controller);
-		row.GetComponent<CustomUIListItemContainer>().abstractCommonListItemCtrl = (AbstractCommonListItemCtrl)row.GetComponent(controller);
-		return row;
-	}
-
 	/// <summary>Three plans (0 to 2), each a toggle of three states: unselectable, selectable, selected.</summary>
 	static PlanGroupCompCtrl[] Plans(GameObject parent) {
 		PlanGroupCompCtrl[] plans = new PlanGroupCompCtrl[3];

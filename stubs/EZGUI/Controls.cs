@@ -444,16 +444,10 @@ public class UISlider : AutoSpriteControlBase
 {
 	private float m_value;
 
+	// As the kit's slider, a new value (dragged or set) reaches the value-changed delegate.
 	public float Value
 	{
 		get { return m_value; }
-		set { m_value = Mathf.Clamp01(value); }
-	}
-
-	// A drag of the knob to value (0 to 1): the value changes, then the value-changed delegate fires.
-	internal void Slide(float value)
-	{
-		Value = value;
-		FireValueChanged();
+		set { m_value = Mathf.Clamp01(value); FireValueChanged(); }
 	}
 }

@@ -15,14 +15,13 @@ public static class EZTouch
 		return true;
 	}
 
-	// Focuses the text field on target, fills it with text and commits it; on a slider, drags its knob
-	// to the value typed (0 to 1).
+	// Focuses the text field on target, fills it with text and commits it; a slider is dragged to the value text.
 	public static bool Type(GameObject target, string text)
 	{
 		UISlider slider = Control(target) as UISlider;
 		if (slider != null)
 		{
-			slider.Slide(float.Parse(text, System.Globalization.CultureInfo.InvariantCulture));
+			slider.Value = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
 			return true;
 		}
 		UITextField field = Control(target) as UITextField;

@@ -39,8 +39,8 @@ namespace GameServerStandIn {
 				JsonData reply = Obj("state", 1, "type", type, "gaid", c.CityId, "cityinfo", info);
 				if (type == 2 || type == 4) {
 					List<JsonData> army = new List<JsonData>();
-					foreach (KeyValuePair<GarrisonArmy, int> t in c.Garrison.Troops) {
-						army.Add(Obj("disid", t.Key.Pid, "armyid", t.Key.Aid, "armytype", t.Key.Pid, "count", t.Value));
+					foreach (KeyValuePair<Troop, int> t in c.Garrison.Troops) {
+						army.Add(Obj("disid", t.Key.Proto, "armyid", t.Key.Proto, "armytype", t.Key.Proto, "count", t.Value));
 					}
 					reply["gararmy"] = Obj("genname", c.Garrison.General.Name, "army", Arr(army));
 				}
@@ -64,37 +64,28 @@ namespace GameServerStandIn {
 					return Obj("state", -1, "msg", "not your city");
 				}
 				List<JsonData> gens = new List<JsonData>();
-				foreach (GarrisonGeneral g in me.GarrisonGenerals) {
+				foreach (General g in me.Generals) {
 					Commander at = GarrisonedAt(g);
-					gens.Add(GeneralData(g, at == null ? 0 : at == c ? 1 : 2, at == c ? c.Garrison.Plan : 0));
+					gens.Add(GarrisonGeneralData(g, at == null ? 0 : at == c ? 1 : 2, at == c ? c.Garrison.Plan : 0));
 				}
 				List<JsonData> armies = new List<JsonData>();
-				foreach (GarrisonArmy a in me.GarrisonArmies) {
+				foreach (Troop a in me.Troops) {
 					int garrisoned = 0;
 					if (c.Garrison != null) {
 						c.Garrison.Troops.TryGetValue(a, out garrisoned);
 					}
-					armies.Add(Obj("name", a.Name, "pid", a.Pid, "aid", a.Aid, "caid", a.Caid, "count", a.Count, "garcount", garrisoned,
+					armies.Add(Obj("name", a.Name, "pid", a.Proto, "aid", a.Proto, "caid", a.Caid, "count", a.Count, "garcount", garrisoned,
 						"gaid", c.CityId, "caaistate", 1));
 				}
 				return Obj("state", 1, "aisetting", c.Garrison == null ? 0 : c.Garrison.Plan, "cgdata", Arr(gens), "ardata", Arr(armies));
 			});
-			On(503, (p, s) => {
-				long id = long.Parse(p["cgid"].ToString());
-				GarrisonGeneral g = State.CommanderByAid(s.AccountId).GarrisonGenerals.Find(x => x.Id == id);
-				if (g == null) {
-					return Obj("state", -1, "sid", p["sid"], "msg", "no such general");
-				}
-				Commander at = GarrisonedAt(g);
-				return Obj("state", 1, "sid", p["sid"], "function", 0, "data", GeneralData(g, at == null ? 0 : 1, 0));
-			});
 			On(1803, (p, s) => {
 				Commander me = State.CommanderByAid(s.AccountId);
 				Commander c = CityOfGarrison(p);
-				GarrisonGeneral general = null;
+				General general = null;
 				foreach (JsonData g in p["cgdata"]) {
 					if ((int)g["cursta"] == 1) {
-						general = me.GarrisonGenerals.Find(x => x.Id == long.Parse(g["id"].ToString()));
+						general = me.Generals.Find(x => x.Id == long.Parse(g["id"].ToString()));
 					}
 				}
 				if (general == null || (GarrisonedAt(general) != null && GarrisonedAt(general) != c)) {
@@ -102,7 +93,7 @@ namespace GameServerStandIn {
 				}
 				Garrison garrison = new Garrison { General = general, Plan = (int)p["aisetting"] };
 				foreach (JsonData t in p["cadata"]) {
-					GarrisonArmy a = me.GarrisonArmies.Find(x => x.Caid == long.Parse(t["caid"].ToString()));
+					Troop a = me.Troops.Find(x => x.Caid == long.Parse(t["caid"].ToString()));
 					int old = 0;
 					if (c.Garrison != null) {
 						c.Garrison.Troops.TryGetValue(a, out old);
@@ -118,7 +109,7 @@ namespace GameServerStandIn {
 					return Obj("state", -1, "msg", "no troops");
 				}
 				Recall(c);
-				foreach (KeyValuePair<GarrisonArmy, int> t in garrison.Troops) {
+				foreach (KeyValuePair<Troop, int> t in garrison.Troops) {
 					t.Key.Count -= t.Value;
 				}
 				c.Garrison = garrison;
@@ -137,7 +128,7 @@ namespace GameServerStandIn {
 		/// <summary>The garrison's troops go back to the free count.</summary>
 		static void Recall(Commander c) {
 			if (c.Garrison != null) {
-				foreach (KeyValuePair<GarrisonArmy, int> t in c.Garrison.Troops) {
+				foreach (KeyValuePair<Troop, int> t in c.Garrison.Troops) {
 					t.Key.Count += t.Value;
 				}
 			}
@@ -145,13 +136,13 @@ namespace GameServerStandIn {
 		}
 
 		/// <summary>The city that the general garrisons, or null.</summary>
-		Commander GarrisonedAt(GarrisonGeneral g) {
+		Commander GarrisonedAt(General g) {
 			return State.Commanders.Find(c => c.Garrison != null && c.Garrison.General == g);
 		}
 
-		static JsonData GeneralData(GarrisonGeneral g, int state, int plan) {
-			return Obj("id", g.Id, "name", g.Name, "level", 1, "cursta", state, "cgaistate", plan, "uplimit", g.Uplimit, "avata", 1,
-				"currhp", 100, "hplim", 100);
+		static JsonData GarrisonGeneralData(General g, int state, int plan) {
+			return Obj("id", g.Id, "name", g.Name, "level", g.Level, "cursta", state, "cgaistate", plan, "uplimit", g.Uplimit, "avata", 1,
+				"currhp", g.Hp, "hplim", g.HpMax);
 		}
 
 		/// <summary>The commander whose city the request's garrison id names.</summary>

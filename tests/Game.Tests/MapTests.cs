@@ -14,10 +14,9 @@ public class MapTests {
 		return GameRun.Text(path);
 	}
 
-	/// <summary>The city of the account, its gov panel's slave tab open.</summary>
+	/// <summary>The gov panel's slave tab, opened by the player panel's Garrison button.</summary>
 	static Server SlaveTab(Server server) {
-		Commander me = server.State.Commanders.Find(c => c.Lid == "ACC-WS-" + PlayerPrefs.GetString("dranenex_id"));
-		GameRun.Run("tap cb-1-" + me.Buildings[0].Id, "tap CityTwoBtnUICtrl/panel/manage", "wait 1", "tap GovManagerPanelCtrl/panel/tabs/Slave Tab", "wait 1");
+		GameRun.Run("tap PlayerPanelCtrl(Clone)/panel/toolBarScroll/toolbar 1(Clone)/btn", "wait 1");
 		return server;
 	}
 
@@ -30,8 +29,8 @@ public class MapTests {
 			string city = Slave + "switchContentPoint/slave city(Clone)/";
 			Assert.Null(Program.FindPath(Slave + "switchContentPoint/mine city(Clone)"));
 			Assert.Equal("[#000000]SunQuan", Text(city + "lordName/rightContent"));
-			Assert.Equal("[#000000]ZhangLiao", Text(city + "cityGarrisonSlaveArmyCompCtrl/leadGeneral/rightContent"));
-			Assert.Equal("[#000000]80", Text(city + "cityGarrisonSlaveArmyCompCtrl/army 1/labelText"));
+			Assert.Equal("[#000000]XuChu", Text(city + "cityGarrisonSlaveArmyCompCtrl/leadGeneral/rightContent"));
+			Assert.Equal("[#000000]40", Text(city + "cityGarrisonSlaveArmyCompCtrl/army 1/labelText"));
 			Assert.Equal("[#000000]500", Text(city + "cityGarrisonSlaveResCompCtrl/gold/taxToday"));
 		}
 	}
@@ -41,20 +40,20 @@ public class MapTests {
 		using (Server server = SlaveTab(GameRun.City())) {
 			Commander cao = server.State.Commanders[0];
 			GameRun.Run("tap " + Slave + "switchContentPoint/mine city(Clone)/btnGarrison", "wait 1",
-				"tap " + Garrison + "gensScrollList/gen - " + cao.GarrisonGenerals[0].Id + " - 0/signSelect", "wait 2");
-			GarrisonArmy archers = cao.GarrisonArmies[1];
-			Assert.Equal("[#000000]250", Text(Garrison + "defSetupDefenceCountText/rightContent"));
+				"tap " + Garrison + "gensScrollList/gen - " + cao.Generals[0].Id + " - 0/signSelect", "wait 2");
+			Troop archers = cao.Troops[1];
+			Assert.Equal("[#000000]150", Text(Garrison + "defSetupDefenceCountText/rightContent"));
 			GameRun.Run("type " + Garrison + "armyScrollList/garrisonArmy(Clone)-" + archers.Caid + "/slider 0.5");
 			Assert.Equal("Army: 1 / 4", Text(Garrison + "armyTitle"));
 			GameRun.Run("tap " + Garrison + "btnSubmit", "wait 2");
-			Assert.Equal(cao.GarrisonGenerals[0], cao.Garrison.General);
-			Assert.Equal(100, cao.Garrison.Troops[archers]);
-			Assert.Equal(100, archers.Count);
-			Assert.Equal("[#000000]100", Text(Slave + "switchContentPoint/mine city garrisoned(Clone)/cityGarrisonSlaveArmyCompCtrl/army 1/labelText"));
+			Assert.Equal(cao.Generals[0], cao.Garrison.General);
+			Assert.Equal(50, cao.Garrison.Troops[archers]);
+			Assert.Equal(50, archers.Count);
+			Assert.Equal("[#000000]50", Text(Slave + "switchContentPoint/mine city garrisoned(Clone)/cityGarrisonSlaveArmyCompCtrl/army 1/labelText"));
 			GameRun.Run("tap " + Slave + "switchContentPoint/mine city garrisoned(Clone)/btnGarrison", "wait 1", "tap " + Garrison + "btnWithdraw",
 				"tap ConfirmBoxCtrl/yesBtn", "wait 2");
 			Assert.Null(cao.Garrison);
-			Assert.Equal(200, archers.Count);
+			Assert.Equal(100, archers.Count);
 			Assert.NotNull(Program.FindPath(Slave + "switchContentPoint/mine city(Clone)"));
 		}
 	}
