@@ -30,6 +30,7 @@ public static partial class SceneTable {
 			GovPanel();
 			Map();
 			GeneralPanel();
+			Messaging();
 			Gov(city);
 			CampaignTasks(city);
 			Army(city);
