@@ -30,6 +30,8 @@ namespace GameServerStandIn {
 			PVECommands();
 			ArmyCommands();
 			ShopCommands();
+			MapCommands();
+			GarrisonCommands();
 		}
 
 		public static Server Start(int port) {

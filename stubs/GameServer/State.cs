@@ -82,6 +82,7 @@ namespace GameServerStandIn {
 			SeedArmy();
 			SeedCity();
 			ShopSeed();
+			SeedMap();
 		}
 
 		public Session SessionOf(string jid) {
