@@ -28,11 +28,13 @@ public static partial class SceneTable {
 			Panel("WaitPanelCtrl", typeof(WaitPanelCtrl));
 			TwoButtons();
 			GovPanel();
+			Map();
 			GeneralPanel();
 			Messaging();
 			Gov(city);
 			CampaignTasks(city);
 			Army(city);
+			ShopPanels();
 			break;
 		case 3:
 			PVEMapManager map = (PVEMapManager)Root("PVEMapManager", typeof(PVEMapManager)).GetComponent(typeof(PVEMapManager));

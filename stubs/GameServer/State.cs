@@ -81,6 +81,8 @@ namespace GameServerStandIn {
 			PVESeed();
 			SeedArmy();
 			SeedCity();
+			ShopSeed();
+			SeedMap();
 			SeedGenerals();
 		}
 
