@@ -69,10 +69,22 @@ public static class Program {
 				Console.WriteLine(shown);
 			}
 			break;
+		case "touch":
+			Player.Touch(new Vector2(float.Parse(Arg(parts, 1), CultureInfo.InvariantCulture), float.Parse(Arg(parts, 2), CultureInfo.InvariantCulture)));
+			break;
+		case "release":
+			Player.ReleaseTouches();
+			break;
+		case "press":
+			// One frame presses the button, the next draws what the press changed.
+			Player.PressGUI(line.Trim().Substring(5).Trim());
+			Player.Frame();
+			Player.Frame();
+			break;
 		case "quit":
 			return false;
 		default:
-			Console.WriteLine("commands: tap PATH | type PATH TEXT | wait SECONDS | screen | quit");
+			Console.WriteLine("commands: tap PATH | type PATH TEXT | wait SECONDS | screen | touch X Y | release | press TEXT | quit");
 			break;
 		}
 		return true;
@@ -87,11 +99,14 @@ public static class Program {
 		} while (Time.time < end || Player.PendingRequests > 0);
 	}
 
-	/// <summary>Every active object's path, with the text it shows.</summary>
+	/// <summary>Every active object's path, with the text it shows, then what the immediate-mode GUI drew.</summary>
 	public static List<string> Screen() {
 		var lines = new List<string>();
 		foreach (GameObject root in Player.RootObjects.ToList()) {
 			Collect(root.transform, root.name, lines);
+		}
+		foreach (string shown in GUI.Shown) {
+			lines.Add("GUI: " + shown);
 		}
 		return lines;
 	}

@@ -33,8 +33,14 @@ public static partial class SceneTable {
 		{ "IOS_PP", new[] { typeof(GateManagerPP), typeof(PPCallBackPlugin), typeof(DuoKuPlugin), typeof(PPNativeSdk) } },
 	};
 
-	/// <summary>The channel's gate and its SDK's objects, each a root object named after its class.</summary>
+	/// <summary>
+	/// The channel's gate and its SDK's objects, each a root object named after its class; in a debug
+	/// build (the settings' debug) also the FPS display.
+	/// </summary>
 	static void ChannelGate() {
+		if (ScopeHolder.globalAttr["debug"].Equals(bool.TrueString)) {
+			Root("GuiFPS", typeof(GuiFPS));
+		}
 		if (Channel != null) {
 			ScopeHolder.globalAttr["current_stype"] = Channel;
 		}

@@ -100,6 +100,9 @@ namespace UnityEngine
 				}
 				coroutines.RemoveAll(c => c.m_Done);
 				RunEach(Behaviours(), "LateUpdate");
+				GUI.Shown.Clear();
+				RunEach(Behaviours(), "OnGUI");
+				for (int i = 0; i < Input.s_Touches.Count; i++) { Touch t = Input.s_Touches[i]; t.phase = TouchPhase.Stationary; Input.s_Touches[i] = t; }
 				double now = Time.s_Time + 1e-4;
 				List<KeyValuePair<Object, double>> due = destroys.FindAll(d => d.Value <= now);
 				destroys.RemoveAll(d => d.Value <= now);
@@ -112,8 +115,20 @@ namespace UnityEngine
 			Time.s_RealTime += Step;
 		}
 
+		/// <summary>A finger lands at a screen point and stays down until ReleaseTouches.</summary>
+		public static void Touch(Vector2 position)
+		{
+			Input.s_Touches.Add(new Touch { fingerId = Input.s_Touches.Count, position = position, phase = TouchPhase.Began });
+		}
+
+		public static void ReleaseTouches() { Input.s_Touches.Clear(); }
+
+		/// <summary>Presses the immediate-mode GUI button with this text in the next OnGUI pass.</summary>
+		public static void PressGUI(string text) { GUI.s_Pressed = text; }
+
 		public static void Reset()
 		{
+			Input.s_Touches.Clear(); GUI.s_Pressed = null;
 			foreach (GameObject root in RootObjects) DestroyNow(root);
 			live.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear();
 			pendingLevel = -1; pendingOp = null; QuitRequested = false;

@@ -40,8 +40,11 @@ namespace UnityEngine
 	public static class Input
 	{
 		public static bool multiTouchEnabled { get; set; } = true;
-		public static int touchCount { get { return 0; } }
-		public static Touch[] touches { get { return new Touch[0]; } }
+		// The fingers that the host's console holds down (Player.Touch, Player.ReleaseTouches): each is
+		// Began in the frame after it lands, then Stationary until released.
+		internal static readonly System.Collections.Generic.List<Touch> s_Touches = new System.Collections.Generic.List<Touch>();
+		public static int touchCount { get { return s_Touches.Count; } }
+		public static Touch[] touches { get { return s_Touches.ToArray(); } }
 		public static Touch GetTouch(int index) { return touches[index]; }
 		public static Vector3 mousePosition { get { return Vector3.zero; } }
 		public static bool GetKey(KeyCode key) { return false; }
