@@ -29,6 +29,9 @@ namespace GameServerStandIn {
 			MarketCommands();
 			PVECommands();
 			ArmyCommands();
+			ShopCommands();
+			MapCommands();
+			GarrisonCommands();
 		}
 
 		public static Server Start(int port) {
