@@ -9,6 +9,6 @@ public static class LocalPlayerManager {
 	}
 
 	public enum UNREAD_TIP_FUN_TYPE {
-		UNREAD_TIP_FUN_MAIL = 3
+		UNREAD_TIP_FUN_MAIL = UnreadNumTipCtrl.CROSS_CTRL_MAIL
 	}
 }

@@ -29,7 +29,7 @@ public static partial class SceneTable {
 			TwoButtons();
 			GovPanel();
 			GeneralPanel();
-			Messaging();
+			Messaging(city);
 			Gov(city);
 			CampaignTasks(city);
 			Army(city);

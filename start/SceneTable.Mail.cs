@@ -1,4 +1,5 @@
-// The start's scene table, messaging part of the city (scene 2): the mail panel with its four tabs (the
+// The start's scene table, messaging part of the city (scene 2): the unread badges of the toolbar's mail and
+// announcement buttons, the mail panel with its four tabs (the
 // three boxes and the send tab, named as GetTabIndexByUITab reads them), the chat panel with its three
 // channel tabs, the channel picker and the name dialog, and the announcements panel, with the arrays
 // their code indexes. Rows and contents are copies of placeholder prefabs that get their controllers
@@ -8,7 +9,10 @@ using UnityEngine;
 using Object = UnityEngine.Object;
 
 public static partial class SceneTable {
-	static void Messaging() {
+	static void Messaging(CityManager city) {
+		GameObject[] toolbar = city.playerPanelPrefab.GetComponent<PlayerPanelCtrl>().allBtnsPrefab;
+		Child(toolbar[4], "unread").AddComponent<UnreadNumTipCtrl>().funType = UnreadNumTipCtrl.CROSS_CTRL_MAIL;
+		Child(toolbar[5], "unread").AddComponent<UnreadNumTipCtrl>().funType = 5;
 		AbstractManagerPanelCtrl mail = ManagerPanel(typeof(MailManagerPanelCtrl), new[] { "tab all", "tab system", "tab player", "tab send mail" },
 			typeof(MailAllPanelCtrl), typeof(MailSystemPanelCtrl), typeof(MailPlayerPanelCtrl), typeof(MailSendPanelCtrl));
 		for (int i = 0; i < 3; i++) {
@@ -16,8 +20,11 @@ public static partial class SceneTable {
 			MailEquipContentItemCtrl equip = content.equipMailContentPrefab.AddComponent<MailEquipContentItemCtrl>();
 			equip.normalRewardCells = new[] { RewardRow(equip.gameObject, "row 1"), RewardRow(equip.gameObject, "row 2") };
 			Child(equip.bagItemPrefab, "level").AddComponent<SpriteText>();
-			Child(equip.bagItemPrefab, "icon").AddComponent<SimpleSprite>();
+			GameObject icon = Child(equip.bagItemPrefab, "icon");
+			icon.AddComponent<Renderer>();
+			icon.AddComponent<SimpleSprite>();
 			equip.bagItemPrefab.AddComponent<UIStateToggleBtn>();
+			equip.transform.parent = prefabs.transform;
 		}
 		Activate(mail);
 
@@ -56,6 +63,7 @@ public static partial class SceneTable {
 		for (int i = 0; i < 10; i++) {
 			detail.contentLinesText[i] = Child(detail.gameObject, "line " + (i + 1)).AddComponent<SpriteText>();
 		}
+		detail.transform.parent = prefabs.transform;
 		ann.SetActive(true);
 		annCtrl.contentPanel.gameObject.SetActive(false);
 	}

@@ -7,6 +7,14 @@ using Xunit;
 [Collection("engine")]
 public class MailTests {
 	const string Chat = "ChatManagerPanelCtrl/panel/";
+	const string Bar = "PlayerPanelCtrl(Clone)/panel/toolBarScroll/";
+	const string MailPanel = "MailManagerPanelCtrl/panel/";
+	const string Inbox = MailPanel + "MailAllPanelCtrl/";
+	const string Send = MailPanel + "MailSendPanelCtrl/";
+
+	static Mail Seeded(Commander c, string subject) {
+		return c.Mails.Find(m => m.Subject == subject);
+	}
 
 	static bool Shown(string text) {
 		return Program.Screen().Any(line => line.EndsWith(" = " + text));
@@ -51,6 +59,75 @@ public class MailTests {
 			GameRun.Run("type " + Chat + "chatInputText Psst", "tap " + Chat + "submitBtn", "wait 1", "tap " + Chat + "tab 2");
 			Assert.True(Shown("[#8663b4]I>SunQuan:Psst"));
 			Assert.Equal(3, (int)sun.ChatQueue.Last()["cha"]);
+		}
+	}
+
+	[Fact]
+	public void MailBoxesListPagesFromTheServerAndReadingLowersTheUnreadCount() {
+		using (Server server = GameRun.City()) {
+			GameRun.Run("tap " + Bar + "toolbar 4(Clone)/btn", "wait 1");
+			Assert.Equal("Page 1 / 2", GameRun.Text(Inbox + "mailBoxShowPage"));
+			Assert.Equal("[#000000]SunQuan", GameRun.Text(Inbox + "mailBoxList/mail-0-" + Seeded(server.State.Commanders[0], "Alliance").Id + "/addresserText"));
+			Assert.Equal("Unread: 5", GameRun.Text(Inbox + "mailBoxTitle"));
+			Assert.Equal("5", GameRun.Text(Bar + "toolbar 4(Clone)/unread/numText"));
+			GameRun.Run("tap " + Inbox + "rightArrowBtn", "wait 1");
+			Assert.Equal("Page 2 / 2", GameRun.Text(Inbox + "mailBoxShowPage"));
+			Assert.Equal("4", GameRun.Text(Bar + "toolbar 4(Clone)/unread/numText"));
+			GameRun.Run("tap " + MailPanel + "tabs/tab system", "wait 1");
+			Assert.Equal(5, Program.Screen().Count(l => l.StartsWith(MailPanel + "MailSystemPanelCtrl/mailBoxList/") && l.EndsWith("[#000000]System")));
+			Assert.Equal("3", GameRun.Text(Bar + "toolbar 4(Clone)/unread/numText"));
+			GameRun.Run("tap " + MailPanel + "tabs/tab player", "wait 1");
+			Assert.Equal("Page 1 / 1", GameRun.Text(MailPanel + "MailPlayerPanelCtrl/mailBoxShowPage"));
+		}
+	}
+
+	[Fact]
+	public void ReadingAMailShowsItsItemsWhichCanBeTakenOnceAndDeletingRemovesIt() {
+		using (Server server = GameRun.City()) {
+			Mail gift = Seeded(server.State.Commanders[0], "Welcome gift");
+			GameRun.Run("tap " + Bar + "toolbar 4(Clone)/btn", "wait 1", "tap " + Inbox + "mailBoxList/mail-1-" + gift.Id + "/pressedBtn", "wait 1");
+			Assert.True(Shown("[#000000]Take the items of this mail."));
+			Assert.True(Shown("My equipment level: 1"));
+			Assert.Equal("Take", GameRun.Text(Inbox + "mailContentCtrl/leftBtn"));
+			GameRun.Run("tap " + Inbox + "mailContentCtrl/leftBtn", "wait 1");
+			Assert.Equal("Taken: Iron sword.", GameRun.Text("TipBoxCtrl/message"));
+			Assert.Empty(gift.Items);
+			GameRun.Run("tap TipBoxCtrl/okBtn", "wait 1", "tap " + Inbox + "mailBoxList/mail-1-" + gift.Id + "/pressedBtn", "wait 1");
+			Assert.Equal("Reply", GameRun.Text(Inbox + "mailContentCtrl/leftBtn"));
+			GameRun.Run("tap " + Inbox + "mailContentCtrl/rightBtn", "tap ConfirmBoxCtrl/yesBtn", "wait 1");
+			Assert.Equal("1 mail(s) deleted.", GameRun.Text("TipBoxCtrl/message"));
+			Assert.DoesNotContain(gift, server.State.Commanders[0].Mails);
+		}
+	}
+
+	[Fact]
+	public void SentMailArrivesInTheOtherInboxAndAnUnknownNameIsRefused() {
+		using (Server server = GameRun.City()) {
+			GameRun.Run("tap " + Bar + "toolbar 4(Clone)/btn", "wait 1", "tap " + MailPanel + "tabs/tab send mail", "wait 1",
+				"type " + Send + "addresseeTf Nobody", "type " + Send + "themeTf Hello", "type " + Send + "contentTf March at dawn", "tap " + Send + "sendBtn", "wait 1");
+			Assert.Equal("No commander named Nobody.", GameRun.Text("TipBoxCtrl/message"));
+			GameRun.Run("tap TipBoxCtrl/okBtn", "type " + Send + "addresseeTf SunQuan", "tap " + Send + "sendBtn", "wait 1");
+			Assert.Equal("Mail sent to SunQuan.", GameRun.Text("TipBoxCtrl/message"));
+			Mail sent = Seeded(server.State.Commanders[1], "Hello");
+			Assert.Equal("CaoCao", sent.From);
+			Assert.Equal("March at dawn", sent.Content);
+			GameRun.Run("tap TipBoxCtrl/okBtn", "wait 1");
+			Assert.Equal("", GameRun.Text(Send + "addresseeTf"));
+			Assert.False(Program.FindPath(Send + "sendBtn").GetComponent<UIButton>().controlIsEnabled);
+		}
+	}
+
+	[Fact]
+	public void AnnouncementsListFromTheServerAndShowOneText() {
+		using (Server server = GameRun.City()) {
+			const string Ann = "AnnManagerPanelCtrl/contentPanel/";
+			Assert.Equal("2", GameRun.Text(Bar + "toolbar 5(Clone)/unread/numText"));
+			GameRun.Run("tap " + Bar + "toolbar 5(Clone)/btn", "wait 1");
+			Assert.Equal("Maintenance", GameRun.Text(Ann + "scrollList/itemPrefab(Clone)#1/titleText"));
+			Assert.Equal("[#000000]Maintenance on Friday.", GameRun.Text(Ann + "detailScrollList/detailObjectPrefab(Clone)/line 1"));
+			GameRun.Run("tap " + Ann + "scrollList/itemPrefab(Clone)#2/bgBtn", "wait 1");
+			Assert.Equal("[#000000]Build your city.", GameRun.Text(Ann + "detailScrollList/detailObjectPrefab(Clone)/line 2"));
+			Assert.Equal(2, server.State.Commanders[0].ReadNotices.Count);
 		}
 	}
 }
