@@ -29,6 +29,8 @@ namespace GameServerStandIn {
 			MarketCommands();
 			PVECommands();
 			ArmyCommands();
+			MapCommands();
+			GarrisonCommands();
 		}
 
 		public static Server Start(int port) {
