@@ -28,7 +28,7 @@ public class MailTests {
 	}
 
 	[Fact]
-	public void ChatLineShowsInItsChannelAndTheLastBarAndReachesTheOtherCommander() {
+	public void ChatLineShowsInItsChannelAndTheLastBarAndReachesTheOtherCommanderWhoseLinePicksTheWhisperTarget() {
 		using (Server server = GameRun.City()) {
 			Commander sun = server.State.Commanders[1];
 			GameRun.Run("tap ChatLastMsgPanelCtrl/backGround", "type " + Chat + "chatInputText Hello Wu", "tap " + Chat + "submitBtn", "wait 1");
@@ -39,6 +39,10 @@ public class MailTests {
 			AsSunQuan(server, "1904,\"p\":{\"cha\":1,\"mtype\":1,\"content\":\"Hi Cao\",\"stime\":1,\"fname\":\"SunQuan\",\"fcid\":" + sun.CityId + "}");
 			GameRun.Run("wait 6");
 			Assert.Equal("[#ca794c]SunQuan:Hi Cao", GameRun.Text("ChatLastMsgPanelCtrl/context"));
+			GameRun.Run("tap ChatLastMsgPanelCtrl/backGround");
+			string line = Program.Screen().First(l => l.EndsWith("/context = [#ca794c]SunQuan:Hi Cao"));
+			GameRun.Run("tap " + line.Substring(0, line.IndexOf("/context")) + "/backGround");
+			Assert.Equal("SunQuan", GameRun.Text(Chat + "changeTabBtn"));
 		}
 	}
 
