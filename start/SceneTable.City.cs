@@ -19,6 +19,7 @@ public static partial class SceneTable {
 			Child(gov.GetComponent<GovBuildingCtrl>().selectPivotPrefab, "xz_1").AddComponent<Renderer>();
 			city.govBuildingPrefab = gov;
 			city.camera = MainCamera();
+			Toolbar(city);
 			Root("TimeManager", typeof(TimeManager));
 			Root("PinchCamera", typeof(PinchCamera));
 			Root("SmallGameCountDownPanel", typeof(SmallGameCountDownPanel));
@@ -27,8 +28,13 @@ public static partial class SceneTable {
 			Panel("WaitPanelCtrl", typeof(WaitPanelCtrl));
 			TwoButtons();
 			GovPanel();
+			Map();
 			GeneralPanel();
+			Messaging(city);
+			Gov(city);
 			CampaignTasks(city);
+			Army(city);
+			ShopPanels();
 			break;
 		case 3:
 			PVEMapManager map = (PVEMapManager)Root("PVEMapManager", typeof(PVEMapManager)).GetComponent(typeof(PVEMapManager));
@@ -85,14 +91,19 @@ public static partial class SceneTable {
 	}
 
 	/// <summary>
-	/// The government panel with its tabs, named as GetTabIndexByUITab reads them; the server tab's
-	/// rows are copies of a prefab with ServerListItemCtrl, one radio group.
+	/// The government panel with its tabs, named as GetTabIndexByUITab reads them. The info tab's list
+	/// holds the city info item and gets the account item (attachPrefabs[0], WSAccInfoUI, the current
+	/// channel's item) on its first showing, whose switch account finds SendBindEmail; the server tab's rows are copies of a prefab with
+	/// ServerListItemCtrl, one radio group.
 	/// </summary>
 	static void GovPanel() {
 		AbstractManagerPanelCtrl gov = ManagerPanel(typeof(GovManagerPanelCtrl), new[] { "Info Tab", "Slave Tab", "server tab" },
 			typeof(CityInfoPanelCtrl), typeof(SlaveTabPanelCtrl), typeof(ServerSelectTabPanelCtrl));
 		CityInfoPanelCtrl info = (CityInfoPanelCtrl)gov.allTabCtrls[0];
 		info.soundCtrls = new[] { Child(info.gameObject, "sound on").AddComponent<SoundItemCompCtrl>(), Child(info.gameObject, "sound off").AddComponent<SoundItemCompCtrl>() };
+		info.contentScrollList.AddItem(Child(info.contentScrollList.gameObject, "city info").AddComponent<UIListItemContainer>());
+		info.attachPrefabs = new[] { Prefab("account item", typeof(CustomUIListItemContainer), typeof(WSAccInfoUI)) };
+		Root("SendBindEmail", typeof(SendBindEmail));
 		GameObject row = Prefab("server row", typeof(CustomUIListItemContainer), typeof(ServerListItemCtrl));
 		row.GetComponent<ServerListItemCtrl>().btn.radioGroup = 2;
 		((ServerSelectTabPanelCtrl)gov.allTabCtrls[2]).serverListPrefab = row;
@@ -102,10 +113,21 @@ public static partial class SceneTable {
 
 	/// <summary>The generals' panel, which the city preloads, with its eight tabs.</summary>
 	static void GeneralPanel() {
-		Activate(ManagerPanel(typeof(GeneralManagerPanelCtrl),
+		AbstractManagerPanelCtrl generals = ManagerPanel(typeof(GeneralManagerPanelCtrl),
 			new[] { "tab search", "tab recruit", "tab my", "tab treat", "tab improve", "tab function", "tab jiangjunfu", "tab junjichu" },
 			typeof(GeneralSearchTabCtrl), typeof(GeneralRecruitPanelCtrl), typeof(GeneralMyPanelCtrl), typeof(GeneralTreatPanelCtrl),
-			typeof(CityImproveTabCtrl), typeof(GeneralFunctionTabCtrl), typeof(GeneralJiangJunFuTabCtrl), typeof(GeneralJunJiChuTabCtrl)));
+			typeof(CityImproveTabCtrl), typeof(GeneralFunctionTabCtrl), typeof(GeneralJiangJunFuTabCtrl), typeof(GeneralJunJiChuTabCtrl));
+		GeneralSearchTabCtrl search = (GeneralSearchTabCtrl)generals.allTabCtrls[0];
+		search.conditionDescs = new[] { Child(search.gameObject, "condition 1").AddComponent<SpriteText>(), Child(search.gameObject, "condition 2").AddComponent<SpriteText>() };
+		GeneralCostItemCtrl cost = Prefab("general cost", typeof(CustomUIListItemContainer), typeof(GeneralCostItemCtrl)).GetComponent<GeneralCostItemCtrl>();
+		cost.iconCompCtrl = new[] { Child(cost.gameObject, "gold").AddComponent<IconAndContentCompCtrl>(), Child(cost.gameObject, "cash").AddComponent<IconAndContentCompCtrl>() };
+		((GeneralRecruitPanelCtrl)generals.allTabCtrls[1]).generalCostListItemPrefab = cost.gameObject;
+		Drop(generals.allTabCtrls[1], "generalCostListItemPrefab");
+		GenFunctionItemCtrl function = Prefab("general function", typeof(CustomUIListItemContainer), typeof(GenFunctionItemCtrl)).GetComponent<GenFunctionItemCtrl>();
+		function.stateTrans = new[] { Child(function.gameObject, "empty").transform, Child(function.gameObject, "held").transform };
+		((GeneralFunctionTabCtrl)generals.allTabCtrls[5]).functionPrefab = function.gameObject;
+		Drop(generals.allTabCtrls[5], "functionPrefab");
+		Dismissed(generals);
 	}
 
 	/// <summary>

@@ -24,7 +24,15 @@ namespace GameServerStandIn {
 			LoginCommands();
 			CityCommands();
 			GovCommands();
+			MailCommands();
+			GovInfoCommands();
+			MarketCommands();
 			PVECommands();
+			ArmyCommands();
+			ShopCommands();
+			MapCommands();
+			GarrisonCommands();
+			GeneralCommands();
 			PVEBattleCommands();
 		}
 
@@ -63,18 +71,25 @@ namespace GameServerStandIn {
 			} catch (Exception e) {
 				Console.Error.WriteLine(e);
 				status = 500;
-				reply = "{\"error\":" + JsonMapper.ToJson(e.Message) + "}";
+				reply = Obj("error", e.Message).ToJson();
 			}
 			byte[] bytes = Encoding.UTF8.GetBytes(reply);
-			context.Response.StatusCode = status;
-			context.Response.ContentType = "application/json; charset=utf-8";
-			context.Response.ContentLength64 = bytes.Length;
-			context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-			context.Response.Close();
+			try {
+				context.Response.StatusCode = status;
+				context.Response.ContentType = "application/json; charset=utf-8";
+				context.Response.ContentLength64 = bytes.Length;
+				context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+				context.Response.Close();
+			} catch (Exception e) when (e is ObjectDisposedException || e is HttpListenerException) {
+				// the server stopped, or the caller left, while it answered
+			}
 		}
 
-		/// <summary>Answers one request: an SSO call by its path, else a game command.</summary>
+		/// <summary>Answers one request: the ad report or an SSO call by its path, else a game command.</summary>
 		public string Dispatch(string path, System.Collections.Specialized.NameValueCollection query, string body) {
+			if (path.EndsWith("appexec_encrypt.php", StringComparison.Ordinal)) {
+				return AdLatte(query);
+			}
 			int sso = path.IndexOf("accountSSO/", StringComparison.Ordinal);
 			if (sso >= 0) {
 				string call = path.Substring(sso + "accountSSO/".Length);

@@ -76,7 +76,14 @@ namespace GameServerStandIn {
 			AddCommander("ACC-WS-W100001", 1, "CaoCao", 2).Won = 3;
 			AddCommander("ACC-WS-W100002", 1, "SunQuan", 1);
 			TakenNames.Add("LiuBei");
+			SeedMail();
+			SeedGov();
 			PVESeed();
+			SeedArmy();
+			SeedCity();
+			ShopSeed();
+			SeedMap();
+			SeedGenerals();
 		}
 
 		public Session SessionOf(string jid) {
