@@ -105,12 +105,13 @@ public class MailTests {
 	}
 
 	[Fact]
-	public void SentMailArrivesInTheOtherInboxAndAnUnknownNameIsRefused() {
+	public void MailToACommanderPickedFromTheRankListArrivesInHisInboxAndAnUnknownNameIsRefused() {
 		using (Server server = GameRun.City()) {
-			GameRun.Run("tap " + Bar + "toolbar 4(Clone)/btn", "wait 1", "tap " + MailPanel + "tabs/tab send mail", "wait 1",
-				"type " + Send + "addresseeTf Nobody", "type " + Send + "themeTf Hello", "type " + Send + "contentTf March at dawn", "tap " + Send + "sendBtn", "wait 1");
-			Assert.Equal("No commander named Nobody.", GameRun.Text("TipBoxCtrl/message"));
-			GameRun.Run("tap TipBoxCtrl/okBtn", "type " + Send + "addresseeTf SunQuan", "tap " + Send + "sendBtn", "wait 1");
+			GameRun.Run("tap " + Bar + "toolbar 0(Clone)/btn", "wait 1");
+			string row = Program.Screen().First(l => l.Contains("/playerText = ") && l.EndsWith("SunQuan"));
+			GameRun.Run("tap " + row.Substring(0, row.IndexOf("/playerText")) + "/selectMask", "tap RankManagerPanelCtrl/panel/PlayerRankTabCtrl/sendMailBtn", "wait 1");
+			Assert.Equal("SunQuan", GameRun.Text(Send + "addresseeTf"));
+			GameRun.Run("type " + Send + "themeTf Hello", "type " + Send + "contentTf March at dawn", "tap " + Send + "sendBtn", "wait 1");
 			Assert.Equal("Mail sent to SunQuan.", GameRun.Text("TipBoxCtrl/message"));
 			Mail sent = Seeded(server.State.Commanders[1], "Hello");
 			Assert.Equal("CaoCao", sent.From);
@@ -118,6 +119,8 @@ public class MailTests {
 			GameRun.Run("tap TipBoxCtrl/okBtn", "wait 1");
 			Assert.Equal("", GameRun.Text(Send + "addresseeTf"));
 			Assert.False(Program.FindPath(Send + "sendBtn").GetComponent<UIButton>().controlIsEnabled);
+			GameRun.Run("type " + Send + "addresseeTf Nobody", "type " + Send + "themeTf Hello", "type " + Send + "contentTf Hi", "tap " + Send + "sendBtn", "wait 1");
+			Assert.Equal("No commander named Nobody.", GameRun.Text("TipBoxCtrl/message"));
 		}
 	}
 
