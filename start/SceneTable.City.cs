@@ -20,6 +20,7 @@ public static partial class SceneTable {
 			city.govBuildingPrefab = gov;
 			city.camera = MainCamera();
 			Toolbar(city);
+			Buildings(city);
 			Root("TimeManager", typeof(TimeManager));
 			Root("PinchCamera", typeof(PinchCamera));
 			Root("SmallGameCountDownPanel", typeof(SmallGameCountDownPanel));

@@ -14,7 +14,7 @@ public static partial class SceneTable {
 			Child(player.allBtnsPrefab[i], "btn").AddComponent<UIButton>();
 		}
 		city.quickMenuPanelPrefab = PanelPrefab("QuickMenuPanelCtrl", typeof(QuickMenuPanelCtrl));
-		Drop(city, "playerPanelPrefab", "quickMenuPanelPrefab", "playerPanelCtrl");
+		Drop(city, "playerPanelPrefab", "quickMenuPanelPrefab");
 	}
 
 	/// <summary>A prefab of a panel controller whose EZ GUI panel is its first child "panel", as Panel builds them, with the audio source its buttons click on.</summary>

@@ -1,7 +1,7 @@
 // Stand-in for the game server's city commands that the city scene sends on entry: city info 300,
 // city resources 301, building list 304, device token 108, the chat login 1903 and queue 1905, the
-// upgrading buildings 2400, the battle warnings 826 and the unread count 310. Nobody writes to the
-// stand-in's chat, upgrades or attacks, so those lists are empty.
+// battle warnings 826 and the unread count 310 (the upgrading list 2400 is in Buildings.cs). Nobody
+// writes to the stand-in's chat or attacks, so those lists are empty.
 using System.Collections.Generic;
 using LitJson;
 
@@ -16,21 +16,20 @@ namespace GameServerStandIn {
 			On(301, (p, s) => {
 				Commander c = CommanderOfCity(p, "cid", s);
 				return Obj("state", 1, "cityid", c.CityId, "gold", c.Gold, "food", c.Food, "wood", c.Wood, "stone", 0, "iron", 0, "cash", c.Cash,
-					"skpoint", 0, "actpoint", 20, "maxactpoint", 20, "pocap", 100, "focap", 5000, "wocap", 5000, "ircap", 5000, "stcap", 5000,
+					"skpoint", 0, "actpoint", 20, "maxactpoint", 20, "pocap", 100, "focap", State.Capacity(c), "wocap", State.Capacity(c), "ircap", 5000, "stcap", 5000,
 					"defcap", 100, "gencap", 5, "genseekcap", 3, "deacap", 1000, "fame", c.Fame, "truce", Obj("state", 1, "finish", 0));
 			});
 			On(304, (p, s) => {
 				Commander c = CommanderOfCity(p, "cid", s);
 				List<JsonData> list = new List<JsonData>();
 				foreach (Building b in c.Buildings) {
-					list.Add(Obj("cbid", b.Id, "bid", b.Bid, "name", b.Name, "level", b.Level, "func", b.Func, "ustate", 1, "uftime", 0, "desc", b.Name));
+					list.Add(BuildingData(b));
 				}
 				return Obj("state", 1, "svrtime", Now(), "data", Arr(list));
 			});
 			On(108, (p, s) => Obj("state", 1));
 			On(1903, (p, s) => Obj("state", 1, "jid", s.Id));
 			On(1905, (p, s) => Obj("state", 1, "msgdata", Obj("world", Empty(), "private", Empty(), "league", Empty(), "notice", Empty())));
-			On(2400, (p, s) => Obj("state", 1, "data", Empty()));
 			On(826, (p, s) => Obj("state", 1, "sid", p["sid"], "systime", Now(), "data", Empty()));
 			On(310, (p, s) => Obj("state", 1, "type", p["type"], "unread", 0));
 		}

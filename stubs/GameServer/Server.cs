@@ -23,6 +23,7 @@ namespace GameServerStandIn {
 			listener.Prefixes.Add(Url);
 			LoginCommands();
 			CityCommands();
+			BuildingCommands();
 			GovCommands();
 			GovInfoCommands();
 			PVECommands();

@@ -1,0 +1,59 @@
+// The start's scene table, the city's own buildings (scene 2): the resource buildings (house 2, farm 3,
+// lumber mill 6 and the second farm 17 and lumber mill 20), the storehouse 9, and the panels they open:
+// the crop two-button panel, the crop list, the upgrade panel, the speed-up panel and the storehouse's
+// manager panel with its two tabs.
+using System;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+public static partial class SceneTable {
+	static void Buildings(CityManager city) {
+		city.houseBuildingPrefab_1 = ResBuilding("house building", 2);
+		city.foodBuildingPrefab_1 = ResBuilding("food building", 3);
+		city.woodBuildingPrefab_1 = ResBuilding("wood building", 6);
+		city.foodBuildingPrefab_2 = ResBuilding("food building 2", 17);
+		city.woodBuildingPrefab_2 = ResBuilding("wood building 2", 20);
+		GameObject storage = Prefab("storage building", typeof(CityStorageBuildingCtrl), typeof(UIButton3D), typeof(AudioSource));
+		Child(storage.GetComponent<CityStorageBuildingCtrl>().selectPivotPrefab, "xz_9").AddComponent<Renderer>();
+		city.storageBuildingPrefab = storage;
+		city.cropPanelPrefab = PanelPrefab("CropPanelCtrl", typeof(CropPanelCtrl));
+		city.cityUpgradingListPanelPrefab = Prefab("CityBuildListPanelCtrl", typeof(CityBuildListPanelCtrl));
+		CityBuildListPanelCtrl list = city.cityUpgradingListPanelPrefab.GetComponent<CityBuildListPanelCtrl>();
+		list.cbListCompCtrls = new[] { Child(list.contentPanel.gameObject, "row 1").AddComponent<CityBuildListCompCtrl>(),
+			Child(list.contentPanel.gameObject, "row 2").AddComponent<CityBuildListCompCtrl>() };
+		// The resource buildings find the crop panel by type as they wake, which can be in the frame that
+		// builds the scene: the serializer's stand-in for CityManager.cropPanelCtrl goes out of sight at once.
+		city.transform.Find("cropPanelCtrl").gameObject.SetActive(false);
+		Drop(city, "houseBuildingPrefab_1", "foodBuildingPrefab_1", "woodBuildingPrefab_1", "foodBuildingPrefab_2", "woodBuildingPrefab_2",
+			"storageBuildingPrefab", "cropPanelPrefab", "cityUpgradingListPanelPrefab", "cropPanelCtrl");
+
+		CityCropTwoBtnUICtrl crop = OwnPanel<CityCropTwoBtnUICtrl>();
+		GameObject panel = crop.transform.GetChild(0).gameObject;
+		crop.leftBtns = new UIButton[6];
+		for (int i = 0; i < crop.leftBtns.Length; i++) {
+			crop.leftBtns[i] = Child(panel, "crop " + i).AddComponent<UIButton>();
+		}
+		crop.rightBtns = new[] { Child(panel, "upgrade").AddComponent<UIButton>(), Child(panel, "speed").AddComponent<UIButton>() };
+		OwnPanel<CityUpgradePanelCtrl>();
+		Panel("SpeedUpPanelCtrl", typeof(SpeedUpPanelCtrl));
+		Child(((SpeedUpPanelCtrl)Object.FindObjectOfType(typeof(SpeedUpPanelCtrl))).itemPrefab, "btn").AddComponent<UIButton>();
+		Dismissed(ManagerPanel(typeof(CityStorageManagerCtrl), new[] { "tab my storage", "tab improve" }, typeof(CityStorageMyTabCtrl), typeof(CityImproveTabCtrl)));
+	}
+
+	/// <summary>A resource building's prefab, with the select pivot its cell's id names.</summary>
+	static GameObject ResBuilding(string name, int pid) {
+		GameObject go = Prefab(name, typeof(ResBuildingCtrl), typeof(UIButton3D), typeof(AudioSource));
+		Child(go.GetComponent<ResBuildingCtrl>().selectPivotPrefab, "xz_" + pid).AddComponent<Renderer>();
+		return go;
+	}
+
+	/// <summary>A panel (as Panel builds it) whose controller names its own base panel: the first child "panel".</summary>
+	static T OwnPanel<T>() where T : Component {
+		Panel(typeof(T).Name, typeof(T));
+		T ctrl = (T)Object.FindObjectOfType(typeof(T));
+		Transform panel = ctrl.transform.GetChild(0);
+		typeof(T).GetField("panel").SetValue(ctrl, panel.GetComponent<UIPanel>());
+		Drop(panel, "panel");
+		return ctrl;
+	}
+}

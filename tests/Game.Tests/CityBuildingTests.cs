@@ -1,0 +1,98 @@
+// The city's buildings as the start runs them in the city of player@example.com (CaoCao): they load on
+// their cells, the farm's ripe crop is harvested, a crop is planted and grows, a building upgrades (sped
+// up) and goes up a level, a closed field is built; and the rules these rest on.
+using GameServerStandIn;
+using UnityEngine;
+using Xunit;
+
+[Collection("engine")]
+public class CityBuildingTests {
+	const string Crop = "CityCropTwoBtnUICtrl/panel/";
+
+	static string Cb(Server server, int bid, int commander = 0) {
+		return "cb-" + bid + "-" + Of(server, bid, commander).Id;
+	}
+
+	static Building Of(Server server, int bid, int commander = 0) {
+		return server.State.Commanders[commander].Buildings.Find(b => b.Bid == bid);
+	}
+
+	[Fact]
+	public void BuildingsStandOnTheirCellsAndTheRipeFarmHarvestsIntoTheResourcePanel() {
+		using (Server server = GameRun.City()) {
+			foreach (int bid in new[] { 2, 3, 6, 9, 17, 20 }) {
+				Assert.NotNull(Program.FindPath(Cb(server, bid)));
+			}
+			Assert.Contains("namePanelPrefab(Clone)/name = Lv1 Storehouse", Program.Screen());
+			Assert.NotNull(Program.FindPath("pos/pos_17/Effcet_17"));
+			GameRun.Run("tap " + Cb(server, 3), "wait 1");
+			Assert.Equal("3300", GameRun.Text("resourcePanelPrefab(Clone)/food"));
+			Assert.Equal("Food +300", GameRun.Text("cropResTipPrefab(Clone)/flyText"));
+			Assert.Equal(0, Of(server, 3).CropState);
+		}
+	}
+
+	[Fact]
+	public void PlantedCropGrowsAndItsHarvestAddsWood() {
+		using (Server server = GameRun.City()) {
+			GameRun.Run("tap " + Cb(server, 6), "wait 1", "tap " + Crop + "crop 4", "wait 1");
+			Assert.Equal("Lumber Mill Lv3 needed", GameRun.Text("CropPanelCtrl(Clone)/panel/scroll/cropPropItemPrefab(Clone)#2/lowLevelText"));
+			GameRun.Run("tap CropPanelCtrl(Clone)/panel/scroll/cropPropItemPrefab(Clone)#1/backgroudBtn", "wait 1");
+			Assert.Equal(1, Of(server, 6).CropState);
+			Assert.Equal("4950", GameRun.Text("resourcePanelPrefab(Clone)/gold"));
+			GameRun.Run("wait 31");
+			Assert.Equal(2, Of(server, 6).CropState);
+			GameRun.Run("tap " + Cb(server, 6), "wait 1");
+			Assert.Equal("3300", GameRun.Text("resourcePanelPrefab(Clone)/wood"));
+		}
+	}
+
+	[Fact]
+	public void UpgradeCountsDownInTheListASpeedUpShortensItAndTheLevelGoesUp() {
+		using (Server server = GameRun.City()) {
+			GameRun.Run("tap " + Cb(server, 2), "wait 1", "tap " + Crop + "upgrade", "wait 1");
+			Assert.Equal("Level 2", GameRun.Text("CityUpgradePanelCtrl/panel/nextLevel"));
+			GameRun.Run("tap CityUpgradePanelCtrl/panel/upgradeBtn", "wait 1", "tap CityBuildListPanelCtrl(Clone)/bg");
+			Assert.Equal(2, Of(server, 2).UState);
+			Assert.Equal("House", GameRun.Text("CityBuildListPanelCtrl(Clone)/contentPanel/row 1/cityName"));
+			Assert.Equal("4900", GameRun.Text("resourcePanelPrefab(Clone)/gold"));
+			long finish = Of(server, 2).Finish;
+			GameRun.Run("tap " + Cb(server, 2), "wait 1", "tap " + Crop + "speed", "wait 1", "tap SpeedUpPanelCtrl/panel/itemList/itemPrefab(Clone)#1/btn", "wait 1");
+			Assert.Equal(finish - 10, Of(server, 2).Finish);
+			Assert.Equal(98, server.State.Commanders[0].Cash);
+			GameRun.Run("wait 20");
+			Assert.Equal(2, Of(server, 2).Level);
+			Assert.NotNull(Program.FindPath("pos/pos_2/upgradedEffectPrefab(Clone)"));
+		}
+	}
+
+	[Fact]
+	public void ClosedFieldOpensForItsGoldAndOneTooDearShowsTheTip() {
+		using (Server server = GameRun.City()) {
+			GameRun.Run("tap " + Cb(server, 20), "wait 1");
+			Assert.Equal("Opening this field needs 20000 gold.", GameRun.Text("TipBoxCtrl/message"));
+			GameRun.Run("tap TipBoxCtrl/okBtn", "tap " + Cb(server, 17), "wait 1", "tap ConfirmBoxCtrl/yesBtn", "wait 1");
+			Assert.Equal(2, Of(server, 17).UState);
+			Assert.Equal("4500", GameRun.Text("resourcePanelPrefab(Clone)/gold"));
+			GameRun.Run("wait 11");
+			Assert.Equal(1, Of(server, 17).Level);
+			Assert.Null(Program.FindPath("pos/pos_17/Effcet_17"));
+		}
+	}
+
+	[Fact]
+	public void OneUpgradeAtATimeAndNoneAboveTheGovernmentsLevel() {
+		using (Server server = GameRun.City()) {
+			GameRun.Run("tap " + Cb(server, 2), "wait 1", "tap " + Crop + "upgrade", "wait 1", "tap CityUpgradePanelCtrl/panel/upgradeBtn", "wait 1",
+				"tap " + Cb(server, 6), "wait 1", "tap " + Crop + "upgrade", "wait 1", "tap CityUpgradePanelCtrl/panel/upgradeBtn", "wait 1");
+			Assert.Equal("The upgrade queue is full.", GameRun.Text("TipBoxCtrl/message"));
+			Assert.Equal(1, Of(server, 6).UState);
+		}
+		using (Server server = GameRun.Start("dranenex_id", "W100002", "dranenex_wsPassword", "secret2")) {
+			Assert.True(Frames.Until(() => Program.FindPath(Cb(server, 2, 1)) != null && !UIManager.instance.IsInputLocked));
+			GameRun.Run("tap " + Cb(server, 2, 1), "wait 1", "tap " + Crop + "upgrade", "wait 1");
+			Assert.Equal("[#ff0000]Government Lv2 needed", GameRun.Text("CityUpgradePanelCtrl/panel/positionText"));
+			Assert.False(Program.FindPath("CityUpgradePanelCtrl/panel/upgradeBtn").GetComponent<UIButton>().controlIsEnabled);
+		}
+	}
+}
