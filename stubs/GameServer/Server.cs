@@ -25,9 +25,14 @@ namespace GameServerStandIn {
 			CityCommands();
 			BuildingCommands();
 			GovCommands();
+			MailCommands();
 			GovInfoCommands();
+			MarketCommands();
 			PVECommands();
 			ArmyCommands();
+			ShopCommands();
+			MapCommands();
+			GarrisonCommands();
 		}
 
 		public static Server Start(int port) {
@@ -79,8 +84,11 @@ namespace GameServerStandIn {
 			}
 		}
 
-		/// <summary>Answers one request: an SSO call by its path, else a game command.</summary>
+		/// <summary>Answers one request: the ad report or an SSO call by its path, else a game command.</summary>
 		public string Dispatch(string path, System.Collections.Specialized.NameValueCollection query, string body) {
+			if (path.EndsWith("appexec_encrypt.php", StringComparison.Ordinal)) {
+				return AdLatte(query);
+			}
 			int sso = path.IndexOf("accountSSO/", StringComparison.Ordinal);
 			if (sso >= 0) {
 				string call = path.Substring(sso + "accountSSO/".Length);
