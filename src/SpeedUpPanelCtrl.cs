@@ -10,8 +10,9 @@ using UnityEngine;
 /// binding is dropped and the panel closed.
 /// </summary>
 public class SpeedUpPanelCtrl : AbstractBasePanelCtrl {
-	public const int CMD_LOAD_SPEED_UP = 2500;
-	public const int CMD_SPEED_UP = 2501;
+	// 2500-2503 are the market's (ECommandId).
+	public const int CMD_LOAD_SPEED_UP = 2510;
+	public const int CMD_SPEED_UP = 2511;
 	private const int STATUS_NORMAL = 1;
 
 	// Timer types, the ACCELERATE_TYPE values of SpeedUpData.

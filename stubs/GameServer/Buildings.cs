@@ -1,5 +1,5 @@
 // Stand-in for the game server's city building commands: upgrade info 305, upgrade 307, upgrade end
-// 308, open a closed field 313, the upgrading list 2400, speed-up options 2500 and speed-up 2501, crop
+// 308, open a closed field 313, the upgrading list 2400, speed-up options 2510 and speed-up 2511, crop
 // list 600, plant 601, harvest 602, crop end 606 and the storehouse 309. The rules are in CitySeed.cs.
 using System.Collections.Generic;
 using LitJson;
@@ -13,7 +13,7 @@ namespace GameServerStandIn {
 			new object[] { 5, "Market day", 1, 30, "gold", 200, 30 },
 		};
 		/// <summary>Speed-up items: id, name, cash, seconds saved (-1 ends the timer).</summary>
-		static readonly object[][] speedUps = { new object[] { 1, "Speed up 10 seconds", 2, 10 }, new object[] { 2, "Finish now", 150, -1 } };
+		static readonly object[][] speedUps = { new object[] { 1, "Speed up 30 seconds", 2, 30 }, new object[] { 2, "Finish now", 150, -1 } };
 
 		void BuildingCommands() {
 			On(305, (p, s) => {
@@ -67,8 +67,8 @@ namespace GameServerStandIn {
 				}
 				return Obj("state", 1, "data", Arr(list));
 			});
-			On(2500, (p, s) => SpeedUp(p, s, null));
-			On(2501, (p, s) => SpeedUp(p, s, speedUps[(int)p["item"] - 1]));
+			On(2510, (p, s) => SpeedUp(p, s, null));
+			On(2511, (p, s) => SpeedUp(p, s, speedUps[(int)p["item"] - 1]));
 			On(600, (p, s) => {
 				Building b = BuildingOf(p, s);
 				List<JsonData> list = new List<JsonData>();

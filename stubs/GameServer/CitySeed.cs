@@ -2,7 +2,7 @@
 // his toolbar reaches the league (level 3) and PvP (level 5); SunQuan's stays at level 1. Every seeded
 // city gets a farm with a ripe crop, a lumber mill, a storehouse and two closed fields (a farm that
 // opens for 500 gold, a lumber mill for 20000). A building's next level costs 100 gold and 50 wood
-// per level and takes 20 seconds per level, below the government's level and up to level 10; one
+// per level and takes a minute per level, below the government's level and up to level 10; one
 // building upgrades at a time. The game's clock is the one `wait` runs, so the stand-in takes the
 // game's word (308, 606) that a timer has ended.
 using System;
@@ -44,7 +44,7 @@ namespace GameServerStandIn {
 		}
 
 		public static int UpgradeTime(Building b) {
-			return 20 * b.Level;
+			return 60 * b.Level;
 		}
 
 		/// <summary>The government's level bounds every other building's.</summary>

@@ -58,9 +58,9 @@ public class CityBuildingTests {
 			Assert.Equal("4900", GameRun.Text("resourcePanelPrefab(Clone)/gold"));
 			long finish = Of(server, 2).Finish;
 			GameRun.Run("tap " + Cb(server, 2), "wait 1", "tap " + Crop + "speed", "wait 1", "tap SpeedUpPanelCtrl/panel/itemList/itemPrefab(Clone)#1/btn", "wait 1");
-			Assert.Equal(finish - 10, Of(server, 2).Finish);
+			Assert.Equal(finish - 30, Of(server, 2).Finish);
 			Assert.Equal(98, server.State.Commanders[0].Cash);
-			GameRun.Run("wait 20");
+			GameRun.Run("wait 60");
 			Assert.Equal(2, Of(server, 2).Level);
 			Assert.NotNull(Program.FindPath("pos/pos_2/upgradedEffectPrefab(Clone)"));
 		}
