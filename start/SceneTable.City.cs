@@ -31,7 +31,7 @@ public static partial class SceneTable {
 			GovPanel();
 			Map();
 			GeneralPanel();
-			Messaging();
+			Messaging(city);
 			Gov(city);
 			CampaignTasks(city);
 			Army(city);
