@@ -28,6 +28,7 @@ public static partial class SceneTable {
 			TwoButtons();
 			GovPanel();
 			GeneralPanel();
+			LeagueListPanels();
 			break;
 		case 3:
 			PVEMapManager map = (PVEMapManager)Root("PVEMapManager", typeof(PVEMapManager)).GetComponent(typeof(PVEMapManager));
@@ -48,6 +49,10 @@ public static partial class SceneTable {
 			}
 			Child(new GameObject("tx_guild"), "tx_up");
 			Cells("yun_pvemap2", "", 1);
+			LeagueListPanels();
+			break;
+		case 15:
+			LeagueMap();
 			break;
 		}
 	}

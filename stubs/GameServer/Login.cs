@@ -55,7 +55,8 @@ namespace GameServerStandIn {
 				if (c == null) {
 					return Obj("state", -1, "msg", "no commander");
 				}
-				JsonData data = Obj("level", c.Level, "honor", 0, "leahonor", 0, "lealevel", 0, "leapost", 0, "leaid", 0, "leaname", "",
+				JsonData data = Obj("level", c.Level, "honor", 0, "leahonor", c.League == null ? 0 : c.League.Honor, "lealevel", c.League == null ? 0 : c.League.Level,
+					"leapost", c.Post, "leaid", c.League == null ? 0 : c.League.Id, "leaname", c.League == null ? "" : c.League.Name,
 					"ranking", Obj("mine", "-", "win", 0, "lose", 0));
 				JsonData config = Obj("vip", 1, "switch1", 1, "switch2", 0, "switch3", 1, "leaguelevel", 3, "blacklist", "", "pvpsyncinterval", 1.0);
 				return Obj("state", 1, "name", c.Name, "avatar", c.Avatar, "fame", c.Fame, "posid", 1, "posname", "Commoner", "cid", c.CityId,

@@ -24,6 +24,7 @@ namespace GameServerStandIn {
 			LoginCommands();
 			CityCommands();
 			GovCommands();
+			LeagueCommands();
 		}
 
 		public static Server Start(int port) {

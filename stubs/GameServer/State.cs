@@ -76,6 +76,7 @@ namespace GameServerStandIn {
 			AddCommander("ACC-WS-W100001", 1, "CaoCao", 2).Won = 3;
 			AddCommander("ACC-WS-W100002", 1, "SunQuan", 1);
 			TakenNames.Add("LiuBei");
+			SeedLeagues();
 		}
 
 		public Session SessionOf(string jid) {
