@@ -33,14 +33,16 @@ namespace GameServerStandIn {
 		public const int MemberMax = 10;
 		public readonly List<League> Leagues = new List<League>();
 
-		/// <summary>SunQuan leads Wu; LiuBei, a commander without an account, leads Shu, which Wu opposes.</summary>
+		/// <summary>
+		/// SunQuan leads Wu; LiuBei, a commander without an account, leads Shu, which Wu opposes. SunQuan's
+		/// commander level (the city level that the campaign map's league button checks) is 3; his
+		/// government stays at level 1, below the player panel's league level.
+		/// </summary>
 		void SeedLeagues() {
 			Commander sunQuan = Commanders.Find(c => c.Name == "SunQuan");
 			Commander liuBei = AddCommander("NPC-LiuBei", 1, "LiuBei", 3);
-			foreach (Commander c in new[] { Commanders[0], sunQuan, liuBei }) {
-				c.Level = 3;
-				c.Buildings[0].Level = 3;
-			}
+			sunQuan.Level = 3;
+			liuBei.Level = 3;
 			League wu = AddLeague("Wu", "Jiangdong stands.", sunQuan);
 			League shu = AddLeague("Shu", "Restore the Han.", liuBei);
 			wu.Opposed.Add(shu);

@@ -24,6 +24,9 @@ namespace GameServerStandIn {
 			LoginCommands();
 			CityCommands();
 			GovCommands();
+			GovInfoCommands();
+			PVECommands();
+			ArmyCommands();
 			LeagueCommands();
 		}
 
@@ -62,14 +65,18 @@ namespace GameServerStandIn {
 			} catch (Exception e) {
 				Console.Error.WriteLine(e);
 				status = 500;
-				reply = "{\"error\":" + JsonMapper.ToJson(e.Message) + "}";
+				reply = Obj("error", e.Message).ToJson();
 			}
 			byte[] bytes = Encoding.UTF8.GetBytes(reply);
-			context.Response.StatusCode = status;
-			context.Response.ContentType = "application/json; charset=utf-8";
-			context.Response.ContentLength64 = bytes.Length;
-			context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-			context.Response.Close();
+			try {
+				context.Response.StatusCode = status;
+				context.Response.ContentType = "application/json; charset=utf-8";
+				context.Response.ContentLength64 = bytes.Length;
+				context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+				context.Response.Close();
+			} catch (Exception e) when (e is ObjectDisposedException || e is HttpListenerException) {
+				// the server stopped, or the caller left, while it answered
+			}
 		}
 
 		/// <summary>Answers one request: an SSO call by its path, else a game command.</summary>
