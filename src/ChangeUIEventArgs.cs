@@ -115,7 +115,10 @@ public class ChangeUIEventArgs : EventArgs
 			return sendDelegate;
 		}
 		set {
-			sendDelegate = value;
+			// A method set here without a cast comes as Action<IUIObject>; its readers take it as an
+			// EZValueChangedDelegate.
+			Action<IUIObject> action = value as Action<IUIObject>;
+			sendDelegate = action != null ? new EZValueChangedDelegate(action) : value;
 		}
 	}
 }

@@ -35,13 +35,16 @@ namespace GameServerStandIn {
 
 		/// <summary>
 		/// SunQuan leads Wu; LiuBei, a commander without an account, leads Shu, which Wu opposes. SunQuan's
-		/// commander level (the city level that the campaign map's league button checks) is 3; his
-		/// government stays at level 1, below the player panel's league level.
+		/// government stays at level 1, below the player panel's league level; he reaches his league by
+		/// the campaign map's league button, which checks the commander level (3 here) and shows once
+		/// the first gate is won.
 		/// </summary>
 		void SeedLeagues() {
 			Commander sunQuan = Commanders.Find(c => c.Name == "SunQuan");
 			Commander liuBei = AddCommander("NPC-LiuBei", 1, "LiuBei", 3);
 			sunQuan.Level = 3;
+			sunQuan.Won = 1;
+			sunQuan.Gates["0-1"] = new GateProgress { Stars = 3, Score = 30 };
 			liuBei.Level = 3;
 			League wu = AddLeague("Wu", "Jiangdong stands.", sunQuan);
 			League shu = AddLeague("Shu", "Restore the Han.", liuBei);

@@ -1,0 +1,82 @@
+// The league jobs typed at the start's console against the server stand-in: CaoCao (player@example.com,
+// no league) reaches the league list by the player panel's toolbar; SunQuan (second@example.com), who
+// leads Wu, reaches his league map by the campaign map's league button.
+using System.Linq;
+using GameServerStandIn;
+using UnityEngine;
+using Xunit;
+
+[Collection("engine")]
+public class LeagueTests {
+	const string List = "LeagueListManagePanelCtrl/panel/LeagueListTabCtrl/";
+	const string Create = "LeagueCreateManagerCtrl/panel/LeagueCreateTabCtrl/";
+	const string Bar = "LeagueToolbarCtrl/panel/toolBarScroll/toolbar ";
+
+	/// <summary>CaoCao's city, then the league button of the player panel's toolbar.</summary>
+	static Server LeagueList() {
+		Server server = GameRun.City();
+		GameRun.Run("tap PlayerPanelCtrl(Clone)/panel/toolBarScroll/toolbar 7(Clone)/btn", "wait 1");
+		return server;
+	}
+
+	/// <summary>SunQuan's city, the campaign map, then its league button: his league Wu's map (scene 15).</summary>
+	static Server SunQuanLeague() {
+		Server server = GameRun.Start("dranenex_id", "W100002", "dranenex_wsPassword", "secret2");
+		Assert.True(Frames.Until(() => Program.FindPath("PlayerPanelCtrl(Clone)/panel/toolBarScroll/toolbar 9(Clone)/btn") != null && !UIManager.instance.IsInputLocked));
+		GameRun.Run("tap PlayerPanelCtrl(Clone)/panel/toolBarScroll/toolbar 9(Clone)/btn", "wait 3", "tap PVEToolbarCtrl/panel/leagueBtn");
+		Assert.True(Frames.Until(() => Application.loadedLevel == 15 && Program.FindPath(Bar + "0(Clone)/btn") != null));
+		return server;
+	}
+
+	static League Wu(Server server) {
+		return server.State.Leagues.First(l => l.Name == "Wu");
+	}
+
+	[Fact]
+	public void LeagueListShowsLeaguesAndDetailsAndApplyingIsKept() {
+		using (Server server = LeagueList()) {
+			Assert.Equal("[#000000]Wu", GameRun.Text(List + "boxScrollList/item0/leagueName"));
+			Assert.Equal("[#000000]Shu", GameRun.Text(List + "boxScrollList/item1/leagueName"));
+			Assert.Equal("[#000000]SunQuan", GameRun.Text(List + "detailCtrl/leagueAdminNameAtt/rightContent"));
+			GameRun.Run("tap " + List + "boxScrollList/item1/bgBtn", "wait 1");
+			Assert.Equal("[#000000]LiuBei", GameRun.Text(List + "detailCtrl/leagueAdminNameAtt/rightContent"));
+			GameRun.Run("tap " + List + "detailCtrl/join", "wait 1");
+			Assert.Equal("Applied to join Shu.", GameRun.Text("TipBoxCtrl/message"));
+			GameRun.Run("tap TipBoxCtrl/okBtn", "tap " + List + "detailCtrl/join", "wait 1");
+			Assert.Equal("already applied", GameRun.Text("TipBoxCtrl/message"));
+			Assert.Equal("CaoCao", server.State.Leagues.First(l => l.Name == "Shu").Applicants.Single().Name);
+		}
+	}
+
+	[Fact]
+	public void CreateRefusesShortAndTakenNamesThenLoadsTheNewLeaguesMap() {
+		using (Server server = LeagueList()) {
+			GameRun.Run("tap " + List + "detailCtrl/create", "wait 1", "type " + Create + "leagueNameTf W", "tap " + Create + "createBtn");
+			Assert.Equal("Create league tip name minimum", GameRun.Text("TipBoxCtrl/message"));
+			GameRun.Run("tap TipBoxCtrl/okBtn", "type " + Create + "leagueNameTf Shu", "tap " + Create + "createBtn", "wait 1");
+			Assert.Equal("league name already used", GameRun.Text("TipBoxCtrl/message"));
+			GameRun.Run("tap TipBoxCtrl/okBtn", "type " + Create + "leagueNameTf Wei", "tap " + Create + "createBtn");
+			Assert.True(Frames.Until(() => Application.loadedLevel == 15 && Program.FindPath("pos_all/pos_0/city-1") != null));
+			Assert.Equal("CaoCao", GameRun.Text("city name(Clone)/nameText"));
+			Commander caoCao = server.State.Commanders[0];
+			Assert.Equal("Wei", caoCao.League.Name);
+			Assert.Equal(4000, caoCao.Gold);
+		}
+	}
+
+	[Fact]
+	public void LeagueMapShowsCitiesAndDetailsAndTheToolbarLeadsBack() {
+		using (Server server = SunQuanLeague()) {
+			GameRun.Run("wait 1", "tap pos_all/pos_0/btnCollider-0", "wait 1");
+			Assert.Equal("SunQuan", GameRun.Text("LeagueCityDetailPanelCtrl/panel/playerAtt/rightContent"));
+			Assert.Equal("Wu", GameRun.Text("LeagueCityDetailPanelCtrl/panel/joinLeagueAtt/rightContent"));
+			Assert.Equal("Wu", GameRun.Text("LeagueDescPanelCtrl/leagueNameAtt/rightContent"));
+			GameRun.Run("tap " + Bar + "9(Clone)/btn");
+			Assert.True(Frames.Until(() => Application.loadedLevel == 3));
+			GameRun.Run("wait 3", "tap PVEToolbarCtrl/panel/leagueBtn");
+			Assert.True(Frames.Until(() => Application.loadedLevel == 15 && Program.FindPath(Bar + "8(Clone)/btn") != null));
+			GameRun.Run("tap " + Bar + "8(Clone)/btn");
+			Assert.True(Frames.Until(() => Application.loadedLevel == 2));
+		}
+	}
+}
