@@ -28,7 +28,9 @@ public static partial class SceneTable {
 			Panel("WaitPanelCtrl", typeof(WaitPanelCtrl));
 			TwoButtons();
 			GovPanel();
+			Map();
 			GeneralPanel();
+			Messaging();
 			Gov(city);
 			CampaignTasks(city);
 			Army(city);
