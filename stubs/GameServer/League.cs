@@ -1,5 +1,5 @@
 // Stand-in for the game server's league commands: list 1701, details 1702, create 1722/1703, join 1705,
-// map 1706, member details 704 and search 201, the manage panel's lists and acts (1715 to 1728),
+// map 1706, member details 704, the manage panel's lists and acts (1715 to 1728),
 // presents 1731/1732, opposition 1718 and conquest 1730. Leagues keep members with posts, applicants,
 // invitations, events and presents; each answer changes them so a second look shows it.
 using System;
@@ -157,10 +157,6 @@ namespace GameServerStandIn {
 			On(704, (p, s) => {
 				Commander c = State.Commanders.Find(x => x.CityId == Convert.ToInt64(p["cid"].ToString()));
 				return c == null ? Obj("state", -1, "sid", p["sid"], "msg", "no such city") : Obj("state", 1, "sid", p["sid"], "data", MemberData(c, 0));
-			});
-			On(201, (p, s) => {
-				Commander c = State.Commanders.Find(x => x.Name == (string)p["name"] && x.ServerId == s.Server.Id);
-				return c == null ? Obj("state", -1, "sid", p["sid"], "msg", "no commander of that name") : Obj("state", 1, "sid", p["sid"], "data", MemberData(c, 0));
 			});
 			On(1716, (p, s) => Members(Me(s).League.Members, p));
 			On(1715, (p, s) => Members(Me(s).League.Applicants, p));

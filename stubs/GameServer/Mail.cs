@@ -129,12 +129,12 @@ namespace GameServerStandIn {
 			});
 			On(201, (p, s) => {
 				string name = p.ContainsKey("name") ? (string)p["name"] : "";
-				Commander c = State.Commanders.Find(x => x.Name == name || x.CityId.ToString() == p["cid"].ToString() && name == "");
+				Commander c = State.Commanders.Find(x => x.Name == name || name == "" && x.CityId.ToString() == p["cid"].ToString());
 				if (c == null) {
 					return Obj("state", -1, "sid", p["sid"], "msg", "No commander named " + name + ".");
 				}
 				return Obj("state", 1, "sid", p["sid"], "data", Obj("id", c.Aid, "cid", c.CityId, "avatar", c.Avatar, "name", c.Name, "level", c.Level,
-					"fame", c.Fame, "leaid", 0, "leaname", "", "online", 1));
+					"fame", c.Fame, "leaid", c.League == null ? 0 : c.League.Id, "leaname", c.League == null ? "" : c.League.Name, "online", 1));
 			});
 			On(3000, (p, s) => {
 				Commander c = State.CommanderByAid(s.AccountId);
