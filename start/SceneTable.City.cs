@@ -34,6 +34,7 @@ public static partial class SceneTable {
 			Gov(city);
 			CampaignTasks(city);
 			Army(city);
+			ShopPanels();
 			LeagueListPanels();
 			break;
 		case 3:

@@ -29,6 +29,7 @@ namespace GameServerStandIn {
 			MarketCommands();
 			PVECommands();
 			ArmyCommands();
+			ShopCommands();
 			MapCommands();
 			GarrisonCommands();
 			LeagueCommands();
