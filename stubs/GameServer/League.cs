@@ -289,10 +289,6 @@ namespace GameServerStandIn {
 			return me.League == null ? null : me.League.Members.Find(m => m.CityId == id);
 		}
 
-		Commander Me(Session s) {
-			return State.CommanderByAid(s.AccountId);
-		}
-
 		League LeagueById(JsonData id) {
 			long lid = Convert.ToInt64(id.ToString());
 			return State.Leagues.Find(l => l.Id == lid);
