@@ -32,6 +32,7 @@ namespace GameServerStandIn {
 			ShopCommands();
 			MapCommands();
 			GarrisonCommands();
+			GeneralCommands();
 			LeagueCommands();
 		}
 
