@@ -33,6 +33,8 @@ namespace GameServerStandIn {
 			ShopCommands();
 			MapCommands();
 			GarrisonCommands();
+			GeneralCommands();
+			LeagueCommands();
 		}
 
 		public static Server Start(int port) {
