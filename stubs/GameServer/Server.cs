@@ -23,6 +23,7 @@ namespace GameServerStandIn {
 			listener.Prefixes.Add(Url);
 			LoginCommands();
 			CityCommands();
+			BuildingCommands();
 			GovCommands();
 			MailCommands();
 			GovInfoCommands();
@@ -32,6 +33,8 @@ namespace GameServerStandIn {
 			ShopCommands();
 			MapCommands();
 			GarrisonCommands();
+			GeneralCommands();
+			LeagueCommands();
 		}
 
 		public static Server Start(int port) {

@@ -83,6 +83,8 @@ namespace GameServerStandIn {
 			SeedCity();
 			ShopSeed();
 			SeedMap();
+			SeedGenerals();
+			SeedLeagues();
 		}
 
 		public Session SessionOf(string jid) {
