@@ -20,6 +20,7 @@ public static partial class SceneTable {
 			city.govBuildingPrefab = gov;
 			city.camera = MainCamera();
 			Toolbar(city);
+			Buildings(city);
 			Root("TimeManager", typeof(TimeManager));
 			Root("PinchCamera", typeof(PinchCamera));
 			Root("SmallGameCountDownPanel", typeof(SmallGameCountDownPanel));
@@ -35,6 +36,7 @@ public static partial class SceneTable {
 			CampaignTasks(city);
 			Army(city);
 			ShopPanels();
+			LeagueListPanels();
 			break;
 		case 3:
 			PVEMapManager map = (PVEMapManager)Root("PVEMapManager", typeof(PVEMapManager)).GetComponent(typeof(PVEMapManager));
@@ -56,6 +58,10 @@ public static partial class SceneTable {
 			Child(new GameObject("tx_guild"), "tx_up");
 			Cells("yun_pvemap2", "", 1);
 			CampaignMap();
+			LeagueListPanels();
+			break;
+		case 15:
+			LeagueMap();
 			break;
 		case 4: case 5: case 6: case 7: case 8: case 9: case 10:
 			PVEBattle();

@@ -84,6 +84,7 @@ namespace GameServerStandIn {
 			ShopSeed();
 			SeedMap();
 			SeedGenerals();
+			SeedLeagues();
 		}
 
 		public Session SessionOf(string jid) {
