@@ -1,5 +1,6 @@
 // The start's scene table, army part of scene 2: the barracks (bid 7) and the generals' building (bid 8)
-// with the panels their manage buttons open (the barracks' ArmyManagerCtrl with its four tabs; the
+// with the panels their manage buttons open, the action points' tip panel, and
+// the goods manager that hooks the action point and truce panels (built here) up once the city's camera has come (the barracks' ArmyManagerCtrl with its four tabs; the
 // generals' panel is GeneralPanel in SceneTable.City.cs).
 using UnityEngine;
 
@@ -11,6 +12,11 @@ public static partial class SceneTable {
 		GameObject general = Prefab("general building", typeof(GeneralBuildingCtrl), typeof(UIButton3D), typeof(AudioSource));
 		Child(general.GetComponent<GeneralBuildingCtrl>().selectPivotPrefab, "xz_8").AddComponent<Renderer>();
 		city.generalBuildingPrefab = general;
+		city.actionPointTipPanelPrefab = PanelPrefab("ActionPointTipPanelCtrl", typeof(ActionPointTipPanelCtrl));
+		Drop(city, "actionPointTipPanelPrefab");
+		Root("GoodsNetManagerCtrl", typeof(GoodsNetManagerCtrl));
+		Panel("ActionPointPanelCtrl", typeof(ActionPointPanelCtrl));
+		Panel("TruceBuyPanelCtrl", typeof(TruceBuyPanelCtrl));
 		Dismissed(ManagerPanel(typeof(ArmyManagerCtrl), new[] { "Army Mgr Tab", "In Training Tab", "Ill Tab", "tab improve" },
 			typeof(ArmyManagerPanelCtrl), typeof(CityPricingPanelCtrl), typeof(ArmyIllPanelCtrl), typeof(CityImproveTabCtrl)));
 	}

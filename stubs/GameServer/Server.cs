@@ -33,6 +33,7 @@ namespace GameServerStandIn {
 			MapCommands();
 			GarrisonCommands();
 			GeneralCommands();
+			PlayerCommands();
 		}
 
 		public static Server Start(int port) {
