@@ -1,7 +1,7 @@
 // The start's scene table, the city's own buildings (scene 2): the resource buildings (house 2, farm 3,
-// lumber mill 6 and the second farm 17 and lumber mill 20), the storehouse 9, and the panels they open:
-// the crop two-button panel, the crop list, the upgrade panel, the speed-up panel and the storehouse's
-// manager panel with its two tabs.
+// lumber mill 6 and the second farm 17 and lumber mill 20) with their group names, the storehouse 9, the
+// upgrading list, and the panels they open: the crop two-button panel, the crop list, the upgrade panel,
+// the speed-up panel and the storehouse's manager panel with its two tabs.
 using System;
 using UnityEngine;
 using Object = UnityEngine.Object;
@@ -17,6 +17,12 @@ public static partial class SceneTable {
 		Child(storage.GetComponent<CityStorageBuildingCtrl>().selectPivotPrefab, "xz_9").AddComponent<Renderer>();
 		city.storageBuildingPrefab = storage;
 		city.cropPanelPrefab = PanelPrefab("CropPanelCtrl", typeof(CropPanelCtrl));
+		city.cityResFunNameHolderPrefab = Prefab("CityResGroupFunNameCtrl", typeof(CityResGroupFunNameCtrl));
+		CityResGroupFunNameCtrl groups = city.cityResFunNameHolderPrefab.GetComponent<CityResGroupFunNameCtrl>();
+		groups.allName = new[] { "city.res.group.house", "city.res.group.farm", "city.res.group.mill" };
+		groups.transformPid = new[] { 2, 3, 6 };
+		groups.allDelta = new Vector3[3];
+		Child(groups.funNamePrefab, "name").AddComponent<SpriteText>();
 		city.cityUpgradingListPanelPrefab = Prefab("CityBuildListPanelCtrl", typeof(CityBuildListPanelCtrl));
 		CityBuildListPanelCtrl list = city.cityUpgradingListPanelPrefab.GetComponent<CityBuildListPanelCtrl>();
 		list.cbListCompCtrls = new[] { Child(list.contentPanel.gameObject, "row 1").AddComponent<CityBuildListCompCtrl>(),
@@ -25,7 +31,7 @@ public static partial class SceneTable {
 		// builds the scene: the serializer's stand-in for CityManager.cropPanelCtrl goes out of sight at once.
 		city.transform.Find("cropPanelCtrl").gameObject.SetActive(false);
 		Drop(city, "houseBuildingPrefab_1", "foodBuildingPrefab_1", "woodBuildingPrefab_1", "foodBuildingPrefab_2", "woodBuildingPrefab_2",
-			"storageBuildingPrefab", "cropPanelPrefab", "cityUpgradingListPanelPrefab", "cropPanelCtrl");
+			"storageBuildingPrefab", "cropPanelPrefab", "cityUpgradingListPanelPrefab", "cityResFunNameHolderPrefab", "cropPanelCtrl");
 
 		CityCropTwoBtnUICtrl crop = OwnPanel<CityCropTwoBtnUICtrl>();
 		GameObject panel = crop.transform.GetChild(0).gameObject;

@@ -24,11 +24,13 @@ namespace GameServerStandIn {
 		void SeedCity() {
 			Commanders[0].Buildings[0].Level = 5;
 			foreach (Commander c in Commanders) {
-				c.Buildings.Add(new Building { Id = NextId(), Bid = 3, Name = "Farm", Func = 2, CropState = 2, Cpid = 1 });
-				c.Buildings.Add(new Building { Id = NextId(), Bid = 6, Name = "Lumber Mill", Func = 2 });
-				c.Buildings.Add(new Building { Id = NextId(), Bid = 9, Name = "Storehouse" });
-				c.Buildings.Add(new Building { Id = NextId(), Bid = 17, Name = "Farm", Func = 2, UState = -1, OpenGold = 500 });
-				c.Buildings.Add(new Building { Id = NextId(), Bid = 20, Name = "Lumber Mill", Func = 2, UState = -1, OpenGold = 20000 });
+				// Ids the city's own (its id and two digits of the building's), so that they don't move with other seeds.
+				long id = c.CityId * 100;
+				c.Buildings.Add(new Building { Id = id + 3, Bid = 3, Name = "Farm", Func = 2, CropState = 2, Cpid = 1 });
+				c.Buildings.Add(new Building { Id = id + 6, Bid = 6, Name = "Lumber Mill", Func = 2 });
+				c.Buildings.Add(new Building { Id = id + 9, Bid = 9, Name = "Storehouse" });
+				c.Buildings.Add(new Building { Id = id + 17, Bid = 17, Name = "Farm", Func = 2, UState = -1, OpenGold = 500 });
+				c.Buildings.Add(new Building { Id = id + 20, Bid = 20, Name = "Lumber Mill", Func = 2, UState = -1, OpenGold = 20000 });
 				foreach (Building b in c.Buildings) {
 					b.CropId = NextId();
 				}
