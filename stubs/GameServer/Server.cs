@@ -35,7 +35,7 @@ namespace GameServerStandIn {
 			GarrisonCommands();
 			GeneralCommands();
 			LeagueCommands();
-			PVEBattleCommands();
+			PlayerCommands();
 		}
 
 		public static Server Start(int port) {
