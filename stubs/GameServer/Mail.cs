@@ -3,7 +3,8 @@
 // name on the sender's server), delete 1104, reply 1105, taking a mail's items 1106, the unread count
 // 310 (funType 1 mails, 5 announcements), the user lookup 201, the announcements 3000 (list) and 3001
 // (content; "unrea" counts the opened one as it was before this read), and chat: a line 1904 goes
-// into the queue of each commander it is for, and the poll 1905 hands over and empties the queue.
+// into the queue of each commander it is for (world: all others of the server, league: the other
+// members, private: the one addressed), and the poll 1905 hands over and empties the queue.
 using System.Collections.Generic;
 using System.Linq;
 using LitJson;
@@ -159,7 +160,8 @@ namespace GameServerStandIn {
 				Commander from = State.CommanderByAid(s.AccountId);
 				int channel = (int)p["cha"];
 				foreach (Commander c in State.Commanders) {
-					if (c != from && c.ServerId == from.ServerId && (channel == 1 || channel == 3 && c.CityId.ToString() == p["tcid"].ToString())) {
+					if (c != from && c.ServerId == from.ServerId && (channel == 1 || channel == 2 && c.League != null && c.League == from.League
+						|| channel == 3 && c.CityId.ToString() == p["tcid"].ToString())) {
 						c.ChatQueue.Add(p);
 					}
 				}

@@ -47,6 +47,19 @@ public class MailTests {
 	}
 
 	[Fact]
+	public void LeagueChatLineReachesTheOtherMembersOnly() {
+		using (Server server = GameRun.Start("dranenex_id", "W100002", "dranenex_wsPassword", "secret2")) {
+			Commander cao = server.State.Commanders[0], sun = server.State.Commanders[1];
+			server.State.Join(sun.League, cao, 3);
+			Assert.True(Frames.Until(() => Program.FindPath("ChatLastMsgPanelCtrl/backGround") != null && !UIManager.instance.IsInputLocked));
+			GameRun.Run("tap ChatLastMsgPanelCtrl/backGround", "tap " + Chat + "tab 1", "type " + Chat + "chatInputText Wu rises", "tap " + Chat + "submitBtn", "wait 1");
+			Assert.True(Shown("[#4d98d2]SunQuan:Wu rises"));
+			Assert.Equal("Wu rises", (string)cao.ChatQueue.Last()["content"]);
+			Assert.DoesNotContain(server.State.Commanders.Where(c => c.League != sun.League), c => c.ChatQueue.Any(l => (string)l["content"] == "Wu rises"));
+		}
+	}
+
+	[Fact]
 	public void PrivateChatFindsTheCommanderByNameAndAnEmptyLineIsNotSent() {
 		using (Server server = GameRun.City()) {
 			Commander sun = server.State.Commanders[1];
