@@ -51,7 +51,7 @@ public class MailTests {
 		using (Server server = GameRun.Start("dranenex_id", "W100002", "dranenex_wsPassword", "secret2")) {
 			Commander cao = server.State.Commanders[0], sun = server.State.Commanders[1];
 			server.State.Join(sun.League, cao, 3);
-			Assert.True(Frames.Until(() => Program.FindPath("ChatLastMsgPanelCtrl/backGround") != null && !UIManager.instance.IsInputLocked));
+			Assert.True(Frames.Until(() => Program.FindPath("cb-1-" + sun.Buildings[0].Id) != null && !UIManager.instance.IsInputLocked));
 			GameRun.Run("tap ChatLastMsgPanelCtrl/backGround", "tap " + Chat + "tab 1", "type " + Chat + "chatInputText Wu rises", "tap " + Chat + "submitBtn", "wait 1");
 			Assert.True(Shown("[#4d98d2]SunQuan:Wu rises"));
 			Assert.Equal("Wu rises", (string)cao.ChatQueue.Last()["content"]);
