@@ -2,7 +2,9 @@
 // the search places 510 and a search 514 (the general found waits in the recruit list), the recruit
 // list 515, a recruit's details 500 and recruiting 501 (paid in gold; refused at the hall's cap), the
 // commander's generals 502, the wounded 507 (healing until their end time), and the functions 516 with
-// appointing 517 and dismissing 518 a general.
+// appointing 517 and dismissing 518 a general; a general's skill level in the full info 503 and raising it
+// with skill points 508.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using LitJson;
@@ -20,6 +22,8 @@ namespace GameServerStandIn {
 		/// <summary>The general appointed to each function ("fun").</summary>
 		public readonly Dictionary<int, long> Functions = new Dictionary<int, long>();
 		public readonly Dictionary<long, long> HealEnd = new Dictionary<long, long>();
+		/// <summary>The level of each general's skill; raising it costs as many skill points as its level.</summary>
+		public readonly Dictionary<long, int> SkillLevel = new Dictionary<long, int>();
 		public int GeneralCap = 4;
 	}
 
@@ -38,6 +42,31 @@ namespace GameServerStandIn {
 		static readonly string[][] functions = { new[] { "1", "Chancellor" }, new[] { "2", "Grand Marshal" }, new[] { "71", "Censor" }, new[] { "61", "Quartermaster" } };
 
 		void GeneralCommands() {
+			Func<JsonData, Session, JsonData> info = commands[503];
+			On(503, (p, s) => {
+				JsonData reply = info(p, s);
+				long id = Long(p["cgid"]);
+				int level = Campaigner(s).SkillLevel.GetValueOrDefault(id, 1);
+				if (reply.ContainsKey("spell")) {
+					foreach (JsonData spell in reply["spell"]) {
+						spell["level"] = level;
+						spell["point"] = level;
+						spell["lfull"] = level < 5 ? 1 : 0;
+					}
+				}
+				return reply;
+			});
+			On(508, (p, s) => {
+				Commander c = Campaigner(s);
+				long id = Long(p["cgid"]);
+				int level = c.SkillLevel.GetValueOrDefault(id, 1);
+				if (c.SkillPoints < level) {
+					return Obj("state", -1, "msg", "Not enough skill points.");
+				}
+				c.SkillPoints -= level;
+				c.SkillLevel[id] = level + 1;
+				return Obj("state", 1, "point", c.SkillPoints);
+			});
 			On(510, (p, s) => {
 				List<JsonData> list = new List<JsonData>();
 				for (int i = 0; i < searchPlaces.Length; i++) {

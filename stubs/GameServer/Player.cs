@@ -7,7 +7,7 @@ using LitJson;
 
 namespace GameServerStandIn {
 	public partial class Commander {
-		public int SkillPoints = 3;
+		public int SkillPoints = 2;
 		public long TruceEnd;
 	}
 

@@ -1,7 +1,7 @@
 // The generals' hall typed at the start against the server stand-in: searching finds a general for the
 // recruit list, recruiting pays and stops at the hall's cap with the server's tip, my generals show
 // their attributes and skill, the wounded wait for treatment, and a general is appointed to a function
-// and dismissed from it.
+// and dismissed from it, and a skill raised with skill points.
 using GameServerStandIn;
 using Xunit;
 
@@ -58,5 +58,20 @@ public class GeneralTests {
 		GameRun.Run("tap " + row + "commissionBtn", "wait 1");
 		Assert.Empty(c.Functions);
 		Assert.Equal("Appoint", GameRun.Text(row + "commissionBtn"));
+	}
+
+	[Fact]
+	public void ASkillIsRaisedWithSkillPointsUntilNoneAreLeft() {
+		Commander c = OpenHall();
+		string my = Gen + "GeneralMyPanelCtrl/";
+		string skill = my + "contentScrollList/generalMySkillItemPrefab(Clone)/";
+		GameRun.Run("tap " + Gen + "tabs/tab my", "wait 1", "tap " + skill + "mustLearnBtn", "wait 1");
+		Assert.Equal("2", GameRun.Text(skill + "skillCompCtrl/skillLevel"));
+		Assert.Equal("[#000000]1", GameRun.Text(my + "skillPoint/rightContent"));
+		Assert.Equal("[#ff0000]2", GameRun.Text(skill + "needSkillPoint/labelText"));
+		Assert.False(Program.FindPath(skill + "mustLearnBtn").GetComponent<UIButton>().controlIsEnabled);
+		GameRun.Run("tap " + my + "scrollMyGens/gen-1-" + c.Generals[1].Id + "/btn", "wait 1", "tap " + skill + "mustLearnBtn", "wait 1");
+		Assert.Equal("The general's level is too low to raise this skill.", GameRun.Text("TipBoxCtrl/message"));
+		Assert.Equal(1, c.SkillPoints);
 	}
 }

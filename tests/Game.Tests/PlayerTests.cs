@@ -19,7 +19,7 @@ public class PlayerTests {
 		Assert.Equal("Action points: 80 / 20", GameRun.Text(Ap + "apText"));
 		Assert.Equal(100 - 3 * 30, c.Cash);
 		GameRun.Run("tap " + Ap + "addApBtn", "wait 1", "tap ActionPointPanelCtrl/panel/scroll/ap-1-2/backGroundBtn", "wait 1", "tap ConfirmBoxCtrl/yesBtn", "wait 1");
-		Assert.Equal("Not enough cash. Go to the shop?", GameRun.Text("ConfirmBoxCtrl/message"));
+		Assert.Equal("Not enough cash. Buy some in the shop?", GameRun.Text("ConfirmBoxCtrl/message"));
 		Assert.Equal(80, c.ActPoint);
 	}
 
