@@ -44,6 +44,29 @@ public static partial class SceneTable {
 		Panel("SpeedUpPanelCtrl", typeof(SpeedUpPanelCtrl));
 		Child(((SpeedUpPanelCtrl)Object.FindObjectOfType(typeof(SpeedUpPanelCtrl))).itemPrefab, "btn").AddComponent<UIButton>();
 		Dismissed(ManagerPanel(typeof(CityStorageManagerCtrl), new[] { "tab my storage", "tab improve" }, typeof(CityStorageMyTabCtrl), typeof(CityImproveTabCtrl)));
+		Decor();
+	}
+
+	/// <summary>
+	/// The city's decor: a bird circling over it, and two townsfolk walking a path of four points with
+	/// their speech bubbles.
+	/// </summary>
+	static void Decor() {
+		Child(Root("bird", typeof(BirdFlyCtrl), typeof(CharacterController)), "thebird1").AddComponent<Animation>();
+		GameObject path = Root("people path");
+		for (int i = 0; i < 4; i++) {
+			Child(path, "" + i).transform.position = new Vector3(i % 2 * 10, 0, i / 2 * 10);
+		}
+		CityTalkManagerCtrl talk = (CityTalkManagerCtrl)Root("CityTalkManagerCtrl", typeof(CityTalkManagerCtrl)).GetComponent(typeof(CityTalkManagerCtrl));
+		talk.allPeoplePrefab = new GameObject[2];
+		for (int i = 0; i < 2; i++) {
+			GameObject people = Prefab("people " + (i + 1), typeof(CityPeopleMoveSayCtrl), typeof(CharacterController), typeof(Animation));
+			CityPeopleMoveSayCtrl say = people.GetComponent<CityPeopleMoveSayCtrl>();
+			say.movePathParent = path.transform;
+			say.bubbleBtnPrefab = Prefab("bubble " + (i + 1), typeof(BubbleButtonCtrl), typeof(BillboardCtrl));
+			Drop(say, "movePathParent", "bubbleBtnPrefab");
+			talk.allPeoplePrefab[i] = people;
+		}
 	}
 
 	/// <summary>A resource building's prefab, with the select pivot its cell's id names.</summary>

@@ -25,7 +25,11 @@ public class CityBuildingTests {
 			}
 			Assert.Contains("namePanelPrefab(Clone)/name = Lv1 Storehouse", Program.Screen());
 			Assert.NotNull(Program.FindPath("pos/pos_17/Effcet_17"));
+			Assert.NotNull(Program.FindPath("pos/pos_3/style.cb-3"));
+			Vector3 walker = Program.FindPath("people 1(Clone)").transform.position;
 			GameRun.Run("tap " + Cb(server, 3), "wait 1");
+			Assert.NotEqual(walker, Program.FindPath("people 1(Clone)").transform.position);
+			Assert.NotNull(Program.FindPath("bubble 1(Clone)/maskPressedBtn"));
 			Assert.Equal("3300", GameRun.Text("resourcePanelPrefab(Clone)/food"));
 			Assert.Equal("Food +300", GameRun.Text("cropResTipPrefab(Clone)/flyText"));
 			Assert.Equal(0, Of(server, 3).CropState);
