@@ -91,7 +91,7 @@ public static partial class SceneTable {
 			tab.holdTab = null;
 		}
 		((LeagueManageBaseInfoPanelCtrl)manager.allTabCtrls[0]).btnPos = Buttons(manager.allTabCtrls[0].gameObject, "btn 0", "btn 1");
-		((LeagueManageMemberPanelCtrl)manager.allTabCtrls[1]).btnPos = Buttons(manager.allTabCtrls[1].gameObject, "fire", "mail");
+		((LeagueManageMemberPanelCtrl)manager.allTabCtrls[1]).btnPos = Buttons(manager.allTabCtrls[1].gameObject, "0", "1");
 		manage.uiTabPrefab = Prefab("manage tab", typeof(UIPanelTab));
 		Drop(manager.panel, "uiTabPrefab");
 		Activate(manager);

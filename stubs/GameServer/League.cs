@@ -1,5 +1,6 @@
 // Stand-in for the game server's league commands: list 1701, details 1702, create 1722/1703, join 1705,
-// map 1706, member details 704, the manage panel's lists and acts (1715 to 1728),
+// map 1706, member details 704, the manage panel's lists and acts (1715 to 1728), an invitation's
+// mail (accepted by 1729),
 // presents 1731/1732, opposition 1718 and conquest 1730. Leagues keep members with posts, applicants,
 // invitations, events and presents; each answer changes them so a second look shows it.
 using System;
@@ -160,7 +161,7 @@ namespace GameServerStandIn {
 			});
 			On(1716, (p, s) => Members(Me(s).League.Members, p));
 			On(1715, (p, s) => Members(Me(s).League.Applicants, p));
-			On(1725, (p, s) => Members(Me(s).League.Invited, p));
+			On(1725, (p, s) => Members(State.Commanders.FindAll(c => c.League == null && c.ServerId == s.Server.Id && !Me(s).League.Invited.Contains(c)), p));
 			On(1708, (p, s) => Admit(s, p, true));
 			On(1709, (p, s) => Admit(s, p, false));
 			On(1717, (p, s) => {
@@ -176,7 +177,7 @@ namespace GameServerStandIn {
 				League l = LeagueById(p["leaid"]);
 				List<JsonData> list = new List<JsonData>();
 				for (int i = 0; i < l.Events.Count; i++) {
-					list.Add(Obj("id", l.Events.Count - i, "type", 1, "detail", l.Events[i], "time", Now() * 1000));
+					list.Add(Obj("id", l.Events.Count - i, "type", 1, "detail", l.Events[i], "time", Now()));
 				}
 				JsonData page = Page(list, (int)p["page"], 5);
 				page["type"] = p["type"];
@@ -220,7 +221,21 @@ namespace GameServerStandIn {
 				}
 				me.League.Invited.Add(c);
 				me.League.Events.Insert(0, me.Name + " invited " + c.Name + ".");
+				Mail mail = State.AddMail(c, 1, me.Name, me.CityId, "Invitation", me.Name + " invites you to join " + me.League.Name + ".", Now());
+				mail.SubClass = 1;
+				mail.Params = me.League.Id + "@1";
 				return Obj("state", 1, "msg", c.Name + " is invited.");
+			});
+			On(1729, (p, s) => {
+				Commander me = Me(s);
+				Mail mail = me.Mails.Find(m => m.Id == Convert.ToInt64(p["eid"].ToString()) && m.SubClass == 1);
+				League l = mail == null ? null : State.Leagues.Find(x => mail.Params == x.Id + "@1");
+				if (l == null || me.League != null || !l.Invited.Contains(me)) {
+					return Obj("state", -1, "msg", me.League != null ? "already in a league" : "the invitation is no longer valid");
+				}
+				State.Join(l, me, 3);
+				mail.Params = l.Id + "@0";
+				return Obj("state", 2, "msg", "You joined " + l.Name + ".");
 			});
 			LeagueFightCommands();
 		}
@@ -321,7 +336,7 @@ namespace GameServerStandIn {
 			for (int i = 0; i < members.Count; i++) {
 				list.Add(MemberData(members[i], i + 1));
 			}
-			return Page(list, (int)p["page"], 5);
+			return Page(list, p.ContainsKey("page") ? (int)p["page"] : 1, 5);
 		}
 
 		JsonData LeagueData(League l) {

@@ -19,6 +19,8 @@ namespace GameServerStandIn {
 		public long Time;
 		public bool Read;
 		public readonly List<JsonData> Items = new List<JsonData>();
+		public int SubClass;
+		public string Params = "";
 	}
 
 	public class Notice {
@@ -88,7 +90,7 @@ namespace GameServerStandIn {
 				}
 				m.Read = true;
 				return Obj("state", 1, "type", m.Type, "unrea", Unread(c), "data", Obj("id", m.Id, "fronam", m.From, "frocit", m.FromCityId,
-					"emasub", m.Subject, "emacon", m.Content, "cretim", m.Time, "subclass", 0, "params", "", "items", Arr(m.Items)));
+					"emasub", m.Subject, "emacon", m.Content, "cretim", m.Time, "subclass", m.SubClass, "params", m.Params, "items", Arr(m.Items)));
 			});
 			On(1103, (p, s) => {
 				Commander from = State.CommanderByAid(s.AccountId);
@@ -133,8 +135,7 @@ namespace GameServerStandIn {
 				if (c == null) {
 					return Obj("state", -1, "sid", p["sid"], "msg", "No commander named " + name + ".");
 				}
-				return Obj("state", 1, "sid", p["sid"], "data", Obj("id", c.Aid, "cid", c.CityId, "avatar", c.Avatar, "name", c.Name, "level", c.Level,
-					"fame", c.Fame, "leaid", c.League == null ? 0 : c.League.Id, "leaname", c.League == null ? "" : c.League.Name, "online", 1));
+				return Obj("state", 1, "sid", p["sid"], "data", MemberData(c, 0));
 			});
 			On(3000, (p, s) => {
 				Commander c = State.CommanderByAid(s.AccountId);

@@ -25,6 +25,7 @@ public class LeagueTests {
 		Assert.True(Frames.Until(() => Program.FindPath("PlayerPanelCtrl(Clone)/panel/toolBarScroll/toolbar 9(Clone)/btn") != null && !UIManager.instance.IsInputLocked));
 		GameRun.Run("tap PlayerPanelCtrl(Clone)/panel/toolBarScroll/toolbar 9(Clone)/btn", "wait 3", "tap PVEToolbarCtrl/panel/leagueBtn");
 		Assert.True(Frames.Until(() => Application.loadedLevel == 15 && Program.FindPath(Bar + "0(Clone)/btn") != null));
+		GameRun.Run("wait 1");
 		return server;
 	}
 
@@ -67,7 +68,7 @@ public class LeagueTests {
 	[Fact]
 	public void LeagueMapShowsCitiesAndDetailsAndTheToolbarLeadsBack() {
 		using (Server server = SunQuanLeague()) {
-			GameRun.Run("wait 1", "tap pos_all/pos_0/btnCollider-0", "wait 1");
+			GameRun.Run("tap pos_all/pos_0/btnCollider-0", "wait 1");
 			Assert.Equal("SunQuan", GameRun.Text("LeagueCityDetailPanelCtrl/panel/playerAtt/rightContent"));
 			Assert.Equal("Wu", GameRun.Text("LeagueCityDetailPanelCtrl/panel/joinLeagueAtt/rightContent"));
 			Assert.Equal("Wu", GameRun.Text("LeagueDescPanelCtrl/leagueNameAtt/rightContent"));
@@ -77,6 +78,69 @@ public class LeagueTests {
 			Assert.True(Frames.Until(() => Application.loadedLevel == 15 && Program.FindPath(Bar + "8(Clone)/btn") != null));
 			GameRun.Run("tap " + Bar + "8(Clone)/btn");
 			Assert.True(Frames.Until(() => Application.loadedLevel == 2));
+		}
+	}
+
+	const string Manage = "LeagueManagePanelCtrl/panel/";
+
+	[Fact]
+	public void ManageEditsTheNoticeAdmitsAnApplicantAndExpelsHim() {
+		using (Server server = SunQuanLeague()) {
+			Wu(server).Applicants.Add(server.State.Commanders[0]);
+			GameRun.Run("tap " + Bar + "0(Clone)/btn", "wait 1");
+			Assert.Equal("[#000000]SunQuan", GameRun.Text(Manage + "LeagueManageBaseInfoPanelCtrl/leagueAdminNameAtt/rightContent"));
+			GameRun.Run("type " + Manage + "LeagueManageBaseInfoPanelCtrl/managerMemberInput Hold the river.",
+				"tap " + Manage + "LeagueManageBaseInfoPanelCtrl/btn 0", "wait 1", "tap TipBoxCtrl/okBtn", "wait 1");
+			Assert.Equal("Hold the river.", Wu(server).Desc);
+			GameRun.Run("tap " + Manage + "tab point 2/tab 2", "wait 1", "tap " + Manage + "LeagueManageApplicantPanelCtrl/btnPass", "wait 1");
+			Assert.Equal("CaoCao joined the league.", GameRun.Text("TipBoxCtrl/message"));
+			GameRun.Run("tap TipBoxCtrl/okBtn", "tap " + Manage + "tab point 1/tab 1", "wait 1");
+			string member = Manage + "LeagueManageMemberPanelCtrl/";
+			Assert.Equal("[#000000]CaoCao", GameRun.Text(member + "scrollList/item- 100002 - 1/cityName"));
+			GameRun.Run("tap " + member + "scrollList/item- 100002 - 1/btn", "wait 1");
+			Assert.Equal("[#000000]" + I18NManager.Instance.GetProp("league.post.3"), GameRun.Text(member + "leagueJob/rightContent"));
+			GameRun.Run("tap " + member + "0", "tap ConfirmBoxCtrl/yesBtn", "wait 1");
+			Assert.Equal("CaoCao was expelled.", GameRun.Text("TipBoxCtrl/message"));
+			Assert.Null(server.State.Commanders[0].League);
+		}
+	}
+
+	[Fact]
+	public void AMemberLeavesAndIsBackInHisCity() {
+		using (Server server = GameRun.City()) {
+			server.State.Join(Wu(server), server.State.Commanders[0], 3);
+			GameRun.Run("tap PlayerPanelCtrl(Clone)/panel/toolBarScroll/toolbar 7(Clone)/btn");
+			Assert.True(Frames.Until(() => Application.loadedLevel == 15 && Program.FindPath(Bar + "0(Clone)/btn") != null));
+			GameRun.Run("wait 1", "tap " + Bar + "0(Clone)/btn", "wait 1", "tap " + Manage + "LeagueManageBaseInfoPanelCtrl/btn 0", "tap ConfirmBoxCtrl/yesBtn", "wait 1");
+			Assert.Equal("You left the league.", GameRun.Text("TipBoxCtrl/message"));
+			GameRun.Run("tap TipBoxCtrl/okBtn");
+			Assert.True(Frames.Until(() => Application.loadedLevel == 2));
+			Assert.Single(Wu(server).Members);
+		}
+	}
+
+	[Fact]
+	public void InviteByNameShowsInEventsAndTheInvitedAcceptsByMail() {
+		using (Server server = SunQuanLeague()) {
+			string invite = Manage + "LeagueManageInvitePanelCtrl/";
+			GameRun.Run("tap " + Bar + "0(Clone)/btn", "wait 1", "tap " + Manage + "tab point 3/tab 3", "wait 1",
+				"type " + invite + "searchInputText CaoCao", "tap " + invite + "btnSearch", "wait 1", "tap " + invite + "btnInvite", "wait 1");
+			Assert.Equal("CaoCao is invited.", GameRun.Text("TipBoxCtrl/message"));
+			GameRun.Run("tap TipBoxCtrl/okBtn", "tap " + invite + "btnInvite", "wait 1");
+			Assert.Equal("CaoCao is invited already", GameRun.Text("TipBoxCtrl/message"));
+			GameRun.Run("tap TipBoxCtrl/okBtn", "tap " + Manage + "tab point 4/tab 4", "wait 1");
+			Assert.Equal("SunQuan invited CaoCao.", GameRun.Text(Manage + "LeagueManageEventPanelCtrl/scrollList/itemPrefab(Clone)/message"));
+		}
+		using (Server server = GameRun.City()) {
+			Session sunQuan = server.State.SessionOf("");
+			sunQuan.AccountId = server.State.Commanders[1].Aid;
+			server.Dispatch("/s1/", null, "{\"c\":1726,\"p\":{\"icid\":" + server.State.Commanders[0].CityId + "},\"jid\":\"" + sunQuan.Id + "\"}");
+			string mail = "MailManagerPanelCtrl/panel/MailSystemPanelCtrl/mailContentCtrl/";
+			GameRun.Run("tap PlayerPanelCtrl(Clone)/panel/toolBarScroll/toolbar 4(Clone)/btn", "wait 1", "tap MailManagerPanelCtrl/panel/tabs/tab system", "wait 1");
+			Assert.Equal("[#000000]SunQuan invites you to join Wu.", GameRun.Text(mail + "scrollContent/normalMailContentPrefab(Clone)/mailContext"));
+			GameRun.Run("tap " + mail + "leftBtn", "wait 1");
+			Assert.Equal("You joined Wu.", GameRun.Text("TipBoxCtrl/message"));
+			Assert.Equal("Wu", server.State.Commanders[0].League.Name);
 		}
 	}
 }
