@@ -23,6 +23,7 @@ namespace GameServerStandIn {
 			listener.Prefixes.Add(Url);
 			LoginCommands();
 			CityCommands();
+			BuildingCommands();
 			GovCommands();
 			MailCommands();
 			GovInfoCommands();
@@ -34,6 +35,7 @@ namespace GameServerStandIn {
 			GarrisonCommands();
 			GeneralCommands();
 			LeagueCommands();
+			PlayerCommands();
 		}
 
 		public static Server Start(int port) {
