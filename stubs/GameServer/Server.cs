@@ -35,6 +35,7 @@ namespace GameServerStandIn {
 			GarrisonCommands();
 			GeneralCommands();
 			LeagueCommands();
+			PlayerCommands();
 		}
 
 		public static Server Start(int port) {
