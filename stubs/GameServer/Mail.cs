@@ -3,7 +3,8 @@
 // name on the sender's server), delete 1104, reply 1105, taking a mail's items 1106, the unread count
 // 310 (funType 1 mails, 5 announcements), the user lookup 201, the announcements 3000 (list) and 3001
 // (content; "unrea" counts the opened one as it was before this read), and chat: a line 1904 goes
-// into the queue of each commander it is for, and the poll 1905 hands over and empties the queue.
+// into the queue of each commander it is for (world: all others of the server, league: the other
+// members, private: the one addressed), and the poll 1905 hands over and empties the queue.
 using System.Collections.Generic;
 using System.Linq;
 using LitJson;
@@ -19,6 +20,8 @@ namespace GameServerStandIn {
 		public long Time;
 		public bool Read;
 		public readonly List<JsonData> Items = new List<JsonData>();
+		public int SubClass;
+		public string Params = "";
 	}
 
 	public class Notice {
@@ -88,7 +91,7 @@ namespace GameServerStandIn {
 				}
 				m.Read = true;
 				return Obj("state", 1, "type", m.Type, "unrea", Unread(c), "data", Obj("id", m.Id, "fronam", m.From, "frocit", m.FromCityId,
-					"emasub", m.Subject, "emacon", m.Content, "cretim", m.Time, "subclass", 0, "params", "", "items", Arr(m.Items)));
+					"emasub", m.Subject, "emacon", m.Content, "cretim", m.Time, "subclass", m.SubClass, "params", m.Params, "items", Arr(m.Items)));
 			});
 			On(1103, (p, s) => {
 				Commander from = State.CommanderByAid(s.AccountId);
@@ -133,8 +136,7 @@ namespace GameServerStandIn {
 				if (c == null) {
 					return Obj("state", -1, "sid", p["sid"], "msg", "No commander named " + name + ".");
 				}
-				return Obj("state", 1, "sid", p["sid"], "data", Obj("id", c.Aid, "cid", c.CityId, "avatar", c.Avatar, "name", c.Name, "level", c.Level,
-					"fame", c.Fame, "leaid", c.League == null ? 0 : c.League.Id, "leaname", c.League == null ? "" : c.League.Name, "online", 1));
+				return Obj("state", 1, "sid", p["sid"], "data", MemberData(c, 0));
 			});
 			On(3000, (p, s) => {
 				Commander c = State.CommanderByAid(s.AccountId);
@@ -159,7 +161,8 @@ namespace GameServerStandIn {
 				Commander from = State.CommanderByAid(s.AccountId);
 				int channel = (int)p["cha"];
 				foreach (Commander c in State.Commanders) {
-					if (c != from && c.ServerId == from.ServerId && (channel == 1 || channel == 3 && c.CityId.ToString() == p["tcid"].ToString())) {
+					if (c != from && c.ServerId == from.ServerId && (channel == 1 || channel == 2 && c.League != null && c.League == from.League
+						|| channel == 3 && c.CityId.ToString() == p["tcid"].ToString())) {
 						c.ChatQueue.Add(p);
 					}
 				}
