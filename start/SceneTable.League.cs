@@ -68,7 +68,9 @@ public static partial class SceneTable {
 		}
 		LeagueListPanels();
 		LeagueManagePanel();
-		Activate(ManagerPanel(typeof(LeaguePresentManagerPanelCtrl), new[] { "present tab" }, typeof(LeaguePresentTabCtrl)));
+		AbstractManagerPanelCtrl present = ManagerPanel(typeof(LeaguePresentManagerPanelCtrl), new[] { "present tab" }, typeof(LeaguePresentTabCtrl));
+		present.gameObject.SetActive(true);
+		present.panel.gameObject.AddComponent<ShownForOneFrame>();
 		AbstractManagerPanelCtrl oppose = ManagerPanel(typeof(LeagueOpposeManagerCtrl), new[] { "tab oppose", "tab conquer" },
 			typeof(LeagueOpposeTabCtrl), typeof(LeagueConquerTabCtrl));
 		((LeagueOpposeTabCtrl)oppose.allTabCtrls[0]).insertPoint = Points(oppose.allTabCtrls[0].gameObject, "row ", 5);
@@ -95,6 +97,18 @@ public static partial class SceneTable {
 		manage.uiTabPrefab = Prefab("manage tab", typeof(UIPanelTab));
 		Drop(manager.panel, "uiTabPrefab");
 		Activate(manager);
+	}
+
+	/// <summary>
+	/// The presents panel, which the game makes on demand, opens before the reply that fills its tab
+	/// comes, as a fresh copy of its prefab starts shown and its tab wakes on the next frame. Built
+	/// with the scene, it is shown for the first frame (its tab wakes) and then hidden until opened.
+	/// </summary>
+	class ShownForOneFrame : MonoBehaviour {
+		void LateUpdate() {
+			gameObject.SetActive(false);
+			Destroy(this);
+		}
 	}
 
 	static Transform[] Points(GameObject parent, string prefix, int count) {

@@ -21,7 +21,13 @@ public class LeagueTests {
 
 	/// <summary>SunQuan's city, the campaign map, then its league button: his league Wu's map (scene 15).</summary>
 	static Server SunQuanLeague() {
+		return SunQuanLeagueWith(server => { });
+	}
+
+	/// <summary>As SunQuanLeague, with the stand-in's state set first.</summary>
+	static Server SunQuanLeagueWith(System.Action<Server> seed) {
 		Server server = GameRun.Start("dranenex_id", "W100002", "dranenex_wsPassword", "secret2");
+		seed(server);
 		Assert.True(Frames.Until(() => Program.FindPath("PlayerPanelCtrl(Clone)/panel/toolBarScroll/toolbar 9(Clone)/btn") != null && !UIManager.instance.IsInputLocked));
 		GameRun.Run("tap PlayerPanelCtrl(Clone)/panel/toolBarScroll/toolbar 9(Clone)/btn", "wait 3", "tap PVEToolbarCtrl/panel/leagueBtn");
 		Assert.True(Frames.Until(() => Application.loadedLevel == 15 && Program.FindPath(Bar + "0(Clone)/btn") != null));
@@ -141,6 +147,40 @@ public class LeagueTests {
 			GameRun.Run("tap " + mail + "leftBtn", "wait 1");
 			Assert.Equal("You joined Wu.", GameRun.Text("TipBoxCtrl/message"));
 			Assert.Equal("Wu", server.State.Commanders[0].League.Name);
+		}
+	}
+
+	[Fact]
+	public void PresentGivesResourcesToAMembersCityAndTheServerRefusesMoreThanTheCap() {
+		using (Server server = SunQuanLeagueWith(s => s.State.Join(Wu(s), s.State.Commanders[0], 3))) {
+			string present = "LeaguePresentManagerPanelCtrl/panel/LeaguePresentTabCtrl/";
+			GameRun.Run("tap pos_all/pos_1/btnCollider-1", "wait 1", "tap LeagueCityDetailPanelCtrl/panel/msgSendResourceBtn", "wait 1");
+			Assert.Equal("[#000000]Present resources to CaoCao.", GameRun.Text(present + "mailPanelTitle"));
+			GameRun.Run("type " + present + "contentScrollList/itemPrefab(Clone)#1/slider 0.1", "type " + present + "contentScrollList/itemPrefab(Clone)#2/slider 1",
+				"tap " + present + "btnAssign", "wait 1");
+			Assert.Equal("the present is refused", GameRun.Text("TipBoxCtrl/message"));
+			GameRun.Run("tap TipBoxCtrl/okBtn", "tap pos_all/pos_1/btnCollider-1", "wait 1", "tap LeagueCityDetailPanelCtrl/panel/msgSendResourceBtn", "wait 1",
+				"type " + present + "contentScrollList/itemPrefab(Clone)#1/slider 0.1", "tap " + present + "btnAssign", "wait 1");
+			Assert.Equal("The present is sent to CaoCao.", GameRun.Text("TipBoxCtrl/message"));
+			Assert.Equal(5500, server.State.Commanders[0].Gold);
+			Assert.Equal(4500, server.State.Commanders[1].Gold);
+		}
+	}
+
+	[Fact]
+	public void OpposedAndConquerableLeaguesListedAndEnteringLoadsThatLeaguesMap() {
+		using (Server server = SunQuanLeague()) {
+			string oppose = "LeagueOpposeManagerCtrl/panel/";
+			GameRun.Run("tap " + Bar + "1(Clone)/btn", "wait 1");
+			Assert.Equal("[#000000]Shu", GameRun.Text(oppose + "LeagueOpposeTabCtrl/row 0/leagueOpposeCompPrefab(Clone)/nameText"));
+			GameRun.Run("tap " + oppose + "tabs/tab conquer", "wait 1");
+			Assert.Equal("[#000000]Shu", GameRun.Text(oppose + "LeagueConquerTabCtrl/row 0/leagueConquerCompPrefab(Clone)/nameText"));
+			GameRun.Run("tap " + oppose + "LeagueConquerTabCtrl/row 0/leagueConquerCompPrefab(Clone)/selectMask", "tap " + oppose + "LeagueConquerTabCtrl/enterBtn");
+			Assert.True(Frames.Until(() => Program.FindPath("LeagueMyLeagueBtnCtrl/panel/myLeagueBtn") != null));
+			Assert.Equal("LiuBei", GameRun.Text("city name(Clone)/nameText"));
+			GameRun.Run("wait 1", "tap LeagueMyLeagueBtnCtrl/panel/myLeagueBtn");
+			Assert.True(Frames.Until(() => Program.FindPath(Bar + "0(Clone)/btn") != null));
+			Assert.Equal("SunQuan", GameRun.Text("city name(Clone)/nameText"));
 		}
 	}
 }
