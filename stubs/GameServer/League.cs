@@ -1,10 +1,11 @@
 // Stand-in for the game server's league commands: list 1701, details 1702, create 1722/1703, join 1705,
-// map 1706, member details 704, the manage panel's lists and acts (1715 to 1728), an invitation's
-// mail (accepted by 1729),
-// presents 1731/1732, opposition 1718 and conquest 1730. Leagues keep members with posts, applicants,
-// invitations, events and presents; each answer changes them so a second look shows it.
+// map 1706, member details 704, the manage panel's lists and acts (1715 to 1728), an invitation's mail
+// (accepted by 1729), the league ranking 1309, presents 1731/1732, opposition 1718 and conquest 1730.
+// Leagues keep members with posts, applicants, invitations, events and presents; each answer changes
+// them so a second look shows it.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using LitJson;
 
 namespace GameServerStandIn {
@@ -51,6 +52,8 @@ namespace GameServerStandIn {
 			League shu = AddLeague("Shu", "Restore the Han.", liuBei);
 			wu.Opposed.Add(shu);
 			shu.Opposed.Add(wu);
+			wu.Honor = 120;
+			shu.Honor = 80;
 			wu.Win = 2;
 			wu.ConquerPoint = 40;
 			shu.ConquerPoint = 15;
@@ -236,6 +239,18 @@ namespace GameServerStandIn {
 				State.Join(l, me, 3);
 				mail.Params = l.Id + "@0";
 				return Obj("state", 2, "msg", "You joined " + l.Name + ".");
+			});
+			On(1309, (p, s) => {
+				List<League> ranked = State.Leagues.OrderByDescending(l => l.Honor).ThenBy(l => l.Name).ToList();
+				List<JsonData> list = new List<JsonData>();
+				foreach (League l in ranked.Where(l => string.IsNullOrEmpty((string)p["skey"]) || l.Name.Contains((string)p["skey"]))) {
+					int rank = ranked.IndexOf(l) + 1;
+					list.Add(Obj("id", rank, "sort", rank, "lid", l.Id, "lname", l.Name, "admname", l.Members.Find(m => m.Post == 1).Name, "fame", l.Honor, "leahonor", l.Honor));
+				}
+				League mine = Me(s).League;
+				JsonData page = Page(list, (int)p["page"], 10);
+				page["mine"] = mine == null ? "-" : (ranked.IndexOf(mine) + 1).ToString();
+				return page;
 			});
 			LeagueFightCommands();
 		}

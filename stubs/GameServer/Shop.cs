@@ -160,7 +160,6 @@ namespace GameServerStandIn {
 			On(1303, (p, s) => Rank(p, s, c => Obj("cid", c.CityId, "name", c.Name, "level", c.Level, "fame", c.Fame, "honour", 0, "pos", "Commoner", "lname", "")));
 			On(1305, (p, s) => Rank(p, s, c => Obj("cid", c.CityId, "name", c.Name, "level", c.Level, "point", c.Fame, "cretim", Now())));
 			On(1307, (p, s) => Rank(p, s, c => Obj("cid", c.CityId, "name", c.Name, "level", c.Level, "cretim", Now(), "win", c.Won, "lose", 0, "lname", "")));
-			On(1309, (p, s) => Obj("state", -2));
 			On(1311, (p, s) => Rank(p, s, c => Obj("cid", c.CityId, "name", c.Name, "gfighting", 100 * c.Level, "fighting", 1000 * c.Level + c.Won,
 				"honour", 0, "pos", "Commoner", "gname", "")));
 		}

@@ -183,4 +183,31 @@ public class LeagueTests {
 			Assert.Equal("SunQuan", GameRun.Text("city name(Clone)/nameText"));
 		}
 	}
+
+	[Fact]
+	public void ListSearchRefusesBlankTextAndFindsByNameAndTheRankingOrdersByHonour() {
+		using (Server server = LeagueList()) {
+			GameRun.Run("type " + List + "searchText   ", "tap " + List + "searchBtn");
+			Assert.Equal(I18NManager.Instance.GetProp("lea.lealist.search.text.invalid"), GameRun.Text("TipBoxCtrl/message"));
+			GameRun.Run("tap TipBoxCtrl/okBtn", "type " + List + "searchText Sh", "tap " + List + "searchBtn", "wait 1");
+			Assert.Equal("[#000000]Shu", GameRun.Text(List + "boxScrollList/item0/leagueName"));
+			Assert.Null(Program.FindPath(List + "boxScrollList/item1"));
+			GameRun.Run("tap LeagueListManagePanelCtrl/panel/closeBtn", "wait 1", "tap PlayerPanelCtrl(Clone)/panel/toolBarScroll/toolbar 0(Clone)/btn", "wait 1",
+				"tap RankManagerPanelCtrl/panel/tabs/tab league rank", "wait 1");
+			Assert.Equal("Wu", GameRun.Text("RankManagerPanelCtrl/panel/LeagueRankTabCtrl/row 1/rankItemPrefab(Clone)/nameText"));
+			Assert.Equal("Shu", GameRun.Text("RankManagerPanelCtrl/panel/LeagueRankTabCtrl/row 2/rankItemPrefab(Clone)/nameText"));
+		}
+	}
+
+	[Fact]
+	public void TheLeaderDismissesTheLeagueAndItsMembersAreOut() {
+		using (Server server = SunQuanLeagueWith(s => s.State.Join(Wu(s), s.State.Commanders[0], 3))) {
+			GameRun.Run("tap " + Bar + "0(Clone)/btn", "wait 1", "tap " + Manage + "LeagueManageBaseInfoPanelCtrl/btn 1", "tap ConfirmBoxCtrl/yesBtn", "wait 1");
+			Assert.Equal("The league is dismissed.", GameRun.Text("TipBoxCtrl/message"));
+			GameRun.Run("tap TipBoxCtrl/okBtn");
+			Assert.True(Frames.Until(() => Application.loadedLevel == 2));
+			Assert.DoesNotContain(server.State.Leagues, l => l.Name == "Wu");
+			Assert.Null(server.State.Commanders[0].League);
+		}
+	}
 }
