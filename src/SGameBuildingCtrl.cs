@@ -59,8 +59,9 @@ public class SGameBuildingCtrl : AbstractCityBuildingCtrl {
 	public override void OnBuildingPressed(IUIObject obj) {
 		StartCoroutine(HighlightBuilding());
 		SoundManager.Instance.PlayBuildingClick(audioSource, selfCityBuilding.PrototypeId);
-		// The mini-game scenes report their score for this city.
+		// The mini-game scenes report their score for this city, multiplied by the hall's level.
 		ScopeHolder.attr["SGameCityId"] = UserManager.Instance.playerInfo.CityId;
+		ScopeHolder.attr["SGameLevel"] = selfCityBuilding.Level;
 		if (state == STATE_COUNT_DOWN) {
 			if (countDownPanel == null) {
 				countDownPanel = (Instantiate(countDownPanelPrefab) as GameObject).GetComponent<LittleGameEntrancePanel1>();

@@ -35,6 +35,7 @@ public static partial class SceneTable {
 			CampaignTasks(city);
 			Army(city);
 			ShopPanels();
+			MiniGameHall(city);
 			break;
 		case 3:
 			PVEMapManager map = (PVEMapManager)Root("PVEMapManager", typeof(PVEMapManager)).GetComponent(typeof(PVEMapManager));

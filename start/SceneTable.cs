@@ -21,6 +21,11 @@ public static partial class SceneTable {
 		case 1:
 			LoginGate();
 			break;
+		case 12:
+		case 13:
+		case 14:
+			MiniGame(index);
+			break;
 		default:
 			City(index);
 			break;

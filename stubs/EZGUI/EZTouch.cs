@@ -4,14 +4,16 @@ using UnityEngine;
 
 public static class EZTouch
 {
-	// Presses the control on target as a touch would; false when there is no enabled, shown control on
-	// an active object, or input is locked.
+	// Presses the control on target as a touch would, with one finger down while the control answers;
+	// false when there is no enabled, shown control on an active object, or input is locked.
 	public static bool Tap(GameObject target)
 	{
 		ControlBase control = Control(target);
 		if (control == null)
 			return false;
-		control.Tap();
+		Player.Touch(Vector2.zero);
+		try { control.Tap(); }
+		finally { Player.ReleaseTouches(); }
 		return true;
 	}
 

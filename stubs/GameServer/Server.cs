@@ -32,6 +32,7 @@ namespace GameServerStandIn {
 			ShopCommands();
 			MapCommands();
 			GarrisonCommands();
+			MiniGameCommands();
 		}
 
 		public static Server Start(int port) {

@@ -83,6 +83,7 @@ namespace GameServerStandIn {
 			SeedCity();
 			ShopSeed();
 			SeedMap();
+			SeedMiniGames();
 		}
 
 		public Session SessionOf(string jid) {
