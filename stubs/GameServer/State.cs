@@ -83,6 +83,8 @@ namespace GameServerStandIn {
 			SeedCity();
 			ShopSeed();
 			SeedMap();
+			SeedGenerals();
+			SeedLeagues();
 			SeedMiniGames();
 		}
 
