@@ -16,7 +16,7 @@ public static partial class SceneTable {
 		SGameBuildingCtrl ctrl = hall.GetComponent<SGameBuildingCtrl>();
 		Child(ctrl.selectPivotPrefab, "xz_13").AddComponent<Renderer>();
 		ctrl.entrancePanelPrefab = Entrance();
-		ctrl.countDownPanelPrefab = CountDown();
+		ctrl.countDownPanelPrefab = CountDown(ctrl);
 		Drop(ctrl, "entrancePanelPrefab", "countDownPanelPrefab");
 		city.sGameBuildingPrefab = hall;
 	}
@@ -44,9 +44,12 @@ public static partial class SceneTable {
 	}
 
 	/// <summary>The countdown entrance shown while the hall cools down: the time left until the next play.</summary>
-	static GameObject CountDown() {
+	static GameObject CountDown(SGameBuildingCtrl hall) {
 		GameObject go = Prefab("game countdown", typeof(LittleGameEntrancePanel1));
 		LittleGameEntrancePanel1 e = go.GetComponent<LittleGameEntrancePanel1>();
+		// The hall sets itself here as it makes the panel.
+		e.sGameBuildingCtrl = hall;
+		Drop(e, "sGameBuildingCtrl");
 		GameObject main = e.littleGameEntrancepanel.gameObject, pages = e.littleGameStatePanel.gameObject;
 		Under(main, e.closeBtn, e.stateBtn, e.gameCenterBtn, e.UcCenterBtn, e.countDownText);
 		Under(pages, e.leftBtn, e.rightBtn, e.stateCloseBtn);

@@ -1,6 +1,7 @@
 // Stand-in for the game server's mini-game commands: the score of a played game 2300 (kept per
-// commander and game, its gold added to the city) and the game's rank 1308 (the commander's best and
-// place among all commanders' bests). Each seeded city has the mini-game hall (building 13).
+// commander and game, its gold added to the city, and the hall cools down for ten minutes: its finish
+// time, uftime) and the game's rank 1308 (the commander's best and place among all commanders' bests).
+// Each seeded city has the mini-game hall (building 13).
 using System.Collections.Generic;
 using System.Linq;
 using LitJson;
@@ -20,6 +21,8 @@ namespace GameServerStandIn {
 	}
 
 	public partial class Server {
+		public const int CoolDown = 600;
+
 		void MiniGameCommands() {
 			On(2300, (p, s) => {
 				Commander c = CommanderOfCity(p, "cid", s);
@@ -27,6 +30,7 @@ namespace GameServerStandIn {
 				int point = (int)p["point"];
 				int best;
 				c.MiniGameBest[sgid] = c.MiniGameBest.TryGetValue(sgid, out best) ? System.Math.Max(best, point) : point;
+				c.Buildings.Find(b => b.Bid == 13).Finish = Now() + CoolDown;
 				foreach (JsonData item in p["item"]) {
 					if ((int)item["iid"] == 2) {
 						c.Gold += (int)item["count"];

@@ -1,33 +1,33 @@
 // The mini-games: the city's game hall opens the entrance, a picked game's scene loads and runs its
-// clock down, the score that its own code counts goes to the server and the result panel shows it with
+// 60 seconds, the score that its own code counts goes to the server and the result panel shows it with
 // the best and the rank; back in the city the hall counts down to the next play.
-using System;
 using System.Linq;
 using GameServerStandIn;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 [Collection("engine")]
 public class MiniGameTests {
-	readonly ITestOutputHelper output;
-	public MiniGameTests(ITestOutputHelper output) { this.output = output; }
-
 	[Theory]
-	[InlineData("wood", 12)]
-	[InlineData("stone", 14)]
-	[InlineData("gold", 13)]
-	public void Game(string game, int scene) {
+	[InlineData("wood", 12, "WoodExplainPanelCtrl", 1)]
+	[InlineData("gold", 13, "GoldExplainPanelCtrl", 2)]
+	[InlineData("stone", 14, "StoneExplainPanelCtrl", 3)]
+	public void GameRunsItsTimeReportsTheScoreAndTheHallCoolsDown(string game, int scene, string explain, int sgid) {
 		using (Server server = GameRun.City()) {
-			string hall = "cb-13-" + server.State.Commanders[0].Buildings.Find(b => b.Bid == 13).Id;
+			Commander caoCao = server.State.Commanders[0];
+			string hall = "cb-13-" + caoCao.Buildings.Find(b => b.Bid == 13).Id;
+			GameRun.Run("tap " + hall, "tap game entrance(Clone)/littleGameEntrancepanel/" + game, "wait 4");
+			Assert.Equal(scene, Application.loadedLevel);
+			GameRun.Run("tap " + explain + "/commandBtn", "wait 61");
+			Assert.True(caoCao.MiniGameBest.ContainsKey(sgid));
+			Assert.Equal("1", GameRun.Text("sGBattleReport(Clone)/ranking"));
+			Assert.Equal("0", GameRun.Text("sGBattleReport(Clone)/highestScore"));
+
+			GameRun.Run("tap sGBattleReport(Clone)/commandBtn");
+			Assert.True(Frames.Until(() => Application.loadedLevel == 2 && Program.FindPath(hall) != null && !UIManager.instance.IsInputLocked));
 			GameRun.Run("tap " + hall, "wait 1");
-			foreach (string l in Program.Screen()) if (l.Contains("entrance")) output.WriteLine(l);
-			GameRun.Run("tap game entrance(Clone)/littleGameEntrancepanel/" + game, "wait 4");
-			output.WriteLine("level " + Application.loadedLevel);
-			string explain = scene == 12 ? "WoodExplainPanelCtrl" : scene == 13 ? "GoldExplainPanelCtrl" : "StoneExplainPanelCtrl";
-			GameRun.Run("tap " + explain + "/commandBtn", "wait 62");
-			GameRun.Run("wait 3");
-			foreach (string l in Program.Screen()) if (l.Contains("sGBattleReport")) output.WriteLine(l);
+			Assert.Null(Program.FindPath("game entrance(Clone)"));
+			Assert.StartsWith("00:09:", GameRun.Text("game countdown(Clone)/littleGameEntrancepanel/countDownText"));
 		}
 	}
 }
