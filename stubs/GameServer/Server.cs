@@ -35,6 +35,7 @@ namespace GameServerStandIn {
 			GarrisonCommands();
 			GeneralCommands();
 			LeagueCommands();
+			PlayerCommands();
 			MiniGameCommands();
 		}
 
