@@ -49,7 +49,7 @@ public static partial class SceneTable {
 
 	/// <summary>
 	/// The city's decor: a bird circling over it, and two townsfolk walking a path of four points with
-	/// their speech bubbles.
+	/// their speech bubbles, whose lines (src/Resources/city/talk_data_zh_CN.txt) the bubble panel shows.
 	/// </summary>
 	static void Decor() {
 		Child(Root("bird", typeof(BirdFlyCtrl), typeof(CharacterController)), "thebird1").AddComponent<Animation>();
@@ -57,12 +57,15 @@ public static partial class SceneTable {
 		for (int i = 0; i < 4; i++) {
 			Child(path, "" + i).transform.position = new Vector3(i % 2 * 10, 0, i / 2 * 10);
 		}
+		Root("CityTalkDataHolder", typeof(CityTalkDataHolder));
+		Panel("BubblePanelCtrl", typeof(BubblePanelCtrl));
 		CityTalkManagerCtrl talk = (CityTalkManagerCtrl)Root("CityTalkManagerCtrl", typeof(CityTalkManagerCtrl)).GetComponent(typeof(CityTalkManagerCtrl));
 		talk.allPeoplePrefab = new GameObject[2];
 		for (int i = 0; i < 2; i++) {
 			GameObject people = Prefab("people " + (i + 1), typeof(CityPeopleMoveSayCtrl), typeof(CharacterController), typeof(Animation));
 			CityPeopleMoveSayCtrl say = people.GetComponent<CityPeopleMoveSayCtrl>();
 			say.movePathParent = path.transform;
+			say.affairsIndex = i + 1;
 			say.bubbleBtnPrefab = Prefab("bubble " + (i + 1), typeof(BubbleButtonCtrl), typeof(BillboardCtrl));
 			Drop(say, "movePathParent", "bubbleBtnPrefab");
 			talk.allPeoplePrefab[i] = people;

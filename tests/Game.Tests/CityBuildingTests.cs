@@ -29,7 +29,8 @@ public class CityBuildingTests {
 			Vector3 walker = Program.FindPath("people 1(Clone)").transform.position;
 			GameRun.Run("tap " + Cb(server, 3), "wait 1");
 			Assert.NotEqual(walker, Program.FindPath("people 1(Clone)").transform.position);
-			Assert.NotNull(Program.FindPath("bubble 1(Clone)/maskPressedBtn"));
+			GameRun.Run("tap bubble 1(Clone)/maskPressedBtn", "wait 1");
+			Assert.Equal("Old farmer", GameRun.Text("BubblePanelCtrl/panel/genName"));
 			Assert.Equal("3300", GameRun.Text("resourcePanelPrefab(Clone)/food"));
 			Assert.Equal("Food +300", GameRun.Text("cropResTipPrefab(Clone)/flyText"));
 			Assert.Equal(0, Of(server, 3).CropState);
@@ -63,6 +64,9 @@ public class CityBuildingTests {
 			long finish = Of(server, 2).Finish;
 			GameRun.Run("tap " + Cb(server, 2), "wait 1", "tap " + Crop + "speed", "wait 1", "tap SpeedUpPanelCtrl/panel/itemList/itemPrefab(Clone)#1/btn", "wait 1");
 			Assert.Equal(finish - 30, Of(server, 2).Finish);
+			Assert.Equal(98, server.State.Commanders[0].Cash);
+			GameRun.Run("tap " + Cb(server, 2), "wait 1", "tap " + Crop + "speed", "wait 1", "tap SpeedUpPanelCtrl/panel/itemList/itemPrefab(Clone)#2/btn");
+			Assert.Equal("Not enough cash. Go to the shop?", GameRun.Text("ConfirmBoxCtrl/message"));
 			Assert.Equal(98, server.State.Commanders[0].Cash);
 			GameRun.Run("wait 60");
 			Assert.Equal(2, Of(server, 2).Level);
