@@ -58,7 +58,6 @@ public static partial class SceneTable {
 			Child(path, "" + i).transform.position = new Vector3(i % 2 * 10, 0, i / 2 * 10);
 		}
 		Root("CityTalkDataHolder", typeof(CityTalkDataHolder));
-		Panel("BubblePanelCtrl", typeof(BubblePanelCtrl));
 		CityTalkManagerCtrl talk = (CityTalkManagerCtrl)Root("CityTalkManagerCtrl", typeof(CityTalkManagerCtrl)).GetComponent(typeof(CityTalkManagerCtrl));
 		talk.allPeoplePrefab = new GameObject[2];
 		for (int i = 0; i < 2; i++) {

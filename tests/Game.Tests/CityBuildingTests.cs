@@ -30,7 +30,7 @@ public class CityBuildingTests {
 			GameRun.Run("tap " + Cb(server, 3), "wait 1");
 			Assert.NotEqual(walker, Program.FindPath("people 1(Clone)").transform.position);
 			GameRun.Run("tap bubble 1(Clone)/maskPressedBtn", "wait 1");
-			Assert.Equal("Old farmer", GameRun.Text("BubblePanelCtrl/panel/genName"));
+			Assert.Equal("Old farmer", GameRun.Text("BubblePanelCtrl/genName"));
 			Assert.Equal("3300", GameRun.Text("resourcePanelPrefab(Clone)/food"));
 			Assert.Equal("Food +300", GameRun.Text("cropResTipPrefab(Clone)/flyText"));
 			Assert.Equal(0, Of(server, 3).CropState);
@@ -66,7 +66,7 @@ public class CityBuildingTests {
 			Assert.Equal(finish - 30, Of(server, 2).Finish);
 			Assert.Equal(98, server.State.Commanders[0].Cash);
 			GameRun.Run("tap " + Cb(server, 2), "wait 1", "tap " + Crop + "speed", "wait 1", "tap SpeedUpPanelCtrl/panel/itemList/itemPrefab(Clone)#2/btn");
-			Assert.Equal("Not enough cash. Go to the shop?", GameRun.Text("ConfirmBoxCtrl/message"));
+			Assert.Equal("Not enough cash. Buy some in the shop?", GameRun.Text("ConfirmBoxCtrl/message"));
 			Assert.Equal(98, server.State.Commanders[0].Cash);
 			GameRun.Run("wait 60");
 			Assert.Equal(2, Of(server, 2).Level);
