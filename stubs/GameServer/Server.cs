@@ -36,6 +36,7 @@ namespace GameServerStandIn {
 			GeneralCommands();
 			LeagueCommands();
 			PlayerCommands();
+			MiniGameCommands();
 		}
 
 		public static Server Start(int port) {
