@@ -85,6 +85,7 @@ namespace GameServerStandIn {
 			SeedMap();
 			SeedGenerals();
 			SeedLeagues();
+			SeedMiniGames();
 		}
 
 		public Session SessionOf(string jid) {
