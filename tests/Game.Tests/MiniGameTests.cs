@@ -21,7 +21,8 @@ public class MiniGameTests {
 			GameRun.Run("tap " + explain + "/commandBtn", "wait 61");
 			Assert.True(caoCao.MiniGameBest.ContainsKey(sgid));
 			Assert.Equal("1", GameRun.Text("sGBattleReport(Clone)/ranking"));
-			Assert.Equal("0", GameRun.Text("sGBattleReport(Clone)/highestScore"));
+			// The score is what the game's own triggers counted (a falling piece that meets the catcher scores).
+			Assert.Equal(caoCao.MiniGameBest[sgid].ToString(), GameRun.Text("sGBattleReport(Clone)/highestScore"));
 
 			GameRun.Run("tap sGBattleReport(Clone)/commandBtn");
 			Assert.True(Frames.Until(() => Application.loadedLevel == 2 && Program.FindPath(hall) != null && !UIManager.instance.IsInputLocked));
