@@ -33,14 +33,18 @@ public static partial class SceneTable {
 		Drop(city, "houseBuildingPrefab_1", "foodBuildingPrefab_1", "woodBuildingPrefab_1", "foodBuildingPrefab_2", "woodBuildingPrefab_2",
 			"storageBuildingPrefab", "cropPanelPrefab", "cityUpgradingListPanelPrefab", "cityResFunNameHolderPrefab", "cropPanelCtrl");
 
-		CityCropTwoBtnUICtrl crop = OwnPanel<CityCropTwoBtnUICtrl>();
+		Panel("CityCropTwoBtnUICtrl", typeof(CityCropTwoBtnUICtrl));
+		CityCropTwoBtnUICtrl crop = (CityCropTwoBtnUICtrl)Object.FindObjectOfType(typeof(CityCropTwoBtnUICtrl));
+		crop.panel = OwnBasePanel(crop);
 		GameObject panel = crop.transform.GetChild(0).gameObject;
 		crop.leftBtns = new UIButton[6];
 		for (int i = 0; i < crop.leftBtns.Length; i++) {
 			crop.leftBtns[i] = Child(panel, "crop " + i).AddComponent<UIButton>();
 		}
 		crop.rightBtns = new[] { Child(panel, "upgrade").AddComponent<UIButton>(), Child(panel, "speed").AddComponent<UIButton>() };
-		OwnPanel<CityUpgradePanelCtrl>();
+		Panel("CityUpgradePanelCtrl", typeof(CityUpgradePanelCtrl));
+		CityUpgradePanelCtrl upgrade = (CityUpgradePanelCtrl)Object.FindObjectOfType(typeof(CityUpgradePanelCtrl));
+		upgrade.panel = OwnBasePanel(upgrade);
 		Panel("SpeedUpPanelCtrl", typeof(SpeedUpPanelCtrl));
 		Child(((SpeedUpPanelCtrl)Object.FindObjectOfType(typeof(SpeedUpPanelCtrl))).itemPrefab, "btn").AddComponent<UIButton>();
 		Dismissed(ManagerPanel(typeof(CityStorageManagerCtrl), new[] { "tab my storage", "tab improve" }, typeof(CityStorageMyTabCtrl), typeof(CityImproveTabCtrl)));
@@ -78,13 +82,10 @@ public static partial class SceneTable {
 		return go;
 	}
 
-	/// <summary>A panel (as Panel builds it) whose controller names its own base panel: the first child "panel".</summary>
-	static T OwnPanel<T>() where T : Component {
-		Panel(typeof(T).Name, typeof(T));
-		T ctrl = (T)Object.FindObjectOfType(typeof(T));
+	/// <summary>For a panel (as Panel builds it) whose controller names its base panel: the first child "panel".</summary>
+	static UIPanel OwnBasePanel(Component ctrl) {
 		Transform panel = ctrl.transform.GetChild(0);
-		typeof(T).GetField("panel").SetValue(ctrl, panel.GetComponent<UIPanel>());
 		Drop(panel, "panel");
-		return ctrl;
+		return panel.GetComponent<UIPanel>();
 	}
 }
