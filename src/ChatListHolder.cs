@@ -125,7 +125,9 @@ public class ChatListHolder : MonoBehaviour
 	}
 	
 	void OnLevelWasLoaded(int level) {
-		// The response listener is added again on every level load.
+		// The response listener is added again on every level load; the one added before goes
+		// first, as the client keeps its listeners across loads, so each reply is handled once.
+		client.RemoveResponseListener(new SelveLix.NetClient.OnResponseDelegate(OnResponse));
 		client.AddResponseListener(
 			new SelveLix.NetClient.OnResponseDelegate(OnResponse));
 	}

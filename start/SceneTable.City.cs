@@ -44,6 +44,7 @@ public static partial class SceneTable {
 			Child(map.gateScoreBarPrefab, "bar").AddComponent<UIProgressBar>();
 			Panel("PVEToolbarCtrl", typeof(PVEToolbarCtrl));
 			PVEToolbarCtrl toolbar = (PVEToolbarCtrl)Object.FindObjectOfType(typeof(PVEToolbarCtrl));
+			toolbar.gameObject.AddComponent<AudioSource>();
 			toolbar.contentPanel = toolbar.transform.GetChild(0).GetComponent<UIPanel>();
 			Drop(toolbar.transform.GetChild(0), "contentPanel");
 			Root("PinchCamera", typeof(PinchCamera));

@@ -47,6 +47,20 @@ public class MailTests {
 	}
 
 	[Fact]
+	public void ChatLineArrivingAfterATripToTheCampaignMapShowsOnce() {
+		using (Server server = GameRun.City()) {
+			Commander sun = server.State.Commanders[1];
+			GameRun.Run("tap " + Bar + "toolbar 9(Clone)/btn");
+			Assert.True(Frames.Until(() => UnityEngine.Application.loadedLevel == 3, 2000));
+			GameRun.Run("wait 2", "tap PVEChapterCtrl/scrollList/chapter(Clone)#1/btn", "wait 3", "tap PVEToolbarCtrl/panel/cityItem", "wait 3");
+			Assert.True(Frames.Until(() => Program.FindPath("cb-1-" + server.State.Commanders[0].Buildings[0].Id) != null && !UIManager.instance.IsInputLocked));
+			AsSunQuan(server, "1904,\"p\":{\"cha\":1,\"mtype\":1,\"content\":\"Hi Cao\",\"stime\":1,\"fname\":\"SunQuan\",\"fcid\":" + sun.CityId + "}");
+			GameRun.Run("wait 6", "tap ChatLastMsgPanelCtrl/backGround");
+			Assert.Single(Program.Screen(), l => l.StartsWith(Chat) && l.EndsWith("/context = [#ca794c]SunQuan:Hi Cao"));
+		}
+	}
+
+	[Fact]
 	public void LeagueChatLineReachesTheOtherMembersOnly() {
 		using (Server server = GameRun.Start("dranenex_id", "W100002", "dranenex_wsPassword", "secret2")) {
 			Commander cao = server.State.Commanders[0], sun = server.State.Commanders[1];
