@@ -59,7 +59,7 @@ public class LeagueTests {
 	public void CreateRefusesShortAndTakenNamesThenLoadsTheNewLeaguesMap() {
 		using (Server server = LeagueList()) {
 			GameRun.Run("tap " + List + "detailCtrl/create", "wait 1", "type " + Create + "leagueNameTf W", "tap " + Create + "createBtn");
-			Assert.Equal("Create league tip name minimum", GameRun.Text("TipBoxCtrl/message"));
+			Assert.Equal("The name takes at least 2 characters.", GameRun.Text("TipBoxCtrl/message"));
 			GameRun.Run("tap TipBoxCtrl/okBtn", "type " + Create + "leagueNameTf Shu", "tap " + Create + "createBtn", "wait 1");
 			Assert.Equal("league name already used", GameRun.Text("TipBoxCtrl/message"));
 			GameRun.Run("tap TipBoxCtrl/okBtn", "type " + Create + "leagueNameTf Wei", "tap " + Create + "createBtn");
