@@ -61,6 +61,11 @@ public static class Program {
 			Report(parts, EZTouch.Type(FindPath(cut < 0 ? rest : rest.Substring(0, cut)), text));
 			Player.Frame();
 			break;
+		case "drag":
+			string[] ends = line.Trim().Substring(4).Split(new[] { " -> " }, 2, StringSplitOptions.None);
+			Report(parts, EZTouch.Drag(FindPath(ends[0].Trim()), FindPath(Arg(ends, 1)?.Trim())));
+			Player.Frame();
+			break;
 		case "wait":
 			Wait(float.Parse(Arg(parts, 1) ?? "1", CultureInfo.InvariantCulture));
 			break;
@@ -84,7 +89,7 @@ public static class Program {
 		case "quit":
 			return false;
 		default:
-			Console.WriteLine("commands: tap PATH | type PATH TEXT | wait SECONDS | screen | touch X Y | release | press TEXT | quit");
+			Console.WriteLine("commands: tap PATH | type PATH TEXT | drag PATH -> PATH | wait SECONDS | screen | touch X Y | release | press TEXT | quit");
 			break;
 		}
 		return true;

@@ -115,6 +115,20 @@ public class ControlBase : AutoSpriteBase, IUIObject
 		}
 	}
 
+	// A drag of this control that drops it on target: DRAG_BEGIN, then DROP with target as the drop target.
+	internal void Drag(GameObject target)
+	{
+		POINTER_INFO ptr = new POINTER_INFO();
+		ptr.active = true;
+		ptr.targetObj = this;
+		DropTarget = target;
+		DropHandled = false;
+		if (dragDropDelegate == null)
+			return;
+		dragDropDelegate(new EZDragDropParams(EZDragDropEvent.DRAG_BEGIN, this, ptr));
+		dragDropDelegate(new EZDragDropParams(EZDragDropEvent.DROP, this, ptr));
+	}
+
 	protected virtual void OnTapped()
 	{
 		FireValueChanged();

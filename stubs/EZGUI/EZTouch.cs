@@ -31,6 +31,16 @@ public static class EZTouch
 		return true;
 	}
 
+	// Drags the control on target and drops it on dropTarget; false when there is no enabled, shown control.
+	public static bool Drag(GameObject target, GameObject dropTarget)
+	{
+		ControlBase control = Control(target);
+		if (control == null || dropTarget == null)
+			return false;
+		control.Drag(dropTarget);
+		return true;
+	}
+
 	// The text shown by the control or SpriteText on target, or null.
 	public static string TextOf(GameObject target)
 	{

@@ -47,6 +47,9 @@ namespace GameServerStandIn {
 				JsonData reply = info(p, s);
 				long id = Long(p["cgid"]);
 				int level = Campaigner(s).SkillLevel.GetValueOrDefault(id, 1);
+				if (reply.ContainsKey("data")) {
+					reply["data"]["cursta"] = GeneralState(Campaigner(s), id);
+				}
 				if (reply.ContainsKey("spell")) {
 					foreach (JsonData spell in reply["spell"]) {
 						spell["level"] = level;
@@ -112,7 +115,11 @@ namespace GameServerStandIn {
 				c.Generals.Add(new General { Id = State.NextId(), Name = r.Name, Level = r.Level, Hp = 100, Uplimit = 50 * r.Level });
 				return Obj("state", 1, "msg", r.Name + " joins your generals.");
 			});
-			On(502, (p, s) => Obj("state", 1, "sid", p["sid"], "data", Arr(Campaigner(s).Generals.Select(GeneralData))));
+			On(502, (p, s) => Obj("state", 1, "sid", p["sid"], "data", Arr(Campaigner(s).Generals.Select(g => {
+				JsonData data = GeneralData(g);
+				data["cursta"] = GeneralState(Campaigner(s), g.Id);
+				return data;
+			}))));
 			On(507, (p, s) => {
 				Commander c = Campaigner(s);
 				List<JsonData> list = new List<JsonData>();
@@ -153,8 +160,13 @@ namespace GameServerStandIn {
 			});
 		}
 
+		/// <summary>A general's state: 1 while he holds a function, else 0 (GeneralAttributes.ST.NORMAL, free).</summary>
+		static int GeneralState(Commander c, long general) {
+			return c.Functions.ContainsValue(general) ? 1 : 0;
+		}
+
 		static JsonData RecruitData(Recruit r) {
-			return Obj("id", r.Cgrid, "cgrid", r.Cgrid, "name", r.Name, "level", r.Level, "avata", 2, "currhp", 100, "hplim", 100, "cursta", 1,
+			return Obj("id", r.Cgrid, "cgrid", r.Cgrid, "name", r.Name, "level", r.Level, "avata", 2, "currhp", 100, "hplim", 100, "cursta", 0,
 				"movspe", 4.0, "type", "Warrior", "typeid", 1, "uplimit", 50 * r.Level, "attack", 10 + 4 * r.Level, "defence", 6 + 3 * r.Level,
 				"cosgold", r.Gold, "coscash", 0, "expirtime", Now() + 3600);
 		}

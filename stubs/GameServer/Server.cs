@@ -36,6 +36,7 @@ namespace GameServerStandIn {
 			GeneralCommands();
 			LeagueCommands();
 			PlayerCommands();
+			EquipmentCommands();
 		}
 
 		public static Server Start(int port) {
