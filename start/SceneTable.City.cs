@@ -37,6 +37,7 @@ public static partial class SceneTable {
 			Army(city);
 			ShopPanels();
 			LeagueListPanels();
+			MiniGameHall(city);
 			break;
 		case 3:
 			PVEMapManager map = (PVEMapManager)Root("PVEMapManager", typeof(PVEMapManager)).GetComponent(typeof(PVEMapManager));

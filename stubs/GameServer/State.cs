@@ -86,6 +86,7 @@ namespace GameServerStandIn {
 			SeedGenerals();
 			SeedEquipment();
 			SeedLeagues();
+			SeedMiniGames();
 		}
 
 		public Session SessionOf(string jid) {
