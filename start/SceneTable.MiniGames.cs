@@ -22,12 +22,12 @@ public static partial class SceneTable {
 	}
 
 	/// <summary>
-	/// The entrance: its panel holds the three games' buttons (gold, stone, wood in the order of the
+	/// The entrance, under the prefab's name that the new player's guide finds its copy by: its panel holds the three games' buttons (gold, stone, wood in the order of the
 	/// scenes that they load: 13, 14, 12), close and the game descriptions' button; the description
 	/// panel holds one page per game with left, right and close.
 	/// </summary>
 	static GameObject Entrance() {
-		GameObject go = Prefab("game entrance", typeof(LittleGameEntrancePanel));
+		GameObject go = Prefab("LittleGameEntrancePanel", typeof(LittleGameEntrancePanel));
 		LittleGameEntrancePanel e = go.GetComponent<LittleGameEntrancePanel>();
 		GameObject main = e.littleGameEntrancepanel.gameObject, pages = e.littleGameStatePanel.gameObject;
 		Under(main, e.closeBtn, e.stateBtn, e.gameCenterBtn, e.UcCenterBtn);
@@ -45,7 +45,7 @@ public static partial class SceneTable {
 
 	/// <summary>The countdown entrance shown while the hall cools down: the time left until the next play.</summary>
 	static GameObject CountDown(SGameBuildingCtrl hall) {
-		GameObject go = Prefab("game countdown", typeof(LittleGameEntrancePanel1));
+		GameObject go = Prefab("LittleGameEntrancePanel1", typeof(LittleGameEntrancePanel1));
 		LittleGameEntrancePanel1 e = go.GetComponent<LittleGameEntrancePanel1>();
 		// The hall sets itself here as it makes the panel.
 		e.sGameBuildingCtrl = hall;

@@ -16,7 +16,7 @@ public class MiniGameTests {
 		using (Server server = GameRun.City()) {
 			Commander caoCao = server.State.Commanders[0];
 			string hall = "cb-13-" + caoCao.Buildings.Find(b => b.Bid == 13).Id;
-			GameRun.Run("tap " + hall, "tap game entrance(Clone)/littleGameEntrancepanel/" + game, "wait 4");
+			GameRun.Run("tap " + hall, "tap LittleGameEntrancePanel(Clone)/littleGameEntrancepanel/" + game, "wait 4");
 			Assert.Equal(scene, Application.loadedLevel);
 			GameRun.Run("tap " + explain + "/commandBtn", "wait 61");
 			Assert.True(caoCao.MiniGameBest.ContainsKey(sgid));
@@ -26,8 +26,8 @@ public class MiniGameTests {
 			GameRun.Run("tap sGBattleReport(Clone)/commandBtn");
 			Assert.True(Frames.Until(() => Application.loadedLevel == 2 && Program.FindPath(hall) != null && !UIManager.instance.IsInputLocked));
 			GameRun.Run("tap " + hall, "wait 1");
-			Assert.Null(Program.FindPath("game entrance(Clone)"));
-			Assert.StartsWith("00:09:", GameRun.Text("game countdown(Clone)/littleGameEntrancepanel/countDownText"));
+			Assert.Null(Program.FindPath("LittleGameEntrancePanel(Clone)"));
+			Assert.StartsWith("00:09:", GameRun.Text("LittleGameEntrancePanel1(Clone)/littleGameEntrancepanel/countDownText"));
 		}
 	}
 }
