@@ -33,14 +33,18 @@ public static partial class SceneTable {
 		Drop(city, "houseBuildingPrefab_1", "foodBuildingPrefab_1", "woodBuildingPrefab_1", "foodBuildingPrefab_2", "woodBuildingPrefab_2",
 			"storageBuildingPrefab", "cropPanelPrefab", "cityUpgradingListPanelPrefab", "cityResFunNameHolderPrefab", "cropPanelCtrl");
 
-		CityCropTwoBtnUICtrl crop = OwnPanel<CityCropTwoBtnUICtrl>();
+		Panel("CityCropTwoBtnUICtrl", typeof(CityCropTwoBtnUICtrl));
+		CityCropTwoBtnUICtrl crop = (CityCropTwoBtnUICtrl)Object.FindObjectOfType(typeof(CityCropTwoBtnUICtrl));
+		crop.panel = OwnBasePanel(crop);
 		GameObject panel = crop.transform.GetChild(0).gameObject;
 		crop.leftBtns = new UIButton[6];
 		for (int i = 0; i < crop.leftBtns.Length; i++) {
 			crop.leftBtns[i] = Child(panel, "crop " + i).AddComponent<UIButton>();
 		}
 		crop.rightBtns = new[] { Child(panel, "upgrade").AddComponent<UIButton>(), Child(panel, "speed").AddComponent<UIButton>() };
-		OwnPanel<CityUpgradePanelCtrl>();
+		Panel("CityUpgradePanelCtrl", typeof(CityUpgradePanelCtrl));
+		CityUpgradePanelCtrl upgrade = (CityUpgradePanelCtrl)Object.FindObjectOfType(typeof(CityUpgradePanelCtrl));
+		upgrade.panel = OwnBasePanel(upgrade);
 		Panel("SpeedUpPanelCtrl", typeof(SpeedUpPanelCtrl));
 		Child(((SpeedUpPanelCtrl)Object.FindObjectOfType(typeof(SpeedUpPanelCtrl))).itemPrefab, "btn").AddComponent<UIButton>();
 		Dismissed(ManagerPanel(typeof(CityStorageManagerCtrl), new[] { "tab my storage", "tab improve" }, typeof(CityStorageMyTabCtrl), typeof(CityImproveTabCtrl)));
@@ -49,7 +53,7 @@ public static partial class SceneTable {
 
 	/// <summary>
 	/// The city's decor: a bird circling over it, and two townsfolk walking a path of four points with
-	/// their speech bubbles.
+	/// their speech bubbles, whose lines (src/Resources/city/talk_data_zh_CN.txt) the bubble panel shows.
 	/// </summary>
 	static void Decor() {
 		Child(Root("bird", typeof(BirdFlyCtrl), typeof(CharacterController)), "thebird1").AddComponent<Animation>();
@@ -57,12 +61,14 @@ public static partial class SceneTable {
 		for (int i = 0; i < 4; i++) {
 			Child(path, "" + i).transform.position = new Vector3(i % 2 * 10, 0, i / 2 * 10);
 		}
+		Root("CityTalkDataHolder", typeof(CityTalkDataHolder));
 		CityTalkManagerCtrl talk = (CityTalkManagerCtrl)Root("CityTalkManagerCtrl", typeof(CityTalkManagerCtrl)).GetComponent(typeof(CityTalkManagerCtrl));
 		talk.allPeoplePrefab = new GameObject[2];
 		for (int i = 0; i < 2; i++) {
 			GameObject people = Prefab("people " + (i + 1), typeof(CityPeopleMoveSayCtrl), typeof(CharacterController), typeof(Animation));
 			CityPeopleMoveSayCtrl say = people.GetComponent<CityPeopleMoveSayCtrl>();
 			say.movePathParent = path.transform;
+			say.affairsIndex = i + 1;
 			say.bubbleBtnPrefab = Prefab("bubble " + (i + 1), typeof(BubbleButtonCtrl), typeof(BillboardCtrl));
 			Drop(say, "movePathParent", "bubbleBtnPrefab");
 			talk.allPeoplePrefab[i] = people;
@@ -76,13 +82,10 @@ public static partial class SceneTable {
 		return go;
 	}
 
-	/// <summary>A panel (as Panel builds it) whose controller names its own base panel: the first child "panel".</summary>
-	static T OwnPanel<T>() where T : Component {
-		Panel(typeof(T).Name, typeof(T));
-		T ctrl = (T)Object.FindObjectOfType(typeof(T));
+	/// <summary>For a panel (as Panel builds it) whose controller names its base panel: the first child "panel".</summary>
+	static UIPanel OwnBasePanel(Component ctrl) {
 		Transform panel = ctrl.transform.GetChild(0);
-		typeof(T).GetField("panel").SetValue(ctrl, panel.GetComponent<UIPanel>());
 		Drop(panel, "panel");
-		return ctrl;
+		return panel.GetComponent<UIPanel>();
 	}
 }

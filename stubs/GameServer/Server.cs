@@ -36,6 +36,8 @@ namespace GameServerStandIn {
 			GeneralCommands();
 			LeagueCommands();
 			PlayerCommands();
+			MiniGameCommands();
+			EquipmentCommands();
 		}
 
 		public static Server Start(int port) {

@@ -84,7 +84,9 @@ namespace GameServerStandIn {
 			ShopSeed();
 			SeedMap();
 			SeedGenerals();
+			SeedEquipment();
 			SeedLeagues();
+			SeedMiniGames();
 		}
 
 		public Session SessionOf(string jid) {
