@@ -62,13 +62,18 @@ public static class Program {
 			Player.Frame();
 			break;
 		case "drag":
-			// drag PATH > PATH (onto an object) or drag PATH > X Z (onto the ground).
-			string[] ends = line.Trim().Substring(4).Split('>');
-			string[] xz = ends[1].Trim().Split(' ');
-			GameObject onto = FindPath(ends[1].Trim());
+			string[] ends = line.Trim().Substring(4).Split(new[] { " -> " }, 2, StringSplitOptions.None);
+			Report(parts, EZTouch.Drag(FindPath(ends[0].Trim()), FindPath(Arg(ends, 1)?.Trim())));
+			Player.Frame();
+			break;
+		case "draw":
+			// draw PATH > PATH (a finger drawn from the object onto another) or draw PATH > X Z (onto the ground).
+			string[] stroke = line.Trim().Substring(4).Split('>');
+			string[] xz = stroke[1].Trim().Split(' ');
+			GameObject onto = FindPath(stroke[1].Trim());
 			Vector3 to = onto != null || xz.Length != 2 ? onto.transform.position
 				: new Vector3(float.Parse(xz[0], CultureInfo.InvariantCulture), 0f, float.Parse(xz[1], CultureInfo.InvariantCulture));
-			Report(parts, EZTouch.Drag(FindPath(ends[0].Trim()), to));
+			Report(parts, EZTouch.Draw(FindPath(stroke[0].Trim()), to));
 			Player.Frame();
 			break;
 		case "wait":
@@ -94,7 +99,7 @@ public static class Program {
 		case "quit":
 			return false;
 		default:
-			Console.WriteLine("commands: tap PATH | type PATH TEXT | drag PATH > PATH | drag PATH > X Z | wait SECONDS | screen | touch X Y | release | press TEXT | quit");
+			Console.WriteLine("commands: tap PATH | type PATH TEXT | drag PATH -> PATH | draw PATH > PATH | draw PATH > X Z | wait SECONDS | screen | touch X Y | release | press TEXT | quit");
 			break;
 		}
 		return true;

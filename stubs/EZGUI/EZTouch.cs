@@ -33,9 +33,19 @@ public static class EZTouch
 		return true;
 	}
 
+	// Drags the control on target and drops it on dropTarget; false when there is no enabled, shown control.
+	public static bool Drag(GameObject target, GameObject dropTarget)
+	{
+		ControlBase control = Control(target);
+		if (control == null || dropTarget == null)
+			return false;
+		control.Drag(dropTarget);
+		return true;
+	}
+
 	// A finger pressed on the control on target and drawn over the ground to a point (x, z), then
 	// lifted: PRESS, a DRAG every half unit along the line, RELEASE, each with the ray from above.
-	public static bool Drag(GameObject target, Vector3 to)
+	public static bool Draw(GameObject target, Vector3 to)
 	{
 		ControlBase control = Control(target);
 		if (control == null)

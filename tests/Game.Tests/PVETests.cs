@@ -98,11 +98,11 @@ public class PVEBattleTests {
 			GameRun.Run("wait 3", "tap PVEDialogPanelCtrl/panel/yesBtn");
 			Assert.Equal(PVEBattleManager.State.Running, ((PVEBattleManager)UnityEngine.Object.FindObjectOfType(typeof(PVEBattleManager))).state);
 			PVEUnitCtrl rebels = Unit("Rebels");
-			GameRun.Run("drag self-Spearmen > Rebels", "drag self-Archers > Rebel Archers", "wait 10");
+			GameRun.Run("draw self-Spearmen > Rebels", "draw self-Archers > Rebel Archers", "wait 10");
 			Assert.True(rebels.Dead);
 			Assert.True(Unit("self-Spearmen").health < 100);
 			Assert.Equal("2.Beat the reinforcements", Text("PVEGoalPanelCtrl/conPanel/title_1/goal(Clone)#2"));
-			GameRun.Run("drag self-Spearmen > Reinforcements", "drag self-Archers > Reinforcements", "wait 20");
+			GameRun.Run("draw self-Spearmen > Reinforcements", "draw self-Archers > Reinforcements", "wait 20");
 			Assert.Equal(PVEBattleManager.State.Finished, ((PVEBattleManager)UnityEngine.Object.FindObjectOfType(typeof(PVEBattleManager))).state);
 			Assert.True(server.State.Commanders[server.State.Commanders.Count - 1].Gates.ContainsKey("0-1"));
 		}
