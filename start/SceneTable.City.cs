@@ -64,6 +64,7 @@ public static partial class SceneTable {
 			break;
 		case 15:
 			LeagueMap();
+			MessagingPanels();
 			break;
 		}
 	}

@@ -13,6 +13,11 @@ public static partial class SceneTable {
 		GameObject[] toolbar = city.playerPanelPrefab.GetComponent<PlayerPanelCtrl>().allBtnsPrefab;
 		Child(toolbar[4], "unread").AddComponent<UnreadNumTipCtrl>().funType = UnreadNumTipCtrl.CROSS_CTRL_MAIL;
 		Child(toolbar[5], "unread").AddComponent<UnreadNumTipCtrl>().funType = 5;
+		MessagingPanels();
+	}
+
+	/// <summary>The mail, chat and announcement panels, in the city and on the league map (scene 15), whose toolbar and chat bar open them too.</summary>
+	static void MessagingPanels() {
 		AbstractManagerPanelCtrl mail = ManagerPanel(typeof(MailManagerPanelCtrl), new[] { "tab all", "tab system", "tab player", "tab send mail" },
 			typeof(MailAllPanelCtrl), typeof(MailSystemPanelCtrl), typeof(MailPlayerPanelCtrl), typeof(MailSendPanelCtrl));
 		for (int i = 0; i < 3; i++) {

@@ -113,6 +113,21 @@ public class MailTests {
 	}
 
 	[Fact]
+	public void TheLeagueMapsToolbarAndChatBarOpenTheMailAndChatPanels() {
+		using (Server server = GameRun.Start("dranenex_id", "W100002", "dranenex_wsPassword", "secret2")) {
+			Assert.True(Frames.Until(() => Program.FindPath(Bar + "toolbar 9(Clone)/btn") != null && !UIManager.instance.IsInputLocked));
+			GameRun.Run("tap " + Bar + "toolbar 9(Clone)/btn");
+			Assert.True(Frames.Until(() => UnityEngine.Application.loadedLevel == 3, 2000));
+			GameRun.Run("wait 3", "tap PVEToolbarCtrl/panel/leagueBtn");
+			Assert.True(Frames.Until(() => UnityEngine.Application.loadedLevel == 15, 2000));
+			GameRun.Run("wait 3", "tap LeagueToolbarCtrl/panel/toolBarScroll/toolbar 4(Clone)/btn", "wait 1");
+			Assert.Equal("Page 1 / 1", GameRun.Text(Inbox + "mailBoxShowPage"));
+			GameRun.Run("tap ChatLastMsgPanelCtrl/panel/backGround");
+			Assert.Equal("Send", GameRun.Text(Chat + "submitBtn"));
+		}
+	}
+
+	[Fact]
 	public void ReadingAMailShowsItsItemsWhichCanBeTakenOnceAndDeletingRemovesIt() {
 		using (Server server = GameRun.City()) {
 			Mail gift = Seeded(server.State.Commanders[0], "Welcome gift");
