@@ -2,7 +2,6 @@
 // lumber mill 6 and the second farm 17 and lumber mill 20) with their group names, the storehouse 9, the
 // upgrading list, and the panels they open: the crop two-button panel, the crop list, the upgrade panel,
 // the speed-up panel and the storehouse's manager panel with its two tabs.
-using System;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
