@@ -84,7 +84,7 @@ namespace GameServerStandIn {
 				context.Response.ContentLength64 = bytes.Length;
 				context.Response.OutputStream.Write(bytes, 0, bytes.Length);
 				context.Response.Close();
-			} catch (Exception e) when (e is ObjectDisposedException || e is HttpListenerException) {
+			} catch (Exception) {
 				// the server stopped, or the caller left, while it answered
 			}
 		}
