@@ -78,6 +78,9 @@ public class LeagueTests {
 			Assert.Equal("SunQuan", GameRun.Text("LeagueCityDetailPanelCtrl/panel/playerAtt/rightContent"));
 			Assert.Equal("Wu", GameRun.Text("LeagueCityDetailPanelCtrl/panel/joinLeagueAtt/rightContent"));
 			Assert.Equal("Wu", GameRun.Text("LeagueDescPanelCtrl/leagueNameAtt/rightContent"));
+			GameRun.Run("tap LeagueMutiPVE", "wait 1");
+			Assert.Equal(I18NManager.Instance.GetProp("lea.muti.pve.tip"), GameRun.Text("TipBoxCtrl/message"));
+			GameRun.Run("tap TipBoxCtrl/okBtn");
 			GameRun.Run("tap " + Bar + "9(Clone)/btn");
 			Assert.True(Frames.Until(() => Application.loadedLevel == 3));
 			GameRun.Run("wait 3", "tap PVEToolbarCtrl/panel/leagueBtn");
