@@ -1,7 +1,8 @@
 // The start's scene table, world-map part, in the city (scene 2): the gov panel's slave tab content
 // (its list row and the four content prefabs, whose army and resource slots the code indexes) and the
 // garrison panel, which the slave city's content finds in the scene, with its general and army rows,
-// three defence plans and three general and army plans.
+// three defence plans and three general and army plans; the scouting panels (the options, and the result
+// with its resource, army and defence slots).
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -35,6 +36,25 @@ public static partial class SceneTable {
 		}
 		Drop(tab, "defSetupItemPrefab", "armyGeneralDefItemPrefab");
 		Activate(garrison);
+
+		Panel("ScoutSelectPanelCtrl", typeof(ScoutSelectPanelCtrl));
+		ScoutSelectPanelCtrl scout = (ScoutSelectPanelCtrl)Object.FindObjectOfType(typeof(ScoutSelectPanelCtrl));
+		scout.selectPrefab = Row("scout option", typeof(ScoutSelectItemCtrl));
+		Drop(scout.transform.GetChild(0), "selectPrefab");
+		Panel("ScoutDetailPanelCtrl", typeof(ScoutDetailPanelCtrl));
+		ScoutDetailPanelCtrl detail = (ScoutDetailPanelCtrl)Object.FindObjectOfType(typeof(ScoutDetailPanelCtrl));
+		detail.resourceCompItemCtrls = ScoutItems(detail, "resource", 3);
+		detail.armyCompItemCtrls = ScoutItems(detail, "army", 4);
+		detail.defCompItemCtrls = ScoutItems(detail, "defence", 2);
+	}
+
+	/// <summary>The scouting result's slots of one kind, each an icon with its count.</summary>
+	static ScoutItemCompCtrl[] ScoutItems(ScoutDetailPanelCtrl detail, string name, int count) {
+		ScoutItemCompCtrl[] items = new ScoutItemCompCtrl[count];
+		for (int i = 0; i < count; i++) {
+			items[i] = Child(detail.transform.GetChild(0).gameObject, name + " " + (i + 1)).AddComponent<ScoutItemCompCtrl>();
+		}
+		return items;
 	}
 
 	/// <summary>Three plans (0 to 2), each a toggle of three states: unselectable, selectable, selected.</summary>

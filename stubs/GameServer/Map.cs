@@ -5,7 +5,9 @@
 // lord a tenth of its gold, food and wood a day, up to three days' worth. The garrison panel: a city's
 // garrison setup 1802 (the player's generals and free troops, with what stands in that city), a
 // general's detail 503, setting a garrison 1803 (troops leave the free count; a general who garrisons
-// another city, too few troops or none at all are refused) and recalling it 1804.
+// another city, too few troops or none at all are refused) and recalling it 1804. Scouting: the options with
+// the player's jade 1601, and scouting a city 1600 (paid in jade, refused when too little; the result, the
+// city's resources and/or its garrison, is kept with the player).
 using System;
 using System.Collections.Generic;
 using LitJson;
@@ -122,6 +124,45 @@ namespace GameServerStandIn {
 				}
 				Recall(c);
 				return Obj("state", 1);
+			});
+		}
+
+		void ScoutCommands() {
+			On(1601, (p, s) => {
+				List<JsonData> list = new List<JsonData>();
+				foreach (ScoutOption o in State.ScoutOptions) {
+					list.Add(Obj("id", o.Id, "cash", o.Cash, "type", 1, "name", o.Name));
+				}
+				return Obj("state", 1, "curcash", State.CommanderByAid(s.AccountId).Cash, "data", Arr(list));
+			});
+			On(1600, (p, s) => {
+				Commander me = State.CommanderByAid(s.AccountId);
+				ScoutOption o = Array.Find(State.ScoutOptions, x => x.Id == (int)p["sid"]);
+				Commander target = State.Commanders.Find(c => c.CityId == long.Parse(p["tarcid"].ToString()));
+				if (o == null || target == null) {
+					return Obj("state", -1, "msg", "no such city");
+				}
+				if (me.Cash < o.Cash) {
+					return Obj("state", -1, "msg", "not enough jade");
+				}
+				me.Cash -= o.Cash;
+				me.Scouts.Add(new ScoutReport { Target = target, Option = o });
+				List<JsonData> res = new List<JsonData>();
+				if (o.Resources) {
+					res.Add(Obj("name", "Gold", "disid", 1, "count", target.Gold));
+					res.Add(Obj("name", "Food", "disid", 2, "count", target.Food));
+					res.Add(Obj("name", "Wood", "disid", 3, "count", target.Wood));
+				}
+				JsonData army = Obj("army", Empty(), "def", Empty());
+				if (o.Garrison && target.Garrison != null) {
+					List<JsonData> troops = new List<JsonData>();
+					foreach (KeyValuePair<Troop, int> t in target.Garrison.Troops) {
+						troops.Add(Obj("id", t.Key.Proto, "aid", t.Key.Caid, "name", t.Key.Name, "type", t.Key.Proto, "count", t.Value, "icon", t.Key.Proto));
+					}
+					army["gen"] = GarrisonGeneralData(target.Garrison.General, 1, target.Garrison.Plan);
+					army["army"] = Arr(troops);
+				}
+				return Obj("state", 1, "cname", target.Name, "resdata", Arr(res), "armydata", army);
 			});
 		}
 

@@ -1,7 +1,7 @@
 // Stand-in for the game server's state, world-map part: which commander holds a city as its lord (a
 // slave city) and the garrison standing in a city (one of the lord's generals with some of the lord's
 // troops, which leave the free count while they garrison). Seeded by SeedMap: CaoCao holds SunQuan's
-// city, with XuChu and 40 archers there.
+// city, with XuChu and 40 archers there. Scouting options and the results each commander has bought.
 using System.Collections.Generic;
 
 namespace GameServerStandIn {
@@ -10,6 +10,22 @@ namespace GameServerStandIn {
 		public Commander Lord;
 		/// <summary>The garrison standing in this city (the lord's in a slave city), or null.</summary>
 		public Garrison Garrison;
+		/// <summary>The scouting results this commander has paid for, the latest last.</summary>
+		public readonly List<ScoutReport> Scouts = new List<ScoutReport>();
+	}
+
+	/// <summary>A scouting option: its jade price and what it reveals.</summary>
+	public class ScoutOption {
+		public int Id;
+		public string Name;
+		public int Cash;
+		public bool Resources;
+		public bool Garrison;
+	}
+
+	public class ScoutReport {
+		public Commander Target;
+		public ScoutOption Option;
 	}
 
 	public class Garrison {
@@ -19,6 +35,12 @@ namespace GameServerStandIn {
 	}
 
 	public partial class State {
+		public static readonly ScoutOption[] ScoutOptions = {
+			new ScoutOption { Id = 1, Name = "Count the granaries", Cash = 10, Resources = true },
+			new ScoutOption { Id = 2, Name = "Watch the garrison", Cash = 20, Garrison = true },
+			new ScoutOption { Id = 3, Name = "Buy a spy in the palace", Cash = 500, Resources = true, Garrison = true },
+		};
+
 		void SeedMap() {
 			Commander cao = Commanders.Find(c => c.Name == "CaoCao");
 			Commander sun = Commanders.Find(c => c.Name == "SunQuan");

@@ -31,6 +31,7 @@ namespace GameServerStandIn {
 			ArmyCommands();
 			MapCommands();
 			GarrisonCommands();
+			ScoutCommands();
 		}
 
 		public static Server Start(int port) {

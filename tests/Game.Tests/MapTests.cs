@@ -57,4 +57,25 @@ public class MapTests {
 			Assert.NotNull(Program.FindPath(Slave + "switchContentPoint/mine city(Clone)"));
 		}
 	}
+
+	[Fact]
+	public void ScoutFromHeldCityPaysJadeShowsResultAndOffersShopWhenShort() {
+		using (Server server = GameRun.Start("dranenex_id", "W100002", "dranenex_wsPassword", "secret2")) {
+			Assert.True(Frames.Until(() => Program.FindPath("PlayerPanelCtrl(Clone)/panel/toolBarScroll/toolbar 1(Clone)/btn") != null && !UIManager.instance.IsInputLocked));
+			Commander sun = server.State.Commanders[1];
+			SlaveTab(server);
+			Assert.Equal("[#ff0000]CaoCao", Text(Slave + "switchContentPoint/mine city held(Clone)/lordName/rightContent"));
+			string option = "tap ScoutSelectPanelCtrl/panel/scroll/scout option(Clone)#";
+			GameRun.Run("tap " + Slave + "switchContentPoint/mine city held(Clone)/btnScout", "wait 1", option + "1/backgroundBtn", "tap ConfirmBoxCtrl/yesBtn", "wait 2");
+			Assert.Equal("Owner city: CaoCao", Text("ScoutDetailPanelCtrl/panel/cityOwnerName"));
+			Assert.Equal("5000", Text("ScoutDetailPanelCtrl/panel/resource 1/iconAndContentCompCtrl/labelText"));
+			Assert.Equal(90, sun.Cash);
+			Assert.Equal(server.State.Commanders[0], sun.Scouts[0].Target);
+			GameRun.Run("tap ScoutDetailPanelCtrl/panel/closeBtn", "tap " + Slave + "switchContentPoint/mine city held(Clone)/btnScout", "wait 1");
+			Assert.Equal("90", Text("ScoutSelectPanelCtrl/panel/nowCashGroup/rightContent"));
+			GameRun.Run(option + "3/backgroundBtn", "tap ConfirmBoxCtrl/yesBtn", "wait 1");
+			Assert.Equal("Not enough cash", Text("ConfirmBoxCtrl/message"));
+			Assert.Equal(90, sun.Cash);
+		}
+	}
 }
