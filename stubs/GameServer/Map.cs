@@ -15,6 +15,8 @@ using LitJson;
 namespace GameServerStandIn {
 	public partial class Server {
 		void MapCommands() {
+			GarrisonCommands();
+			ScoutCommands();
 			On(1800, (p, s) => {
 				Commander me = State.CommanderByAid(s.AccountId);
 				List<Commander> cities = new List<Commander> { me };

@@ -23,6 +23,7 @@ namespace GameServerStandIn {
 			listener.Prefixes.Add(Url);
 			LoginCommands();
 			CityCommands();
+			BuildingCommands();
 			GovCommands();
 			MailCommands();
 			GovInfoCommands();
@@ -31,9 +32,8 @@ namespace GameServerStandIn {
 			ArmyCommands();
 			ShopCommands();
 			MapCommands();
-			GarrisonCommands();
 			GeneralCommands();
-			ScoutCommands();
+			LeagueCommands();
 		}
 
 		public static Server Start(int port) {
