@@ -34,6 +34,7 @@ namespace GameServerStandIn {
 			MapCommands();
 			GeneralCommands();
 			LeagueCommands();
+			PlayerCommands();
 		}
 
 		public static Server Start(int port) {
