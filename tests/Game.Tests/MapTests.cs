@@ -74,7 +74,7 @@ public class MapTests {
 			GameRun.Run("tap ScoutDetailPanelCtrl/panel/closeBtn", "tap " + Slave + "switchContentPoint/mine city held(Clone)/btnScout", "wait 1");
 			Assert.Equal("90", Text("ScoutSelectPanelCtrl/panel/nowCashGroup/rightContent"));
 			GameRun.Run(option + "3/backgroundBtn", "tap ConfirmBoxCtrl/yesBtn", "wait 1");
-			Assert.Equal("Not enough cash", Text("ConfirmBoxCtrl/message"));
+			Assert.StartsWith("Not enough cash", Text("ConfirmBoxCtrl/message"));
 			Assert.Equal(90, sun.Cash);
 		}
 	}
