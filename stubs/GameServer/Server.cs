@@ -35,6 +35,7 @@ namespace GameServerStandIn {
 			GeneralCommands();
 			LeagueCommands();
 			PlayerCommands();
+			MiniGameCommands();
 		}
 
 		public static Server Start(int port) {
