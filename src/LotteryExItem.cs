@@ -1,16 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-/// <summary>
-/// Enum order matches the server state ints: 0 openable, 1 playing, 2 idle.
-/// </summary>
-public enum LotteryExState
-{
-    STATE_OPENABLE,
-    STATE_PLAYING,
-    STATE_IDLE,
-}
-
 public class LotteryExInfo
 {
     public long lerid;

@@ -1,5 +1,6 @@
 // The start's scene table, the city's panels of the quick menu and the ranks (scene 2): missions, shop,
-// ranks, daily sign-in and the prize draw, found by ResourceLoader in the scene, with the arrays their
+// ranks, daily sign-in and the prize draw, found by ResourceLoader in the scene, and the confirm box that the VIP tab
+// finds there, with the arrays their
 // code indexes and the list item prefabs whose children it finds by name.
 using System;
 using UnityEngine;
@@ -7,6 +8,7 @@ using Object = UnityEngine.Object;
 
 public static partial class SceneTable {
 	static void ShopPanels() {
+		Panel("ConfirmBoxCtrl", typeof(ConfirmBoxCtrl));
 		MissionPanel();
 		AbstractManagerPanelCtrl shop = ManagerPanel(typeof(ShopManagerPanelCtrl), new[] { "tab shop", "tab vip", "tab recovery", "tab redeem" },
 			typeof(ShopTabCtrl), typeof(VIPTabPanelCtrl), typeof(ShopRecoveryTabCtrl), typeof(ShopRedeemTabCtrl));

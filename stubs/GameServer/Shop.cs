@@ -109,7 +109,7 @@ namespace GameServerStandIn {
 				bool vip = c.VipExpire > Now();
 				return Obj("state", 1, "vipstate", vip ? 1 : 0, "date", Arr(new[] { Obj("vid", 1, "vname", "Monthly card", "desc", "30 days of VIP",
 					"costcash", 300, "durtime", 30 * 86400, "cvid", 1, "cid", c.CityId, "expire", c.VipExpire, "cretime", Now(),
-					"privlege", "Faster building@Faster training") }));
+					"privlege", "1@Faster building$Build 10% faster&2@Faster training$Train 10% faster") }));
 			});
 			On(2901, (p, s) => {
 				Commander c = Me(s);

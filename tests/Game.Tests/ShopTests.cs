@@ -1,0 +1,140 @@
+// The quick menu's jobs and the ranks, typed at the start's console in the city of player@example.com
+// (CaoCao) against the server stand-in: missions, daily sign-in, the prize draw, the shop, redeem codes.
+using GameServerStandIn;
+using UnityEngine;
+using Xunit;
+
+[Collection("engine")]
+public class ShopTests {
+	const string Quick = "QuickMenuPanelCtrl(Clone)/panel/";
+
+	static string Text(string path) {
+		return GameRun.Text(path);
+	}
+
+	static bool Enabled(string path) {
+		return Program.FindPath(path).GetComponent<ControlBase>().controlIsEnabled;
+	}
+
+	static int Cash() {
+		return UserManager.Instance.CityResourceData.CashAmount;
+	}
+
+	/// <summary>The city's gold, food, wood and cash together, as the game last loaded them.</summary>
+	static int Total() {
+		CityResourceData res = UserManager.Instance.CityResourceData;
+		return res.GoldAmount + res.FoodAmount + res.WoodAmount + res.CashAmount;
+	}
+
+	[Fact]
+	public void MissionsListDoneRewardTakenUnfinishedRefused() {
+		using (Server server = GameRun.City()) {
+			Commander me = server.State.Commanders[0];
+			GameRun.Run("tap " + Quick + "missionQuickBtn", "wait 1");
+			string tab = "MissionManagerPanelCtrl/panel/MissionMainTabCtrl/";
+			long done = me.Missions[0].Ctid, open = me.Missions[1].Ctid;
+			Assert.Equal("[#000000]Take Hulao Pass", Text(tab + "missBoxList/miss-1-" + open + "/titleText"));
+			Assert.Equal("[#000000]+500", Text(tab + "missContentScroll/miss-" + done + "/rewards 0/reward 0/resIconPrefab(Clone)/count"));
+			GameRun.Run("tap " + tab + "getRewardBtn", "wait 1");
+			Assert.Equal(5500, UserManager.Instance.CityResourceData.GoldAmount);
+			Assert.Null(Program.FindPath(tab + "missBoxList/miss-1-" + open));
+			Assert.Equal("[#000000]Take Hulao Pass", Text(tab + "missBoxList/miss-0-" + open + "/titleText"));
+			Assert.False(Enabled(tab + "getRewardBtn"));
+			GameRun.Run("tap MissionManagerPanelCtrl/panel/tabs/tab diary", "wait 1");
+			Assert.Equal("[#000000]Daily harvest", Text("MissionManagerPanelCtrl/panel/MissionDiaryTabCtrl/missBoxList/miss-0-" + me.Missions[1].Ctid + "/titleText"));
+		}
+	}
+
+	[Fact]
+	public void SigninMarksTodayOnceAndASecondSigninIsRefused() {
+		using (Server server = GameRun.City()) {
+			string panel = "SigninPanelCtrl/panel/";
+			GameRun.Run("tap " + Quick + "signinBtn", "wait 1");
+			Assert.Equal("1", Text(panel + "signDayPanel/signDayPrefab(Clone)#1/spriteText"));
+			GameRun.Run("tap " + panel + "signToggleBtn", "wait 1");
+			Assert.Equal("Signed in: day 1, 100 gold.", Text("TipBoxCtrl/message"));
+			Assert.Equal(1, Program.FindPath(panel + "signDayPanel/signDayPrefab(Clone)#1").GetComponent<UIStateToggleBtn>().StateNum);
+			Assert.False(Enabled(panel + "signToggleBtn"));
+			GameRun.Run("tap TipBoxCtrl/okBtn", "tap " + panel + "exitButton", "wait 1", "tap " + Quick + "signinBtn", "wait 1");
+			Assert.False(Enabled(panel + "signToggleBtn"));
+			Assert.Equal(1, server.State.Commanders[0].SignedDays);
+		}
+	}
+
+	[Fact]
+	public void RankTabsListCommandersWithThePlayersOwnPlace() {
+		using (Server server = GameRun.Start("dranenex_id", "W100002", "dranenex_wsPassword", "secret2")) {
+			string rank = "RankManagerPanelCtrl/panel/", bar = "PlayerPanelCtrl(Clone)/panel/toolBarScroll/toolbar 0(Clone)/btn";
+			Assert.True(Frames.Until(() => Program.FindPath(bar) != null && !UIManager.instance.IsInputLocked));
+			GameRun.Run("tap " + bar, "wait 1");
+			Assert.Equal("[#000000]CaoCao", Text(rank + "PlayerRankTabCtrl/row 1/rankItemPrefab(Clone)/playerText"));
+			int mine = 1;
+			while (Text(rank + "PlayerRankTabCtrl/row " + mine + "/rankItemPrefab(Clone)/playerText") != "SunQuan") {
+				mine++;
+			}
+			Assert.Equal("[#000000]" + mine, Text(rank + "PlayerRankTabCtrl/mineRank/rightContent"));
+			GameRun.Run("tap " + rank + "tabs/tab pvp rank", "tap " + rank + "PvpRankTabCtrl/type 0", "wait 1");
+			Assert.Equal("3", Text(rank + "PvpRankTabCtrl/row 1/rankItemPrefab(Clone)/winText"));
+			GameRun.Run("tap " + rank + "tabs/tab fightingCapacity rank", "tap " + rank + "FightingCapacityRankTabCtrl/searchRankBtn", "wait 1");
+			Assert.Equal("[#000000]" + mine, Text(rank + "FightingCapacityRankTabCtrl/mineRank/rightContent"));
+			GameRun.Run("tap " + rank + "tabs/tab league rank", "tap " + rank + "LeagueRankTabCtrl/searchRankBtn", "wait 1");
+			Assert.Equal("[#000000]No rank data", Text(rank + "LeagueRankTabCtrl/mineRank/rightContent"));
+		}
+	}
+
+	[Fact]
+	public void DrawTakesItsCostTheServerPicksThePrizeAndADrawWithoutCashIsRefused() {
+		using (Server server = GameRun.City()) {
+			Commander me = server.State.Commanders[0];
+			string panel = "LotteryExPanelCtrl/panel/", card = panel + "itemsGroup/lotteryExPrefab(Clone)#3/";
+			GameRun.Run("tap " + Quick + "lotteryBtn", "wait 1");
+			Assert.Equal("Draw: 20 cash", Text(panel + "startCostLabel"));
+			Assert.Equal("600 wood", Text(card + "title"));
+			int before = Total();
+			GameRun.Run("tap " + panel + "start/startBtn", "wait 3", "tap " + card + "backFaceBtn", "wait 2");
+			Prize won = me.Prizes.Find(p => p.Opened);
+			Assert.Equal(won.Title, Text(card + "title"));
+			Assert.Equal(before - 20 + won.Amount, Total());
+			Assert.Equal("Draw: 30 cash", Text(panel + "startCostLabel"));
+			me.Cash = 10;
+			GameRun.Run("tap " + panel + "start/startBtn", "wait 1");
+			Assert.Equal("Not enough cash to draw.", Text("TipBoxCtrl/message"));
+		}
+	}
+
+	[Fact]
+	public void RedeemCodeGivesItsRewardOnceUnknownAndUsedRefused() {
+		using (Server server = GameRun.City()) {
+			string tab = "ShopManagerPanelCtrl/panel/ShopRedeemTabCtrl/";
+			GameRun.Run("tap " + Quick + "shopQuickBtn", "wait 1", "tap ShopManagerPanelCtrl/panel/tabs/tab redeem");
+			GameRun.Run("type " + tab + "redeemCodeTF NOSUCHCODE", "tap " + tab + "redeemBtn", "wait 1");
+			Assert.Equal("Unknown code.", Text("TipBoxCtrl/message"));
+			GameRun.Run("tap TipBoxCtrl/okBtn", "type " + tab + "redeemCodeTF WELCOME100", "tap " + tab + "redeemBtn", "wait 1");
+			Assert.Equal("Redeemed: 100 cash.", Text("TipBoxCtrl/message"));
+			Assert.Equal(200, Cash());
+			GameRun.Run("tap TipBoxCtrl/okBtn", "tap " + tab + "redeemBtn", "wait 1");
+			Assert.Equal("This code has been used.", Text("TipBoxCtrl/message"));
+			Assert.Equal(200, server.State.Commanders[0].Cash);
+		}
+	}
+
+	[Fact]
+	public void ShopListsGoodsAndTheMonthlyCardIsBoughtWithCashOrTheTipSaysTooLittle() {
+		using (Server server = GameRun.City()) {
+			string shop = "ShopManagerPanelCtrl/panel/", vip = shop + "VIPTabPanelCtrl/";
+			GameRun.Run("tap " + Quick + "shopQuickBtn", "wait 1");
+			Assert.Equal("[#000000]980 cash", Text(shop + "ShopTabCtrl/shopPaymentList/shopPaymentItemPrefab(Clone)#3/desc"));
+			GameRun.Run("tap " + shop + "tabs/tab vip", "wait 1", "tap " + vip + "confirmBtn");
+			Assert.Equal("Not enough cash: the monthly card costs 300. Buy cash?", Text("ConfirmBoxCtrl/panel/message"));
+			GameRun.Run("tap ConfirmBoxCtrl/panel/noBtn");
+			server.State.Commanders[0].Cash = 400;
+			GameRun.Run("tap " + shop + "tabs/tab redeem", "type " + shop + "ShopRedeemTabCtrl/redeemCodeTF HARVEST", "tap " + shop + "ShopRedeemTabCtrl/redeemBtn", "wait 1");
+			GameRun.Run("tap TipBoxCtrl/okBtn", "tap " + shop + "tabs/tab vip", "wait 1", "tap " + vip + "confirmBtn", "tap ConfirmBoxCtrl/panel/yesBtn", "wait 1");
+			Assert.Equal(100, Cash());
+			Assert.Equal("You are VIP now.", Text("TipBoxCtrl/message"));
+			GameRun.Run("tap TipBoxCtrl/okBtn", "wait 1");
+			Assert.Equal("Active", Text(vip + "userStateText/rightContent"));
+			Assert.False(Enabled(vip + "confirmBtn"));
+		}
+	}
+}
