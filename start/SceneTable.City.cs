@@ -30,7 +30,7 @@ public static partial class SceneTable {
 			GovPanel();
 			Map();
 			GeneralPanel();
-			Messaging();
+			Messaging(city);
 			Gov(city);
 			CampaignTasks(city);
 			Army(city);
