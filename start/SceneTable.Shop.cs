@@ -8,7 +8,7 @@ using Object = UnityEngine.Object;
 
 public static partial class SceneTable {
 	static void ShopPanels() {
-		Panel("ConfirmBoxCtrl", typeof(ConfirmBoxCtrl));
+		Root("ConfirmBoxCtrl", typeof(ConfirmBoxCtrl));
 		MissionPanel();
 		AbstractManagerPanelCtrl shop = ManagerPanel(typeof(ShopManagerPanelCtrl), new[] { "tab shop", "tab vip", "tab recovery", "tab redeem" },
 			typeof(ShopTabCtrl), typeof(VIPTabPanelCtrl), typeof(ShopRecoveryTabCtrl), typeof(ShopRedeemTabCtrl));

@@ -125,11 +125,11 @@ public class ShopTests {
 			GameRun.Run("tap " + Quick + "shopQuickBtn", "wait 1");
 			Assert.Equal("[#000000]980 cash", Text(shop + "ShopTabCtrl/shopPaymentList/shopPaymentItemPrefab(Clone)#3/desc"));
 			GameRun.Run("tap " + shop + "tabs/tab vip", "wait 1", "tap " + vip + "confirmBtn");
-			Assert.Equal("Not enough cash: the monthly card costs 300. Buy cash?", Text("ConfirmBoxCtrl/panel/message"));
-			GameRun.Run("tap ConfirmBoxCtrl/panel/noBtn");
+			Assert.Equal("Not enough cash: the monthly card costs 300. Buy cash?", Text("ConfirmBoxCtrl/message"));
+			GameRun.Run("tap ConfirmBoxCtrl/noBtn");
 			server.State.Commanders[0].Cash = 400;
 			GameRun.Run("tap " + shop + "tabs/tab redeem", "type " + shop + "ShopRedeemTabCtrl/redeemCodeTF HARVEST", "tap " + shop + "ShopRedeemTabCtrl/redeemBtn", "wait 1");
-			GameRun.Run("tap TipBoxCtrl/okBtn", "tap " + shop + "tabs/tab vip", "wait 1", "tap " + vip + "confirmBtn", "tap ConfirmBoxCtrl/panel/yesBtn", "wait 1");
+			GameRun.Run("tap TipBoxCtrl/okBtn", "tap " + shop + "tabs/tab vip", "wait 1", "tap " + vip + "confirmBtn", "tap ConfirmBoxCtrl/yesBtn", "wait 1");
 			Assert.Equal(100, Cash());
 			Assert.Equal("You are VIP now.", Text("TipBoxCtrl/message"));
 			GameRun.Run("tap TipBoxCtrl/okBtn", "wait 1");
