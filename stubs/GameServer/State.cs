@@ -83,6 +83,7 @@ namespace GameServerStandIn {
 			SeedCity();
 			ShopSeed();
 			SeedMap();
+			SeedGenerals();
 		}
 
 		public Session SessionOf(string jid) {
