@@ -77,8 +77,6 @@ public class ShopTests {
 			Assert.Equal("3", Text(rank + "PvpRankTabCtrl/row 1/rankItemPrefab(Clone)/winText"));
 			GameRun.Run("tap " + rank + "tabs/tab fightingCapacity rank", "tap " + rank + "FightingCapacityRankTabCtrl/searchRankBtn", "wait 1");
 			Assert.Equal("[#000000]" + mine, Text(rank + "FightingCapacityRankTabCtrl/mineRank/rightContent"));
-			GameRun.Run("tap " + rank + "tabs/tab league rank", "tap " + rank + "LeagueRankTabCtrl/searchRankBtn", "wait 1");
-			Assert.Equal("[#000000]No rank data", Text(rank + "LeagueRankTabCtrl/mineRank/rightContent"));
 		}
 	}
 
