@@ -37,6 +37,7 @@ namespace GameServerStandIn {
 			LeagueCommands();
 			PlayerCommands();
 			MiniGameCommands();
+			EquipmentCommands();
 		}
 
 		public static Server Start(int port) {
