@@ -32,7 +32,6 @@ namespace GameServerStandIn {
 			ArmyCommands();
 			ShopCommands();
 			MapCommands();
-			GarrisonCommands();
 			GeneralCommands();
 			LeagueCommands();
 			PlayerCommands();
