@@ -131,7 +131,7 @@ namespace GameServerStandIn {
 		JsonData SpeedUp(JsonData p, Session s, object[] item) {
 			Commander c = State.CommanderByAid(s.AccountId);
 			bool crop = (int)p["type"] == 2;
-			Building b = c.Buildings.Find(x => (crop ? x.CropId : x.Id) == long.Parse(p["id"].ToString()));
+			Building b = c.Buildings.Find(x => x.Id == long.Parse(p["id"].ToString()));
 			if (b == null || (crop ? b.CropState != 1 : b.UState != 2)) {
 				return Obj("state", -1, "msg", "Nothing to speed up.");
 			}
@@ -170,8 +170,9 @@ namespace GameServerStandIn {
 			return Kind(b) == 2 ? "gold" : Kind(b) == 3 ? "food" : "wood";
 		}
 
+		/// <summary>A building's crop, which takes the building's id as its own.</summary>
 		static JsonData CropData(Building b) {
-			return Obj("cbcid", b.CropId, "cbid", b.Id, "cpid", b.Cpid, "clevel", 1, "cstate", b.CropState, "cftime", b.CropFinish);
+			return Obj("cbcid", b.Id, "cbid", b.Id, "cpid", b.Cpid, "clevel", 1, "cstate", b.CropState, "cftime", b.CropFinish);
 		}
 
 		/// <summary>A building as the game's CityBuilding reads it.</summary>

@@ -13,7 +13,6 @@ namespace GameServerStandIn {
 		public long Finish;
 		public int CropState;
 		public long CropFinish;
-		public long CropId;
 		public int Cpid;
 		public int OpenGold;
 	}
@@ -31,9 +30,6 @@ namespace GameServerStandIn {
 				c.Buildings.Add(new Building { Id = id + 9, Bid = 9, Name = "Storehouse" });
 				c.Buildings.Add(new Building { Id = id + 17, Bid = 17, Name = "Farm", Func = 2, UState = -1, OpenGold = 500 });
 				c.Buildings.Add(new Building { Id = id + 20, Bid = 20, Name = "Lumber Mill", Func = 2, UState = -1, OpenGold = 20000 });
-				foreach (Building b in c.Buildings) {
-					b.CropId = NextId();
-				}
 			}
 		}
 
