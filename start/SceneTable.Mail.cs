@@ -1,9 +1,9 @@
-// The start's scene table, messaging part of the city (scene 2): the unread badges of the toolbar's mail and
-// announcement buttons, the mail panel with its four tabs (the
-// three boxes and the send tab, named as GetTabIndexByUITab reads them), the chat panel with its three
-// channel tabs, the channel picker and the name dialog, and the announcements panel, with the arrays
-// their code indexes. Rows and contents are copies of placeholder prefabs that get their controllers
-// on first use.
+// The start's scene table, messaging part: in the city (scene 2) the unread badges of the toolbar's mail
+// and announcement buttons; in the city and on the league map (scene 15) the mail panel with its four
+// tabs (the three boxes and the send tab, named as GetTabIndexByUITab reads them), the chat panel with
+// its three channel tabs, the channel picker and the name dialog, and the announcements panel, with the
+// arrays their code indexes. Rows and contents are copies of placeholder prefabs that get their
+// controllers on first use.
 using System.Linq;
 using UnityEngine;
 using Object = UnityEngine.Object;

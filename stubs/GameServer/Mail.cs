@@ -50,11 +50,9 @@ namespace GameServerStandIn {
 				for (int i = 1; i <= 4; i++) {
 					AddMail(c, 1, "System", 0, "Daily report " + i, "Harvest of day " + i + ".", now - 86400 * i);
 				}
-			}
-			AddMail(cao, 2, sun.Name, sun.CityId, "Alliance", "Shall we march together?", now - 3600);
-			foreach (Commander c in new[] { cao, sun }) {
 				c.ChatQueue.Add(Server.Obj("cha", 4, "mtype", 3, "content", "Welcome to " + Servers[0].Name + ".", "stime", now, "fname", "", "tname", "", "fcid", 0, "tlid", 0, "tcid", 0));
 			}
+			AddMail(cao, 2, sun.Name, sun.CityId, "Alliance", "Shall we march together?", now - 3600);
 			Notices.Add(new Notice { Id = 1, Subject = "Server opens", Content = "Luoyang is open.&Build your city.", Time = now - 86400 });
 			Notices.Add(new Notice { Id = 2, Subject = "Maintenance", Content = "Maintenance on Friday.", Time = now - 3600 });
 		}
