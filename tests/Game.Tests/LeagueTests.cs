@@ -115,12 +115,15 @@ public class LeagueTests {
 	}
 
 	[Fact]
-	public void AMemberLeavesAndIsBackInHisCity() {
+	public void AMemberHasNoLeadersTabsLeavesAndIsBackInHisCity() {
 		using (Server server = GameRun.City()) {
 			server.State.Join(Wu(server), server.State.Commanders[0], 3);
 			GameRun.Run("tap PlayerPanelCtrl(Clone)/panel/toolBarScroll/toolbar 7(Clone)/btn");
 			Assert.True(Frames.Until(() => Application.loadedLevel == 15 && Program.FindPath(Bar + "0(Clone)/btn") != null));
-			GameRun.Run("wait 1", "tap " + Bar + "0(Clone)/btn", "wait 1", "tap " + Manage + "LeagueManageBaseInfoPanelCtrl/btn 0", "tap ConfirmBoxCtrl/yesBtn", "wait 1");
+			GameRun.Run("wait 1", "tap " + Bar + "0(Clone)/btn", "wait 1");
+			Assert.Equal(I18NManager.Instance.GetProp("lea.manage.tab.4"), GameRun.Text(Manage + "tab point 2/tab 2"));
+			Assert.Null(Program.FindPath(Manage + "tab point 3/tab 3"));
+			GameRun.Run("tap " + Manage + "LeagueManageBaseInfoPanelCtrl/btn 0", "tap ConfirmBoxCtrl/yesBtn", "wait 1");
 			Assert.Equal("You left the league.", GameRun.Text("TipBoxCtrl/message"));
 			GameRun.Run("tap TipBoxCtrl/okBtn");
 			Assert.True(Frames.Until(() => Application.loadedLevel == 2));
