@@ -50,7 +50,7 @@ public class ShopRecoveryTabCtrl : AbstractTabPanelCtrl {
 		{
 			case ShopManagerPanelCtrl.CMD_RECOVERY_LIST:
 			{
-				List<RecoveryItemData> serversSendList = new List<RecoveryItemData>();
+				List<RecoveryItemData> serversSendList = args.Data as List<RecoveryItemData>;
 				List<RecoveryItemData> recoverySithLists = args.Data as List<RecoveryItemData>;
 				// Clearing first stops rows from an earlier response piling up under the new ones.
 				recoveryBoxScroll.ClearList(true);

@@ -35,7 +35,7 @@ public static partial class SceneTable {
 			Gov(city);
 			CampaignTasks(city);
 			Army(city);
-			ShopPanels();
+			ShopPanels(city);
 			LeagueListPanels();
 			MiniGameHall(city);
 			break;

@@ -1,4 +1,5 @@
-// Stand-in for the game server's commands of the quick menu and the ranks: missions 2700-2702, daily
+// Stand-in for the game server's commands of the quick menu and the ranks: missions 2700-2702 and the
+// count of missions to reward (310 type 4), daily
 // sign-in 3501, the prize draw 3400-3403, the shop's goods 1005, VIP 2900/2901, redeem codes 1031,
 // orders 1014/1015 with their recovery list 1008/1009, and the five rank lists 1303-1311. Rewards and
 // costs change the commander's resources, so the city's resource load (301) shows them.
@@ -13,6 +14,8 @@ namespace GameServerStandIn {
 		readonly Random draw = new Random(15);
 
 		void ShopCommands() {
+			Func<JsonData, Session, JsonData> unread = commands[310];
+			On(310, (p, s) => (int)p["type"] != 4 ? unread(p, s) : Obj("state", 1, "type", 4, "unread", MissionsOf(Me(s)).Count(m => m.Done)));
 			On(2700, (p, s) => {
 				Commander c = Me(s);
 				int type = (int)p["type"];

@@ -1,5 +1,6 @@
 // Stand-in for the game server's state of the quick menu's parts: each commander's missions, sign-in
-// days, lottery prizes, VIP and shop orders; the redeem codes the server knows and which are used.
+// days, lottery prizes, VIP and shop orders (CaoCao's purchase of 300 cash of yesterday unfinished, unpaid); the
+// redeem codes the server knows and which are used.
 using System.Collections.Generic;
 
 namespace GameServerStandIn {
@@ -51,6 +52,7 @@ namespace GameServerStandIn {
 		void ShopSeed() {
 			Codes["WELCOME100"] = new KeyValuePair<string, int>("cash", 100);
 			Codes["HARVEST"] = new KeyValuePair<string, int>("food", 2000);
+			Commanders[0].Orders.Add(new Order { Prid = NextId(), Gid = 2, Name = "cash300", Price = 30, Time = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 86400 });
 		}
 	}
 }

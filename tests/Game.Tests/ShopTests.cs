@@ -40,6 +40,10 @@ public class ShopTests {
 			Assert.Null(Program.FindPath(tab + "missBoxList/miss-1-" + open));
 			Assert.Equal("[#000000]Take Hulao Pass", Text(tab + "missBoxList/miss-0-" + open + "/titleText"));
 			Assert.False(Enabled(tab + "getRewardBtn"));
+			Assert.Equal("2", Text(Quick + "missionQuickBtn/unread/numText"));
+			GameRun.Run("tap MissionManagerPanelCtrl/panel/exitButton", "wait 1");
+			Assert.Equal("1", Text(Quick + "missionQuickBtn/unread/numText"));
+			GameRun.Run("tap " + Quick + "missionQuickBtn", "wait 1");
 			GameRun.Run("tap MissionManagerPanelCtrl/panel/tabs/tab diary", "wait 1");
 			Assert.Equal("[#000000]Daily harvest", Text("MissionManagerPanelCtrl/panel/MissionDiaryTabCtrl/missBoxList/miss-0-" + me.Missions[1].Ctid + "/titleText"));
 		}
@@ -122,6 +126,9 @@ public class ShopTests {
 			string shop = "ShopManagerPanelCtrl/panel/", vip = shop + "VIPTabPanelCtrl/";
 			GameRun.Run("tap " + Quick + "shopQuickBtn", "wait 1");
 			Assert.Equal("[#000000]980 cash", Text(shop + "ShopTabCtrl/shopPaymentList/shopPaymentItemPrefab(Clone)#3/desc"));
+			GameRun.Run("tap " + shop + "tabs/tab recovery", "wait 1");
+			Assert.Equal("[#000000]cash300", Text(shop + "ShopRecoveryTabCtrl/recoveryBoxScroll/redata-0/info"));
+			Assert.Equal("[#000000]30CNY", Text(shop + "ShopRecoveryTabCtrl/recoveryBoxScroll/redata-0/price"));
 			GameRun.Run("tap " + shop + "tabs/tab vip", "wait 1", "tap " + vip + "confirmBtn");
 			Assert.Equal("Not enough cash: the monthly card costs 300. Buy cash?", Text("ConfirmBoxCtrl/message"));
 			GameRun.Run("tap ConfirmBoxCtrl/noBtn");
