@@ -2,7 +2,7 @@
 // (its list row and the four content prefabs, whose army and resource slots the code indexes) and the
 // garrison panel, which the slave city's content finds in the scene, with its general and army rows,
 // three defence plans and three general and army plans; the scouting panels (the options, and the result
-// with its resource, army and defence slots).
+// with its resource, army and defence slots); the battle warning button and list, with the list's row.
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -46,6 +46,13 @@ public static partial class SceneTable {
 		detail.resourceCompItemCtrls = ScoutItems(detail, "resource", 3);
 		detail.armyCompItemCtrls = ScoutItems(detail, "army", 4);
 		detail.defCompItemCtrls = ScoutItems(detail, "defence", 2);
+
+		Panel("BattleWarningBtnPanelCtrl", typeof(BattleWarningBtnPanelCtrl));
+		Panel("BattleWarningPanelCtrl", typeof(BattleWarningPanelCtrl));
+		BattleWarningPanelCtrl warnings = (BattleWarningPanelCtrl)Object.FindObjectOfType(typeof(BattleWarningPanelCtrl));
+		warnings.selectPrefab = Row("warning", typeof(BattleWarningItemCtrl));
+		warnings.selectPrefab.GetComponent<BattleWarningItemCtrl>().atkDefSign.stateNames = new[] { "attack", "defend" };
+		Drop(warnings.transform.GetChild(0), "selectPrefab");
 	}
 
 	/// <summary>The scouting result's slots of one kind, each an icon with its count.</summary>

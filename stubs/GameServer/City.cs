@@ -1,7 +1,6 @@
 // Stand-in for the game server's city commands that the city scene sends on entry: city info 300,
 // city resources 301, building list 304, device token 108, the chat login 1903 and the battle warnings
-// 826 (the upgrading list 2400 is in Buildings.cs). Nobody writes to the stand-in's attacks, so that list
-// is empty. The chat queue 1905 and the unread count 310 are in Mail.cs.
+// 826 (the upgrading list 2400 is in Buildings.cs; the attacks that 826 lists are in Map.cs). The chat queue 1905 and the unread count 310 are in Mail.cs.
 using System.Collections.Generic;
 using LitJson;
 
@@ -29,7 +28,7 @@ namespace GameServerStandIn {
 			});
 			On(108, (p, s) => Obj("state", 1));
 			On(1903, (p, s) => Obj("state", 1, "jid", s.Id));
-			On(826, (p, s) => Obj("state", 1, "sid", p["sid"], "systime", Now(), "data", Empty()));
+			On(826, (p, s) => Obj("state", 1, "sid", p["sid"], "systime", Now(), "data", Warnings(s)));
 		}
 
 		static JsonData Empty() {

@@ -168,6 +168,21 @@ namespace GameServerStandIn {
 			});
 		}
 
+		/// <summary>
+		/// The battle warnings 826 list of the session's city: the attacks not yet over, each with the
+		/// battle server's address; one not yet begun goes with battle id -1, as the game reads it.
+		/// </summary>
+		JsonData Warnings(Session s) {
+			Commander me = State.CommanderByAid(s.AccountId);
+			List<JsonData> list = new List<JsonData>();
+			me.Attacks.RemoveAll(a => a.Start + a.Duration <= Now());
+			foreach (Attack a in me.Attacks) {
+				list.Add(Obj("bid", a.Start > Now() ? -1 : a.Bid, "batstate", 3, "time", a.Start, "durtime", a.Duration, "sceneid", a.SceneId,
+					"faction", 2, "locname", me.Name, "sname", me.Name, "ename", a.Enemy, "server", Url, "sleagueid", 0, "eleagueid", 0));
+			}
+			return Arr(list);
+		}
+
 		/// <summary>The garrison's troops go back to the free count.</summary>
 		static void Recall(Commander c) {
 			if (c.Garrison != null) {

@@ -2,6 +2,7 @@
 // slave city) and the garrison standing in a city (one of the lord's generals with some of the lord's
 // troops, which leave the free count while they garrison). Seeded by SeedMap: CaoCao holds SunQuan's
 // city, with XuChu and 40 archers there. Scouting options and the results each commander has bought.
+// Two attacks on CaoCao's city: YuanShao's under way, DongZhuo's in an hour.
 using System.Collections.Generic;
 
 namespace GameServerStandIn {
@@ -12,6 +13,17 @@ namespace GameServerStandIn {
 		public Garrison Garrison;
 		/// <summary>The scouting results this commander has paid for, the latest last.</summary>
 		public readonly List<ScoutReport> Scouts = new List<ScoutReport>();
+		/// <summary>The attacks on this city that the battle warnings announce.</summary>
+		public readonly List<Attack> Attacks = new List<Attack>();
+	}
+
+	/// <summary>An attack on a city: it starts at Start (unix seconds) and lasts Duration seconds in PVP scene SceneId.</summary>
+	public class Attack {
+		public long Bid;
+		public string Enemy;
+		public long Start;
+		public long Duration;
+		public int SceneId;
 	}
 
 	/// <summary>A scouting option: its jade price and what it reveals.</summary>
@@ -47,6 +59,9 @@ namespace GameServerStandIn {
 			sun.Lord = cao;
 			sun.Garrison = new Garrison { General = cao.Generals[1] };
 			sun.Garrison.Troops[cao.Troops[1]] = 40;
+			long now = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			cao.Attacks.Add(new Attack { Bid = NextId(), Enemy = "YuanShao", Start = now - 30, Duration = 3600, SceneId = 1 });
+			cao.Attacks.Add(new Attack { Bid = NextId(), Enemy = "DongZhuo", Start = now + 3600, Duration = 3600, SceneId = 2 });
 		}
 	}
 }

@@ -78,4 +78,21 @@ public class MapTests {
 			Assert.Equal(90, sun.Cash);
 		}
 	}
+
+	[Fact]
+	public void BattleWarningListsAttacksAndEntryLoadsTheBattleScene() {
+		using (Server server = GameRun.City()) {
+			Attack underway = server.State.Commanders[0].Attacks[0];
+			Assert.True(Frames.Until(() => Program.FindPath("BattleWarningBtnPanelCtrl/panel/lookWarningBtn") != null));
+			GameRun.Run("tap BattleWarningBtnPanelCtrl/panel/lookWarningBtn", "wait 1");
+			string row = "BattleWarningPanelCtrl/panel/scroll/warning(Clone)#";
+			Assert.Equal("[#ff0000]YuanShao", Text(row + "1/enemyName"));
+			Assert.Equal("[#ff0000]DongZhuo", Text(row + "2/enemyName"));
+			Assert.False(Program.FindPath(row + "2/button").GetComponent<UIButton>().controlIsEnabled);
+			GameRun.Run("tap " + row + "1/button", "wait 1");
+			Assert.Equal(underway.Bid, BattleManager.battleId);
+			Assert.Equal(server.Url, BattleManager.battleSvrAddr);
+			Assert.Equal(Util.GetPVP_WAR_INDEXByIndex(underway.SceneId), Application.loadedLevel);
+		}
+	}
 }
