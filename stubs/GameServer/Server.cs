@@ -38,6 +38,7 @@ namespace GameServerStandIn {
 			PlayerCommands();
 			MiniGameCommands();
 			EquipmentCommands();
+			ImproveCommands();
 		}
 
 		public static Server Start(int port) {

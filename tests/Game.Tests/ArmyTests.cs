@@ -1,5 +1,5 @@
 // The barracks' jobs typed at the start against the server stand-in: training troops (the queue ends
-// and the troops are counted), a full queue (the VIP offer), and treating the wounded.
+// and the troops are counted), a full queue (the VIP offer), treating the wounded, and improving the troops.
 using System.Threading;
 using GameServerStandIn;
 using Xunit;
@@ -53,5 +53,19 @@ public class ArmyTests {
 		Assert.Equal(5000 - 32, c.Gold);
 		Assert.Equal(205, State.TroopCount(c, 1));
 		Assert.Equal("No wounded troops.", GameRun.Text(Mgr + "ArmyIllPanelCtrl/noQueueText"));
+	}
+
+	[Fact]
+	public void ImprovingTroopsPaysGoldAndRaisesTheLevelWhenItsTimeIsUp() {
+		Commander c = OpenBarracks();
+		string tab = Mgr + "CityImproveTabCtrl/";
+		GameRun.Run("tap " + Mgr + "tabs/tab improve", "wait 1");
+		Assert.Equal("Drill 1", GameRun.Text(tab + "curLevelText"));
+		Assert.Equal("[#000000]300", GameRun.Text(tab + "condCostGold/labelText"));
+		GameRun.Run("tap " + tab + "submitBtn", "wait 1");
+		Assert.Equal(5000 - 300, c.Gold);
+		Thread.Sleep(2100);
+		GameRun.Run("wait 3");
+		Assert.Equal("Drill 2", GameRun.Text(tab + "curLevelText"));
 	}
 }
