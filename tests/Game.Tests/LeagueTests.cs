@@ -59,7 +59,7 @@ public class LeagueTests {
 	public void CreateRefusesShortAndTakenNamesThenLoadsTheNewLeaguesMap() {
 		using (Server server = LeagueList()) {
 			GameRun.Run("tap " + List + "detailCtrl/create", "wait 1", "type " + Create + "leagueNameTf W", "tap " + Create + "createBtn");
-			Assert.Equal("Create league tip name minimum", GameRun.Text("TipBoxCtrl/message"));
+			Assert.Equal("The name takes at least 2 characters.", GameRun.Text("TipBoxCtrl/message"));
 			GameRun.Run("tap TipBoxCtrl/okBtn", "type " + Create + "leagueNameTf Shu", "tap " + Create + "createBtn", "wait 1");
 			Assert.Equal("league name already used", GameRun.Text("TipBoxCtrl/message"));
 			GameRun.Run("tap TipBoxCtrl/okBtn", "type " + Create + "leagueNameTf Wei", "tap " + Create + "createBtn");
@@ -78,6 +78,9 @@ public class LeagueTests {
 			Assert.Equal("SunQuan", GameRun.Text("LeagueCityDetailPanelCtrl/panel/playerAtt/rightContent"));
 			Assert.Equal("Wu", GameRun.Text("LeagueCityDetailPanelCtrl/panel/joinLeagueAtt/rightContent"));
 			Assert.Equal("Wu", GameRun.Text("LeagueDescPanelCtrl/leagueNameAtt/rightContent"));
+			GameRun.Run("tap LeagueMutiPVE", "wait 1");
+			Assert.Equal(I18NManager.Instance.GetProp("lea.muti.pve.tip"), GameRun.Text("TipBoxCtrl/message"));
+			GameRun.Run("tap TipBoxCtrl/okBtn");
 			GameRun.Run("tap " + Bar + "9(Clone)/btn");
 			Assert.True(Frames.Until(() => Application.loadedLevel == 3));
 			GameRun.Run("wait 3", "tap PVEToolbarCtrl/panel/leagueBtn");
