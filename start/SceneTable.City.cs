@@ -35,7 +35,7 @@ public static partial class SceneTable {
 			Gov(city);
 			CampaignTasks(city);
 			Army(city);
-			ShopPanels();
+			ShopPanels(city);
 			LeagueListPanels();
 			MiniGameHall(city);
 			break;
@@ -64,6 +64,7 @@ public static partial class SceneTable {
 			break;
 		case 15:
 			LeagueMap();
+			MessagingPanels();
 			break;
 		}
 	}

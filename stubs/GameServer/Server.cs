@@ -37,6 +37,7 @@ namespace GameServerStandIn {
 			PlayerCommands();
 			MiniGameCommands();
 			EquipmentCommands();
+			ImproveCommands();
 		}
 
 		public static Server Start(int port) {
@@ -83,7 +84,7 @@ namespace GameServerStandIn {
 				context.Response.ContentLength64 = bytes.Length;
 				context.Response.OutputStream.Write(bytes, 0, bytes.Length);
 				context.Response.Close();
-			} catch (Exception e) when (e is ObjectDisposedException || e is HttpListenerException) {
+			} catch (Exception) {
 				// the server stopped, or the caller left, while it answered
 			}
 		}
