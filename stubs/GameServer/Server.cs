@@ -37,6 +37,7 @@ namespace GameServerStandIn {
 			PlayerCommands();
 			MiniGameCommands();
 			EquipmentCommands();
+			ImproveCommands();
 		}
 
 		public static Server Start(int port) {
