@@ -18,11 +18,16 @@ namespace GameServerStandIn {
 		public readonly List<Commander> Members = new List<Commander>();
 		public readonly List<Commander> Applicants = new List<Commander>();
 		public readonly List<Commander> Invited = new List<Commander>();
-		public readonly List<string> Events = new List<string>();
+		/// <summary>Newest first: the time (seconds) and what happened.</summary>
+		public readonly List<KeyValuePair<long, string>> Events = new List<KeyValuePair<long, string>>();
 		public readonly List<League> Opposed = new List<League>();
 		public int Win;
 		public int Lose;
 		public int ConquerPoint;
+
+		public void Log(string text) {
+			Events.Insert(0, new KeyValuePair<long, string>(DateTimeOffset.UtcNow.ToUnixTimeSeconds(), text));
+		}
 	}
 
 	public partial class Commander {
@@ -79,13 +84,13 @@ namespace GameServerStandIn {
 			league.Applicants.Remove(c);
 			league.Invited.Remove(c);
 			Leagues.ForEach(l => l.Applicants.Remove(c));
-			league.Events.Insert(0, c.Name + " joined the league.");
+			league.Log(c.Name + " joined the league.");
 		}
 
 		public void Leave(Commander c, string why) {
 			League league = c.League;
 			league.Members.Remove(c);
-			league.Events.Insert(0, c.Name + " " + why + ".");
+			league.Log(c.Name + " " + why + ".");
 			c.League = null;
 			c.Post = 0;
 			c.Location = 0;
@@ -120,7 +125,7 @@ namespace GameServerStandIn {
 					return Obj("state", -1, "msg", c.League != null ? "already in a league" : "already applied");
 				}
 				l.Applicants.Add(c);
-				l.Events.Insert(0, c.Name + " applied to join.");
+				l.Log(c.Name + " applied to join.");
 				return Obj("state", 1, "msg", "Applied to join " + l.Name + ".");
 			});
 			On(1722, (p, s) => {
@@ -162,7 +167,7 @@ namespace GameServerStandIn {
 				Commander c = State.Commanders.Find(x => x.CityId == Convert.ToInt64(p["cid"].ToString()));
 				return c == null ? Obj("state", -1, "sid", p["sid"], "msg", "no such city") : Obj("state", 1, "sid", p["sid"], "data", MemberData(c, 0));
 			});
-			On(1716, (p, s) => Members(Me(s).League.Members, p));
+			On(1716, (p, s) => Me(s).League == null ? Obj("state", -2, "msg", "You are no longer in a league.") : Members(Me(s).League.Members, p));
 			On(1715, (p, s) => Members(Me(s).League.Applicants, p));
 			On(1725, (p, s) => Members(State.Commanders.FindAll(c => c.League == null && c.ServerId == s.Server.Id && !Me(s).League.Invited.Contains(c)), p));
 			On(1708, (p, s) => Admit(s, p, true));
@@ -173,14 +178,14 @@ namespace GameServerStandIn {
 					return Obj("state", -1, "msg", "only the leader may edit");
 				}
 				c.League.Desc = (string)p["desc"];
-				c.League.Events.Insert(0, c.Name + " changed the notice.");
+				c.League.Log(c.Name + " changed the notice.");
 				return Obj("state", 1, "msg", "Notice saved.");
 			});
 			On(1719, (p, s) => {
 				League l = LeagueById(p["leaid"]);
 				List<JsonData> list = new List<JsonData>();
 				for (int i = 0; i < l.Events.Count; i++) {
-					list.Add(Obj("id", l.Events.Count - i, "type", 1, "detail", l.Events[i], "time", Now()));
+					list.Add(Obj("id", l.Events.Count - i, "type", 1, "detail", l.Events[i].Value, "time", l.Events[i].Key));
 				}
 				JsonData page = Page(list, (int)p["page"], 5);
 				page["type"] = p["type"];
@@ -223,7 +228,7 @@ namespace GameServerStandIn {
 					return Obj("state", -1, "msg", c == null ? "no such commander" : c.League != null ? c.Name + " is in a league" : c.Name + " is invited already");
 				}
 				me.League.Invited.Add(c);
-				me.League.Events.Insert(0, me.Name + " invited " + c.Name + ".");
+				me.League.Log(me.Name + " invited " + c.Name + ".");
 				Mail mail = State.AddMail(c, 1, me.Name, me.CityId, "Invitation", me.Name + " invites you to join " + me.League.Name + ".", Now());
 				mail.SubClass = 1;
 				mail.Params = me.League.Id + "@1";
@@ -284,7 +289,7 @@ namespace GameServerStandIn {
 				c.Gold += counts[0];
 				c.Food += counts[1];
 				c.Wood += counts[2];
-				me.League.Events.Insert(0, me.Name + " presented " + c.Name + " with resources.");
+				me.League.Log(me.Name + " presented " + c.Name + " with resources.");
 				return Obj("state", 1, "msg", "The present is sent to " + c.Name + ".");
 			});
 			On(1718, (p, s) => {
@@ -341,7 +346,7 @@ namespace GameServerStandIn {
 				State.Join(me.League, c, 3);
 			} else {
 				me.League.Applicants.Remove(c);
-				me.League.Events.Insert(0, c.Name + " was refused.");
+				me.League.Log(c.Name + " was refused.");
 			}
 			return Obj("state", 1, "msg", c.Name + (pass ? " joined the league." : " was refused."));
 		}

@@ -132,6 +132,21 @@ public class LeagueTests {
 	}
 
 	[Fact]
+	public void AMemberExpelledMeanwhileIsToldAndLeavesTheMap() {
+		using (Server server = GameRun.City()) {
+			server.State.Join(Wu(server), server.State.Commanders[0], 3);
+			GameRun.Run("tap PlayerPanelCtrl(Clone)/panel/toolBarScroll/toolbar 7(Clone)/btn");
+			Assert.True(Frames.Until(() => Application.loadedLevel == 15 && Program.FindPath(Bar + "0(Clone)/btn") != null));
+			GameRun.Run("wait 1", "tap " + Bar + "0(Clone)/btn", "wait 1");
+			server.State.Leave(server.State.Commanders[0], "was expelled");
+			GameRun.Run("tap " + Manage + "tab point 1/tab 1", "wait 1");
+			Assert.Equal("You are no longer in a league.", GameRun.Text("TipBoxCtrl/message"));
+			GameRun.Run("tap TipBoxCtrl/okBtn");
+			Assert.True(Frames.Until(() => Application.loadedLevel == 2));
+		}
+	}
+
+	[Fact]
 	public void InviteByNameShowsInEventsAndTheInvitedAcceptsByMail() {
 		using (Server server = SunQuanLeague()) {
 			string invite = Manage + "LeagueManageInvitePanelCtrl/";
