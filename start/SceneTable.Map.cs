@@ -2,7 +2,8 @@
 // (its list row and the four content prefabs, whose army and resource slots the code indexes) and the
 // garrison panel, which the slave city's content finds in the scene, with its general and army rows,
 // three defence plans and three general and army plans; the scouting panels (the options, and the result
-// with its resource, army and defence slots); the battle warning button and list, with the list's row.
+// with its resource, army and defence slots); the battle warning button and list, with the list's row; the report history, its back button on its
+// content panel.
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -53,6 +54,7 @@ public static partial class SceneTable {
 		warnings.selectPrefab = Row("warning", typeof(BattleWarningItemCtrl));
 		warnings.selectPrefab.GetComponent<BattleWarningItemCtrl>().atkDefSign.stateNames = new[] { "attack", "defend" };
 		Drop(warnings.transform.GetChild(0), "selectPrefab");
+		PanelOn("ReportHistoryPanelCtrl", typeof(ReportHistoryPanelCtrl), "contentPanel");
 	}
 
 	/// <summary>The scouting result's slots of one kind, each an icon with its count.</summary>

@@ -33,6 +33,9 @@ namespace UnityEngine
 			if (file != null && type.IsAssignableFrom(typeof(TextAsset)))
 				return new TextAsset(File.ReadAllBytes(file)) { name = name };
 			if (type == typeof(TextAsset)) return null;
+			// The "avatar" folder holds the avatar icons, textures only: a load without a type gives a texture there.
+			if (type == typeof(Object) && path.StartsWith("avatar/", StringComparison.OrdinalIgnoreCase))
+				return new Texture2D { name = name };
 			if (type.IsAssignableFrom(typeof(GameObject)))
 			{
 				GameObject go = new GameObject(name, true);

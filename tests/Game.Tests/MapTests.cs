@@ -24,6 +24,7 @@ public class MapTests {
 	public void SlaveTabShowsOwnCityAndSlaveCityWithGarrisonAndTribute() {
 		using (Server server = SlaveTab(GameRun.City())) {
 			Assert.Equal("[#000000]CaoCao", Text(Slave + "switchContentPoint/mine city(Clone)/lordName/rightContent"));
+			Assert.NotNull(Program.FindPath(Slave + "switchContentPoint/mine city(Clone)/lordIconPic").GetComponent<SimpleSprite>().renderer.material.mainTexture);
 			Assert.Equal("Garrison page format: 1 / 1", Text(Slave + "slavePageShow"));
 			GameRun.Run("tap " + Slave + "slaveScrollList/item- " + server.State.Commanders[1].CityId + " - 1/btn", "wait 1");
 			string city = Slave + "switchContentPoint/slave city(Clone)/";
@@ -93,6 +94,16 @@ public class MapTests {
 			Assert.Equal(underway.Bid, BattleManager.battleId);
 			Assert.Equal(server.Url, BattleManager.battleSvrAddr);
 			Assert.Equal(Util.GetPVP_WAR_INDEXByIndex(underway.SceneId), Application.loadedLevel);
+		}
+	}
+
+	[Fact]
+	public void ReportHistoryOpensFromToolbarAndBackClosesIt() {
+		using (Server server = GameRun.City()) {
+			GameRun.Run("tap PlayerPanelCtrl(Clone)/panel/toolBarScroll/toolbar 3(Clone)/btn", "wait 1");
+			Assert.NotNull(Program.FindPath("ReportHistoryPanelCtrl/panel/backBtn"));
+			GameRun.Run("tap ReportHistoryPanelCtrl/panel/backBtn", "wait 1");
+			Assert.Null(Program.FindPath("ReportHistoryPanelCtrl/panel"));
 		}
 	}
 }
