@@ -1,5 +1,6 @@
 // The barracks' jobs typed at the start against the server stand-in: training troops (the queue ends
-// and the troops are counted), a full queue (the VIP offer), treating the wounded, and improving the troops.
+// and the troops are counted), a full queue (the VIP offer), treating the wounded, improving the troops, and
+// cancelling an order.
 using System.Threading;
 using GameServerStandIn;
 using Xunit;
@@ -67,5 +68,16 @@ public class ArmyTests {
 		Thread.Sleep(2100);
 		GameRun.Run("wait 3");
 		Assert.Equal("Drill 2", GameRun.Text(tab + "curLevelText"));
+	}
+
+	[Fact]
+	public void CancellingAnOrderRefundsItsResources() {
+		Commander c = OpenBarracks();
+		GameRun.Run("type " + Troops + "pricSlider 0.2", "tap " + Troops + "pricBtn", "wait 1", "tap TipBoxCtrl/okBtn", "wait 1");
+		Assert.Equal(3000 - 30 * 20, c.Food);
+		GameRun.Run("tap " + Mgr + "CityPricingPanelCtrl/scrollList/pric-" + c.Training[0].Id + "/cancelBtn", "wait 1", "tap ConfirmBoxCtrl/yesBtn", "wait 1");
+		Assert.Empty(c.Training);
+		Assert.Equal(3000, c.Food);
+		Assert.Equal("No troops in training.", GameRun.Text(Mgr + "CityPricingPanelCtrl/noPricQueue"));
 	}
 }
