@@ -24,6 +24,7 @@ public class MapTests {
 	public void SlaveTabShowsOwnCityAndSlaveCityWithGarrisonAndTribute() {
 		using (Server server = SlaveTab(GameRun.City())) {
 			Assert.Equal("[#000000]CaoCao", Text(Slave + "switchContentPoint/mine city(Clone)/lordName/rightContent"));
+			Assert.NotNull(Program.FindPath(Slave + "switchContentPoint/mine city(Clone)/lordIconPic").GetComponent<SimpleSprite>().renderer.material.mainTexture);
 			Assert.Equal("Garrison page format: 1 / 1", Text(Slave + "slavePageShow"));
 			GameRun.Run("tap " + Slave + "slaveScrollList/item- " + server.State.Commanders[1].CityId + " - 1/btn", "wait 1");
 			string city = Slave + "switchContentPoint/slave city(Clone)/";
@@ -76,6 +77,33 @@ public class MapTests {
 			GameRun.Run(option + "3/backgroundBtn", "tap ConfirmBoxCtrl/yesBtn", "wait 1");
 			Assert.StartsWith("Not enough cash", Text("ConfirmBoxCtrl/message"));
 			Assert.Equal(90, sun.Cash);
+		}
+	}
+
+	[Fact]
+	public void BattleWarningListsAttacksAndEntryLoadsTheBattleScene() {
+		using (Server server = GameRun.City()) {
+			Attack underway = server.State.Commanders[0].Attacks[0];
+			Assert.True(Frames.Until(() => Program.FindPath("BattleWarningBtnPanelCtrl/panel/lookWarningBtn") != null));
+			GameRun.Run("tap BattleWarningBtnPanelCtrl/panel/lookWarningBtn", "wait 1");
+			string row = "BattleWarningPanelCtrl/panel/scroll/warning(Clone)#";
+			Assert.Equal("[#ff0000]YuanShao", Text(row + "1/enemyName"));
+			Assert.Equal("[#ff0000]DongZhuo", Text(row + "2/enemyName"));
+			Assert.False(Program.FindPath(row + "2/button").GetComponent<UIButton>().controlIsEnabled);
+			GameRun.Run("tap " + row + "1/button", "wait 1");
+			Assert.Equal(underway.Bid, BattleManager.battleId);
+			Assert.Equal(server.Url, BattleManager.battleSvrAddr);
+			Assert.Equal(Util.GetPVP_WAR_INDEXByIndex(underway.SceneId), Application.loadedLevel);
+		}
+	}
+
+	[Fact]
+	public void ReportHistoryOpensFromToolbarAndBackClosesIt() {
+		using (Server server = GameRun.City()) {
+			GameRun.Run("tap PlayerPanelCtrl(Clone)/panel/toolBarScroll/toolbar 3(Clone)/btn", "wait 1");
+			Assert.NotNull(Program.FindPath("ReportHistoryPanelCtrl/panel/backBtn"));
+			GameRun.Run("tap ReportHistoryPanelCtrl/panel/backBtn", "wait 1");
+			Assert.Null(Program.FindPath("ReportHistoryPanelCtrl/panel"));
 		}
 	}
 }
