@@ -257,7 +257,8 @@ public class SigninPanelCtrl : AbstractBasePanelCtrl
 
     private void OnResponse(int cmd, UJObject param)
     {
-        if (param == null)
+        // Only the sign-in replies carry the message and state that SignUIControl reads.
+        if (param == null || cmd != CMD_SIGNIN_STATUS)
         {
             return;
         }

@@ -53,7 +53,8 @@ public class ShopTests {
 	public void SigninMarksTodayOnceAndASecondSigninIsRefused() {
 		using (Server server = GameRun.City()) {
 			string panel = "SigninPanelCtrl/panel/";
-			GameRun.Run("tap " + Quick + "signinBtn", "wait 1");
+			// Replies to the city's other requests (the chat's poll) come in while the sign-in's tip waits.
+			GameRun.Run("wait 3", "tap " + Quick + "signinBtn", "wait 1");
 			Assert.Equal("1", Text(panel + "signDayPanel/signDayPrefab(Clone)#1/spriteText"));
 			GameRun.Run("tap " + panel + "signToggleBtn", "wait 1");
 			Assert.Equal("Signed in: day 1, 100 gold.", Text("TipBoxCtrl/message"));
