@@ -86,6 +86,7 @@ namespace GameServerStandIn {
 				return g == null ? Obj("state", -1, "msg", "no campaign task") : Obj("state", 1, "id", g.Id, "name", g.Name, "pro", "Take " + g.Name + "!",
 					"level", g.Id, "tar", g.Name, "ena", 2);
 			});
+			PVEBattleCommands();
 		}
 
 		/// <summary>The first open gate in normal mode, the campaign task's target.</summary>
