@@ -1,5 +1,5 @@
 // The mini-games: the city's game hall opens the entrance, a picked game's scene loads and runs its
-// 60 seconds, the score that its own code counts goes to the server and the result panel shows it with
+// 60 seconds (in the gold game the army drawn over the field picks up gold), the score that its own code counts goes to the server and the result panel shows it with
 // the best and the rank; back in the city the hall counts down to the next play.
 using System.Linq;
 using GameServerStandIn;
@@ -18,11 +18,18 @@ public class MiniGameTests {
 			string hall = "cb-13-" + caoCao.Buildings.Find(b => b.Bid == 13).Id;
 			GameRun.Run("tap " + hall, "tap LittleGameEntrancePanel(Clone)/littleGameEntrancepanel/" + game, "wait 4");
 			Assert.Equal(scene, Application.loadedLevel);
-			GameRun.Run("tap " + explain + "/commandBtn", "wait 61");
-			Assert.True(caoCao.MiniGameBest.ContainsKey(sgid));
+			GameRun.Run("tap " + explain + "/commandBtn", "wait 3");
+			if (game == "gold") {
+				// The army, drawn onto a fallen piece of gold, picks it up.
+				int before = Program.FindPath("GameCtrl(Clone)").GetComponent<GoldScore>().currentScore;
+				GameRun.Run("draw GameCtrl(Clone)/armyPrefab_103 > gold small(Clone)", "wait 5");
+				Assert.True(Program.FindPath("GameCtrl(Clone)").GetComponent<GoldScore>().currentScore > before);
+			}
+			GameRun.Run("wait 58");
 			Assert.Equal("1", GameRun.Text("sGBattleReport(Clone)/ranking"));
-			// The score is what the game's own triggers counted (a falling piece that meets the catcher scores).
+			// The score is what the game's own code counted, as the server keeps it and the report shows it.
 			Assert.Equal(caoCao.MiniGameBest[sgid].ToString(), GameRun.Text("sGBattleReport(Clone)/highestScore"));
+			Assert.Equal(game == "gold", caoCao.MiniGameBest[sgid] > 0);
 
 			GameRun.Run("tap sGBattleReport(Clone)/commandBtn");
 			Assert.True(Frames.Until(() => Application.loadedLevel == 2 && Program.FindPath(hall) != null && !UIManager.instance.IsInputLocked));
