@@ -106,4 +106,44 @@ public class MapTests {
 			Assert.Null(Program.FindPath("ReportHistoryPanelCtrl/panel"));
 		}
 	}
+
+	[Fact]
+	public void SlaveTabPagesFiveCitiesAPage() {
+		using (Server server = GameRun.City()) {
+			Commander cao = server.State.Commanders[0];
+			for (int i = 0; i < 5; i++) {
+				server.State.AddCommander("ACC-WS-X" + i, 1, "Vassal" + i, 1).Lord = cao;
+			}
+			SlaveTab(server);
+			Assert.Equal("Garrison page format: 1 / 2", Text(Slave + "slavePageShow"));
+			Assert.False(Program.FindPath(Slave + "pageLeftArrowBtn").GetComponent<UIButton>().controlIsEnabled);
+			GameRun.Run("tap " + Slave + "pageRightArrowBtn", "wait 1");
+			Assert.Equal("Garrison page format: 2 / 2", Text(Slave + "slavePageShow"));
+			Assert.Equal("[#000000]Vassal3", Text(Slave + "slaveScrollList/item- " + server.State.Commanders.Find(c => c.Name == "Vassal3").CityId + " - 0/cityName"));
+			Assert.Equal("Garrison vassal city format: 5", Text(Slave + "slaveScrollList/item- " + server.State.Commanders.Find(c => c.Name == "Vassal3").CityId + " - 0/captureState"));
+			Assert.False(Program.FindPath(Slave + "pageRightArrowBtn").GetComponent<UIButton>().controlIsEnabled);
+		}
+	}
+
+	[Fact]
+	public void GarrisonWithGeneralOfAnotherCityIsRefused() {
+		using (Server server = SlaveTab(GameRun.City())) {
+			Commander cao = server.State.Commanders[0];
+			GameRun.Run("tap " + Slave + "switchContentPoint/mine city(Clone)/btnGarrison", "wait 1",
+				"tap " + Garrison + "gensScrollList/gen - " + cao.Generals[1].Id + " - 1/signSelect", "wait 1",
+				"type " + Garrison + "armyScrollList/garrisonArmy(Clone)-" + cao.Troops[0].Caid + "/slider 0.5", "tap " + Garrison + "btnSubmit", "wait 1");
+			Assert.Null(cao.Garrison);
+			Assert.Equal(200, cao.Troops[0].Count);
+			Assert.NotNull(Program.FindPath(Garrison + "btnSubmit"));
+		}
+	}
+
+	[Fact]
+	public void WarningButtonHidesWhenTheAttacksAreOver() {
+		using (Server server = GameRun.City()) {
+			Assert.True(Frames.Until(() => Program.FindPath("BattleWarningBtnPanelCtrl/panel/lookWarningBtn") != null));
+			server.State.Commanders[0].Attacks.Clear();
+			Assert.True(Frames.Until(() => Program.FindPath("BattleWarningBtnPanelCtrl/panel/lookWarningBtn") == null, 600));
+		}
+	}
 }
