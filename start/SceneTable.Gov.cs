@@ -4,7 +4,7 @@ using UnityEngine;
 
 public static partial class SceneTable {
 	/// <summary>
-	/// The market building (10) and its panel. The city's own player panel is the one CityManager makes
+	/// The market building (10) and the wall (12) with their panels. The city's own player panel is the one CityManager makes
 	/// from its prefab (the rename updates the panel that PlayerPanelCtrl.GetInstance finds), so the
 	/// serializer's stand-in for the field goes.
 	/// </summary>
@@ -13,6 +13,26 @@ public static partial class SceneTable {
 		city.marketBuildingPrefab = Prefab("market building", typeof(MarketBuildingCtrl), typeof(UIButton3D), typeof(AudioSource));
 		Child(city.marketBuildingPrefab.GetComponent<MarketBuildingCtrl>().selectPivotPrefab, "xz_10").AddComponent<Renderer>();
 		MarketPanel();
+		city.wallBuildingPrefab = Prefab("wall building", typeof(WallBuildingCtrl), typeof(UIButton3D), typeof(AudioSource));
+		Child(city.wallBuildingPrefab.GetComponent<WallBuildingCtrl>().selectPivotPrefab, "xz_12").AddComponent<Renderer>();
+		WallPanel();
+	}
+
+	/// <summary>
+	/// The wall's panel with its tabs, named as GetTabIndexByUITab reads them: producing defences (the
+	/// defences' rows are copies of a prefab with SelectWallArmsItemCtrl), the production queue (rows
+	/// with DefingQueueItemCtrl) and the wall's improvement.
+	/// </summary>
+	static void WallPanel() {
+		AbstractManagerPanelCtrl wall = ManagerPanel(typeof(WallManagerCtrl), new[] { "tab wall produce", "tab produce list", "tab improve" },
+			typeof(WallDefPrcCtrl), typeof(CityDefingPanelCtrl), typeof(CityImproveTabCtrl));
+		WallDefPrcCtrl produce = (WallDefPrcCtrl)wall.allTabCtrls[0];
+		produce.selectWallArmyItemPrefab = Prefab("wall defence", typeof(CustomUIListItemContainer), typeof(SelectWallArmsItemCtrl));
+		CityDefingPanelCtrl queue = (CityDefingPanelCtrl)wall.allTabCtrls[1];
+		queue.defingItemPrefab = Prefab("defence order", typeof(CustomUIListItemContainer), typeof(DefingQueueItemCtrl));
+		Drop(produce, "selectWallArmyItemPrefab");
+		Drop(queue, "defingItemPrefab");
+		Activate(wall);
 	}
 
 	/// <summary>

@@ -23,7 +23,7 @@ namespace GameServerStandIn {
 				Commander c = CommanderOfCity(p, "cid", s);
 				List<JsonData> list = new List<JsonData>();
 				foreach (Building b in c.Buildings) {
-					list.Add(Obj("cbid", b.Id, "bid", b.Bid, "name", b.Name, "level", b.Level, "func", b.Func, "ustate", 1, "uftime", 0, "desc", b.Name));
+					list.Add(Obj("cbid", b.Id, "bid", b.Bid, "tid", b.Tid, "name", b.Name, "level", b.Level, "func", b.Func, "ustate", 1, "uftime", 0, "desc", b.Name));
 				}
 				return Obj("state", 1, "svrtime", Now(), "data", Arr(list));
 			});

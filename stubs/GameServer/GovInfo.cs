@@ -32,6 +32,7 @@ namespace GameServerStandIn {
 			Accounts.Add(new Account { Id = "W100003", Username = "guest100003" });
 			AddCommander("ACC-WS-W100003", 1, "MaTeng", 3);
 			SeedMarket();
+			SeedWall();
 		}
 	}
 }

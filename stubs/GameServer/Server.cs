@@ -28,6 +28,8 @@ namespace GameServerStandIn {
 			MarketCommands();
 			PVECommands();
 			ArmyCommands();
+			WallCommands();
+			ImproveCommands();
 		}
 
 		public static Server Start(int port) {

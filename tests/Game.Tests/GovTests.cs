@@ -1,5 +1,6 @@
 // The government building's jobs as the start runs them: the city info tab with the account item and
-// the rename, the sound switch kept over a restart, and the market.
+// the rename, the sound switch kept over a restart, the market, and the wall's defences and improvement.
+using System.Threading;
 using GameServerStandIn;
 using UnityEngine;
 using Xunit;
@@ -73,6 +74,65 @@ public class GovTests {
 				"tap " + market + "sellPanelCtrl/confirmBtn", "wait 1", "tap TipBoxCtrl/okBtn", "wait 1");
 			Assert.Equal("2800", GameRun.Text("resourcePanelPrefab(Clone)/food"));
 			Assert.Equal("4850", GameRun.Text("resourcePanelPrefab(Clone)/gold"));
+		}
+	}
+
+	const string Wall = "WallManagerCtrl/panel/";
+
+	static void OpenWall(Server server) {
+		GameRun.Run("tap cb-12-" + server.State.Commanders[0].Buildings.Find(b => b.Bid == 12).Id, "tap CityTwoBtnUICtrl/panel/manage", "wait 1");
+	}
+
+	[Fact]
+	public void WallQueuesADefenceAndCountsItWhenItsTimeIsUp() {
+		using (Server server = GameRun.City()) {
+			OpenWall(server);
+			Assert.Equal("[#000000]50", GameRun.Text(Wall + "WallDefPrcCtrl/sliderCount/rightContent"));
+			GameRun.Run("type " + Wall + "WallDefPrcCtrl/slider 0.2", "tap " + Wall + "WallDefPrcCtrl/btnProduce", "wait 1");
+			Assert.Equal("Producing 10 Arrow Tower.", GameRun.Text("TipBoxCtrl/message"));
+			GameRun.Run("tap TipBoxCtrl/okBtn", "wait 1");
+			long order = server.State.Commanders[0].WallQueue[0].Id;
+			Assert.Equal("Defending queue army count: 10", GameRun.Text(Wall + "CityDefingPanelCtrl/scrollList/defence order(Clone)-" + order + "/count"));
+			Assert.Equal("2700", GameRun.Text("resourcePanelPrefab(Clone)/wood"));
+			// A second order while the wall is busy is refused with the server's tip.
+			GameRun.Run("tap " + Wall + "tabs/tab wall produce", "wait 1", "type " + Wall + "WallDefPrcCtrl/slider 0.1", "tap " + Wall + "WallDefPrcCtrl/btnProduce", "wait 1");
+			Assert.Equal("The wall is still producing its last order.", GameRun.Text("TipBoxCtrl/message"));
+			Thread.Sleep(2100);
+			GameRun.Run("tap TipBoxCtrl/okBtn", "tap " + Wall + "tabs/tab produce list", "wait 1", "tap " + Wall + "tabs/tab wall produce", "wait 1");
+			Assert.Equal(10, server.State.Commanders[0].Defences[101]);
+			Assert.EndsWith("Troops: 10", GameRun.Text(Wall + "WallDefPrcCtrl/selectScrollList/wall defence(Clone)#1/count"));
+		}
+	}
+
+	[Fact]
+	public void WallCapsTheCountAtWhatTheCityCanAfford() {
+		using (Server server = GameRun.Start("dranenex_id", "W100001", "dranenex_wsPassword", "secret1")) {
+			server.State.Commanders[0].Gold = 10;
+			GameRun.WaitForCity(server, "W100001");
+			OpenWall(server);
+			Assert.Equal("[#ff0000]20", GameRun.Text(Wall + "WallDefPrcCtrl/gold"));
+			Assert.Equal("[#000000]0", GameRun.Text(Wall + "WallDefPrcCtrl/sliderCount/rightContent"));
+			Assert.False(Program.FindPath(Wall + "WallDefPrcCtrl/slider").GetComponent<UISlider>().controlIsEnabled);
+			Assert.False(Program.FindPath(Wall + "WallDefPrcCtrl/btnProduce").GetComponent<UIButton>().controlIsEnabled);
+		}
+	}
+
+	[Fact]
+	public void WallImprovementIsBoughtAndItsNextLevelWaitsForTheWall() {
+		using (Server server = GameRun.City()) {
+			string improve = Wall + "CityImproveTabCtrl/";
+			OpenWall(server);
+			GameRun.Run("tap " + Wall + "tabs/tab improve", "wait 1");
+			Assert.Equal("[#000000]200", GameRun.Text(improve + "condCostGold/labelText"));
+			GameRun.Run("tap " + improve + "submitBtn", "wait 1");
+			Assert.Equal("4800", GameRun.Text("resourcePanelPrefab(Clone)/gold"));
+			Assert.Equal(I18NManager.Instance.GetProp("improve.btn.speed"), GameRun.Text(improve + "submitBtn"));
+			Thread.Sleep(1100);
+			GameRun.Run("tap " + Wall + "tabs/tab wall produce", "wait 1", "tap " + Wall + "tabs/tab improve", "wait 1");
+			Assert.Equal("[#000000]Level 1 of the Wall.", GameRun.Text(improve + "curLevelDesc"));
+			// Level 2 needs the wall at level 2: the condition shows red and the button stays off.
+			Assert.StartsWith("[#ff0000]", GameRun.Text(improve + "condBulidingLevel/rightContent"));
+			Assert.False(Program.FindPath(improve + "submitBtn").GetComponent<UIButton>().controlIsEnabled);
 		}
 	}
 }
