@@ -28,6 +28,7 @@ public static partial class SceneTable {
 			Panel("WaitPanelCtrl", typeof(WaitPanelCtrl));
 			TwoButtons();
 			GovPanel();
+			Map();
 			GeneralPanel();
 			Messaging();
 			Gov(city);

@@ -81,6 +81,7 @@ namespace GameServerStandIn {
 			PVESeed();
 			SeedArmy();
 			SeedCity();
+			SeedMap();
 		}
 
 		public Session SessionOf(string jid) {
