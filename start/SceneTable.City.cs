@@ -34,6 +34,7 @@ public static partial class SceneTable {
 			Gov(city);
 			CampaignTasks(city);
 			Army(city);
+			ShopPanels();
 			break;
 		case 3:
 			PVEMapManager map = (PVEMapManager)Root("PVEMapManager", typeof(PVEMapManager)).GetComponent(typeof(PVEMapManager));

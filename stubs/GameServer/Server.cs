@@ -31,6 +31,7 @@ namespace GameServerStandIn {
 			ArmyCommands();
 			WallCommands();
 			ImproveCommands();
+			ShopCommands();
 			MapCommands();
 			GarrisonCommands();
 		}

@@ -81,6 +81,7 @@ namespace GameServerStandIn {
 			PVESeed();
 			SeedArmy();
 			SeedCity();
+			ShopSeed();
 			SeedMap();
 		}
 
