@@ -23,6 +23,7 @@ namespace GameServerStandIn {
 			listener.Prefixes.Add(Url);
 			LoginCommands();
 			CityCommands();
+			BuildingCommands();
 			GovCommands();
 			MailCommands();
 			GovInfoCommands();
@@ -35,6 +36,7 @@ namespace GameServerStandIn {
 			MapCommands();
 			GarrisonCommands();
 			GeneralCommands();
+			LeagueCommands();
 		}
 
 		public static Server Start(int port) {
