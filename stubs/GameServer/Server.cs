@@ -37,6 +37,7 @@ namespace GameServerStandIn {
 			GarrisonCommands();
 			GeneralCommands();
 			LeagueCommands();
+			PlayerCommands();
 		}
 
 		public static Server Start(int port) {
