@@ -39,6 +39,7 @@ namespace GameServerStandIn {
 			LeagueCommands();
 			PlayerCommands();
 			MiniGameCommands();
+			EquipmentCommands();
 		}
 
 		public static Server Start(int port) {
