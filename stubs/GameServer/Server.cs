@@ -34,7 +34,6 @@ namespace GameServerStandIn {
 			ImproveCommands();
 			ShopCommands();
 			MapCommands();
-			GarrisonCommands();
 			GeneralCommands();
 			LeagueCommands();
 			PlayerCommands();
