@@ -31,7 +31,6 @@ namespace GameServerStandIn {
 			PVECommands();
 			ArmyCommands();
 			WallCommands();
-			ImproveCommands();
 			ShopCommands();
 			MapCommands();
 			GeneralCommands();
@@ -39,6 +38,7 @@ namespace GameServerStandIn {
 			PlayerCommands();
 			MiniGameCommands();
 			EquipmentCommands();
+			ImproveCommands();
 		}
 
 		public static Server Start(int port) {
@@ -85,7 +85,7 @@ namespace GameServerStandIn {
 				context.Response.ContentLength64 = bytes.Length;
 				context.Response.OutputStream.Write(bytes, 0, bytes.Length);
 				context.Response.Close();
-			} catch (Exception e) when (e is ObjectDisposedException || e is HttpListenerException) {
+			} catch (Exception) {
 				// the server stopped, or the caller left, while it answered
 			}
 		}

@@ -15,10 +15,6 @@ namespace GameServerStandIn {
 		public readonly List<TrainingOrder> WallQueue = new List<TrainingOrder>();
 	}
 
-	public partial class Building {
-		public int Tid;
-	}
-
 	public partial class State {
 		public const int WallSpacePerLevel = 50;
 
@@ -30,7 +26,7 @@ namespace GameServerStandIn {
 
 		void SeedWall() {
 			foreach (Commander c in Commanders) {
-				c.Buildings.Add(new Building { Id = NextId(), Bid = 12, Name = "Wall", Tid = 4 });
+				c.Buildings.Add(new Building { Id = NextId(), Bid = 12, Name = "Wall" });
 			}
 		}
 

@@ -105,7 +105,7 @@ public class GovTests {
 	}
 
 	[Fact]
-	public void WallCapsTheCountAtWhatTheCityCanAfford() {
+	public void WallCapsTheCountAndTheImprovementAtWhatTheCityCanAfford() {
 		using (Server server = GameRun.Start("dranenex_id", "W100001", "dranenex_wsPassword", "secret1")) {
 			server.State.Commanders[0].Gold = 10;
 			GameRun.WaitForCity(server, "W100001");
@@ -114,25 +114,26 @@ public class GovTests {
 			Assert.Equal("[#000000]0", GameRun.Text(Wall + "WallDefPrcCtrl/sliderCount/rightContent"));
 			Assert.False(Program.FindPath(Wall + "WallDefPrcCtrl/slider").GetComponent<UISlider>().controlIsEnabled);
 			Assert.False(Program.FindPath(Wall + "WallDefPrcCtrl/btnProduce").GetComponent<UIButton>().controlIsEnabled);
+			GameRun.Run("tap " + Wall + "tabs/tab improve", "wait 1");
+			Assert.Equal("[#ff0000]300", GameRun.Text(Wall + "CityImproveTabCtrl/condCostGold/labelText"));
+			Assert.False(Program.FindPath(Wall + "CityImproveTabCtrl/submitBtn").GetComponent<UIButton>().controlIsEnabled);
 		}
 	}
 
 	[Fact]
-	public void WallImprovementIsBoughtAndItsNextLevelWaitsForTheWall() {
+	public void WallImprovementIsBoughtAndRisesWhenItsTimeIsUp() {
 		using (Server server = GameRun.City()) {
 			string improve = Wall + "CityImproveTabCtrl/";
 			OpenWall(server);
 			GameRun.Run("tap " + Wall + "tabs/tab improve", "wait 1");
-			Assert.Equal("[#000000]200", GameRun.Text(improve + "condCostGold/labelText"));
+			Assert.Equal("[#000000]300", GameRun.Text(improve + "condCostGold/labelText"));
 			GameRun.Run("tap " + improve + "submitBtn", "wait 1");
-			Assert.Equal("4800", GameRun.Text("resourcePanelPrefab(Clone)/gold"));
+			Assert.Equal("4700", GameRun.Text("resourcePanelPrefab(Clone)/gold"));
 			Assert.Equal(I18NManager.Instance.GetProp("improve.btn.speed"), GameRun.Text(improve + "submitBtn"));
-			Thread.Sleep(1100);
+			Thread.Sleep(2100);
 			GameRun.Run("tap " + Wall + "tabs/tab wall produce", "wait 1", "tap " + Wall + "tabs/tab improve", "wait 1");
-			Assert.Equal("[#000000]Level 1 of the Wall.", GameRun.Text(improve + "curLevelDesc"));
-			// Level 2 needs the wall at level 2: the condition shows red and the button stays off.
-			Assert.StartsWith("[#ff0000]", GameRun.Text(improve + "condBulidingLevel/rightContent"));
-			Assert.False(Program.FindPath(improve + "submitBtn").GetComponent<UIButton>().controlIsEnabled);
+			Assert.Equal(2, server.State.Commanders[0].Improvements[4].Level);
+			Assert.Equal("[#000000]600", GameRun.Text(improve + "condCostGold/labelText"));
 		}
 	}
 }
