@@ -10,16 +10,9 @@ public class ArmyTests {
 	const string Mgr = "ArmyManagerCtrl/panel/";
 	const string Troops = Mgr + "ArmyManagerPanelCtrl/";
 
-	static Commander OpenBarracks() {
-		Server server = GameRun.City();
-		Commander c = server.State.Commanders[0];
-		GameRun.Run("tap cb-7-" + c.Buildings.Find(b => b.Bid == 7).Id, "tap CityTwoBtnUICtrl/panel/manage", "wait 1");
-		return c;
-	}
-
 	[Fact]
 	public void TrainingQueuesTroopsPaysAndCountsThemWhenTheQueueEnds() {
-		Commander c = OpenBarracks();
+		Commander c = GameRun.Manage(7);
 		Assert.Equal("Troops: 200", GameRun.Text(Troops + "selectScrollList/select 0/count"));
 		Assert.Equal("150", GameRun.Text(Troops + "maxPricCount"));
 		Assert.False(Program.FindPath(Troops + "pricBtn").GetComponent<UIButton>().controlIsEnabled);
@@ -36,7 +29,7 @@ public class ArmyTests {
 
 	[Fact]
 	public void AFullQueueOffersVip() {
-		Commander c = OpenBarracks();
+		Commander c = GameRun.Manage(7);
 		for (int i = 0; i < 2; i++) {
 			GameRun.Run("type " + Troops + "pricSlider 0.2", "tap " + Troops + "pricBtn", "wait 1", "tap TipBoxCtrl/okBtn", "wait 1", "tap " + Mgr + "tabs/Army Mgr Tab", "wait 1");
 		}
@@ -47,7 +40,7 @@ public class ArmyTests {
 
 	[Fact]
 	public void TreatingAllWoundedPaysGoldAndReturnsThemToTheTroops() {
-		Commander c = OpenBarracks();
+		Commander c = GameRun.Manage(7);
 		GameRun.Run("tap " + Mgr + "tabs/Ill Tab", "wait 1");
 		Assert.Equal("[#000000]32", GameRun.Text(Mgr + "ArmyIllPanelCtrl/treatAllGroup/rightContent"));
 		GameRun.Run("tap " + Mgr + "ArmyIllPanelCtrl/treatAllBtn", "wait 1");
@@ -58,7 +51,7 @@ public class ArmyTests {
 
 	[Fact]
 	public void ImprovingTroopsPaysGoldAndRaisesTheLevelWhenItsTimeIsUp() {
-		Commander c = OpenBarracks();
+		Commander c = GameRun.Manage(7);
 		string tab = Mgr + "CityImproveTabCtrl/";
 		GameRun.Run("tap " + Mgr + "tabs/tab improve", "wait 1");
 		Assert.Equal("Drill 1", GameRun.Text(tab + "curLevelText"));
@@ -72,7 +65,7 @@ public class ArmyTests {
 
 	[Fact]
 	public void CancellingAnOrderRefundsItsResources() {
-		Commander c = OpenBarracks();
+		Commander c = GameRun.Manage(7);
 		GameRun.Run("type " + Troops + "pricSlider 0.2", "tap " + Troops + "pricBtn", "wait 1", "tap TipBoxCtrl/okBtn", "wait 1");
 		Assert.Equal(3000 - 30 * 20, c.Food);
 		GameRun.Run("tap " + Mgr + "CityPricingPanelCtrl/scrollList/pric-" + c.Training[0].Id + "/cancelBtn", "wait 1", "tap ConfirmBoxCtrl/yesBtn", "wait 1");

@@ -9,16 +9,9 @@ using Xunit;
 public class GeneralTests {
 	const string Gen = "GeneralManagerPanelCtrl/panel/";
 
-	static Commander OpenHall() {
-		Server server = GameRun.City();
-		Commander c = server.State.Commanders[0];
-		GameRun.Run("tap cb-8-" + c.Buildings.Find(b => b.Bid == 8).Id, "tap CityTwoBtnUICtrl/panel/manage", "wait 1");
-		return c;
-	}
-
 	[Fact]
 	public void SearchFindsAGeneralAndRecruitingStopsAtTheCap() {
-		Commander c = OpenHall();
+		Commander c = GameRun.Manage(8);
 		Assert.Equal("XiahouDun", GameRun.Text(Gen + "GeneralSearchTabCtrl/genSelectGenCompCtrl/genMyIconCtrl/nameText"));
 		GameRun.Run("tap " + Gen + "GeneralSearchTabCtrl/beginSearchBtn", "wait 1");
 		Assert.Equal("YueJin", GameRun.Text("BubblePanelCtrl/genName"));
@@ -36,7 +29,7 @@ public class GeneralTests {
 
 	[Fact]
 	public void MyGeneralsShowAttributesAndTheWoundedWaitForTreatment() {
-		Commander c = OpenHall();
+		Commander c = GameRun.Manage(8);
 		GameRun.Run("tap " + Gen + "tabs/tab my", "wait 1");
 		string att = Gen + "GeneralMyPanelCtrl/contentScrollList/generalMyAttItemPrefab(Clone)/genMyAttCompCtrl/";
 		Assert.Equal("[#000000]lv3", GameRun.Text(att + "nameAndLevel/rightContent"));
@@ -49,7 +42,7 @@ public class GeneralTests {
 
 	[Fact]
 	public void AGeneralIsAppointedToAFunctionAndDismissed() {
-		Commander c = OpenHall();
+		Commander c = GameRun.Manage(8);
 		string row = Gen + "GeneralFunctionTabCtrl/scrollListFunction/func-0-1/";
 		GameRun.Run("tap " + Gen + "tabs/tab function", "wait 1", "tap " + row + "commissionBtn", "wait 1");
 		Assert.Equal(c.Generals[0].Id, c.Functions[1]);
@@ -62,7 +55,7 @@ public class GeneralTests {
 
 	[Fact]
 	public void ASkillIsRaisedWithSkillPointsUntilNoneAreLeft() {
-		Commander c = OpenHall();
+		Commander c = GameRun.Manage(8);
 		string my = Gen + "GeneralMyPanelCtrl/";
 		string skill = my + "contentScrollList/generalMySkillItemPrefab(Clone)/";
 		GameRun.Run("tap " + Gen + "tabs/tab my", "wait 1", "tap " + skill + "mustLearnBtn", "wait 1");
