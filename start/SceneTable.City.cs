@@ -66,6 +66,9 @@ public static partial class SceneTable {
 			LeagueMap();
 			MessagingPanels();
 			break;
+		case 4: case 5: case 6: case 7: case 8: case 9: case 10:
+			PVEBattle();
+			break;
 		}
 	}
 

@@ -1,5 +1,5 @@
 // Stand-in for the game server's improvements (the "improve" tabs): the building list 304 names each
-// building's improvement ("tid": 3 the barracks' troops, 2 the generals' hall), the improvement's level
+// building's improvement ("tid": 3 the barracks' troops, 2 the generals' hall, 4 the wall), the improvement's level
 // and next level 2200, and improving it 2201 (paid in gold; it takes its time, then the level is up).
 using System;
 using System.Collections.Generic;
@@ -16,8 +16,8 @@ namespace GameServerStandIn {
 	}
 
 	public partial class Server {
-		static readonly Dictionary<int, int> techOfBuilding = new Dictionary<int, int> { { 7, 3 }, { 8, 2 } };
-		static readonly Dictionary<int, string> techNames = new Dictionary<int, string> { { 3, "Drill" }, { 2, "Leadership" } };
+		static readonly Dictionary<int, int> techOfBuilding = new Dictionary<int, int> { { 7, 3 }, { 8, 2 }, { 12, 4 } };
+		static readonly Dictionary<int, string> techNames = new Dictionary<int, string> { { 3, "Drill" }, { 2, "Leadership" }, { 4, "Wall defence" } };
 		const int ImproveMaxLevel = 5;
 		const int ImproveSeconds = 2;
 
@@ -36,13 +36,15 @@ namespace GameServerStandIn {
 				if (!techNames.ContainsKey(tid)) {
 					return Obj("state", -1, "msg", "Nothing to improve here.");
 				}
-				Improvement imp = Improving(Campaigner(s), tid);
+				Commander c = Campaigner(s);
+				Improvement imp = Improving(c, tid);
+				Building building = c.Buildings.Find(b => techOfBuilding.GetValueOrDefault(b.Bid) == tid);
 				JsonData cur = Obj("ctid", tid, "tid", tid, "type", 1, "name", techNames[tid], "des", techNames[tid] + " +" + 5 * imp.Level + "%", "level", imp.Level);
 				JsonData reply = Obj("state", 1, "curdata", cur, "lfull", imp.Level >= ImproveMaxLevel ? 1 : 0, "ctstate", imp.Finish > 0 ? 2 : 1, "uftime", imp.Finish);
 				if (imp.Level < ImproveMaxLevel) {
 					reply["nextobj"] = Obj("nlevel", imp.Level + 1, "ndesc", techNames[tid] + " +" + 5 * (imp.Level + 1) + "%", "cash", 0,
 						"gold", ImproveGold(imp), "food", 0, "wood", 0, "stone", 0, "iron", 0, "time", ImproveSeconds, "addition", 0.0,
-						"rbAry", Arr(new[] { Obj("rpid", tid == 3 ? 7 : 8, "rpname", tid == 3 ? "Barracks" : "Generals' Hall", "rpl", 1) }));
+						"rbAry", Arr(new[] { Obj("rpid", building.Bid, "rpname", building.Name, "rpl", 1) }));
 				}
 				return reply;
 			});
