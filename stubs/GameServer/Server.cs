@@ -30,6 +30,7 @@ namespace GameServerStandIn {
 			MarketCommands();
 			PVECommands();
 			ArmyCommands();
+			WallCommands();
 			ShopCommands();
 			MapCommands();
 			GeneralCommands();
