@@ -69,6 +69,9 @@ public static partial class SceneTable {
 		case 4: case 5: case 6: case 7: case 8: case 9: case 10:
 			PVEBattle();
 			break;
+		case 16:
+			Root("GuideCtrl", typeof(GuideCtrl));
+			break;
 		}
 	}
 

@@ -107,4 +107,35 @@ public class PVEBattleTests {
 			Assert.True(server.State.Commanders[server.State.Commanders.Count - 1].Gates.ContainsKey("0-1"));
 		}
 	}
+
+	[Fact]
+	public void WinShowsSpoilsAndStarsAndTheMapShowsTheGateWon() {
+		using (Server server = FirstBattle()) {
+			GameRun.Run("wait 3", "tap PVEDialogPanelCtrl/panel/yesBtn", "draw self-Spearmen > Rebels", "draw self-Archers > Rebel Archers", "wait 10");
+			GameRun.Run("draw self-Spearmen > Reinforcements", "draw self-Archers > Reinforcements", "wait 25");
+			const string report = "BattleReportV2Ctrl/panel/";
+			Assert.Equal("Spoils of victory", Text(report + "rewardTitle"));
+			Assert.Equal("100", Text(report + "normalRewardCells/cell_1/res icon(Clone)/count"));
+			Assert.True(server.State.Commanders[server.State.Commanders.Count - 1].Gates["0-1"].Stars > 0);
+			Assert.True(Program.FindPath(report + "evaluateBar").GetComponent<UIProgressBar>().Value > 0f);
+			GameRun.Run("tap " + report + "backBtn");
+			Assert.True(Frames.Until(() => Application.loadedLevel == 2 && Program.FindPath("PVETaskBtnCtrl(Clone)/contentPanel/btn") != null, 600));
+			GameRun.Run("tap PVETaskBtnCtrl(Clone)/contentPanel/btn", "wait 1", "tap PVETaskCtrl/panel/okBtn");
+			Assert.True(Frames.Until(() => Application.loadedLevel == 3 && Program.FindPath("pos_all/pos_1/ProgressBar-1/bar") != null, 600));
+			Assert.Equal("Guangzong", Text("pos_all/pos_2/name-2"));
+		}
+	}
+
+	[Fact]
+	public void RetreatAsksFirstAndTheGuideBattleLostLoadsTheLevelUpGuide() {
+		using (Server server = FirstBattle()) {
+			GameRun.Run("wait 3", "tap PVEDialogPanelCtrl/panel/yesBtn", "tap leaveWarBtn(Clone)");
+			Assert.Equal("Retreat from this battle? It counts as a loss.", Text("ConfirmBoxCtrl/panel/message"));
+			GameRun.Run("tap ConfirmBoxCtrl/panel/yesBtn", "wait 4");
+			Assert.Equal("Defeat: no spoils", Text("BattleReportV2Ctrl/panel/rewardTitle"));
+			Assert.False(server.State.Commanders[server.State.Commanders.Count - 1].Gates.ContainsKey("0-1"));
+			GameRun.Run("tap BattleReportV2Ctrl/panel/backBtn");
+			Assert.True(Frames.Until(() => Application.loadedLevel == 16));
+		}
+	}
 }
