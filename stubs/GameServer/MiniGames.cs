@@ -16,7 +16,7 @@ namespace GameServerStandIn {
 	public partial class State {
 		void SeedMiniGames() {
 			foreach (Commander c in Commanders) {
-				c.Buildings.Add(new Building { Id = NextId(), Bid = 13, Name = "Game Hall" });
+				c.Buildings.Add(new Building { Id = c.CityId * 100 + 13, Bid = 13, Name = "Game Hall" });
 			}
 		}
 	}
