@@ -110,9 +110,7 @@ namespace GameServerStandIn {
 			On(2900, (p, s) => {
 				Commander c = Me(s);
 				bool vip = c.VipExpire > Now();
-				return Obj("state", 1, "vipstate", vip ? 1 : 0, "date", Arr(new[] { Obj("vid", 1, "vname", "Monthly card", "desc", "30 days of VIP",
-					"costcash", 300, "durtime", 30 * 86400, "cvid", 1, "cid", c.CityId, "expire", c.VipExpire, "cretime", Now(),
-					"privlege", "1@Faster building$Build 10% faster&2@Faster training$Train 10% faster") }));
+				return Obj("state", 1, "vipstate", vip ? 1 : 0, "date", Arr(new[] { VipData(c) }));
 			});
 			On(2901, (p, s) => {
 				Commander c = Me(s);
@@ -165,6 +163,12 @@ namespace GameServerStandIn {
 			On(1307, (p, s) => Rank(p, s, c => Obj("cid", c.CityId, "name", c.Name, "level", c.Level, "cretim", Now(), "win", c.Won, "lose", 0, "lname", "")));
 			On(1311, (p, s) => Rank(p, s, c => Obj("cid", c.CityId, "name", c.Name, "gfighting", 100 * c.Level, "fighting", 1000 * c.Level + c.Won,
 				"honour", 0, "pos", "Commoner", "gname", "")));
+		}
+
+		/// <summary>The monthly card, with the commander's expiry.</summary>
+		static JsonData VipData(Commander c) {
+			return Obj("vid", 1, "vname", "Monthly card", "desc", "30 days of VIP", "costcash", 300, "durtime", 30 * 86400, "cvid", 1,
+				"cid", c.CityId, "expire", c.VipExpire, "cretime", Now(), "privlege", "1@Faster building$Build 10% faster&2@Faster training$Train 10% faster");
 		}
 
 		Commander Me(Session s) {

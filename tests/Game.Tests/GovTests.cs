@@ -136,4 +136,17 @@ public class GovTests {
 			Assert.Equal("[#000000]600", GameRun.Text(improve + "condCostGold/labelText"));
 		}
 	}
+
+	[Fact]
+	public void VipBoughtInTheShopShowsOnThePlayerPanel() {
+		using (Server server = GameRun.City("W100003", "")) {
+			string shop = "ShopManagerPanelCtrl/panel/";
+			Transform icon = Program.FindPath("PlayerPanelCtrl(Clone)/panel/vipIcon").transform;
+			Assert.Equal(Vector3.zero, icon.localScale);
+			GameRun.Run("tap QuickMenuPanelCtrl(Clone)/panel/shopQuickBtn", "wait 1", "tap " + shop + "tabs/tab vip", "wait 1");
+			Assert.Equal("Faster building", GameRun.Text(shop + "VIPTabPanelCtrl/vipBoxScroll/vip-0/vipTitle"));
+			GameRun.Run("tap " + shop + "VIPTabPanelCtrl/confirmBtn", "wait 1", "tap ConfirmBoxCtrl/yesBtn", "wait 1", "tap TipBoxCtrl/okBtn", "wait 1");
+			Assert.Equal(Vector3.one, icon.localScale);
+		}
+	}
 }
