@@ -1,7 +1,7 @@
 // Stand-in for the game server's generals' hall commands, on the campaign's generals (Commander.Generals):
 // the search places 510 and a search 514 (the general found waits in the recruit list), the recruit
 // list 515, a recruit's details 500 and recruiting 501 (paid in gold; refused at the hall's cap), the
-// commander's generals 502, the wounded 507 (healing until their end time), and the functions 516 with
+// commander's generals 502 and dismissing one 504, the wounded 507 (healing until their end time), and the functions 516 with
 // appointing 517 and dismissing 518 a general; a general's skill level in the full info 503 and raising it
 // with skill points 508.
 using System;
@@ -153,6 +153,15 @@ namespace GameServerStandIn {
 				}
 				c.Functions[fun] = g.Id;
 				return Obj("state", 1, "function", fun, "data", GeneralData(g));
+			});
+			On(504, (p, s) => {
+				Commander c = Campaigner(s);
+				General g = c.Generals.Find(x => x.Id == Long(p["cgid"]));
+				if (g == null || c.Functions.ContainsValue(g.Id)) {
+					return Obj("state", -1, "msg", "Dismiss the general from his post first.");
+				}
+				c.Generals.Remove(g);
+				return Obj("state", 1);
 			});
 			On(518, (p, s) => {
 				Campaigner(s).Functions.Remove((int)Long(p["ciaid"]));

@@ -1,7 +1,7 @@
 // The generals' hall typed at the start against the server stand-in: searching finds a general for the
-// recruit list, recruiting pays and stops at the hall's cap with the server's tip, my generals show
-// their attributes and skill, the wounded wait for treatment, and a general is appointed to a function
-// and dismissed from it, and a skill raised with skill points.
+// recruit list, recruiting pays and stops at the hall's cap with the server's tip (one is then laid off),
+// my generals show their attributes and skill, the wounded wait for treatment, a general is appointed to
+// a function and dismissed from it, and a skill is raised with skill points.
 using GameServerStandIn;
 using Xunit;
 
@@ -10,7 +10,7 @@ public class GeneralTests {
 	const string Gen = "GeneralManagerPanelCtrl/panel/";
 
 	[Fact]
-	public void SearchFindsAGeneralAndRecruitingStopsAtTheCap() {
+	public void SearchFindsAGeneralRecruitingStopsAtTheCapAndOneIsDismissed() {
 		Commander c = GameRun.Manage(8);
 		Assert.Equal("XiahouDun", GameRun.Text(Gen + "GeneralSearchTabCtrl/genSelectGenCompCtrl/genMyIconCtrl/nameText"));
 		GameRun.Run("tap " + Gen + "GeneralSearchTabCtrl/beginSearchBtn", "wait 1");
@@ -25,6 +25,10 @@ public class GeneralTests {
 		GameRun.Run("tap " + Gen + "GeneralRecruitPanelCtrl/recruitBtn", "wait 1");
 		Assert.Equal("The generals' hall holds 4 generals; dismiss one first.", GameRun.Text("TipBoxCtrl/message"));
 		Assert.Equal(4, c.Generals.Count);
+		GameRun.Run("tap TipBoxCtrl/okBtn", "wait 1", "tap " + Gen + "tabs/tab my", "wait 1", "tap " + Gen + "GeneralMyPanelCtrl/layoffBtn", "wait 1",
+			"tap ConfirmBoxCtrl/yesBtn", "wait 1");
+		Assert.Equal(3, c.Generals.Count);
+		Assert.Equal("Generals: 3", GameRun.Text(Gen + "GeneralMyPanelCtrl/personNum"));
 	}
 
 	[Fact]
