@@ -80,6 +80,7 @@ public static partial class SceneTable {
 		Root("PinchCamera", typeof(PinchCamera));
 		Root("Spawner", typeof(Spawner));
 		Root("BattleTitleCtrl", typeof(BattleTitleCtrl));
+		Root("SkillNameEffectPanel", typeof(SkillNameEffectPanel));
 		Root("PVEFingerHelpCtrl", typeof(PVEFingerHelpCtrl));
 		Root("pos_chengqiang");
 		GameObject ground = Root("ground", typeof(BoxCollider));
@@ -108,6 +109,7 @@ public static partial class SceneTable {
 		foreach (string side in new[] { "", "blue/" }) {
 			Unit("prefab/pve_units/" + side + "army_group_1", false);
 			Unit("prefab/pve_units/" + side + "army_group_5", true);
+			Unit("prefab/pve_units/" + side + "army_group_13", false);
 		}
 	}
 

@@ -120,9 +120,9 @@ namespace GameServerStandIn {
 				"cursta", 1, "movspe", 4.0, "type", "Warrior", "typeid", 1, "uplimit", g.Uplimit, "attack", 20, "defence", 10);
 		}
 
-		/// <summary>The general's one battle skill (state 0, learnt): a charge that boosts the army's attack.</summary>
+		/// <summary>The general's one battle skill (state 0, learnt): a charge that boosts the armies' attack (subclass 2).</summary>
 		static JsonData SkillData(General g) {
-			return Obj("id", 1, "disid", 1, "level", 1, "name", "Charge", "type", 1, "subclass", 1, "cooldown", 20.0, "duration", 10.0,
+			return Obj("id", 1, "disid", 1, "level", 1, "name", "Charge", "type", 1, "subclass", 2, "cooldown", 20.0, "duration", 10.0,
 				"attbon", 0.5, "genid", g.Id, "state", 0, "descr", "Attack +50%");
 		}
 	}

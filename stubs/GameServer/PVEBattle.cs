@@ -1,5 +1,5 @@
 // Stand-in for the game server's campaign battle commands: the battle 802 (the player's armies as
-// sent, the gate's rebels with their AI policy, a reinforcement army, the level actions, the opening
+// sent and the general's own unit, the gate's rebels with their AI policy, a reinforcement army, the level actions, the opening
 // dialog and the goal), the sync 829, the result 903 (survivors go home; a win keeps the gate's best
 // stars and score and pays its loot) and the report 812 that the result names.
 using System;
@@ -24,6 +24,7 @@ namespace GameServerStandIn {
 					Troop t = c.Troops.Find(tr => tr.Caid == sent.Key);
 					own.Add(Army(sent.Key, sent.Key, t.Proto, 1, sent.Value, t.Name, x, -6 * own.Count, 0, 0));
 				}
+				own.Add(Army(b.General.Id, b.General.Id, 13, 1, b.General.Hp, b.General.Name, x - 4, -3, 0, 0));
 				int n = b.Gate.Id * 10;
 				JsonData[] rebels = {
 					Army(1, 1, 1, 2, 40 + n, "Rebels", 12, 0, 1, 0), Army(2, 2, 5, 2, 20 + n, "Rebel Archers", 16, -6, 1, 0),
@@ -61,6 +62,9 @@ namespace GameServerStandIn {
 				List<JsonData> losses = new List<JsonData>();
 				foreach (JsonData a in p["sadata"]) {
 					Troop t = c.Troops.Find(tr => tr.Caid == Long(a["caid"]));
+					if (t == null) {
+						continue;
+					}
 					int alive = Math.Max(0, Math.Min((int)a["count"], b.Sent[t.Caid]));
 					t.Count += alive;
 					sent += b.Sent[t.Caid];
