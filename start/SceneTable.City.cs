@@ -38,6 +38,7 @@ public static partial class SceneTable {
 			ShopPanels(city);
 			LeagueListPanels();
 			MiniGameHall(city);
+			Guide(city);
 			break;
 		case 3:
 			PVEMapManager map = (PVEMapManager)Root("PVEMapManager", typeof(PVEMapManager)).GetComponent(typeof(PVEMapManager));

@@ -74,7 +74,7 @@ public class PVEBattleTests {
 	}
 
 	/// <summary>A new commander's first gate, sent from the map with the guide's half of each troop: the battle opens on its dialog.</summary>
-	static Server FirstBattle() {
+	internal static Server FirstBattle() {
 		Server server = GameRun.Start();
 		Assert.True(Frames.Until(() => Program.FindPath("RegisterPanelCtrl/panel/okBtn") != null && !string.IsNullOrEmpty(Text("RegisterPanelCtrl/panel/userInputText"))));
 		GameRun.Run("tap RegisterPanelCtrl/panel/okBtn");
