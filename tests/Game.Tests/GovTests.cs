@@ -149,4 +149,29 @@ public class GovTests {
 			Assert.Equal(Vector3.one, icon.localScale);
 		}
 	}
+
+	[Fact]
+	public void TwmChannelListsItsOwnAccountItem() {
+		SceneTable.Channel = "ANDROID_TWM";
+		try {
+			using (Server server = GameRun.Start()) {
+				Assert.True(Frames.Until(() => !string.IsNullOrEmpty(GameRun.Text("RegisterPanelCtrl/panel/userInputText"))));
+				// The device has played before: its commander is on the server and its war guide is done, so the
+				// next start opens the city.
+				string lid = (string)ScopeHolder.attr["req_auth_key"];
+				Commander c = server.State.AddCommander(lid, 1, "GuanPing", 1);
+				PlayerPrefs.DeleteKey("uid-" + lid + ".undo_war_guide");
+				Frames.Fresh();
+				GameRun.Boot(server);
+				Assert.True(Frames.Until(() => Application.loadedLevel == 2 && Program.FindPath("cb-1-" + c.Buildings[0].Id) != null && !UIManager.instance.IsInputLocked));
+				GameRun.Run("tap cb-1-" + c.Buildings[0].Id, "tap CityTwoBtnUICtrl/panel/manage", "wait 1");
+				Assert.NotNull(Program.FindPath(Account).GetComponent<CityInfoTWMItemCtrl>());
+				Assert.Equal("Register", GameRun.Text(Account + "btn1"));
+				Assert.Equal("Log out", GameRun.Text(Account + "btn2"));
+			}
+		} finally {
+			SceneTable.Channel = null;
+			ScopeHolder.globalAttr.Clear();
+		}
+	}
 }
