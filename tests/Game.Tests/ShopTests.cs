@@ -93,6 +93,9 @@ public class ShopTests {
 			GameRun.Run("tap " + Quick + "lotteryBtn", "wait 1");
 			Assert.Equal("Draw: 20 cash", Text(panel + "startCostLabel"));
 			Assert.Equal("600 wood", Text(card + "title"));
+			GameRun.Run("tap " + panel + "refresh/refreshBtn", "wait 2");
+			Assert.Equal("30 cash", Text(card + "title"));
+			Assert.Equal("Refresh: 10 cash", Text(panel + "refreshCostLabel"));
 			int before = Total();
 			GameRun.Run("tap " + panel + "start/startBtn", "wait 3", "tap " + card + "backFaceBtn", "wait 2");
 			Prize won = me.Prizes.Find(p => p.Opened);
