@@ -34,6 +34,7 @@ public static partial class SceneTable {
 			Messaging(city);
 			Gov(city);
 			CampaignTasks(city);
+			Explore();
 			Army(city);
 			ShopPanels(city);
 			LeagueListPanels();

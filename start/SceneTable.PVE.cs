@@ -20,11 +20,41 @@ public static partial class SceneTable {
 		btn.AddComponent<UIButton>();
 		Child(btn, "active");
 		Drop(chapters, "chapterPrefab");
+		ExpeditionPanel();
+	}
+
+	/// <summary>The expedition panel (its EZ GUI panel is the field mailPanel) with its army and general rows.</summary>
+	static void ExpeditionPanel() {
 		ExpPanelCtrl exp = (ExpPanelCtrl)PanelOn("ExpPanelCtrl", typeof(ExpPanelCtrl), "mailPanel");
 		exp.gameObject.AddComponent<AudioSource>();
 		exp.expArmyPrefab = Row("exp army", typeof(ExpArmyInfoCtrl));
 		exp.expGeneralPrefab = Row("exp general", typeof(ExpGeneralsItemCtrl));
 		Drop(exp, "expArmyPrefab", "expGeneralPrefab");
+	}
+
+	/// <summary>The city's explore building (a touchable 3D object), its stage list (open and locked rows) and the expedition panel.</summary>
+	static void Explore() {
+		GameObject building = Root("explore building", typeof(UIButton3D), typeof(AudioSource));
+		building.SetActive(false);
+		PVEExploreCtrl explore = building.AddComponent<PVEExploreCtrl>();
+		explore.selectPivotPrefab.AddComponent<Renderer>();
+		explore.namePanelPrefab.AddComponent<BillboardCtrl>();
+		Child(explore.namePanelPrefab, "name").AddComponent<SpriteText>();
+		building.SetActive(true);
+		PVEExplorePanelCtrl panel = (PVEExplorePanelCtrl)PanelOn("PVEExplorePanelCtrl", typeof(PVEExplorePanelCtrl), "contentPanel");
+		panel.openItemPrefab = Prefab("open stage", typeof(UIListItemContainer));
+		panel.lockItemPrefab = Prefab("locked stage", typeof(UIListItemContainer));
+		foreach (GameObject row in new[] { panel.openItemPrefab, panel.lockItemPrefab }) {
+			foreach (string name in new[] { "name", "level", "cost AP/count", "condition/count" }) {
+				string[] parts = name.Split('/');
+				GameObject at = row.transform.Find(parts[0]) != null ? row.transform.Find(parts[0]).gameObject : Child(row, parts[0]);
+				(parts.Length > 1 ? Child(at, parts[1]) : at).AddComponent<SpriteText>();
+			}
+			Child(row, "icon").AddComponent<Renderer>().gameObject.AddComponent<SimpleSprite>();
+			Child(row, "background").AddComponent<UIButton>();
+		}
+		Drop(panel, "openItemPrefab", "lockItemPrefab");
+		ExpeditionPanel();
 	}
 
 	/// <summary>The city's campaign task button (a prefab CityManager copies: the button on its dismissed panel) and the task panel.</summary>

@@ -17,7 +17,7 @@ namespace GameServerStandIn {
 				int hard = (int)p["hardlevel"];
 				int chapter = (int)p["chapt"];
 				if (chapter < 0) {
-					PVEGateInfo next = State.PVEGates.Find(g => GateState(c, hard, g) == 2) ?? State.PVEGates[State.PVEGates.Count - 1];
+					PVEGateInfo next = State.PVEGates.Find(g => g.Chapter > 0 && GateState(c, hard, g) == 2) ?? State.PVEGates.FindLast(g => g.Chapter > 0);
 					chapter = next.Chapter;
 				}
 				List<JsonData> chapters = new List<JsonData>();
@@ -79,6 +79,15 @@ namespace GameServerStandIn {
 				State.Battles[battle.Bid] = battle;
 				return Obj("state", 1, "bid", battle.Bid, "sceid", battle.Mode == 1 || battle.Mode == 6 ? 1 : 8);
 			});
+			On(906, (p, s) => {
+				Commander c = Campaigner(s);
+				List<JsonData> list = new List<JsonData>();
+				foreach (PVEGateInfo g in State.PVEGates.FindAll(x => x.Chapter == 0)) {
+					list.Add(Obj("did", g.Id.ToString(), "dname", g.Name, "icon", g.Id - 100, "actionpoint", ApCost, "desc", "Lv " + (g.Id - 100),
+						"condition", Arr(new[] { Obj("state", GateState(c, 0, g) == 2 ? 1 : 2, "desc", "Win chapter 1") })));
+				}
+				return Obj("state", 1, "data", Arr(list));
+			});
 			Func<JsonData, Session, JsonData> unread = commands[310];
 			On(310, (p, s) => (int)p["type"] != 0 ? unread(p, s) : Obj("state", 1, "type", 0, "unread", NextGate(Campaigner(s)) == null ? 0 : 1));
 			On(905, (p, s) => {
@@ -91,7 +100,7 @@ namespace GameServerStandIn {
 
 		/// <summary>The first open gate in normal mode, the campaign task's target.</summary>
 		PVEGateInfo NextGate(Commander c) {
-			return State.PVEGates.Find(g => GateState(c, 0, g) == 2);
+			return State.PVEGates.Find(g => g.Chapter > 0 && GateState(c, 0, g) == 2);
 		}
 
 		/// <summary>The session's commander, given troops and generals on first sight.</summary>
@@ -110,8 +119,14 @@ namespace GameServerStandIn {
 			return c.Gates.TryGetValue(hard + "-" + gate, out won) ? won : null;
 		}
 
-		/// <summary>1 occupied (won), 2 open (the first gate, or the one after a won gate), 3 locked.</summary>
+		/// <summary>
+		/// 1 occupied (won), 2 open (the first gate, or the one after a won gate), 3 locked. Explore stages
+		/// (chapter 0) open once chapter 1 is won in normal mode.
+		/// </summary>
 		int GateState(Commander c, int hard, PVEGateInfo g) {
+			if (g.Chapter == 0) {
+				return Progress(c, 0, 3) != null ? 2 : 3;
+			}
 			return Progress(c, hard, g.Id) != null ? 1 : g.Id == 1 || Progress(c, hard, g.Id - 1) != null ? 2 : 3;
 		}
 

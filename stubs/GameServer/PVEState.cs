@@ -55,13 +55,15 @@ namespace GameServerStandIn {
 		public readonly List<PVEGateInfo> PVEGates = new List<PVEGateInfo>();
 		public readonly Dictionary<long, PVEBattleState> Battles = new Dictionary<long, PVEBattleState>();
 
-		/// <summary>Two chapters of three gates; every commander gets troops and two generals (one hurt); CaoCao has won chapter 1.</summary>
+		/// <summary>Two chapters of three gates and two explore stages (chapter 0); every commander gets troops and two generals (one hurt); CaoCao has won chapter 1.</summary>
 		void PVESeed() {
 			string[] names = { "Zhuo County", "Guangzong", "Xingyang", "Sishui Pass", "Hulao Pass", "Luoyang" };
 			for (int i = 0; i < names.Length; i++) {
 				PVEGates.Add(new PVEGateInfo { Id = i + 1, Chapter = i / 3 + 1, Section = i % 3 + 1, Name = names[i],
 					Story = "The road to " + names[i] + ".$Take " + names[i] + "!" });
 			}
+			PVEGates.Add(new PVEGateInfo { Id = 101, Name = "Bandit Camp", Story = "Bandits camp in the hills." });
+			PVEGates.Add(new PVEGateInfo { Id = 102, Name = "Pirate Cove", Story = "Pirates hide in the cove." });
 			foreach (Commander c in Commanders) {
 				PVESeed(c);
 				for (int i = 0; i < c.Won; i++) {

@@ -50,6 +50,20 @@ public class PVETests {
 	}
 
 	[Fact]
+	public void ExploreListsStagesAndSendsAnExpeditionToItsBattle() {
+		using (Server server = GameRun.City()) {
+			GameRun.Run("tap explore building", "wait 1");
+			Assert.Equal("Bandit Camp", Text("PVEExplorePanelCtrl/panel/scrollList/open stage(Clone)#1/name"));
+			GameRun.Run("tap PVEExplorePanelCtrl/panel/scrollList/open stage(Clone)#1/background", "wait 2");
+			GameRun.Run("type " + Exp + "armyScroll/exp army(Clone)#1/slider 0.5", "tap " + Exp + "expBtn");
+			Assert.True(Frames.Until(() => Application.loadedLevel == 4 && Program.FindPath("self-Spearmen") != null, 600));
+			Assert.Equal(6, PVEBattleManager.expType);
+			Assert.Null(Program.FindPath("PVEGoalPanelCtrl/conPanel"));
+			Assert.Equal(14, server.State.Commanders[0].ActPoint);
+		}
+	}
+
+	[Fact]
 	public void SetupRefusesHurtGeneralAndTooFewActionPoints() {
 		using (Server server = TaskToMap()) {
 			Setup();
