@@ -74,7 +74,7 @@ public class PVEBattleTests {
 	}
 
 	/// <summary>A new commander's first gate, sent from the map with the guide's half of each troop: the battle opens on its dialog.</summary>
-	static Server FirstBattle() {
+	internal static Server FirstBattle() {
 		Server server = GameRun.Start();
 		Assert.True(Frames.Until(() => Program.FindPath("RegisterPanelCtrl/panel/okBtn") != null && !string.IsNullOrEmpty(Text("RegisterPanelCtrl/panel/userInputText"))));
 		GameRun.Run("tap RegisterPanelCtrl/panel/okBtn");
@@ -123,6 +123,17 @@ public class PVEBattleTests {
 			GameRun.Run("tap PVETaskBtnCtrl(Clone)/contentPanel/btn", "wait 1", "tap PVETaskCtrl/panel/okBtn");
 			Assert.True(Frames.Until(() => Application.loadedLevel == 3 && Program.FindPath("pos_all/pos_1/ProgressBar-1/bar") != null, 600));
 			Assert.Equal("Guangzong", Text("pos_all/pos_2/name-2"));
+		}
+	}
+
+	[Fact]
+	public void GeneralSkillBoostsEveryArmyOnce() {
+		using (Server server = FirstBattle()) {
+			GameRun.Run("wait 3", "tap PVEDialogPanelCtrl/panel/yesBtn", "tap PVEGeneralSkillPanelCtrl/scrollList/skill_1(Clone)/btn", "wait 2");
+			PVEUnitCtrl spearmen = Program.FindPath("self-Spearmen").GetComponent<PVEUnitCtrl>();
+			Assert.Equal(Mathf.RoundToInt(spearmen.unitInfo.minAttack * 1.5f), spearmen.unitInfo.Attack);
+			Assert.Equal("Attack +50%", Text("fly pickup 3(Clone)/flyText").Trim());
+			Assert.False(Program.FindPath("PVEGeneralSkillPanelCtrl/scrollList/skill_1(Clone)/btn").GetComponent<UIButton>().controlIsEnabled);
 		}
 	}
 
