@@ -152,6 +152,17 @@ public class PVEBattleTests {
 	}
 
 	[Fact]
+	public void BattleTimeRunsOutAsALoss() {
+		using (Server server = FirstBattle()) {
+			GameRun.Run("wait 3", "tap PVEDialogPanelCtrl/panel/yesBtn", "wait 170");
+			Assert.Equal(PVEBattleManager.State.Running, ((PVEBattleManager)UnityEngine.Object.FindObjectOfType(typeof(PVEBattleManager))).state);
+			GameRun.Run("wait 12");
+			Assert.Null(Program.FindPath("PVEBattleTimeCtrl/panel"));
+			Assert.Equal("Defeat: no spoils", Text("BattleReportV2Ctrl/panel/rewardTitle"));
+		}
+	}
+
+	[Fact]
 	public void RetreatAsksFirstAndTheGuideBattleLostLoadsTheLevelUpGuide() {
 		using (Server server = FirstBattle()) {
 			GameRun.Run("wait 3", "tap PVEDialogPanelCtrl/panel/yesBtn", "tap leaveWarBtn(Clone)");
