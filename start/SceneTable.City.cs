@@ -38,6 +38,7 @@ public static partial class SceneTable {
 			ShopPanels(city);
 			LeagueListPanels();
 			MiniGameHall(city);
+			PVPPanel();
 			break;
 		case 3:
 			PVEMapManager map = (PVEMapManager)Root("PVEMapManager", typeof(PVEMapManager)).GetComponent(typeof(PVEMapManager));
@@ -68,6 +69,9 @@ public static partial class SceneTable {
 			break;
 		case 4: case 5: case 6: case 7: case 8: case 9: case 10:
 			PVEBattle();
+			break;
+		case 11:
+			PVPBattle();
 			break;
 		}
 	}

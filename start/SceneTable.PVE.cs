@@ -20,6 +20,11 @@ public static partial class SceneTable {
 		btn.AddComponent<UIButton>();
 		Child(btn, "active");
 		Drop(chapters, "chapterPrefab");
+		ExpeditionPanel();
+	}
+
+	/// <summary>The expedition panel with its army and general rows (the campaign map's, and the city's for a PVP attack).</summary>
+	static void ExpeditionPanel() {
 		ExpPanelCtrl exp = (ExpPanelCtrl)PanelOn("ExpPanelCtrl", typeof(ExpPanelCtrl), "mailPanel");
 		exp.gameObject.AddComponent<AudioSource>();
 		exp.expArmyPrefab = Row("exp army", typeof(ExpArmyInfoCtrl));

@@ -178,7 +178,7 @@ namespace GameServerStandIn {
 			me.Attacks.RemoveAll(a => a.Start + a.Duration <= Now());
 			foreach (Attack a in me.Attacks) {
 				list.Add(Obj("bid", a.Start > Now() ? -1 : a.Bid, "batstate", 3, "time", a.Start, "durtime", a.Duration, "sceneid", a.SceneId,
-					"faction", 2, "locname", me.Name, "sname", me.Name, "ename", a.Enemy, "server", Url, "sleagueid", 0, "eleagueid", 0));
+					"faction", a.Faction, "locname", a.Faction == 1 ? a.Enemy : me.Name, "sname", me.Name, "ename", a.Enemy, "server", Url, "sleagueid", 0, "eleagueid", 0));
 			}
 			return Arr(list);
 		}

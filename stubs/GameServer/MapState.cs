@@ -18,7 +18,7 @@ namespace GameServerStandIn {
 	}
 
 	/// <summary>An attack on a city: it starts at Start (unix seconds) and lasts Duration seconds in PVP scene SceneId.</summary>
-	public class Attack {
+	public partial class Attack {
 		public long Bid;
 		public string Enemy;
 		public long Start;

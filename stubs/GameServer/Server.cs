@@ -38,6 +38,8 @@ namespace GameServerStandIn {
 			MiniGameCommands();
 			EquipmentCommands();
 			ImproveCommands();
+			PVPCommands();
+			PVPBattleCommands();
 		}
 
 		public static Server Start(int port) {

@@ -1,0 +1,114 @@
+// The start's scene table, PVP part: the city's PVP panel (PVPManagerPanelCtrl, which the player panel's
+// toolbar opens: three rank tabs, five rank rows, the two lists of cities near the player and the list of
+// enemies, each row a player item with its select toggle) and the expedition panel that its attack
+// button opens in the city, as on the campaign map.
+using System;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+public static partial class SceneTable {
+	static void PVPPanel() {
+		Panel("PVPManagerPanelCtrl", typeof(PVPManagerPanelCtrl));
+		PVPManagerPanelCtrl pvp = (PVPManagerPanelCtrl)Object.FindObjectOfType(typeof(PVPManagerPanelCtrl));
+		GameObject panel = pvp.transform.GetChild(0).gameObject;
+		pvp.heroRankTabBtns = new CustomUIToggle[3];
+		pvp.heroRankChangeColorBtn.stateNames = new[] { "all", "month", "week" };
+		for (int i = 0; i < 3; i++) {
+			pvp.heroRankTabBtns[i] = Child(panel, "rank tab " + i).AddComponent<CustomUIToggle>();
+			pvp.heroRankTabBtns[i].stateNames = new[] { "off", "on", "close" };
+		}
+		pvp.heroRankItemComps = new HeroRankItemComp[5];
+		for (int i = 0; i < 5; i++) {
+			pvp.heroRankItemComps[i] = Child(panel, "rank row " + (i + 1)).AddComponent<HeroRankItemComp>();
+		}
+		pvp.nearAtkScrolls = new[] { Child(panel, "near 1").AddComponent<CustomUIScrollList>(), Child(panel, "near 2").AddComponent<CustomUIScrollList>() };
+		pvp.nearAtkItemPrefab = Row("near city", typeof(NearAttListItemCtrl));
+		NearAttListItemCtrl near = pvp.nearAtkItemPrefab.GetComponent<NearAttListItemCtrl>();
+		PlayerItem(near.nearAttItemCompCtrl.playerItemCompCtrl, near);
+		pvp.playerItemPrefab = Row("enemy", typeof(PlayerListItemCtrl));
+		PlayerListItemCtrl enemy = pvp.playerItemPrefab.GetComponent<PlayerListItemCtrl>();
+		PlayerItem(enemy.playerItemCompCtrl, enemy);
+		Drop(panel.transform, "nearAtkItemPrefab", "playerItemPrefab");
+		ExpeditionPanel();
+	}
+
+	/// <summary>
+	/// A PVP battle (scene 11, 10 + scene id 1): BattleManager with its life bars, fly tips and time
+	/// panel, the panels and helpers its units find, the ground, and the unit prefabs (see PVPUnit).
+	/// </summary>
+	static void PVPBattle() {
+		GameObject root = Root("BattleManager", typeof(AudioSource));
+		root.SetActive(false);
+		BattleManager manager = root.AddComponent<BattleManager>();
+		manager.mainCam = MainCamera();
+		manager.lifebarPrefabs = new[] { Prefab("1", typeof(LifeBarCtrl), typeof(BillboardCtrl)), Prefab("2", typeof(LifeBarCtrl), typeof(BillboardCtrl)) };
+		manager.flyPickupPrefab = new GameObject[4];
+		for (int i = 0; i < 4; i++) {
+			manager.flyPickupPrefab[i] = Prefab("fly pickup " + i, typeof(FlyPickupTipCtrl));
+		}
+		manager.remainTimePrefab = Prefab("Battle Remain Time", typeof(BattleRemainTimeCtrl));
+		Drop(manager, "mainCam");
+		root.SetActive(true);
+		Root("TimeManager", typeof(TimeManager));
+		Root("PinchCamera", typeof(PinchCamera));
+		Root("Spawner", typeof(Spawner));
+		Root("BattleTitleCtrl", typeof(BattleTitleCtrl));
+		GameObject ground = Root("ground", typeof(BoxCollider));
+		ground.layer = BattleLayer.GroundLayer;
+		ground.GetComponent<BoxCollider>().size = new Vector3(200f, 1f, 200f);
+		ground.GetComponent<BoxCollider>().center = new Vector3(0f, -0.5f, 0f);
+		Panel("TipBoxCtrl", typeof(TipBoxCtrl));
+		Panel("ConfirmBoxCtrl", typeof(ConfirmBoxCtrl));
+		Panel("WaitPanelCtrl", typeof(WaitPanelCtrl));
+		ReportPanel();
+		foreach (string side in new[] { "", "blue/" }) {
+			PVPUnit("prefab/pvp_units/" + side + "army_group_1", false);
+			PVPUnit("prefab/pvp_units/" + side + "army_group_5", true);
+		}
+	}
+
+	/// <summary>
+	/// Shapes a PVP unit prefab once as PVE's (SceneTable.PVE.cs), with the PVP controllers: the player's
+	/// control, the AI and the transform sender and receiver saved disabled, as the unit enables them
+	/// for its side when the battle runs.
+	/// </summary>
+	static void PVPUnit(string path, bool archer) {
+		GameObject unit = (GameObject)Resources.Load(path);
+		if (unit.GetComponents<CharacterController>().Length > 0) {
+			return;
+		}
+		unit.AddComponent<CharacterController>().radius = 1.5f;
+		Child(unit, "damage point");
+		Child(unit, "agent").AddComponent<NavMeshAgent>();
+		for (int i = 0; i < 3; i++) {
+			GameObject pivot = Child(unit, "pivot " + i);
+			pivot.AddComponent<Animation>();
+			Child(pivot, "ring").AddComponent<Renderer>();
+			ArmyPivotCtrl ctrl = pivot.AddComponent<ArmyPivotCtrl>();
+			ctrl.id = i;
+			ctrl.center = i == 1;
+		}
+		unit.AddComponent<PVPGroupUnitCtrl>();
+		unit.AddComponent<PVEGroupUnitAnimationCtrl>();
+		if (archer) {
+			PVPThrowBulletFire fire = unit.AddComponent<PVPThrowBulletFire>();
+			fire.bulletPrefab = Prefab("pvp arrow", typeof(PVPThrowBulletCtrl));
+			fire.firePoint = unit.transform.Find("damage point");
+			Drop(fire, "bulletPrefab", "firePoint");
+		} else {
+			unit.AddComponent<PVPRaycastFire>();
+		}
+		foreach (Type type in new[] { typeof(PVPNavMovementMotor), typeof(PVPPlayerUnitCtrl), typeof(PVPAIUnitCtrl), typeof(TransformSender), typeof(TransformReceiver), typeof(TransformInterpolation) }) {
+			((MonoBehaviour)unit.AddComponent(type)).enabled = false;
+		}
+		Drop(unit.GetComponent<PVPNavMovementMotor>(), "unitCtrl");
+		Drop(unit.GetComponent<PVPPlayerUnitCtrl>(), "unitCtrl", "attackTarget");
+		unit.GetComponent<PVPPlayerUnitCtrl>().attackTarget = null;
+	}
+
+	/// <summary>A row's player item: it knows its row, and its toggle has the item's four states.</summary>
+	static void PlayerItem(PlayerItemCompCtrl item, AbstractCommonListItemCtrl row) {
+		item.listItemCtrl = row;
+		item.selectToggle.stateNames = new[] { "off", "on", "nofocus", "close" };
+	}
+}

@@ -1,0 +1,64 @@
+// The PVP jobs typed at the start's console against the server stand-in: the PVP panel from the player
+// panel's toolbar (its government level gate, the rank and the enemies on offer, the attack that the
+// battle warnings then list and load), and the PVP battle that a warning loads (scene 11).
+using System;
+using GameServerStandIn;
+using UnityEngine;
+using Xunit;
+
+[Collection("engine")]
+public class PVPTests {
+	const string Pvp = "PVPManagerPanelCtrl/panel/";
+	const string Warnings = "BattleWarningPanelCtrl/panel/scroll/";
+
+	[Fact]
+	public void PvpPanelListsEnemiesAndAnAttackIsJoinedFromTheWarnings() {
+		using (Server server = GameRun.City()) {
+			Commander cao = server.State.Commanders[0], sun = server.State.Commanders[1];
+			GameRun.Run("tap PlayerPanelCtrl(Clone)/panel/toolBarScroll/toolbar 8(Clone)/btn", "wait 2");
+			Assert.Equal("[#000000]CaoCao", GameRun.Text(Pvp + "rank row 1/playerName"));
+			string row = Pvp + "curEnemyScroll/item- " + sun.CityId + " - 0/playerItemCompCtrl/";
+			Assert.Equal("SunQuan", GameRun.Text(row + "nameText"));
+			GameRun.Run("tap " + row + "selectToggle", "wait 1", "tap " + Pvp + "msgBattleBtn", "wait 2",
+				"type ExpPanelCtrl/panel/armyScroll/exp army(Clone)#1/slider 0.5", "tap ExpPanelCtrl/panel/expBtn", "wait 2");
+			Attack attack = cao.Attacks.Find(a => a.Enemy == "SunQuan");
+			Assert.Equal(1, attack.Faction);
+			Assert.Equal(2, sun.Attacks.Find(a => a.Bid == attack.Bid).Faction);
+			Assert.Equal(14, cao.ActPoint);
+			GameRun.Run("wait 4", "tap BattleWarningBtnPanelCtrl/panel/lookWarningBtn", "wait 1");
+			Assert.Equal("[#ff0000]SunQuan", GameRun.Text(Warnings + "warning(Clone)#3/enemyName"));
+			GameRun.Run("tap " + Warnings + "warning(Clone)#3/button", "wait 3");
+			Assert.Equal(11, Application.loadedLevel);
+			Assert.Equal(attack.Bid, BattleManager.battleId);
+			Assert.NotNull(Program.FindPath("remote Spearmen"));
+		}
+	}
+
+	[Fact]
+	public void BelowThePvpLevelThePanelStaysShutWithTheTip() {
+		using (Server server = GameRun.City("W100003", "")) {
+			GameRun.Run("tap PlayerPanelCtrl(Clone)/panel/toolBarScroll/toolbar 8(Clone)/btn", "wait 1");
+			Assert.Equal("No enough government level: 5", GameRun.Text("TipBoxCtrl/message"));
+			Assert.Null(Program.FindPath(Pvp + "rank row 1"));
+		}
+	}
+
+	[Fact]
+	public void BattleOrdersHitsDeathsAndTheReportBackToTheCity() {
+		using (Server server = GameRun.City()) {
+			Commander cao = server.State.Commanders[0];
+			GameRun.Run("wait 3", "tap BattleWarningBtnPanelCtrl/panel/lookWarningBtn", "wait 1", "tap " + Warnings + "warning(Clone)#1/button", "wait 3");
+			Assert.Equal(11, Application.loadedLevel);
+			Assert.Equal(0, cao.Troops[0].Count);
+			GameRun.Run("draw self Archers > remote YuanShao Archers", "wait 8", "draw self Spearmen > remote YuanShao Archers", "wait 25");
+			Assert.Null(Program.FindPath("remote YuanShao Archers"));
+			Assert.Null(Program.FindPath("remote YuanShao Spearmen"));
+			Assert.Equal("Reward title win", GameRun.Text("BattleReportV2Ctrl/panel/rewardTitle"));
+			Assert.Equal(1, cao.PvpWon);
+			Assert.True(cao.Troops[0].Count > 0);
+			Assert.DoesNotContain(cao.Attacks, a => a.Enemy == "YuanShao");
+			GameRun.Run("tap BattleReportV2Ctrl/panel/backBtn", "wait 6");
+			Assert.Equal(2, Application.loadedLevel);
+		}
+	}
+}
