@@ -1,7 +1,7 @@
 // The generals' hall typed at the start against the server stand-in: searching finds a general for the
-// recruit list, recruiting pays and stops at the hall's cap with the server's tip, my generals show
-// their attributes and skill, the wounded wait for treatment, and a general is appointed to a function
-// and dismissed from it, and a skill raised with skill points.
+// recruit list, recruiting pays and stops at the hall's cap with the server's tip (one is then laid off),
+// my generals show their attributes and skill, the wounded wait for treatment, a general is appointed to
+// a function and dismissed from it, and a skill is raised with skill points.
 using GameServerStandIn;
 using Xunit;
 
@@ -9,16 +9,9 @@ using Xunit;
 public class GeneralTests {
 	const string Gen = "GeneralManagerPanelCtrl/panel/";
 
-	static Commander OpenHall() {
-		Server server = GameRun.City();
-		Commander c = server.State.Commanders[0];
-		GameRun.Run("tap cb-8-" + c.Buildings.Find(b => b.Bid == 8).Id, "tap CityTwoBtnUICtrl/panel/manage", "wait 1");
-		return c;
-	}
-
 	[Fact]
-	public void SearchFindsAGeneralAndRecruitingStopsAtTheCap() {
-		Commander c = OpenHall();
+	public void SearchFindsAGeneralRecruitingStopsAtTheCapAndOneIsDismissed() {
+		Commander c = GameRun.Manage(8);
 		Assert.Equal("XiahouDun", GameRun.Text(Gen + "GeneralSearchTabCtrl/genSelectGenCompCtrl/genMyIconCtrl/nameText"));
 		GameRun.Run("tap " + Gen + "GeneralSearchTabCtrl/beginSearchBtn", "wait 1");
 		Assert.Equal("YueJin", GameRun.Text("BubblePanelCtrl/genName"));
@@ -32,11 +25,15 @@ public class GeneralTests {
 		GameRun.Run("tap " + Gen + "GeneralRecruitPanelCtrl/recruitBtn", "wait 1");
 		Assert.Equal("The generals' hall holds 4 generals; dismiss one first.", GameRun.Text("TipBoxCtrl/message"));
 		Assert.Equal(4, c.Generals.Count);
+		GameRun.Run("tap TipBoxCtrl/okBtn", "wait 1", "tap " + Gen + "tabs/tab my", "wait 1", "tap " + Gen + "GeneralMyPanelCtrl/layoffBtn", "wait 1",
+			"tap ConfirmBoxCtrl/yesBtn", "wait 1");
+		Assert.Equal(3, c.Generals.Count);
+		Assert.Equal("Generals: 3", GameRun.Text(Gen + "GeneralMyPanelCtrl/personNum"));
 	}
 
 	[Fact]
 	public void MyGeneralsShowAttributesAndTheWoundedWaitForTreatment() {
-		Commander c = OpenHall();
+		Commander c = GameRun.Manage(8);
 		GameRun.Run("tap " + Gen + "tabs/tab my", "wait 1");
 		string att = Gen + "GeneralMyPanelCtrl/contentScrollList/generalMyAttItemPrefab(Clone)/genMyAttCompCtrl/";
 		Assert.Equal("[#000000]lv3", GameRun.Text(att + "nameAndLevel/rightContent"));
@@ -49,7 +46,7 @@ public class GeneralTests {
 
 	[Fact]
 	public void AGeneralIsAppointedToAFunctionAndDismissed() {
-		Commander c = OpenHall();
+		Commander c = GameRun.Manage(8);
 		string row = Gen + "GeneralFunctionTabCtrl/scrollListFunction/func-0-1/";
 		GameRun.Run("tap " + Gen + "tabs/tab function", "wait 1", "tap " + row + "commissionBtn", "wait 1");
 		Assert.Equal(c.Generals[0].Id, c.Functions[1]);
@@ -62,7 +59,7 @@ public class GeneralTests {
 
 	[Fact]
 	public void ASkillIsRaisedWithSkillPointsUntilNoneAreLeft() {
-		Commander c = OpenHall();
+		Commander c = GameRun.Manage(8);
 		string my = Gen + "GeneralMyPanelCtrl/";
 		string skill = my + "contentScrollList/generalMySkillItemPrefab(Clone)/";
 		GameRun.Run("tap " + Gen + "tabs/tab my", "wait 1", "tap " + skill + "mustLearnBtn", "wait 1");
