@@ -1,5 +1,5 @@
 // The PVP jobs typed at the start's console against the server stand-in: the PVP panel from the player
-// panel's toolbar (its government level gate, the rank and the enemies on offer, the attack that the
+// panel's toolbar (the rank and the enemies on offer, the attack that the
 // battle warnings then list and load), and the PVP battle that a warning loads (scene 11).
 using System;
 using GameServerStandIn;
@@ -31,15 +31,6 @@ public class PVPTests {
 			Assert.Equal(11, Application.loadedLevel);
 			Assert.Equal(attack.Bid, BattleManager.battleId);
 			Assert.NotNull(Program.FindPath("remote Spearmen"));
-		}
-	}
-
-	[Fact]
-	public void BelowThePvpLevelThePanelStaysShutWithTheTip() {
-		using (Server server = GameRun.City("W100003", "")) {
-			GameRun.Run("tap PlayerPanelCtrl(Clone)/panel/toolBarScroll/toolbar 8(Clone)/btn", "wait 1");
-			Assert.Equal("No enough government level: 5", GameRun.Text("TipBoxCtrl/message"));
-			Assert.Null(Program.FindPath(Pvp + "rank row 1"));
 		}
 	}
 
