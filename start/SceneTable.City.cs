@@ -73,6 +73,9 @@ public static partial class SceneTable {
 		case 11:
 			PVPBattle();
 			break;
+		case 16:
+			Root("GuideCtrl", typeof(GuideCtrl));
+			break;
 		}
 	}
 
