@@ -44,7 +44,7 @@ public class PVPTests {
 			GameRun.Run("draw self Archers > remote YuanShao Archers", "wait 8", "draw self Spearmen > remote YuanShao Archers", "wait 25");
 			Assert.Null(Program.FindPath("remote YuanShao Archers"));
 			Assert.Null(Program.FindPath("remote YuanShao Spearmen"));
-			Assert.Equal("Reward title win", GameRun.Text("BattleReportV2Ctrl/panel/rewardTitle"));
+			Assert.Equal("Spoils of victory", GameRun.Text("BattleReportV2Ctrl/panel/rewardTitle"));
 			Assert.Equal(1, cao.PvpWon);
 			Assert.True(cao.Troops[0].Count > 0);
 			Assert.DoesNotContain(cao.Attacks, a => a.Enemy == "YuanShao");
