@@ -1,7 +1,7 @@
 // The start's scene table, PVP part: the city's PVP panel (PVPManagerPanelCtrl, which the player panel's
 // toolbar opens: three rank tabs, five rank rows, the two lists of cities near the player and the list of
-// enemies, each row a player item with its select toggle) and the expedition panel that its attack
-// button opens in the city, as on the campaign map.
+// enemies, each row a player item with its select toggle; its attack button opens the city's expedition
+// panel, SceneTable.PVE.cs).
 using System;
 using UnityEngine;
 using Object = UnityEngine.Object;
@@ -29,7 +29,6 @@ public static partial class SceneTable {
 		PlayerListItemCtrl enemy = pvp.playerItemPrefab.GetComponent<PlayerListItemCtrl>();
 		PlayerItem(enemy.playerItemCompCtrl, enemy);
 		Drop(panel.transform, "nearAtkItemPrefab", "playerItemPrefab");
-		ExpeditionPanel();
 	}
 
 	/// <summary>
