@@ -39,6 +39,7 @@ public static partial class SceneTable {
 			ShopPanels(city);
 			LeagueListPanels();
 			MiniGameHall(city);
+			PVPPanel();
 			Guide(city);
 			break;
 		case 3:
@@ -70,6 +71,9 @@ public static partial class SceneTable {
 			break;
 		case 4: case 5: case 6: case 7: case 8: case 9: case 10:
 			PVEBattle();
+			break;
+		case 11:
+			PVPBattle();
 			break;
 		case 16:
 			Root("GuideCtrl", typeof(GuideCtrl));
