@@ -101,7 +101,7 @@ public static partial class SceneTable {
 
 	/// <summary>The panel that a pressed building shows: its name, a manage button (left) and upgrade/speed buttons (right).</summary>
 	static void TwoButtons() {
-		Panel("CityTwoBtnUICtrl", typeof(CityTwoBtnUICtrl));
+		Panel("city Two Btns Panel(Clone)", typeof(CityTwoBtnUICtrl));
 		CityTwoBtnUICtrl ctrl = (CityTwoBtnUICtrl)Object.FindObjectOfType(typeof(CityTwoBtnUICtrl));
 		GameObject panel = ctrl.transform.GetChild(0).gameObject;
 		ctrl.leftBtns = new[] { Child(panel, "manage").AddComponent<UIButton>() };

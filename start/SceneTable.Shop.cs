@@ -27,6 +27,7 @@ public static partial class SceneTable {
 	static void MissionPanel() {
 		AbstractManagerPanelCtrl missions = ManagerPanel(typeof(MissionManagerPanelCtrl), new[] { "tab main", "tab diary" },
 			typeof(MissionMainTabCtrl), typeof(MissionDiaryTabCtrl));
+		missions.name = "mission manager panel(Clone)";
 		MissionContentListItemCtrl content = Prefab("mission content", typeof(CustomUIListItemContainer), typeof(MissionContentListItemCtrl))
 			.GetComponent<MissionContentListItemCtrl>();
 		content.pos = new Transform[6];

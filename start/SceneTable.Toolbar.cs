@@ -13,7 +13,7 @@ public static partial class SceneTable {
 			player.allBtnsPrefab[i] = Prefab("toolbar " + i, typeof(UIListItemContainer));
 			Child(player.allBtnsPrefab[i], "btn").AddComponent<UIButton>();
 		}
-		city.quickMenuPanelPrefab = PanelPrefab("QuickMenuPanelCtrl", typeof(QuickMenuPanelCtrl));
+		city.quickMenuPanelPrefab = PanelPrefab("quick menu panel", typeof(QuickMenuPanelCtrl));
 		Drop(city, "playerPanelPrefab", "quickMenuPanelPrefab");
 	}
 

@@ -107,11 +107,11 @@ public class CityBuildingTests {
 	public void StorehouseShowsStoredAmountsAndItsUpgradeRaisesTheCapacity() {
 		using (Server server = GameRun.City()) {
 			const string Item = "CityStorageManagerCtrl/panel/CityStorageMyTabCtrl/contentScrollList/itemPrefab(Clone)#";
-			GameRun.Run("tap " + Cb(server, 9), "tap CityTwoBtnUICtrl/panel/manage", "wait 1");
+			GameRun.Run("tap " + Cb(server, 9), "tap city Two Btns Panel(Clone)/panel/manage", "wait 1");
 			Assert.Equal("Food", GameRun.Text(Item + "2/iconText"));
 			Assert.Equal("3000 / 5000", GameRun.Text(Item + "2/holdBar"));
-			GameRun.Run("tap CityStorageManagerCtrl/panel/exitButton", "wait 1", "tap " + Cb(server, 9), "tap CityTwoBtnUICtrl/panel/upgrade", "wait 1",
-				"tap CityUpgradePanelCtrl/panel/upgradeBtn", "wait 61", "tap " + Cb(server, 9), "tap CityTwoBtnUICtrl/panel/manage", "wait 1");
+			GameRun.Run("tap CityStorageManagerCtrl/panel/exitButton", "wait 1", "tap " + Cb(server, 9), "tap city Two Btns Panel(Clone)/panel/upgrade", "wait 1",
+				"tap CityUpgradePanelCtrl/panel/upgradeBtn", "wait 61", "tap " + Cb(server, 9), "tap city Two Btns Panel(Clone)/panel/manage", "wait 1");
 			Assert.Equal("3000 / 10000", GameRun.Text(Item + "2/holdBar"));
 			Assert.Contains("city_res_group-Farms/name = Farms", Program.Screen());
 		}

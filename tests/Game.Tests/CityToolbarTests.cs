@@ -13,8 +13,8 @@ public class CityToolbarTests {
 		using (Server server = GameRun.City()) {
 			Assert.Equal("Mail", GameRun.Text(Bar + "toolbar 4(Clone)/btn"));
 			Assert.Equal("Arena", GameRun.Text(Bar + "toolbar 12(Clone)/btn"));
-			Assert.Equal("Sign-in", GameRun.Text("QuickMenuPanelCtrl(Clone)/panel/signinBtn"));
-			GameRun.Run("tap " + Bar + "toolbar 8(Clone)/btn", "tap " + Bar + "toolbar 5(Clone)/btn", "tap QuickMenuPanelCtrl(Clone)/panel/signinBtn");
+			Assert.Equal("Sign-in", GameRun.Text("quick menu panel(Clone)/panel/signinBtn"));
+			GameRun.Run("tap " + Bar + "toolbar 8(Clone)/btn", "tap " + Bar + "toolbar 5(Clone)/btn", "tap quick menu panel(Clone)/panel/signinBtn");
 			Assert.NotNull(Object.FindObjectOfType(typeof(PVPManagerPanelCtrl)));
 			Assert.NotNull(Object.FindObjectOfType(typeof(AnnManagerPanelCtrl)));
 			Assert.NotNull(Object.FindObjectOfType(typeof(SigninPanelCtrl)));

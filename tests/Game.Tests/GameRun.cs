@@ -57,7 +57,7 @@ public static class GameRun {
 	/// <summary>Boots into CaoCao's city and opens the manage panel of his building of that prototype (bid); gives CaoCao.</summary>
 	public static Commander Manage(int bid) {
 		Commander c = City().State.Commanders[0];
-		Run("tap cb-" + bid + "-" + c.Buildings.Find(b => b.Bid == bid).Id, "tap CityTwoBtnUICtrl/panel/manage", "wait 1");
+		Run("tap cb-" + bid + "-" + c.Buildings.Find(b => b.Bid == bid).Id, "tap city Two Btns Panel(Clone)/panel/manage", "wait 1");
 		return c;
 	}
 }

@@ -13,7 +13,7 @@ public class GovTests {
 	/// <summary>Opens the government panel (its info tab) of the commander of the account from its building.</summary>
 	public static void OpenGov(Server server, string account = "W100001") {
 		Commander c = server.State.Commanders.Find(x => x.Lid == "ACC-WS-" + account);
-		GameRun.Run("tap cb-1-" + c.Buildings[0].Id, "tap CityTwoBtnUICtrl/panel/manage", "wait 1");
+		GameRun.Run("tap cb-1-" + c.Buildings[0].Id, "tap city Two Btns Panel(Clone)/panel/manage", "wait 1");
 	}
 
 	[Fact]
@@ -59,7 +59,7 @@ public class GovTests {
 		using (Server server = GameRun.City()) {
 			Commander c = server.State.Commanders[0];
 			string market = "MarketManagerPanelCtrl/panel/";
-			GameRun.Run("tap cb-10-" + c.Buildings.Find(b => b.Bid == 10).Id, "tap CityTwoBtnUICtrl/panel/manage", "wait 1",
+			GameRun.Run("tap cb-10-" + c.Buildings.Find(b => b.Bid == 10).Id, "tap city Two Btns Panel(Clone)/panel/manage", "wait 1",
 				"type " + market + "buyPanelCtrl/slider food 0.3", "type " + market + "buyPanelCtrl/slider wood 0.1");
 			Assert.Equal("[#000000]4350", GameRun.Text(market + "buyPanelCtrl/resGold"));
 			GameRun.Run("tap " + market + "buyPanelCtrl/confirmBtn", "wait 1", "tap TipBoxCtrl/okBtn", "wait 1");
@@ -80,7 +80,7 @@ public class GovTests {
 	const string Wall = "WallManagerCtrl/panel/";
 
 	static void OpenWall(Server server) {
-		GameRun.Run("tap cb-12-" + server.State.Commanders[0].Buildings.Find(b => b.Bid == 12).Id, "tap CityTwoBtnUICtrl/panel/manage", "wait 1");
+		GameRun.Run("tap cb-12-" + server.State.Commanders[0].Buildings.Find(b => b.Bid == 12).Id, "tap city Two Btns Panel(Clone)/panel/manage", "wait 1");
 	}
 
 	[Fact]
@@ -143,7 +143,7 @@ public class GovTests {
 			string shop = "ShopManagerPanelCtrl/panel/";
 			Transform icon = Program.FindPath("PlayerPanelCtrl(Clone)/panel/vipIcon").transform;
 			Assert.Equal(Vector3.zero, icon.localScale);
-			GameRun.Run("tap QuickMenuPanelCtrl(Clone)/panel/shopQuickBtn", "wait 1", "tap " + shop + "tabs/tab vip", "wait 1");
+			GameRun.Run("tap quick menu panel(Clone)/panel/shopQuickBtn", "wait 1", "tap " + shop + "tabs/tab vip", "wait 1");
 			Assert.Equal("Faster building", GameRun.Text(shop + "VIPTabPanelCtrl/vipBoxScroll/vip-0/vipTitle"));
 			GameRun.Run("tap " + shop + "VIPTabPanelCtrl/confirmBtn", "wait 1", "tap ConfirmBoxCtrl/yesBtn", "wait 1", "tap TipBoxCtrl/okBtn", "wait 1");
 			Assert.Equal(Vector3.one, icon.localScale);
@@ -164,7 +164,7 @@ public class GovTests {
 				Frames.Fresh();
 				GameRun.Boot(server);
 				Assert.True(Frames.Until(() => Application.loadedLevel == 2 && Program.FindPath("cb-1-" + c.Buildings[0].Id) != null && !UIManager.instance.IsInputLocked));
-				GameRun.Run("tap cb-1-" + c.Buildings[0].Id, "tap CityTwoBtnUICtrl/panel/manage", "wait 1");
+				GameRun.Run("tap cb-1-" + c.Buildings[0].Id, "tap city Two Btns Panel(Clone)/panel/manage", "wait 1");
 				Assert.NotNull(Program.FindPath(Account).GetComponent<CityInfoTWMItemCtrl>());
 				Assert.Equal("Register", GameRun.Text(Account + "btn1"));
 				Assert.Equal("Log out", GameRun.Text(Account + "btn2"));

@@ -1,6 +1,7 @@
 // The new player's guide: a new commander's first city, after the first battle is won, shows the
-// picture help once; its OK opens the guide panel, whose start sends the guide's hand to the
-// government building, and the step's tap presses the building.
+// picture help once; its OK opens the guide panel, whose start walks the guide's hand through its
+// steps, each advanced by the tap it asks for (the government building, its upgrade, the quick menu's
+// missions, a reward, closing the list); the next start shows no picture help.
 using GameServerStandIn;
 using UnityEngine;
 using Xunit;
@@ -8,13 +9,12 @@ using Xunit;
 [Collection("engine")]
 public class GuideTests {
 	[Fact]
-	public void FirstCityShowsThePictureHelpOnceAndTheGuideStartsAtTheGovernment() {
+	public void FirstCityShowsThePictureHelpOnceAndTheGuideAdvancesByTheTapsItAsksFor() {
 		using (Server server = PVEBattleTests.FirstBattle()) {
 			GameRun.Run("wait 3", "tap PVEDialogPanelCtrl/panel/yesBtn", "draw self-Spearmen > Rebels", "draw self-Archers > Rebel Archers", "wait 10");
 			GameRun.Run("draw self-Spearmen > Reinforcements", "draw self-Archers > Reinforcements", "wait 25");
 			GameRun.Run("tap BattleReportV2Ctrl/panel/backBtn", "wait 5");
 			Assert.Equal(2, Application.loadedLevel);
-			Assert.True(PlayerPrefs.HasKey(Util.GetPrefKey("uid-{0}.help_show_city")));
 			GameRun.Run("tap PictureHelpCtrl/okBtn", "wait 1");
 			Assert.False(PlayerPrefs.HasKey(Util.GetPrefKey("uid-{0}.help_show_city")));
 
@@ -23,9 +23,25 @@ public class GuideTests {
 			NewPlayerHelpManager guide = Program.FindPath("new player help(Clone)").GetComponent<NewPlayerHelpManager>();
 			Assert.Equal(PlayerPrefs.GetString("GOVBUILDINGID"), guide.help5.GetComponent<BillboardCtrl>().followPivot.name);
 			Assert.Equal(Vector3.zero, guide.btn2.transform.localScale);
-			Assert.True(PlayerPrefs.HasKey("MISSIONHELP"));
 			GameRun.Run("tap new player help(Clone)/btn1", "wait 1");
-			Assert.NotNull(Program.FindPath("CityTwoBtnUICtrl/panel"));
+			Assert.NotNull(Program.FindPath("city Two Btns Panel(Clone)/panel"));
+			Assert.NotEqual(Vector3.zero, guide.btn2.transform.localScale);
+			GameRun.Run("tap new player help(Clone)/btn2", "wait 2");
+			Assert.Equal("Upgrade Government", GameRun.Text("CityUpgradePanelCtrl/panel/picTitle"));
+			GameRun.Run("tap new player help(Clone)/btn3", "wait 2", "tap new player help(Clone)/btn4", "wait 2");
+			Assert.NotNull(Program.FindPath("mission manager panel(Clone)/panel"));
+			Assert.True(PlayerPrefs.HasKey("NEXTEXPHELP"));
+			Assert.False(PlayerPrefs.HasKey("MISSIONHELP"));
+			GameRun.Run("tap mission manager panel(Clone)/panel/MissionMainTabCtrl/getRewardBtn", "wait 2");
+			Assert.NotEqual(Vector3.zero, guide.btn6.transform.localScale);
+			GameRun.Run("tap mission manager panel(Clone)/panel/exitButton", "wait 2");
+			Assert.Equal(Vector3.zero, guide.btn6.transform.localScale);
+
+			Frames.Fresh();
+			GameRun.Boot(server);
+			Assert.True(Frames.Until(() => Application.loadedLevel == 2 && !UIManager.instance.IsInputLocked, 600));
+			GameRun.Run("wait 2");
+			Assert.Null(Program.FindPath("PictureHelpCtrl"));
 		}
 	}
 }

@@ -24,7 +24,7 @@ public class LoginJobTests {
 		using (Server server = GameRun.City()) {
 			string gov = "cb-1-" + server.State.Commanders[0].Buildings[0].Id;
 			Program.Execute("tap " + gov);
-			Program.Execute("tap CityTwoBtnUICtrl/panel/manage");
+			Program.Execute("tap city Two Btns Panel(Clone)/panel/manage");
 			Program.Execute("wait 1");
 			Program.Execute("tap GovManagerPanelCtrl/panel/tabs/server tab");
 			Program.Execute("wait 1");

@@ -27,7 +27,7 @@ public class PlayerTests {
 	public void ABoughtTruceCountsDownOnThePlayerPanel() {
 		Commander c = GameRun.City().State.Commanders[0];
 		Assert.Equal("", GameRun.Text("PlayerPanelCtrl(Clone)/panel/truceTimeComp/labelText"));
-		GameRun.Run("tap cb-1-" + c.Buildings[0].Id, "tap CityTwoBtnUICtrl/panel/manage", "wait 1", "tap GovManagerPanelCtrl/panel/CityInfoPanelCtrl/noWarBtn", "wait 1",
+		GameRun.Run("tap cb-1-" + c.Buildings[0].Id, "tap city Two Btns Panel(Clone)/panel/manage", "wait 1", "tap GovManagerPanelCtrl/panel/CityInfoPanelCtrl/noWarBtn", "wait 1",
 			"tap TruceBuyPanelCtrl/panel/scroll/truce-0-1/backGroundBtn", "wait 1", "tap ConfirmBoxCtrl/yesBtn", "wait 1");
 		Assert.Equal(50, c.Cash);
 		Assert.Matches("^0[78]:[0-5][0-9]:", GameRun.Text("PlayerPanelCtrl(Clone)/panel/truceTimeComp/labelText"));

@@ -6,7 +6,7 @@ using Xunit;
 
 [Collection("engine")]
 public class ShopTests {
-	const string Quick = "QuickMenuPanelCtrl(Clone)/panel/";
+	const string Quick = "quick menu panel(Clone)/panel/";
 
 	static string Text(string path) {
 		return GameRun.Text(path);
@@ -31,7 +31,7 @@ public class ShopTests {
 		using (Server server = GameRun.City()) {
 			Commander me = server.State.Commanders[0];
 			GameRun.Run("tap " + Quick + "missionQuickBtn", "wait 1");
-			string tab = "MissionManagerPanelCtrl/panel/MissionMainTabCtrl/";
+			string tab = "mission manager panel(Clone)/panel/MissionMainTabCtrl/";
 			long done = me.Missions[0].Ctid, open = me.Missions[1].Ctid;
 			Assert.Equal("[#000000]Take Hulao Pass", Text(tab + "missBoxList/miss-1-" + open + "/titleText"));
 			Assert.Equal("[#000000]+500", Text(tab + "missContentScroll/miss-" + done + "/rewards 0/reward 0/resIconPrefab(Clone)/count"));
@@ -41,11 +41,11 @@ public class ShopTests {
 			Assert.Equal("[#000000]Take Hulao Pass", Text(tab + "missBoxList/miss-0-" + open + "/titleText"));
 			Assert.False(Enabled(tab + "getRewardBtn"));
 			Assert.Equal("2", Text(Quick + "missionQuickBtn/unread/numText"));
-			GameRun.Run("tap MissionManagerPanelCtrl/panel/exitButton", "wait 1");
+			GameRun.Run("tap mission manager panel(Clone)/panel/exitButton", "wait 1");
 			Assert.Equal("1", Text(Quick + "missionQuickBtn/unread/numText"));
 			GameRun.Run("tap " + Quick + "missionQuickBtn", "wait 1");
-			GameRun.Run("tap MissionManagerPanelCtrl/panel/tabs/tab diary", "wait 1");
-			Assert.Equal("[#000000]Daily harvest", Text("MissionManagerPanelCtrl/panel/MissionDiaryTabCtrl/missBoxList/miss-0-" + me.Missions[1].Ctid + "/titleText"));
+			GameRun.Run("tap mission manager panel(Clone)/panel/tabs/tab diary", "wait 1");
+			Assert.Equal("[#000000]Daily harvest", Text("mission manager panel(Clone)/panel/MissionDiaryTabCtrl/missBoxList/miss-0-" + me.Missions[1].Ctid + "/titleText"));
 		}
 	}
 
