@@ -1,9 +1,11 @@
-// Stand-in for the game server's campaign battle commands: the battle 802 (the player's armies as
-// sent and the general's own unit, the gate's rebels with their AI policy, a reinforcement army, the level actions, the opening
-// dialog and the goal), the sync 829, the result 903 (survivors go home; a win keeps the gate's best
-// stars and score and pays its loot) and the report 812 that the result names.
+// Stand-in for the game server's campaign battle commands: the battle 802 (the player's armies as sent
+// and the general's own unit, the gate's rebels with their AI policy, a reinforcement army, the level
+// actions, the opening dialog, the goals and an extra reward), the sync 829, the result 903 (survivors go
+// home; a win keeps the gate's best stars and score and pays its loot, and the extra rewards that the
+// level actions earned) and the report 812 that the result names.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using LitJson;
 
 namespace GameServerStandIn {
@@ -42,7 +44,9 @@ namespace GameServerStandIn {
 						Group(3, Act(2), Act(11, "0")),
 						Group(4, Act(8, BattleTime.ToString()), Act(11, "0")),
 						Group(5, Act(3, "Rebels"), Act(14, "3", "1", "1"), Act(12, "2")),
+						Group(6, Act(3, "Rebel Archers"), Act(19, "1")),
 					}),
+					"reward", Arr(new[] { Obj("id", 1, "exp", 20, "fame", 5, "items", Arr(new[] { Iron() })) }),
 					"policy", Arr(new[] { Obj("id", 1, "walktype", 2, "camp", 2, "policerange", 10, "maxattrange", 20, "hategroup", 1, "escapelife", 0) }),
 					"dialog", Arr(new[] { Obj("id", 1, "icon", 1, "name", "Scout", "align", 1, "text", "Rebels hold " + b.Gate.Name + ". Lead your troops onto them!",
 						"yes", "Attack", "yesaid", "", "no", "", "noaid", "") }),
@@ -81,6 +85,10 @@ namespace GameServerStandIn {
 					c.Food += 50 * b.Gate.Id;
 					loot.Add(Obj("class", 1, "display", 10, "name", "Gold", "count", 100 * b.Gate.Id));
 					loot.Add(Obj("class", 1, "display", 33, "name", "Food", "count", 50 * b.Gate.Id));
+					if (((string)p["extrreward"]).Split(',').Contains("1")) {
+						c.Fame += 5;
+						loot.Add(Iron());
+					}
 				}
 				long rid = State.NextId();
 				reports[rid] = Obj("state", 1, "id", rid, "batmode", 2, "score", score, "subject", b.Gate.Name, "title", b.Gate.Name, "result", won ? 1 : 2,
@@ -95,6 +103,11 @@ namespace GameServerStandIn {
 				JsonData report;
 				return reports.TryGetValue(Long(p["rid"]), out report) ? report : Obj("state", -1, "msg", "no such report");
 			});
+		}
+
+		/// <summary>The extra reward that the rebel archers' fall earns (level action FireAddReward, reward 1).</summary>
+		static JsonData Iron() {
+			return Obj("class", 1, "display", 36, "name", "Iron", "count", 30);
 		}
 
 		/// <summary>A battle army: stats by prototype (1 spearmen, 5 archers), placed at x, z.</summary>

@@ -130,6 +130,8 @@ public class PVEBattleTests {
 			const string report = "BattleReportV2Ctrl/panel/";
 			Assert.Equal("Spoils of victory", Text(report + "rewardTitle"));
 			Assert.Equal("100", Text(report + "normalRewardCells/cell_1/res icon(Clone)/count"));
+			Assert.Equal("30", Text(report + "normalRewardCells/cell_3/res icon(Clone)/count"));
+			Assert.Equal(5, server.State.Commanders[server.State.Commanders.Count - 1].Fame);
 			Assert.True(server.State.Commanders[server.State.Commanders.Count - 1].Gates["0-1"].Stars > 0);
 			Assert.True(Program.FindPath(report + "evaluateBar").GetComponent<UIProgressBar>().Value > 0f);
 			GameRun.Run("tap " + report + "backBtn");
