@@ -177,3 +177,16 @@ public class PVEBattleTests {
 		}
 	}
 }
+
+[Collection("engine")]
+public class PVERuleTests {
+	[Fact]
+	public void DamageFollowsCountBonusAndDefenceAndIsNeverBelowOne() {
+		PVEBattle battle = new PVEBattle();
+		PVEArmy spear = new PVEArmy { prototypeId = 1, count = 20, minAttack = 300, attackRestrict = "5-150" };
+		Assert.Equal(100, battle.Attack(spear, new PVEArmy { prototypeId = 5, defence = 50 }));
+		Assert.Equal(40, battle.Attack(spear, new PVEArmy { prototypeId = 1, defence = 50 }));
+		spear.count = 0;
+		Assert.Equal(1, battle.Attack(spear, new PVEArmy { prototypeId = 1, defence = 50 }));
+	}
+}
