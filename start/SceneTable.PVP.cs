@@ -29,6 +29,38 @@ public static partial class SceneTable {
 		PlayerListItemCtrl enemy = pvp.playerItemPrefab.GetComponent<PlayerListItemCtrl>();
 		PlayerItem(enemy.playerItemCompCtrl, enemy);
 		Drop(panel.transform, "nearAtkItemPrefab", "playerItemPrefab");
+		ArenaPanels();
+	}
+
+	/// <summary>
+	/// The arena: its entry panel (the toolbar's Arena), the sign-up panel whose 32 places are copies of a
+	/// place prefab (a toggle, the player's mark, and a button that invokes ArenaBtnAction), and the
+	/// round's panel with its 42 name labels, champion icon and four rewards.
+	/// </summary>
+	static void ArenaPanels() {
+		Panel("ArenaTwoBtnCtrl", typeof(ArenaTwoBtnCtrl));
+		Panel("ArenaManagerPanel", typeof(ArenaManagerPanel));
+		ArenaManagerPanel signUp = (ArenaManagerPanel)Object.FindObjectOfType(typeof(ArenaManagerPanel));
+		GameObject place = Prefab("arena place", typeof(UIStateToggleBtn), typeof(BoxCollider));
+		Child(place, "mine");
+		GameObject btn = Child(place, "btn");
+		UIButton button = btn.AddComponent<UIButton>();
+		button.scriptWithMethodToInvoke = btn.AddComponent<ArenaBtnAction>();
+		button.methodToInvoke = "OnPressBtn1";
+		signUp.applyPrefab = place.transform;
+		Drop(signUp.transform.GetChild(0), "applyPrefab");
+		Panel("ArenaManagerOther", typeof(ArenaManagerOther));
+		ArenaManagerOther round = (ArenaManagerOther)Object.FindObjectOfType(typeof(ArenaManagerOther));
+		round.arenaPersonPrefab = Prefab("arena person", typeof(UIButton)).transform;
+		Child(round.arenaPersonPrefab.gameObject, "advanced").SetActive(false);
+		round.applyName = new Transform[42];
+		round.rewardsIcon = new UIStateToggleBtn[4];
+		for (int i = 0; i < 4; i++) {
+			round.rewardsIcon[i] = Child(round.transform.GetChild(0).gameObject, "reward " + (i + 1)).AddComponent<UIStateToggleBtn>();
+			round.rewardsIcon[i].spriteText = Child(round.rewardsIcon[i].gameObject, "text").AddComponent<SpriteText>();
+		}
+		round.compionIcon.gameObject.AddComponent<Renderer>();
+		Drop(round.transform.GetChild(0), "arenaPersonPrefab");
 	}
 
 	/// <summary>

@@ -7,7 +7,6 @@ using UnityEngine;
 
 public class ControlBase : AutoSpriteBase, IUIObject
 {
-	[NonSerialized]
 	public MonoBehaviour scriptWithMethodToInvoke;
 	public string methodToInvoke = "";
 	public bool isDraggable;

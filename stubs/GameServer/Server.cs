@@ -41,6 +41,7 @@ namespace GameServerStandIn {
 			ImproveCommands();
 			PVPCommands();
 			PVPBattleCommands();
+			ArenaCommands();
 		}
 
 		public static Server Start(int port) {

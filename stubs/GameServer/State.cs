@@ -87,6 +87,7 @@ namespace GameServerStandIn {
 			SeedEquipment();
 			SeedLeagues();
 			SeedMiniGames();
+			SeedArena();
 		}
 
 		public Session SessionOf(string jid) {

@@ -1,6 +1,6 @@
 // The PVP jobs typed at the start's console against the server stand-in: the PVP panel from the player
 // panel's toolbar (the rank and the enemies on offer, the attack that the
-// battle warnings then list and load), and the PVP battle that a warning loads (scene 11).
+// battle warnings then list and load), the PVP battle that a warning loads (scene 11), and the arena.
 using System;
 using GameServerStandIn;
 using UnityEngine;
@@ -50,6 +50,26 @@ public class PVPTests {
 			Assert.DoesNotContain(cao.Attacks, a => a.Enemy == "YuanShao");
 			GameRun.Run("tap BattleReportV2Ctrl/panel/backBtn", "wait 6");
 			Assert.Equal(2, Application.loadedLevel);
+		}
+	}
+
+	[Fact]
+	public void ArenaSignUpOnceThenTheRoundWhenAllPlacesAreTaken() {
+		using (Server server = GameRun.City()) {
+			string bar = "tap PlayerPanelCtrl(Clone)/panel/toolBarScroll/toolbar 17(Clone)/btn", places = "ArenaManagerPanel/panel/applyParent/";
+			GameRun.Run(bar, "wait 1", bar, "wait 1", "tap ArenaTwoBtnCtrl/panel/rightBtn", "wait 1");
+			Assert.Equal(1, Program.FindPath(places + "30").GetComponent<UIStateToggleBtn>().StateNum);
+			Assert.Equal(3, Program.FindPath(places + "29").GetComponent<UIStateToggleBtn>().StateNum);
+			GameRun.Run("tap " + places + "30/btn", "wait 1");
+			Assert.Equal("Signed up in place 31.", GameRun.Text("TipBoxCtrl/message"));
+			Assert.Equal("CaoCao", server.State.ArenaPlaces[30]);
+			GameRun.Run("tap TipBoxCtrl/okBtn", "tap ArenaTwoBtnCtrl/panel/rightBtn", "wait 1", "tap " + places + "31/btn", "wait 1");
+			Assert.Equal("You have signed up already.", GameRun.Text("TipBoxCtrl/message"));
+			server.State.ArenaPlaces[31] = "SunQuan";
+			GameRun.Run("tap TipBoxCtrl/okBtn", "tap ArenaTwoBtnCtrl/panel/rightBtn", "wait 1");
+			Assert.Equal("SunQuan", GameRun.Text("ArenaManagerOther/panel/applyParent/31"));
+			Assert.Equal("CaoCao", GameRun.Text("ArenaManagerOther/panel/applyParent/41"));
+			Assert.Equal("Goldx5000", GameRun.Text("ArenaManagerOther/panel/reward 1/text"));
 		}
 	}
 }
