@@ -130,6 +130,8 @@ public class PVEBattleTests {
 			const string report = "BattleReportV2Ctrl/panel/";
 			Assert.Equal("Spoils of victory", Text(report + "rewardTitle"));
 			Assert.Equal("100", Text(report + "normalRewardCells/cell_1/res icon(Clone)/count"));
+			Assert.Equal("30", Text(report + "normalRewardCells/cell_3/res icon(Clone)/count"));
+			Assert.Equal(5, server.State.Commanders[server.State.Commanders.Count - 1].Fame);
 			Assert.True(server.State.Commanders[server.State.Commanders.Count - 1].Gates["0-1"].Stars > 0);
 			Assert.True(Program.FindPath(report + "evaluateBar").GetComponent<UIProgressBar>().Value > 0f);
 			GameRun.Run("tap " + report + "backBtn");
@@ -148,6 +150,17 @@ public class PVEBattleTests {
 			Assert.Equal(Mathf.RoundToInt(spearmen.unitInfo.minAttack * 1.5f), spearmen.unitInfo.Attack);
 			Assert.Equal("Attack +50%", Text("fly pickup 3(Clone)/flyText").Trim());
 			Assert.False(Program.FindPath("PVEGeneralSkillPanelCtrl/scrollList/skill_1(Clone)/btn").GetComponent<UIButton>().controlIsEnabled);
+		}
+	}
+
+	[Fact]
+	public void BattleTimeRunsOutAsALoss() {
+		using (Server server = FirstBattle()) {
+			GameRun.Run("wait 3", "tap PVEDialogPanelCtrl/panel/yesBtn", "wait 170");
+			Assert.Equal(PVEBattleManager.State.Running, ((PVEBattleManager)UnityEngine.Object.FindObjectOfType(typeof(PVEBattleManager))).state);
+			GameRun.Run("wait 12");
+			Assert.Null(Program.FindPath("PVEBattleTimeCtrl/panel"));
+			Assert.Equal("Defeat: no spoils", Text("BattleReportV2Ctrl/panel/rewardTitle"));
 		}
 	}
 
