@@ -130,6 +130,8 @@ public class PVEBattleTests {
 			const string report = "BattleReportV2Ctrl/panel/";
 			Assert.Equal("Spoils of victory", Text(report + "rewardTitle"));
 			Assert.Equal("100", Text(report + "normalRewardCells/cell_1/res icon(Clone)/count"));
+			Assert.Equal("30", Text(report + "normalRewardCells/cell_3/res icon(Clone)/count"));
+			Assert.Equal(5, server.State.Commanders[server.State.Commanders.Count - 1].Fame);
 			Assert.True(server.State.Commanders[server.State.Commanders.Count - 1].Gates["0-1"].Stars > 0);
 			Assert.True(Program.FindPath(report + "evaluateBar").GetComponent<UIProgressBar>().Value > 0f);
 			GameRun.Run("tap " + report + "backBtn");
@@ -173,5 +175,18 @@ public class PVEBattleTests {
 			GameRun.Run("tap BattleReportV2Ctrl/panel/backBtn");
 			Assert.True(Frames.Until(() => Application.loadedLevel == 16));
 		}
+	}
+}
+
+[Collection("engine")]
+public class PVERuleTests {
+	[Fact]
+	public void DamageFollowsCountBonusAndDefenceAndIsNeverBelowOne() {
+		PVEBattle battle = new PVEBattle();
+		PVEArmy spear = new PVEArmy { prototypeId = 1, count = 20, minAttack = 300, attackRestrict = "5-150" };
+		Assert.Equal(100, battle.Attack(spear, new PVEArmy { prototypeId = 5, defence = 50 }));
+		Assert.Equal(40, battle.Attack(spear, new PVEArmy { prototypeId = 1, defence = 50 }));
+		spear.count = 0;
+		Assert.Equal(1, battle.Attack(spear, new PVEArmy { prototypeId = 1, defence = 50 }));
 	}
 }
