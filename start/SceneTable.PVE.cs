@@ -34,14 +34,14 @@ public static partial class SceneTable {
 
 	/// <summary>The city's explore building (a touchable 3D object), its stage list (open and locked rows) and the expedition panel.</summary>
 	static void Explore() {
-		GameObject building = Root("explore building", typeof(UIButton3D), typeof(AudioSource));
+		GameObject building = Root("PVE Explore(Clone)", typeof(UIButton3D), typeof(AudioSource));
 		building.SetActive(false);
 		PVEExploreCtrl explore = building.AddComponent<PVEExploreCtrl>();
 		explore.selectPivotPrefab.AddComponent<Renderer>();
 		explore.namePanelPrefab.AddComponent<BillboardCtrl>();
 		Child(explore.namePanelPrefab, "name").AddComponent<SpriteText>();
 		building.SetActive(true);
-		PVEExplorePanelCtrl panel = (PVEExplorePanelCtrl)PanelOn("PVEExplorePanelCtrl", typeof(PVEExplorePanelCtrl), "contentPanel");
+		PVEExplorePanelCtrl panel = (PVEExplorePanelCtrl)PanelOn("PVE Explore Panel(Clone)", typeof(PVEExplorePanelCtrl), "contentPanel");
 		panel.openItemPrefab = Prefab("open stage", typeof(UIListItemContainer));
 		panel.lockItemPrefab = Prefab("locked stage", typeof(UIListItemContainer));
 		foreach (GameObject row in new[] { panel.openItemPrefab, panel.lockItemPrefab }) {

@@ -1,7 +1,8 @@
 // The new player's guide: a new commander's first city, after the first battle is won, shows the
 // picture help once; its OK opens the guide panel, whose start walks the guide's hand through its
 // steps, each advanced by the tap it asks for (the government building, its upgrade, the quick menu's
-// missions, a reward, closing the list); the next start shows no picture help.
+// missions, a reward, closing the list, the explore building); the next start shows no picture help
+// and the guide goes on at its step.
 using GameServerStandIn;
 using UnityEngine;
 using Xunit;
@@ -36,12 +37,18 @@ public class GuideTests {
 			Assert.NotEqual(Vector3.zero, guide.btn6.transform.localScale);
 			GameRun.Run("tap mission manager panel(Clone)/panel/exitButton", "wait 2");
 			Assert.Equal(Vector3.zero, guide.btn6.transform.localScale);
+			Assert.Equal("PVE Explore(Clone)", guide.help5.GetComponent<BillboardCtrl>().followPivot.name);
+			GameRun.Run("tap new player help(Clone)/btn7", "wait 2");
+			Assert.NotNull(Program.FindPath("PVE Explore Panel(Clone)/panel"));
+			Assert.False(Program.FindPath("PVE Explore Panel(Clone)").GetComponent<PVEExplorePanelCtrl>().closeBtn.controlIsEnabled);
 
 			Frames.Fresh();
 			GameRun.Boot(server);
 			Assert.True(Frames.Until(() => Application.loadedLevel == 2 && !UIManager.instance.IsInputLocked, 600));
 			GameRun.Run("wait 2");
 			Assert.Null(Program.FindPath("PictureHelpCtrl"));
+			// The guide goes on where it was left: at the explore building.
+			Assert.Equal("PVE Explore(Clone)", Program.FindPath("new player help(Clone)").GetComponent<NewPlayerHelpManager>().help5.GetComponent<BillboardCtrl>().followPivot.name);
 		}
 	}
 }

@@ -52,9 +52,9 @@ public class PVETests {
 	[Fact]
 	public void ExploreListsStagesAndSendsAnExpeditionToItsBattle() {
 		using (Server server = GameRun.City()) {
-			GameRun.Run("tap explore building", "wait 1");
-			Assert.Equal("Bandit Camp", Text("PVEExplorePanelCtrl/panel/scrollList/open stage(Clone)#1/name"));
-			GameRun.Run("tap PVEExplorePanelCtrl/panel/scrollList/open stage(Clone)#1/background", "wait 2");
+			GameRun.Run("tap PVE Explore(Clone)", "wait 1");
+			Assert.Equal("Bandit Camp", Text("PVE Explore Panel(Clone)/panel/scrollList/open stage(Clone)#1/name"));
+			GameRun.Run("tap PVE Explore Panel(Clone)/panel/scrollList/open stage(Clone)#1/background", "wait 2");
 			GameRun.Run("type " + Exp + "armyScroll/exp army(Clone)#1/slider 0.5", "tap " + Exp + "expBtn");
 			Assert.True(Frames.Until(() => Application.loadedLevel == 4 && Program.FindPath("self-Spearmen") != null, 600));
 			Assert.Equal(6, PVEBattleManager.expType);
