@@ -127,9 +127,12 @@ namespace GameServerStandIn {
 			});
 		}
 
-		/// <summary>The speed-up options of a building's upgrade or a crop, after spending the item given.</summary>
+		/// <summary>The speed-up options of a building's upgrade, a crop or a general's healing, after spending the item given.</summary>
 		JsonData SpeedUp(JsonData p, Session s, object[] item) {
 			Commander c = State.CommanderByAid(s.AccountId);
+			if ((int)p["type"] == 4) {
+				return HealSpeedUp(c, p, item);
+			}
 			bool crop = (int)p["type"] == 2;
 			Building b = c.Buildings.Find(x => x.Id == long.Parse(p["id"].ToString()));
 			if (b == null || (crop ? b.CropState != 1 : b.UState != 2)) {
@@ -147,7 +150,11 @@ namespace GameServerStandIn {
 					b.Finish = finish;
 				}
 			}
-			long end = crop ? b.CropFinish : b.Finish;
+			return SpeedUpReply(p, c, crop ? b.CropFinish : b.Finish);
+		}
+
+		/// <summary>A timer's speed-up options with the time it has left.</summary>
+		JsonData SpeedUpReply(JsonData p, Commander c, long end) {
 			List<JsonData> list = new List<JsonData>();
 			foreach (object[] s2 in speedUps) {
 				list.Add(Obj("id", s2[0], "name", s2[1], "type", 1, "cash", s2[2], "stae", 1, "acctime", s2[3]));

@@ -123,7 +123,7 @@ namespace GameServerStandIn {
 			On(507, (p, s) => {
 				Commander c = Campaigner(s);
 				List<JsonData> list = new List<JsonData>();
-				foreach (General g in c.Generals.Where(g => g.Hp < g.HpMax)) {
+				foreach (General g in c.Generals.Where(g => g.Hp < g.HpMax && !Healed(c, g)).ToList()) {
 					if (!c.HealEnd.ContainsKey(g.Id)) {
 						c.HealEnd[g.Id] = Now() + 3600;
 					}
@@ -178,6 +178,35 @@ namespace GameServerStandIn {
 			return Obj("id", r.Cgrid, "cgrid", r.Cgrid, "name", r.Name, "level", r.Level, "avata", 2, "currhp", 100, "hplim", 100, "cursta", 0,
 				"movspe", 4.0, "type", "Warrior", "typeid", 1, "uplimit", 50 * r.Level, "attack", 10 + 4 * r.Level, "defence", 6 + 3 * r.Level,
 				"cosgold", r.Gold, "coscash", 0, "expirtime", Now() + 3600);
+		}
+
+		/// <summary>A wounded general is healed once his healing time is over; true then.</summary>
+		static bool Healed(Commander c, General g) {
+			long end;
+			if (!c.HealEnd.TryGetValue(g.Id, out end) || end > Now()) {
+				return false;
+			}
+			g.Hp = g.HpMax;
+			c.HealEnd.Remove(g.Id);
+			return true;
+		}
+
+		/// <summary>The speed-up options of a wounded general's healing (type 4), after spending the item given.</summary>
+		JsonData HealSpeedUp(Commander c, JsonData p, object[] item) {
+			General g = c.Generals.Find(x => x.Id == long.Parse(p["id"].ToString()));
+			if (g == null || !c.HealEnd.ContainsKey(g.Id)) {
+				return Obj("state", -1, "msg", "Nothing to speed up.");
+			}
+			if (item != null) {
+				if (c.Cash < (int)item[2]) {
+					return Obj("state", -1, "msg", "Not enough cash.");
+				}
+				c.Cash -= (int)item[2];
+				c.HealEnd[g.Id] = (int)item[3] < 0 ? Now() : c.HealEnd[g.Id] - (int)item[3];
+			}
+			long end = c.HealEnd[g.Id];
+			Healed(c, g);
+			return SpeedUpReply(p, c, end);
 		}
 	}
 }

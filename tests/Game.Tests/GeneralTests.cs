@@ -45,6 +45,22 @@ public class GeneralTests {
 	}
 
 	[Fact]
+	public void TreatingAWoundedGeneralIsSpedUpForCashUntilHeIsHealed() {
+		Commander c = GameRun.Manage(8);
+		c.Cash = 200;
+		string row = Gen + "GeneralTreatPanelCtrl/contentList/gen - " + c.Generals[1].Id + " - 0/";
+		string speed = "SpeedUpPanelCtrl/panel/itemList/itemPrefab(Clone)#";
+		GameRun.Run("tap " + Gen + "tabs/tab treat", "wait 1", "tap " + row + "treatBtn", "wait 1", "tap " + speed + "1/btn", "wait 1");
+		Assert.Equal(198, c.Cash);
+		Assert.StartsWith("00:59:", GameRun.Text("SpeedUpPanelCtrl/panel/remainTimeText"));
+		Assert.Equal(50, c.Generals[1].Hp);
+		GameRun.Run("tap " + speed + "2/btn", "wait 2");
+		Assert.Equal(48, c.Cash);
+		Assert.Equal(c.Generals[1].HpMax, c.Generals[1].Hp);
+		Assert.Null(Program.FindPath(row + "genName"));
+	}
+
+	[Fact]
 	public void AGeneralIsAppointedToAFunctionAndDismissed() {
 		Commander c = GameRun.Manage(8);
 		string row = Gen + "GeneralFunctionTabCtrl/scrollListFunction/func-0-1/";
