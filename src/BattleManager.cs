@@ -25,6 +25,7 @@ public class BattleManager : MonoBehaviour {
 	public const int CMD_ATTACK = 812;
 	public const int CMD_DAMAGE = 813;
 	public const int CMD_FALLSTONE = 814;
+	public const int CMD_TRIGGER = 815;
 
 	public static long battleId = -1;
 	public static string battleSvrAddr = string.Empty;
@@ -212,6 +213,15 @@ public class BattleManager : MonoBehaviour {
 		client.SendViaSocket(CMD_FALLSTONE, param);
 	}
 
+	/// <summary>A pickup taken by the unit aid (PVPTriggerDropCtrl).</summary>
+	public void SendTriggerItem(int id, long aid) {
+		UJObject param = UJObject.NewInstance();
+		param.PutLong("bid", battle.id);
+		param.PutInt("id", id);
+		param.PutLong("aid", aid);
+		client.SendViaSocket(CMD_TRIGGER, param);
+	}
+
 	/// <summary>
 	/// Keeps the latest transform of each unit until the next sync sends them all.
 	/// </summary>
@@ -222,7 +232,7 @@ public class BattleManager : MonoBehaviour {
 
 	#region RECEIVE
 	private void OnResponse(int cmd, UJObject param) {
-		if (cmd < CMD_LOAD || cmd > CMD_FALLSTONE) {
+		if (cmd < CMD_LOAD || cmd > CMD_TRIGGER) {
 			return;
 		}
 		if (param == null) {
@@ -262,6 +272,7 @@ public class BattleManager : MonoBehaviour {
 		ApplyDrops(param.GetUJArray("drops"));
 		ApplyAttacks(param.GetUJArray("atk"));
 		ApplyDamages(param.GetUJArray("dmg"));
+		ApplyTriggers(param);
 		if (param.GetInt("batstate") >= BattleInfo.BT_BATTLESTATE_END) {
 			OnFinish(param.GetLong("rid"));
 		}
@@ -355,6 +366,45 @@ public class BattleManager : MonoBehaviour {
 				target.OnDamage(GetPVPUnitById(o.GetLong("aid")), o.GetInt("damage"), o.GetLong("baid"), o.GetInt("remain"));
 			}
 		}
+	}
+
+	/// <summary>
+	/// What a pickup gave, each over the unit that took it: the chest's rewards, a defence bonus, troops
+	/// recovered (up to the unit's full count).
+	/// </summary>
+	private void ApplyTriggers(UJObject param) {
+		if (param.GetUJObject("chest") != null) {
+			PVPTriggerChest chest = new PVPTriggerChest();
+			chest.LoadFromUJObject(param.GetUJObject("chest"));
+			foreach (KeyValuePair<int, int> reward in chest.rewardMap) {
+				FlyTip(chest.aid, string.Format(I18NManager.Instance.GetProp("pvp.pickup.chest"), reward.Value, I18NManager.Instance.GetProp("pvp.pickup.reward." + reward.Key)));
+			}
+		}
+		if (param.GetUJObject("powdef") != null) {
+			PVPTriggerPowerDefense defense = new PVPTriggerPowerDefense();
+			defense.LoadFromUJObject(param.GetUJObject("powdef"));
+			PVPUnitCtrl unit = GetPVPUnitById(defense.aid);
+			if (unit != null) {
+				unit.unitInfo.defence *= 1f + defense.defensePer;
+				FlyTip(defense.aid, string.Format(I18NManager.Instance.GetProp("pvp.pickup.defense"), Mathf.RoundToInt(defense.defensePer * 100)));
+			}
+		}
+		if (param.GetUJObject("reclife") != null) {
+			PVPTriggerRecoverLife life = new PVPTriggerRecoverLife();
+			life.LoadFromUJObject(param.GetUJObject("reclife"));
+			PVPUnitCtrl unit = GetPVPUnitById(life.aid);
+			if (unit != null) {
+				unit.SetHealth(Mathf.Min(unit.maxHealth, unit.health + life.count));
+				FlyTip(life.aid, string.Format(I18NManager.Instance.GetProp("pvp.pickup.life"), life.count));
+			}
+		}
+	}
+
+	private void FlyTip(long aid, string text) {
+		PVPUnitCtrl unit = GetPVPUnitById(aid);
+		GameObject obj = Instantiate(flyPickupPrefab[0]) as GameObject;
+		obj.transform.position = unit == null ? Vector3.zero : unit.transform.position;
+		obj.GetComponent<FlyPickupTipCtrl>().Init(text);
 	}
 
 	private void OnFinish(long reportId) {

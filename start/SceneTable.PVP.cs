@@ -78,6 +78,12 @@ public static partial class SceneTable {
 			manager.flyPickupPrefab[i] = Prefab("fly pickup " + i, typeof(FlyPickupTipCtrl));
 		}
 		manager.remainTimePrefab = Prefab("Battle Remain Time", typeof(BattleRemainTimeCtrl));
+		manager.dropPrefabs = new GameObject[3];
+		for (int i = 0; i < 3; i++) {
+			manager.dropPrefabs[i] = Prefab(new[] { "chest", "defence", "life" }[i], typeof(PVPTriggerDropCtrl), typeof(BoxCollider));
+			manager.dropPrefabs[i].GetComponent<BoxCollider>().isTrigger = true;
+			manager.dropPrefabs[i].GetComponent<BoxCollider>().size = new Vector3(3f, 1f, 3f);
+		}
 		Drop(manager, "mainCam");
 		root.SetActive(true);
 		Root("TimeManager", typeof(TimeManager));

@@ -5,7 +5,8 @@
 // here: at each sync 811 (half a second of battle) its units walk toward the player's nearest unit and,
 // in range, attack it every two seconds (atk and dmg, damage = count * attack / 10); the player's unit
 // transforms that 811 carries are kept. An attack 812 is echoed as atk, a hit 813 answers dmg with the
-// troops left. A side with no troops left loses: the battle ends (batstate 4) with a report (812 with rid,
+// troops left. Three pickups lie near the player's side, each taken once (815): a chest (500 gold), a defence
+// boost and troops recovered (20, up to those sent). A side with no troops left loses: the battle ends (batstate 4) with a report (812 with rid,
 // as BattleReportV2Ctrl asks), the player's survivors go home and both attacks leave the warnings.
 using System;
 using System.Collections.Generic;
@@ -34,6 +35,9 @@ namespace GameServerStandIn {
 		public float Clock;
 		public long Rid;
 		public readonly List<PvpUnit> Units = new List<PvpUnit>();
+		/// <summary>The pickups not yet taken, by id: type (1 chest, 2 defence, 3 life) and place.</summary>
+		public readonly Dictionary<int, float[]> Drops = new Dictionary<int, float[]> {
+			{ 1, new[] { 1f, -12f, 0f } }, { 2, new[] { 2f, -12f, 8f } }, { 3, new[] { 3f, -12f, 16f } } };
 	}
 
 	public partial class Server {
@@ -116,6 +120,32 @@ namespace GameServerStandIn {
 				}
 				return Events(f, Obj("state", 1), null, dmg);
 			});
+			On(815, (p, s) => TakeDrop(p));
+		}
+
+		/// <summary>A pickup 815 taken by one of the player's units: once each; the chest gives 500 gold.</summary>
+		JsonData TakeDrop(JsonData p) {
+			PvpFight f = fights[Long(p["bid"])];
+			int id = (int)p["id"];
+			long aid = Long(p["aid"]);
+			float[] drop;
+			if (!f.Drops.TryGetValue(id, out drop) || f.Rid > 0) {
+				return Obj("state", -1, "msg", "This has been taken.");
+			}
+			f.Drops.Remove(id);
+			JsonData reply = Obj("state", 1);
+			if (drop[0] == 1) {
+				f.Me.Gold += 500;
+				reply["chest"] = Obj("id", id, "aid", aid, "arr", Arr(new[] { Obj("type", 1, "count", 500) }));
+			} else if (drop[0] == 2) {
+				reply["powdef"] = Obj("id", id, "aid", aid, "defbon", 0.2, "durtim", Now() + 60);
+			} else {
+				PvpUnit u = f.Units.Find(x => x.Aid == aid);
+				int count = Math.Min(20, u.Sent - u.Count);
+				u.Count += count;
+				reply["reclife"] = Obj("id", id, "aid", aid, "count", count, "reshea", 0.1);
+			}
+			return Events(f, reply, null, null);
 		}
 
 		PvpFight NewFight(Commander me, Attack a) {
@@ -172,6 +202,11 @@ namespace GameServerStandIn {
 				arr.Add(Obj("aid", u.Aid, "transform", Obj("px", u.X, "py", 0.0, "pz", u.Z, "rx", 0.0, "ry", u.Ry, "rz", 0.0)));
 			}
 			reply["arr"] = Arr(arr);
+			List<JsonData> drops = new List<JsonData>();
+			foreach (KeyValuePair<int, float[]> d in f.Drops) {
+				drops.Add(Obj("id", d.Key, "tempid", (int)d.Value[0], "objsta", 1, "disatim", 0, "px", d.Value[1], "py", 0.0, "pz", d.Value[2], "rx", 0.0, "ry", 0.0, "rz", 0.0));
+			}
+			reply["drops"] = Arr(drops);
 			reply["atk"] = Arr(atk ?? new List<JsonData>());
 			reply["dmg"] = Arr(dmg ?? new List<JsonData>());
 			bool mineLeft = f.Units.Exists(u => u.Uid == f.Me.CityId && u.Count > 0), theirsLeft = f.Units.Exists(u => u.Uid != f.Me.CityId && u.Count > 0);

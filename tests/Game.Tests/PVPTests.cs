@@ -1,6 +1,6 @@
 // The PVP jobs typed at the start's console against the server stand-in: the PVP panel from the player
 // panel's toolbar (the rank and the enemies on offer, the attack that the
-// battle warnings then list and load), the PVP battle that a warning loads (scene 11), and the arena.
+// battle warnings then list and load), the PVP battle that a warning loads (scene 11) with its pickups, and the arena.
 using System;
 using GameServerStandIn;
 using UnityEngine;
@@ -70,6 +70,25 @@ public class PVPTests {
 			Assert.Equal("SunQuan", GameRun.Text("ArenaManagerOther/panel/applyParent/31"));
 			Assert.Equal("CaoCao", GameRun.Text("ArenaManagerOther/panel/applyParent/41"));
 			Assert.Equal("Goldx5000", GameRun.Text("ArenaManagerOther/panel/reward 1/text"));
+		}
+	}
+
+	[Fact]
+	public void BattlePickupsAreEachTakenOnce() {
+		using (Server server = GameRun.City()) {
+			Commander cao = server.State.Commanders[0];
+			int gold = cao.Gold;
+			GameRun.Run("wait 3", "tap BattleWarningBtnPanelCtrl/panel/lookWarningBtn", "wait 1", "tap " + Warnings + "warning(Clone)#1/button", "wait 3");
+			Assert.NotNull(Program.FindPath("chest(Clone)"));
+			GameRun.Run("draw self Spearmen > -12 0", "wait 4");
+			Assert.Null(Program.FindPath("chest(Clone)"));
+			Assert.Equal(gold + 500, cao.Gold);
+			GameRun.Run("draw self Spearmen > -12 8", "wait 3");
+			Assert.Equal(6f, Program.FindPath("self Spearmen").GetComponent<PVPUnitCtrl>().unitInfo.defence, 3);
+			GameRun.Run("draw self Spearmen > -12 0", "wait 3");
+			Assert.Equal(gold + 500, cao.Gold);
+			Assert.Null(Program.FindPath("defence(Clone)"));
+			Assert.NotNull(Program.FindPath("life(Clone)"));
 		}
 	}
 }
