@@ -144,17 +144,16 @@ public static partial class SceneTable {
 	}
 
 	/// <summary>
-	/// Shapes a unit prefab once: collider, three pivots (the middle one the centre), agent, damage point,
-	/// weapon, and the motor, saved disabled (the unit enables it as the battle starts).
+	/// The unit prefab at the path with what PVE and PVP units share: collider, damage point, agent and three
+	/// pivots (the middle one the centre); null when it was shaped already.
 	/// </summary>
-	static void Unit(string path, bool archer) {
+	static GameObject UnitBody(string path) {
 		GameObject unit = (GameObject)Resources.Load(path);
 		if (unit.GetComponents<CharacterController>().Length > 0) {
-			return;
+			return null;
 		}
 		unit.AddComponent<CharacterController>().radius = 1.5f;
 		Child(unit, "damage point");
-		Child(unit, "lightPivot").AddComponent<Renderer>();
 		Child(unit, "agent").AddComponent<NavMeshAgent>();
 		for (int i = 0; i < 3; i++) {
 			GameObject pivot = Child(unit, "pivot " + i);
@@ -164,6 +163,19 @@ public static partial class SceneTable {
 			ctrl.id = i;
 			ctrl.center = i == 1;
 		}
+		return unit;
+	}
+
+	/// <summary>
+	/// Shapes a unit prefab once: collider, three pivots (the middle one the centre), agent, damage point,
+	/// weapon, and the motor, saved disabled (the unit enables it as the battle starts).
+	/// </summary>
+	static void Unit(string path, bool archer) {
+		GameObject unit = UnitBody(path);
+		if (unit == null) {
+			return;
+		}
+		Child(unit, "lightPivot").AddComponent<Renderer>();
 		NavMovementMotor motor = unit.AddComponent<NavMovementMotor>();
 		motor.enabled = false;
 		Drop(motor, "unitCtrl");

@@ -110,20 +110,9 @@ public static partial class SceneTable {
 	/// for its side when the battle runs.
 	/// </summary>
 	static void PVPUnit(string path, bool archer) {
-		GameObject unit = (GameObject)Resources.Load(path);
-		if (unit.GetComponents<CharacterController>().Length > 0) {
+		GameObject unit = UnitBody(path);
+		if (unit == null) {
 			return;
-		}
-		unit.AddComponent<CharacterController>().radius = 1.5f;
-		Child(unit, "damage point");
-		Child(unit, "agent").AddComponent<NavMeshAgent>();
-		for (int i = 0; i < 3; i++) {
-			GameObject pivot = Child(unit, "pivot " + i);
-			pivot.AddComponent<Animation>();
-			Child(pivot, "ring").AddComponent<Renderer>();
-			ArmyPivotCtrl ctrl = pivot.AddComponent<ArmyPivotCtrl>();
-			ctrl.id = i;
-			ctrl.center = i == 1;
 		}
 		unit.AddComponent<PVPGroupUnitCtrl>();
 		unit.AddComponent<PVEGroupUnitAnimationCtrl>();
