@@ -235,7 +235,8 @@ public static partial class SceneTable {
 				Child(cells.gameObject, "cell_" + i);
 			}
 		}
-		report.specialTrans = new[] { Child(report.transform.GetChild(0).gameObject, "lottery").transform, Child(report.transform.GetChild(0).gameObject, "evaluate").transform };
+		report.specialTrans = new[] { Child(report.transform.GetChild(0).gameObject, "evaluate").transform, Child(report.transform.GetChild(0).gameObject, "lottery").transform };
+		report.lotteryBtn.transform.parent = report.lotteryText.transform.parent = report.specialTrans[1];
 		report.resIconPrefab = Prefab("res icon");
 		Child(report.resIconPrefab, "count").AddComponent<SpriteText>();
 		Child(report.resIconPrefab, "item icon").AddComponent<SimpleSprite>();

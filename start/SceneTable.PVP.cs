@@ -98,6 +98,7 @@ public static partial class SceneTable {
 		Panel("ConfirmBoxCtrl", typeof(ConfirmBoxCtrl));
 		Panel("WaitPanelCtrl", typeof(WaitPanelCtrl));
 		ReportPanel();
+		LotteryPanel();
 		foreach (string side in new[] { "", "blue/" }) {
 			PVPUnit("prefab/pvp_units/" + side + "army_group_1", false);
 			PVPUnit("prefab/pvp_units/" + side + "army_group_5", true);

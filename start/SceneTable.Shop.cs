@@ -103,6 +103,24 @@ public static partial class SceneTable {
 		Wake(lottery);
 	}
 
+	/// <summary>
+	/// The PVP battle's draw that its report opens (scene 11): the panel, its five cards beside it (card i
+	/// shows prize i; each has its path, which a ruled-out card closes), the middle effect, and
+	/// LotteryInfo, which finds the cards when it wakes. The back button stays hidden until a card is picked.
+	/// </summary>
+	static void LotteryPanel() {
+		LotteryPanelCtrl lottery = (LotteryPanelCtrl)Hidden("LotteryPanelCtrl", typeof(LotteryPanelCtrl));
+		lottery.backBtn.transform.localScale = Vector3.zero;
+		for (int i = 0; i < 5; i++) {
+			GameObject card = Child(lottery.gameObject, "card " + i);
+			card.AddComponent<LotteryItemCtrl>().id = i;
+			card.GetComponent<LotteryItemCtrl>().path.AddComponent<Path>();
+		}
+		Child(lottery.gameObject, "path middle").AddComponent<PathMiddle>();
+		Wake(lottery);
+		Root("LotteryInfo", typeof(LotteryInfo));
+	}
+
 	/// <summary>A panel controller as Panel builds it, still asleep so that the table can set its fields first.</summary>
 	static Component Hidden(string name, Type controller) {
 		GameObject go = new GameObject(name);

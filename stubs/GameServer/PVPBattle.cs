@@ -7,7 +7,7 @@
 // transforms that 811 carries are kept. An attack 812 is echoed as atk, a hit 813 answers dmg with the
 // troops left. Three pickups lie near the player's side, each taken once (815): a chest (500 gold), a defence
 // boost and troops recovered (20, up to those sent). A side with no troops left loses: the battle ends (batstate 4) with a report (812 with rid,
-// as BattleReportV2Ctrl asks), the player's survivors go home and both attacks leave the warnings.
+// as BattleReportV2Ctrl asks, and the draws that won battles earned), the player's survivors go home and both attacks leave the warnings.
 using System;
 using System.Collections.Generic;
 using LitJson;
@@ -228,6 +228,7 @@ namespace GameServerStandIn {
 			}
 			if (won) {
 				f.Me.PvpWon++;
+				f.Me.PvpDraws++;
 			} else {
 				f.Me.PvpLost++;
 			}
@@ -237,7 +238,8 @@ namespace GameServerStandIn {
 			f.Rid = State.NextId();
 			reports[f.Rid] = Obj("state", 1, "id", f.Rid, "batmode", 1, "score", 0, "subject", f.Enemy, "title", f.Enemy, "result", won ? 1 : 2,
 				"army", Arr(new[] { Obj("id", f.Me.CityId, "faction", 1, "name", f.Me.Name, "gennam", "", "army", Arr(losses)),
-					Obj("id", -f.Bid, "faction", 2, "name", f.Enemy, "gennam", "", "army", Empty()) }), "lootarr", Empty());
+					Obj("id", -f.Bid, "faction", 2, "name", f.Enemy, "gennam", "", "army", Empty()) }), "lootarr", Empty(),
+				"lotter", Obj("state", f.Me.PvpDraws > 0 ? 1 : 2, "time", f.Me.PvpDraws));
 		}
 
 		static float Float(JsonData v) {

@@ -1,6 +1,6 @@
 // Stand-in for the game server's commands of the quick menu and the ranks: missions 2700-2702 and the
 // count of missions to reward (310 type 4), daily
-// sign-in 3501, the prize draw 3400-3403, the shop's goods 1005, VIP 2900/2901, redeem codes 1031,
+// sign-in 3501, the prize draw 3400-3403, the PVP battle's draw 2600/2601, the shop's goods 1005, VIP 2900/2901, redeem codes 1031,
 // orders 1014/1015 with their recovery list 1008/1009, and the five rank lists 1303-1311. Rewards and
 // costs change the commander's resources, so the city's resource load (301) shows them.
 using System;
@@ -96,6 +96,33 @@ namespace GameServerStandIn {
 				c.Draws++;
 				Credit(c, won.Reward, won.Amount);
 				return Obj("state", 1, "lerid", won.Lerid, "timeleft", left.Count - 1, "nexttimestartcost", StartCost(c), "nexttimerefreshcost", RefreshCost(c));
+			});
+			On(2600, (p, s) => {
+				Commander c = Me(s);
+				if (c.PvpDraws == 0) {
+					return Obj("state", -1, "msg", "No draw left.");
+				}
+				if (c.PvpPrizes.Count == 0) {
+					for (int i = 0; i < 5; i++) {
+						int kind = draw.Next(prizeNames.Length), amount = prizeNames[kind] == "cash" ? 10 * (1 + draw.Next(5)) : 100 * (1 + draw.Next(10));
+						c.PvpPrizes.Add(new Prize { Lerid = kind + 1, Reward = prizeNames[kind], Amount = amount });
+					}
+				}
+				return Obj("state", 1, "data", Arr(c.PvpPrizes.Select(x => Obj("id", x.Lerid, "count", x.Amount, "icon", x.Lerid, "itelevel", 0, "class", 1)).ToList()));
+			});
+			On(2601, (p, s) => {
+				Commander c = Me(s);
+				Prize won = c.PvpPrizes.Find(x => x.Lerid == (int)p["reward"]["id"] && x.Amount == (int)p["reward"]["count"]);
+				if (won == null) {
+					return Obj("state", -1, "msg", "No such prize on offer.");
+				}
+				if (!Pay(c, (int)p["cost"])) {
+					return Obj("state", -1, "msg", "Not enough cash to rule cards out.");
+				}
+				Credit(c, won.Reward, won.Amount);
+				c.PvpDraws--;
+				c.PvpPrizes.Clear();
+				return Obj("state", 1);
 			});
 			On(1005, (p, s) => {
 				List<JsonData> goods = new List<JsonData>();

@@ -42,6 +42,9 @@ namespace GameServerStandIn {
 		public int Refreshes;
 		public long VipExpire;
 		public readonly List<Order> Orders = new List<Order>();
+		/// <summary>The PVP draws that won battles earned, and the five prizes of the draw on offer.</summary>
+		public int PvpDraws;
+		public readonly List<Prize> PvpPrizes = new List<Prize>();
 	}
 
 	public partial class State {

@@ -109,6 +109,29 @@ public class ShopTests {
 	}
 
 	[Fact]
+	public void PvpReportDrawRulesCardsOutForCashAndPaysThePickedPrize() {
+		using (Server server = GameRun.City()) {
+			Commander me = server.State.Commanders[0];
+			string panel = "LotteryPanelCtrl/panel/";
+			GameRun.Run("wait 3", "tap BattleWarningBtnPanelCtrl/panel/lookWarningBtn", "wait 1", "tap BattleWarningPanelCtrl/panel/scroll/warning(Clone)#1/button", "wait 3",
+				"draw self Archers > remote YuanShao Archers", "wait 8", "draw self Spearmen > remote YuanShao Archers", "wait 25");
+			Assert.Equal("Draws left: 1", Text("BattleReportV2Ctrl/panel/lottery/lotteryText"));
+			me.Cash = 15;
+			GameRun.Run("tap BattleReportV2Ctrl/panel/lottery/lotteryBtn", "wait 2", "tap LotteryPanelCtrl/card 1/paiChuBtn", "tap LotteryPanelCtrl/card 2/paiChuBtn");
+			Assert.Equal(me.PvpPrizes[3].Amount.ToString(), Text("LotteryPanelCtrl/card 3/curNum"));
+			GameRun.Run("tap " + panel + "lotteryBtn");
+			Assert.Equal("Not enough cash to rule these cards out.", Text("TipBoxCtrl/panel/message"));
+			Prize prize = me.PvpPrizes[3];
+			int before = me.Gold + me.Food + me.Wood + me.Cash;
+			GameRun.Run("tap TipBoxCtrl/panel/okBtn", "tap LotteryPanelCtrl/card 2/huiFuBtn", "tap " + panel + "lotteryBtn", "wait 6", "tap LotteryPanelCtrl/card 3/frame", "wait 2");
+			Assert.Equal(before - 10 + prize.Amount, me.Gold + me.Food + me.Wood + me.Cash);
+			Assert.Equal(0, me.PvpDraws);
+			GameRun.Run("tap " + panel + "backBtn", "wait 5");
+			Assert.Equal(2, Application.loadedLevel);
+		}
+	}
+
+	[Fact]
 	public void RedeemCodeGivesItsRewardOnceUnknownAndUsedRefused() {
 		using (Server server = GameRun.City()) {
 			string tab = "ShopManagerPanelCtrl/panel/ShopRedeemTabCtrl/";
