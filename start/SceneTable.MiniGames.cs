@@ -146,9 +146,12 @@ public static partial class SceneTable {
 	}
 
 	/// <summary>
-	/// The wood game: soldiers walk down the field (InstanceGameObject spawns them and the logs on the
-	/// background's "inspos"), and a log drawn from the tower rolls over them; the manager counts 60
-	/// seconds.
+	/// The wood game: soldiers walk down the field (InstanceGameObject spawns them, and the logs on the
+	/// background's "inspos", where they slide along the tower's rail to its end), and a log drawn from
+	/// the tower rolls over them; the manager counts 60 seconds. The main camera looks down on the field
+	/// (the far end, where the soldiers come from, at the top of the screen); the tower's camera
+	/// (objCamera1) shows the rail high above it, so that a log drawn up the screen past its rail
+	/// (y 2798) lands on the field where the main camera shows the finger.
 	/// </summary>
 	static void WoodGame() {
 		Root("WoodExplainPanelCtrl", typeof(WoodExplainPanelCtrl));
@@ -159,16 +162,43 @@ public static partial class SceneTable {
 		GameObjectCtrl ctrl = gm.AddComponent<GameObjectCtrl>();
 		ctrl.totalTime = 60;
 		Report(ctrl.sGBattleReport, ctrl.timeProBar, ctrl.startParticle);
+		ctrl.myCamera = Camera.main;
+		ctrl.myCamera.transform.position = new Vector3(0f, 50f, 5f);
+		ctrl.myCamera.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+		ctrl.myCamera.orthographicSize = 25f;
+		ctrl.uiCamera = GameObject.Find("UI Camera").GetComponent<Camera>();
+		ctrl.objCamera1 = Prefab("objCamera", typeof(Camera)).GetComponent<Camera>();
+		ctrl.objCamera1.transform.position = new Vector3(0f, 2800f, -40f);
 		GameObject background = Prefab("background");
 		Child(background, "inspos");
+		GameObject end = Child(background, "rail end");
+		end.transform.localPosition = new Vector3(-20f, 0f, 0f);
+		end.AddComponent<BoxCollider>();
+		background.transform.position = new Vector3(20f, 2796f, -20f);
 		ctrl.backGround = background;
-		Drop(ctrl, "backGround");
+		Drop(ctrl, "backGround", "myCamera", "uiCamera", "objCamera1");
 		InstanceGameObject spawner = gm.AddComponent<InstanceGameObject>();
 		spawner.armyPrefab = new[] { Soldier("footman", typeof(DestroyArmy_4)), Soldier("horseman", typeof(DestroyArmy_5)) };
 		spawner.groupArmy = new[] { Soldier("footmen", typeof(DestroyArmy_4_1)), Soldier("horsemen", typeof(DestroyArmy_5)) };
-		spawner.arms = new[] { Prefab("log 1", typeof(ArmsCtrl)), Prefab("log 2", typeof(ArmsCtrl)), Prefab("log 3", typeof(ArmsCtrl)) };
+		spawner.arms = new[] { Log("log 1"), Log("log 2"), Log("log 3") };
 		gm.AddComponent<InsPreOnLoad>();
 		gm.SetActive(true);
+	}
+
+	/// <summary>
+	/// A log of the tower's rail (its button, coloured when picked and grey again when put back) and the
+	/// rolling log that it throws: a log across the field that the soldiers walk into, with its fire "ps".
+	/// </summary>
+	static GameObject Log(string name) {
+		GameObject button = Prefab(name, typeof(Renderer), typeof(BoxCollider), typeof(ArmsCtrl));
+		ArmsCtrl log = button.GetComponent<ArmsCtrl>();
+		log.texture = new Texture[2];
+		log.arms = Prefab("rolling " + name, typeof(BoxCollider));
+		log.arms.layer = BattleLayer.EnemyLayer;
+		log.arms.GetComponent<BoxCollider>().size = new Vector3(3f, 1f, 1f);
+		Child(log.arms, "ps").AddComponent<ParticleEmitter>();
+		Drop(log, "arms");
+		return button;
 	}
 
 	/// <summary>A soldier prefab that walks down the field; its collider wakes after a moment and meets the logs.</summary>

@@ -88,14 +88,15 @@ public class ControlBase : AutoSpriteBase, IUIObject
 		dragDropDelegate = del;
 	}
 
-	// One event of a touch that presses on this control and moves on: the ray from the screen point.
-	internal void Touch(POINTER_INFO.INPUT_EVENT evt, Ray ray)
+	// One event of a touch that presses on this control and moves on: the screen point and its ray.
+	internal void Touch(POINTER_INFO.INPUT_EVENT evt, Ray ray, Vector3 devicePos)
 	{
 		POINTER_INFO ptr = new POINTER_INFO();
 		ptr.active = true;
 		ptr.targetObj = this;
 		ptr.evt = evt;
 		ptr.ray = ray;
+		ptr.devicePos = devicePos;
 		if (inputDelegate != null)
 			inputDelegate(ref ptr);
 	}

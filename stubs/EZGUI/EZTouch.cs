@@ -44,7 +44,8 @@ public static class EZTouch
 	}
 
 	// A finger pressed on the control on target and drawn over the ground to a point (x, z), then
-	// lifted: PRESS, a DRAG every half unit along the line, RELEASE, each with the ray from above.
+	// lifted: PRESS, a DRAG every half unit along the line, RELEASE, each with the ray from above and
+	// the point where the main camera shows it on the screen.
 	public static bool Draw(GameObject target, Vector3 to)
 	{
 		ControlBase control = Control(target);
@@ -52,11 +53,17 @@ public static class EZTouch
 			return false;
 		Vector3 from = target.transform.position;
 		int steps = Mathf.Max(1, Mathf.CeilToInt(Vector3.Distance(from, to) / 0.5f));
-		control.Touch(POINTER_INFO.INPUT_EVENT.PRESS, Down(from));
+		control.Touch(POINTER_INFO.INPUT_EVENT.PRESS, Down(from), OnScreen(from));
 		for (int i = 1; i <= steps; i++)
-			control.Touch(POINTER_INFO.INPUT_EVENT.DRAG, Down(Vector3.Lerp(from, to, (float)i / steps)));
-		control.Touch(POINTER_INFO.INPUT_EVENT.RELEASE, Down(to));
+			control.Touch(POINTER_INFO.INPUT_EVENT.DRAG, Down(Vector3.Lerp(from, to, (float)i / steps)), OnScreen(Vector3.Lerp(from, to, (float)i / steps)));
+		control.Touch(POINTER_INFO.INPUT_EVENT.RELEASE, Down(to), OnScreen(to));
 		return true;
+	}
+
+	private static Vector3 OnScreen(Vector3 p)
+	{
+		Vector3 screen = Camera.main != null ? Camera.main.WorldToScreenPoint(p) : Vector3.zero;
+		return new Vector3(screen.x, screen.y, 0f);
 	}
 
 	private static Ray Down(Vector3 p)
