@@ -106,20 +106,10 @@ public static partial class SceneTable {
 		}
 		Drop(manager, "mainCam", "leaveWarBtn");
 		root.SetActive(true);
-		Root("TimeManager", typeof(TimeManager));
-		Root("PinchCamera", typeof(PinchCamera));
-		Root("Spawner", typeof(Spawner));
-		Root("BattleTitleCtrl", typeof(BattleTitleCtrl));
+		BattleField();
 		Root("SkillNameEffectPanel", typeof(SkillNameEffectPanel));
 		Root("PVEFingerHelpCtrl", typeof(PVEFingerHelpCtrl));
 		Root("pos_chengqiang");
-		GameObject ground = Root("ground", typeof(BoxCollider));
-		ground.layer = BattleLayer.GroundLayer;
-		ground.GetComponent<BoxCollider>().size = new Vector3(200f, 1f, 200f);
-		ground.GetComponent<BoxCollider>().center = new Vector3(0f, -0.5f, 0f);
-		Panel("TipBoxCtrl", typeof(TipBoxCtrl));
-		Panel("ConfirmBoxCtrl", typeof(ConfirmBoxCtrl));
-		Panel("WaitPanelCtrl", typeof(WaitPanelCtrl));
 		PanelOn("PVEBattleTimeCtrl", typeof(PVEBattleTimeCtrl), "contentPanel");
 		GoalPanel();
 		DialogPanel();
@@ -225,6 +215,21 @@ public static partial class SceneTable {
 		skills.skillEffect2Prefabs = new[] { Prefab("effect2_1"), Prefab("effect2_2"), Prefab("effect2_3") };
 		skills.contentPanel.gameObject.SetActive(false);
 		root.SetActive(true);
+	}
+
+	/// <summary>What a PVE and a PVP battle scene both hold beside their manager: the helpers the units find, the ground that the ground raycasts hit, and the tip, confirm and wait panels.</summary>
+	static void BattleField() {
+		Root("TimeManager", typeof(TimeManager));
+		Root("PinchCamera", typeof(PinchCamera));
+		Root("Spawner", typeof(Spawner));
+		Root("BattleTitleCtrl", typeof(BattleTitleCtrl));
+		GameObject ground = Root("ground", typeof(BoxCollider));
+		ground.layer = BattleLayer.GroundLayer;
+		ground.GetComponent<BoxCollider>().size = new Vector3(200f, 1f, 200f);
+		ground.GetComponent<BoxCollider>().center = new Vector3(0f, -0.5f, 0f);
+		Panel("TipBoxCtrl", typeof(TipBoxCtrl));
+		Panel("ConfirmBoxCtrl", typeof(ConfirmBoxCtrl));
+		Panel("WaitPanelCtrl", typeof(WaitPanelCtrl));
 	}
 
 	static void ReportPanel() {

@@ -86,17 +86,7 @@ public static partial class SceneTable {
 		}
 		Drop(manager, "mainCam");
 		root.SetActive(true);
-		Root("TimeManager", typeof(TimeManager));
-		Root("PinchCamera", typeof(PinchCamera));
-		Root("Spawner", typeof(Spawner));
-		Root("BattleTitleCtrl", typeof(BattleTitleCtrl));
-		GameObject ground = Root("ground", typeof(BoxCollider));
-		ground.layer = BattleLayer.GroundLayer;
-		ground.GetComponent<BoxCollider>().size = new Vector3(200f, 1f, 200f);
-		ground.GetComponent<BoxCollider>().center = new Vector3(0f, -0.5f, 0f);
-		Panel("TipBoxCtrl", typeof(TipBoxCtrl));
-		Panel("ConfirmBoxCtrl", typeof(ConfirmBoxCtrl));
-		Panel("WaitPanelCtrl", typeof(WaitPanelCtrl));
+		BattleField();
 		ReportPanel();
 		LotteryPanel();
 		foreach (string side in new[] { "", "blue/" }) {
