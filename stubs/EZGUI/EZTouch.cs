@@ -55,7 +55,10 @@ public static class EZTouch
 		int steps = Mathf.Max(1, Mathf.CeilToInt(Vector3.Distance(from, to) / 0.5f));
 		control.Touch(POINTER_INFO.INPUT_EVENT.PRESS, Down(from), OnScreen(from));
 		for (int i = 1; i <= steps; i++)
-			control.Touch(POINTER_INFO.INPUT_EVENT.DRAG, Down(Vector3.Lerp(from, to, (float)i / steps)), OnScreen(Vector3.Lerp(from, to, (float)i / steps)));
+		{
+			Vector3 p = Vector3.Lerp(from, to, (float)i / steps);
+			control.Touch(POINTER_INFO.INPUT_EVENT.DRAG, Down(p), OnScreen(p));
+		}
 		control.Touch(POINTER_INFO.INPUT_EVENT.RELEASE, Down(to), OnScreen(to));
 		return true;
 	}
