@@ -53,8 +53,9 @@ public class BattleManager : MonoBehaviour {
 	private float syncSentTime = -1f;
 
 	void Awake() {
-		// GeneralSkillPanelCtrl takes the client in its Start, so it is ready here.
-		client = SelveLixManager.Instance.Client;
+		// The battle's own channel: its replies reach only the listeners of this client (this
+		// manager's and GeneralSkillPanelCtrl's, which takes it in its Start), not the game's.
+		client = new NetClient();
 	}
 
 	void Start() {
@@ -77,6 +78,7 @@ public class BattleManager : MonoBehaviour {
 	}
 
 	void Update() {
+		client.Update();
 		// One sync at a time; one left unanswered for 5 seconds is given up.
 		if (state != State.Running || Time.time < nextSyncTime) {
 			return;

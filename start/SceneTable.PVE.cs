@@ -104,6 +104,14 @@ public static partial class SceneTable {
 		for (int i = 0; i < 4; i++) {
 			manager.flyPickupPrefab[i] = Prefab("fly pickup " + i, typeof(FlyPickupTipCtrl));
 		}
+		// The military medals by type (1 to 4, PVEBattle.GetMedalType): a trigger that the general's unit walks into.
+		manager.militaryMedalPrefabs = new GameObject[4];
+		for (int i = 0; i < 4; i++) {
+			GameObject medal = manager.militaryMedalPrefabs[i] = Prefab((i + 1).ToString(), typeof(BoxCollider));
+			medal.GetComponent<BoxCollider>().isTrigger = true;
+			medal.AddComponent<MilitaryMedalCtrl>().flyPickupPrefab = manager.flyPickupPrefab[0];
+			Drop(medal.GetComponent<MilitaryMedalCtrl>(), "flyPickupPrefab");
+		}
 		Drop(manager, "mainCam", "leaveWarBtn");
 		root.SetActive(true);
 		BattleField();
@@ -129,6 +137,7 @@ public static partial class SceneTable {
 		foreach (string side in new[] { "", "blue/" }) {
 			Unit("prefab/pve_units/" + side + "army_group_1", false);
 			Unit("prefab/pve_units/" + side + "army_group_5", true);
+			Unit("prefab/pve_units/" + side + "army_group_10", false);
 			Unit("prefab/pve_units/" + side + "army_group_13", false);
 		}
 	}

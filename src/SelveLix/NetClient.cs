@@ -118,8 +118,9 @@ namespace SelveLix {
 		}
 
 		/// <summary>
-		/// No socket server is configured anywhere, so the message goes over the HTTP channel to
-		/// the current server, and its reply comes back like any other.
+		/// No socket server is configured anywhere, so the message goes over HTTP to the current
+		/// server; its reply reaches this client's listeners only, so a battle that sends through
+		/// its socket keeps a NetClient of its own (BattleManager) and updates it each frame.
 		/// </summary>
 		public void SendViaSocket(int cmd, UJObject param){
 			SendRequest(null, cmd, param, false, cmd);

@@ -14,7 +14,7 @@ namespace GameServerStandIn {
 			});
 			On(301, (p, s) => {
 				Commander c = CommanderOfCity(p, "cid", s);
-				return Obj("state", 1, "cityid", c.CityId, "gold", c.Gold, "food", c.Food, "wood", c.Wood, "stone", 0, "iron", 0, "cash", c.Cash,
+				return Obj("state", 1, "cityid", c.CityId, "gold", c.Gold, "food", c.Food, "wood", c.Wood, "stone", 0, "iron", c.Iron, "cash", c.Cash,
 					"skpoint", 0, "actpoint", 20, "maxactpoint", 20, "pocap", 100, "focap", State.Capacity(c), "wocap", State.Capacity(c), "ircap", 5000, "stcap", 5000,
 					"defcap", 100, "gencap", 5, "genseekcap", 3, "deacap", 1000, "fame", c.Fame, "truce", Obj("state", 1, "finish", 0));
 			});

@@ -27,13 +27,18 @@ namespace GameServerStandIn {
 					own.Add(Army(sent.Key, sent.Key, t.Proto, 1, sent.Value, t.Name, x, -6 * own.Count, 0, 0));
 				}
 				own.Add(Army(b.General.Id, b.General.Id, 13, 1, b.General.Hp, b.General.Name, x - 4, -3, 0, 0));
-				int n = b.Gate.Id * 10;
+				// The unit that the general leads (prototype 10, his baid): it picks the military medals up.
+				long guard = State.NextId();
+				own.Add(Army(guard, 0, 10, 1, 20, b.General.Name + " Guard", x - 8, -3, 0, 0));
+				JsonData gen = GeneralData(b.General);
+				gen["baid"] = guard;
+				int n = b.Gate.Level * 10;
 				JsonData[] rebels = {
-					Army(1, 1, 1, 2, 40 + n, "Rebels", 12, 0, 1, 0), Army(2, 2, 5, 2, 20 + n, "Rebel Archers", 16, -6, 1, 0),
+					Rabble(Army(1, 1, 1, 2, 20 * n, "Rebels", 12, 0, 1, 0)), Army(2, 2, 5, 2, 20 + n, "Rebel Archers", 16, -6, 1, 0),
 					Army(3, 3, 1, 2, 30, "Reinforcements", 16, 6, 1, 1),
 				};
 				JsonData self = Obj("uid", c.CityId, "name", c.Name, "avatar", c.Avatar, "walllv", 0, "battype", 1, "type", 1, "level", c.Level,
-					"gen", Obj("function", 1, "data", GeneralData(b.General), "spell", Arr(new[] { SkillData(b.General) })), "army", Arr(own));
+					"gen", Obj("function", 1, "data", gen, "spell", Arr(new[] { SkillData(b.General) })), "army", Arr(own));
 				JsonData npc = Obj("uid", b.Gate.Id, "name", b.Gate.Name, "avatar", 1, "walllv", 0, "battype", 2, "type", 2, "level", b.Gate.Id,
 					"army", Arr(rebels));
 				return Obj("state", 1, "bid", b.Bid, "bmode", b.Mode, "dbid", "", "sceid", 1, "dtime", BattleTime, "sections", b.Gate.Section,
@@ -81,14 +86,20 @@ namespace GameServerStandIn {
 					GateProgress best = Progress(c, b.Hard, b.Gate.Id) ?? (c.Gates[b.Hard + "-" + b.Gate.Id] = new GateProgress());
 					best.Score = Math.Max(best.Score, score);
 					best.Stars = Math.Max(best.Stars, score >= 70 ? 3 : score >= 40 ? 2 : 1);
-					c.Gold += 100 * b.Gate.Id;
-					c.Food += 50 * b.Gate.Id;
-					loot.Add(Obj("class", 1, "display", 10, "name", "Gold", "count", 100 * b.Gate.Id));
-					loot.Add(Obj("class", 1, "display", 33, "name", "Food", "count", 50 * b.Gate.Id));
+					c.Gold += 100 * b.Gate.Level;
+					c.Food += 50 * b.Gate.Level;
+					loot.Add(Obj("class", 1, "display", 10, "name", "Gold", "count", 100 * b.Gate.Level));
+					loot.Add(Obj("class", 1, "display", 33, "name", "Food", "count", 50 * b.Gate.Level));
 					if (((string)p["extrreward"]).Split(',').Contains("1")) {
 						c.Fame += 5;
+						c.Iron += 30;
 						loot.Add(Iron());
 					}
+				}
+				int exp = (int)p["extrexp"];
+				if (exp > 0) {
+					b.General.Exp += exp;
+					loot.Add(Obj("class", 1, "display", 11, "name", "Experience", "count", exp));
 				}
 				long rid = State.NextId();
 				reports[rid] = Obj("state", 1, "id", rid, "batmode", 2, "score", score, "subject", b.Gate.Name, "title", b.Gate.Name, "result", won ? 1 : 2,
@@ -118,6 +129,13 @@ namespace GameServerStandIn {
 				"maxAttack", 6.0, "citatt", 1.0, "attrange", archer ? 10.0 : 3.0, "attblind", 0.0, "attspeed", 2.0, "movspeed", 4.0,
 				"polrange", 8.0, "force", 1, "corr", 1.0, "dambonus", "", "model", proto, "level", 1,
 				"transform", Obj("px", x, "py", 0.0, "pz", z, "rx", 0.0, "ry", camp == 1 ? 90.0 : 270.0, "rz", 0.0));
+		}
+
+		/// <summary>A poorly armed army (defence 1, slow to strike): large enough for the military medals that its fall drops (Util.militaryMedal), yet beatable.</summary>
+		static JsonData Rabble(JsonData army) {
+			army["defen"] = 1.0;
+			army["attspeed"] = 6.0;
+			return army;
 		}
 
 		static JsonData Group(int id, params JsonData[] acts) {

@@ -10,6 +10,8 @@ namespace GameServerStandIn {
 		public int Section;
 		public string Name;
 		public string Story;
+		/// <summary>A gate's level is its id; an explore stage's (chapter 0, ids from 101) counts from 1, as 906 lists it.</summary>
+		public int Level { get { return Chapter == 0 ? Id - 100 : Id; } }
 	}
 
 	public class GateProgress {
@@ -31,6 +33,8 @@ namespace GameServerStandIn {
 		public int Hp;
 		public int HpMax = 100;
 		public int Uplimit;
+		/// <summary>The experience that the military medals picked up in battles brought (903).</summary>
+		public int Exp;
 	}
 
 	public class PVEBattleState {
@@ -47,6 +51,7 @@ namespace GameServerStandIn {
 		/// <summary>Progress per "mode-gate" ("0-1" is gate 1 in normal mode).</summary>
 		public readonly Dictionary<string, GateProgress> Gates = new Dictionary<string, GateProgress>();
 		public int ActPoint = 20;
+		public int Iron;
 		public readonly List<Troop> Troops = new List<Troop>();
 		public readonly List<General> Generals = new List<General>();
 	}

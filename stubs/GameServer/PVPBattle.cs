@@ -7,7 +7,7 @@
 // transforms that 811 carries are kept. An attack 812 is echoed as atk, a hit 813 answers dmg with the
 // troops left. Three pickups lie near the player's side, each taken once (815): a chest (500 gold), a defence
 // boost and troops recovered (20, up to those sent). A side with no troops left loses: the battle ends (batstate 4) with a report (812 with rid,
-// as BattleReportV2Ctrl asks, and the draws that won battles earned), the player's survivors go home and both attacks leave the warnings.
+// as BattleReportV2Ctrl asks: each side's faction, 1 the attacker, and losses as fought, and the draws that won battles earned), the player's survivors go home and both attacks leave the warnings.
 using System;
 using System.Collections.Generic;
 using LitJson;
@@ -156,8 +156,8 @@ namespace GameServerStandIn {
 			if (enemy != null) {
 				AddUnits(f, -a.Bid, enemy, theirs != null && theirs.Faction == 1 ? theirs.Sent : null, 20f);
 			} else {
-				f.Units.Add(new PvpUnit { Aid = State.NextId(), Uid = -a.Bid, Proto = 1, Name = a.Enemy + " Spearmen", Count = 60, X = 20f, Z = 0f });
-				f.Units.Add(new PvpUnit { Aid = State.NextId(), Uid = -a.Bid, Proto = 5, Name = a.Enemy + " Archers", Count = 40, X = 20f, Z = 8f });
+				f.Units.Add(new PvpUnit { Aid = State.NextId(), Uid = -a.Bid, Proto = 1, Name = a.Enemy + " Spearmen", Count = 60, Sent = 60, X = 20f, Z = 0f });
+				f.Units.Add(new PvpUnit { Aid = State.NextId(), Uid = -a.Bid, Proto = 5, Name = a.Enemy + " Archers", Count = 40, Sent = 40, X = 20f, Z = 8f });
 			}
 			return f;
 		}
@@ -221,10 +221,12 @@ namespace GameServerStandIn {
 		}
 
 		void EndFight(PvpFight f, bool won) {
-			List<JsonData> losses = new List<JsonData>();
-			foreach (PvpUnit u in f.Units.FindAll(x => x.Uid == f.Me.CityId)) {
-				u.Troop.Count += u.Count;
-				losses.Add(Obj("name", u.Name, "armyid", u.Proto, "count", u.Sent, "loss", u.Sent - u.Count));
+			List<JsonData> losses = new List<JsonData>(), theirs = new List<JsonData>();
+			foreach (PvpUnit u in f.Units) {
+				if (u.Uid == f.Me.CityId) {
+					u.Troop.Count += u.Count;
+				}
+				(u.Uid == f.Me.CityId ? losses : theirs).Add(Obj("name", u.Name, "armyid", u.Proto, "count", u.Sent, "loss", u.Sent - u.Count));
 			}
 			if (won) {
 				f.Me.PvpWon++;
@@ -237,8 +239,8 @@ namespace GameServerStandIn {
 			}
 			f.Rid = State.NextId();
 			reports[f.Rid] = Obj("state", 1, "id", f.Rid, "batmode", 1, "score", 0, "subject", f.Enemy, "title", f.Enemy, "result", won ? 1 : 2,
-				"army", Arr(new[] { Obj("id", f.Me.CityId, "faction", 1, "name", f.Me.Name, "gennam", "", "army", Arr(losses)),
-					Obj("id", -f.Bid, "faction", 2, "name", f.Enemy, "gennam", "", "army", Empty()) }), "lootarr", Empty(),
+				"army", Arr(new[] { Obj("id", f.Me.CityId, "faction", f.Attack.Faction, "name", f.Me.Name, "gennam", "", "army", Arr(losses)),
+					Obj("id", -f.Bid, "faction", 3 - f.Attack.Faction, "name", f.Enemy, "gennam", "", "army", Arr(theirs)) }), "lootarr", Empty(),
 				"lotter", Obj("state", f.Me.PvpDraws > 0 ? 1 : 2, "time", f.Me.PvpDraws));
 		}
 

@@ -55,11 +55,18 @@ public class PVETests {
 			GameRun.Run("tap PVE Explore(Clone)", "wait 1");
 			Assert.Equal("Bandit Camp", Text("PVE Explore Panel(Clone)/panel/scrollList/open stage(Clone)#1/name"));
 			GameRun.Run("tap PVE Explore Panel(Clone)/panel/scrollList/open stage(Clone)#1/background", "wait 2");
-			GameRun.Run("type " + Exp + "armyScroll/exp army(Clone)#1/slider 0.5", "tap " + Exp + "expBtn");
+			GameRun.Run("type " + Exp + "armyScroll/exp army(Clone)#1/slider 0.5", "type " + Exp + "armyScroll/exp army(Clone)#2/slider 0.5", "tap " + Exp + "expBtn");
 			Assert.True(Frames.Until(() => Application.loadedLevel == 4 && Program.FindPath("self-Spearmen") != null, 600));
 			Assert.Equal(6, PVEBattleManager.expType);
 			Assert.Null(Program.FindPath("PVEGoalPanelCtrl/conPanel"));
 			Assert.Equal(14, server.State.Commanders[0].ActPoint);
+			// Stage 101 is level 1: its rebels are sized as the first gate's, and the seeded troops win.
+			Assert.Equal(200, Program.FindPath("Rebels").GetComponent<PVEUnitCtrl>().health);
+			int gold = server.State.Commanders[0].Gold;
+			GameRun.Run("wait 3", "tap PVEDialogPanelCtrl/panel/yesBtn", "draw self-Spearmen > Rebels", "draw self-Archers > Rebel Archers", "wait 12");
+			GameRun.Run("draw self-Spearmen > Reinforcements", "draw self-Archers > Reinforcements", "wait 20");
+			Assert.Equal("Spoils of victory", Text("BattleReportV2Ctrl/panel/rewardTitle"));
+			Assert.Equal(gold + 100, server.State.Commanders[0].Gold);
 		}
 	}
 
@@ -112,7 +119,7 @@ public class PVEBattleTests {
 			GameRun.Run("wait 3", "tap PVEDialogPanelCtrl/panel/yesBtn");
 			Assert.Equal(PVEBattleManager.State.Running, ((PVEBattleManager)UnityEngine.Object.FindObjectOfType(typeof(PVEBattleManager))).state);
 			PVEUnitCtrl rebels = Unit("Rebels");
-			GameRun.Run("draw self-Spearmen > Rebels", "draw self-Archers > Rebel Archers", "wait 10");
+			GameRun.Run("draw self-Spearmen > Rebels", "draw self-Archers > Rebel Archers", "wait 12");
 			Assert.True(rebels.Dead);
 			Assert.True(Unit("self-Spearmen").health < 100);
 			Assert.Equal("2.Beat the reinforcements", Text("PVEGoalPanelCtrl/conPanel/title_1/goal(Clone)#2"));
@@ -132,6 +139,7 @@ public class PVEBattleTests {
 			Assert.Equal("100", Text(report + "normalRewardCells/cell_1/res icon(Clone)/count"));
 			Assert.Equal("30", Text(report + "normalRewardCells/cell_3/res icon(Clone)/count"));
 			Assert.Equal(5, server.State.Commanders[server.State.Commanders.Count - 1].Fame);
+			Assert.Equal(30, server.State.Commanders[server.State.Commanders.Count - 1].Iron);
 			Assert.True(server.State.Commanders[server.State.Commanders.Count - 1].Gates["0-1"].Stars > 0);
 			Assert.True(Program.FindPath(report + "evaluateBar").GetComponent<UIProgressBar>().Value > 0f);
 			GameRun.Run("tap " + report + "backBtn");
@@ -139,6 +147,20 @@ public class PVEBattleTests {
 			GameRun.Run("tap PVETaskBtnCtrl(Clone)/contentPanel/btn", "wait 1", "tap PVETaskCtrl/panel/okBtn");
 			Assert.True(Frames.Until(() => Application.loadedLevel == 3 && Program.FindPath("pos_all/pos_1/ProgressBar-1/bar") != null, 600));
 			Assert.Equal("Guangzong", Text("pos_all/pos_2/name-2"));
+		}
+	}
+
+	[Fact]
+	public void FallenRebelsDropMedalsThatTheGeneralsGuardPicksUpForExperience() {
+		using (Server server = FirstBattle()) {
+			GameRun.Run("wait 3", "tap PVEDialogPanelCtrl/panel/yesBtn", "draw self-Spearmen > Rebels", "draw self-Archers > Rebel Archers", "wait 12");
+			Vector3 medal = Program.FindPath("star-1").transform.position;
+			GameRun.Run(FormattableString.Invariant($"draw self-XiahouDun Guard > {medal.x} {medal.z}"), "wait 8");
+			Assert.Null(Program.FindPath("star-1"));
+			Assert.Equal("Military medals: +1", Text("fly pickup 0(Clone)/flyText").Trim());
+			GameRun.Run("draw self-Spearmen > Reinforcements", "draw self-Archers > Reinforcements", "wait 20");
+			Assert.Equal("1", Text("BattleReportV2Ctrl/panel/normalRewardCells/cell_4/res icon(Clone)/count"));
+			Assert.Equal(1, server.State.Commanders[server.State.Commanders.Count - 1].Generals[0].Exp);
 		}
 	}
 

@@ -41,10 +41,17 @@ public class PVPTests {
 			GameRun.Run("wait 3", "tap BattleWarningBtnPanelCtrl/panel/lookWarningBtn", "wait 1", "tap " + Warnings + "warning(Clone)#1/button", "wait 3");
 			Assert.Equal(11, Application.loadedLevel);
 			Assert.Equal(0, cao.Troops[0].Count);
-			GameRun.Run("draw self Archers > remote YuanShao Archers", "wait 8", "draw self Spearmen > remote YuanShao Archers", "wait 25");
+			GameRun.Run("draw self Archers > remote YuanShao Archers", "wait 8");
+			// The attacks (812) that the battle sent are answered on its own channel: no report before the end.
+			Assert.Null(Program.FindPath("BattleReportV2Ctrl/panel"));
+			GameRun.Run("draw self Spearmen > remote YuanShao Archers", "wait 25");
 			Assert.Null(Program.FindPath("remote YuanShao Archers"));
 			Assert.Null(Program.FindPath("remote YuanShao Spearmen"));
 			Assert.Equal("Spoils of victory", GameRun.Text("BattleReportV2Ctrl/panel/rewardTitle"));
+			// YuanShao attacked, CaoCao defended: each side with its losses as fought.
+			Assert.Equal("YuanShao", GameRun.Text("BattleReportV2Ctrl/panel/attackTitle"));
+			Assert.Equal("60", GameRun.Text("BattleReportV2Ctrl/panel/attackDamageCells/cell_1/res icon(Clone)/count"));
+			Assert.Equal("CaoCao", GameRun.Text("BattleReportV2Ctrl/panel/defenseTitle"));
 			Assert.Equal(1, cao.PvpWon);
 			Assert.True(cao.Troops[0].Count > 0);
 			Assert.DoesNotContain(cao.Attacks, a => a.Enemy == "YuanShao");
