@@ -1,8 +1,9 @@
-// Stand-in for the game server's campaign battle commands: the battle 802 (the player's armies as sent
-// and the general's own unit, the gate's rebels with their AI policy, a reinforcement army, the level
-// actions, the opening dialog, the goals and an extra reward), the sync 829, the result 903 (survivors go
-// home; a win keeps the gate's best stars and score and pays its loot, and the extra rewards that the
-// level actions earned) and the report 812 that the result names.
+// Stand-in for the game server's campaign battle commands: the battle 802 (the player's armies as sent,
+// the general's own unit and the guard he leads, the rebels sized by the gate's or explore stage's level with
+// their AI policy, a reinforcement army, the level actions, the opening dialog, the goals and an extra
+// reward), the sync 829, the result 903 (survivors go home; a win keeps the gate's best stars and score and
+// pays its loot, and the extra rewards that the level actions earned; the general gets the experience of
+// the military medals picked up, extrexp) and the report 812 that the result names.
 using System;
 using System.Collections.Generic;
 using System.Linq;
