@@ -34,6 +34,25 @@ public static partial class SceneTable {
 	};
 
 	/// <summary>
+	/// The channel's account item in the government panel's info tab: the TWM channels' CityInfoTWMItemCtrl
+	/// (which TWMManager finds), DuoKu's CityInfo91ItemCtrl (its buttons call DuoKuPlugin), the UC
+	/// channels' CityInfoUCItemCtrl, MI's CityInfoMIItemCtrl, else the WS account's WSAccInfoUI.
+	/// </summary>
+	static Type AccountItem() {
+		string channel = ScopeHolder.globalAttr["current_stype"];
+		if (channel.Contains("TWM")) {
+			return typeof(CityInfoTWMItemCtrl);
+		}
+		if (channel == "ANDROID_DUOKU") {
+			return typeof(CityInfo91ItemCtrl);
+		}
+		if (channel.EndsWith("_UC")) {
+			return typeof(CityInfoUCItemCtrl);
+		}
+		return channel == "ANDROID_MI" ? typeof(CityInfoMIItemCtrl) : typeof(WSAccInfoUI);
+	}
+
+	/// <summary>
 	/// The channel's gate and its SDK's objects, each a root object named after its class; in a debug
 	/// build (the settings' debug) also the FPS display.
 	/// </summary>

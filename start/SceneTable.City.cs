@@ -110,10 +110,9 @@ public static partial class SceneTable {
 
 	/// <summary>
 	/// The government panel with its tabs, named as GetTabIndexByUITab reads them. The info tab's list
-	/// holds the city info item and gets the current channel's account item (attachPrefabs[0]) on its
-	/// first showing: the TWM channels' CityInfoTWMItemCtrl (which TWMManager finds), else WSAccInfoUI,
-	/// whose switch account finds SendBindEmail. The server tab's rows are copies of a prefab with
-	/// ServerListItemCtrl, one radio group.
+	/// holds the city info item and gets the current channel's account item (attachPrefabs[0], AccountItem)
+	/// on its first showing; WSAccInfoUI's switch account finds SendBindEmail. The server tab's rows are
+	/// copies of a prefab with ServerListItemCtrl, one radio group.
 	/// </summary>
 	static void GovPanel() {
 		AbstractManagerPanelCtrl gov = ManagerPanel(typeof(GovManagerPanelCtrl), new[] { "Info Tab", "Slave Tab", "server tab" },
@@ -121,8 +120,7 @@ public static partial class SceneTable {
 		CityInfoPanelCtrl info = (CityInfoPanelCtrl)gov.allTabCtrls[0];
 		info.soundCtrls = new[] { Child(info.gameObject, "sound on").AddComponent<SoundItemCompCtrl>(), Child(info.gameObject, "sound off").AddComponent<SoundItemCompCtrl>() };
 		info.contentScrollList.AddItem(Child(info.contentScrollList.gameObject, "city info").AddComponent<UIListItemContainer>());
-		Type account = ((string)ScopeHolder.globalAttr["current_stype"]).Contains("TWM") ? typeof(CityInfoTWMItemCtrl) : typeof(WSAccInfoUI);
-		info.attachPrefabs = new[] { Prefab("account item", typeof(CustomUIListItemContainer), account) };
+		info.attachPrefabs = new[] { Prefab("account item", typeof(CustomUIListItemContainer), AccountItem()) };
 		Root("SendBindEmail", typeof(SendBindEmail));
 		GameObject row = Prefab("server row", typeof(CustomUIListItemContainer), typeof(ServerListItemCtrl));
 		row.GetComponent<ServerListItemCtrl>().btn.radioGroup = 2;

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: Application (platform, paths, level loading), SystemInfo, Handheld
-// and Debug. There is no device here: the platform is the desktop the program runs on.
+// and Debug. The platform is the desktop the program runs on, unless the environment variable
+// UNITY_PLATFORM names a RuntimePlatform (UNITY_PLATFORM=Android: the build runs as on its Android device).
 using System;
 using System.IO;
 
@@ -20,6 +21,8 @@ namespace UnityEngine
 		{
 			get
 			{
+				RuntimePlatform named;
+				if (Enum.TryParse(Environment.GetEnvironmentVariable("UNITY_PLATFORM"), out named)) return named;
 				if (OperatingSystem.IsWindows()) return RuntimePlatform.WindowsPlayer;
 				if (OperatingSystem.IsMacOS()) return RuntimePlatform.OSXPlayer;
 				return RuntimePlatform.LinuxPlayer;

@@ -16,6 +16,8 @@ public static class Frames {
 				}
 			}
 		}
+		// The plug-in's bridge to the device's Java side is made as the game's process starts, on its platform.
+		typeof(RalvotraAndroidPlugin).TypeInitializer.Invoke(null, null);
 	}
 
 	/// <summary>Runs frames, letting requests finish, until the condition holds (or fails after a bound).</summary>
