@@ -30,7 +30,7 @@ namespace UnityEngine
 
 		void Log(string what, object[] args)
 		{
-			Debug.Log("AndroidJavaObject " + m_Class + "." + what + "(" + (args == null ? "" : string.Join(", ", args)) + "): no device");
+			Debug.Log("AndroidJavaObject " + m_Class + "." + what + "(" + (args == null ? "" : string.Join(", ", args)) + (m_Type == null ? "): no device" : "): a no-op on the device's stand-in"));
 		}
 
 		T Invoke<T>(string methodName, object[] args, bool isStatic)

@@ -16,8 +16,10 @@ public static class Frames {
 				}
 			}
 		}
-		// The plug-in's bridge to the device's Java side is made as the game's process starts, on its platform.
-		typeof(RalvotraAndroidPlugin).TypeInitializer.Invoke(null, null);
+		// The plug-in's bridge to the device's Java side, which its static constructor makes once as the game's
+		// process starts on the Android platform: a new game on the device gets it anew.
+		typeof(RalvotraAndroidPlugin).GetField("_plugin", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Application.platform != RuntimePlatform.Android
+			? null : new AndroidJavaClass("cn.ralvotra.plugin.RalvotraPlugin").CallStatic<AndroidJavaObject>("instance"));
 	}
 
 	/// <summary>Runs frames, letting requests finish, until the condition holds (or fails after a bound).</summary>
