@@ -48,6 +48,7 @@ public class MapManager : MonoBehaviour
         client.AddResponseListener(OnResponse);
 
         OnLoadMap += OnMapPanelLoaded;
+        UIManager.instance.AddMouseTouchPtrListener(DetectDrag);
         Instantiate(expPanelPrefab);
 
         panels = new Dictionary<int, MapPanelCtrl>();

@@ -96,10 +96,14 @@ public static class Program {
 			Player.Frame();
 			Player.Frame();
 			break;
+		case "load":
+			// Plays scene N as the editor would: only for a scene that no code of the game loads (the world map, 17).
+			Application.LoadLevel(int.Parse(Arg(parts, 1)));
+			break;
 		case "quit":
 			return false;
 		default:
-			Console.WriteLine("commands: tap PATH | type PATH TEXT | drag PATH -> PATH | draw PATH > PATH | draw PATH > X Z | wait SECONDS | screen | touch X Y | release | press TEXT | quit");
+			Console.WriteLine("commands: tap PATH | type PATH TEXT | drag PATH -> PATH | draw PATH > PATH | draw PATH > X Z | wait SECONDS | screen | touch X Y | release | press TEXT | load N | quit");
 			break;
 		}
 		return true;

@@ -78,6 +78,9 @@ public static partial class SceneTable {
 		case 16:
 			Root("GuideCtrl", typeof(GuideCtrl));
 			break;
+		case 17:
+			WorldMap();
+			break;
 		}
 	}
 

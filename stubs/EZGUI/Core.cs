@@ -88,11 +88,15 @@ public struct POINTER_INFO
 	public IUIObject targetObj;
 }
 
-// The kit's input manager; here it only holds the input lock that EZTouch honours.
+// The kit's input manager; here it holds the input lock that EZTouch honours and the listeners that get
+// every pointer event, whatever the finger is over.
 public class UIManager
 {
+	public delegate void PointerInfoDelegate(POINTER_INFO ptr);
+
 	private static UIManager s_instance;
 	private int lockCount;
+	private PointerInfoDelegate mouseTouchListeners;
 
 	public static UIManager instance
 	{
@@ -115,5 +119,24 @@ public class UIManager
 	{
 		if (lockCount > 0)
 			lockCount--;
+	}
+
+	public void AddMouseTouchPtrListener(PointerInfoDelegate del)
+	{
+		mouseTouchListeners += del;
+	}
+
+	// One pointer event to the listeners; a destroyed object's listener is called no more.
+	internal void Pointer(POINTER_INFO ptr)
+	{
+		if (mouseTouchListeners == null)
+			return;
+		foreach (PointerInfoDelegate del in mouseTouchListeners.GetInvocationList())
+		{
+			if (del.Target is Object owner && owner == null)
+				mouseTouchListeners -= del;
+			else
+				del(ptr);
+		}
 	}
 }

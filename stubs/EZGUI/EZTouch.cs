@@ -43,24 +43,36 @@ public static class EZTouch
 		return true;
 	}
 
-	// A finger pressed on the control on target and drawn over the ground to a point (x, z), then
-	// lifted: PRESS, a DRAG every half unit along the line, RELEASE, each with the ray from above and
-	// the point where the main camera shows it on the screen.
+	// A finger pressed on the control on target (or on an object with a collider, such as a map's ground)
+	// and drawn over the ground to a point (x, z), then lifted: PRESS, a DRAG every half unit along the
+	// line, RELEASE, each with the ray from above and the point where the main camera shows it on the
+	// screen, to the control and to the kit's pointer listeners.
 	public static bool Draw(GameObject target, Vector3 to)
 	{
 		ControlBase control = Control(target);
-		if (control == null)
+		if (control == null && (target == null || !target.activeInHierarchy || UIManager.instance.IsInputLocked || target.GetComponents<Collider>().Length == 0))
 			return false;
 		Vector3 from = target.transform.position;
 		int steps = Mathf.Max(1, Mathf.CeilToInt(Vector3.Distance(from, to) / 0.5f));
-		control.Touch(POINTER_INFO.INPUT_EVENT.PRESS, Down(from), OnScreen(from));
+		Stroke(control, POINTER_INFO.INPUT_EVENT.PRESS, from, from);
 		for (int i = 1; i <= steps; i++)
-		{
-			Vector3 p = Vector3.Lerp(from, to, (float)i / steps);
-			control.Touch(POINTER_INFO.INPUT_EVENT.DRAG, Down(p), OnScreen(p));
-		}
-		control.Touch(POINTER_INFO.INPUT_EVENT.RELEASE, Down(to), OnScreen(to));
+			Stroke(control, POINTER_INFO.INPUT_EVENT.DRAG, Vector3.Lerp(from, to, (float)i / steps), from);
+		Stroke(control, POINTER_INFO.INPUT_EVENT.RELEASE, to, from);
 		return true;
+	}
+
+	private static void Stroke(ControlBase control, POINTER_INFO.INPUT_EVENT evt, Vector3 p, Vector3 from)
+	{
+		if (control != null)
+			control.Touch(evt, Down(p), OnScreen(p));
+		POINTER_INFO ptr = new POINTER_INFO();
+		ptr.active = true;
+		ptr.targetObj = control;
+		ptr.evt = evt;
+		ptr.ray = Down(p);
+		ptr.devicePos = OnScreen(p);
+		ptr.origPos = OnScreen(from);
+		UIManager.instance.Pointer(ptr);
 	}
 
 	private static Vector3 OnScreen(Vector3 p)

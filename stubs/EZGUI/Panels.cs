@@ -1,4 +1,5 @@
-// Stand-in for the EZ GUI widget kit: panels, the panel manager, transitions and the position animation.
+// Stand-in for the EZ GUI widget kit: panels, the panel manager, transitions and the position animation
+// (which runs by the frame clock).
 // Every transition completes at once: the panel's GameObject is activated and the transition-complete
 // delegates fire before StartTransition returns. A dismissed panel goes inactive two frames later, as the
 // real dismiss takes a moment, so what the game starts on it as it dismisses it (a scene load) still runs.
@@ -208,17 +209,44 @@ public class EZAnimation
 
 public class AnimatePosition : EZAnimation
 {
-	// Moves the object's local position to (To) or by (By) dest; the move completes at once.
+	// Moves the object's local position to (To) or by (By) dest along the interpolator, over dur seconds
+	// of game time after delay, then calls finishDel.
 	public static AnimatePosition Do(GameObject sub, ANIM_MODE mode, Vector3 dest, Interpolator interp, float dur, float delay, CompletionDelegate startDel, CompletionDelegate finishDel)
 	{
 		AnimatePosition anim = new AnimatePosition();
 		anim.subject = sub;
 		if (startDel != null)
 			startDel(anim);
-		Transform t = sub.transform;
-		t.localPosition = mode == ANIM_MODE.By ? t.localPosition + dest : dest;
-		if (finishDel != null)
-			finishDel(anim);
+		EZAnimator runner = sub.AddComponent<EZAnimator>();
+		runner.anim = anim;
+		runner.start = sub.transform.localPosition;
+		runner.delta = mode == ANIM_MODE.By ? dest : dest - runner.start;
+		runner.interp = interp;
+		runner.duration = dur;
+		runner.delay = delay;
+		runner.finish = finishDel;
 		return anim;
+	}
+}
+
+// Runs one position animation on its subject, a step each frame; gone when it ends.
+public class EZAnimator : MonoBehaviour
+{
+	internal EZAnimation anim;
+	internal Vector3 start, delta;
+	internal EZAnimation.Interpolator interp;
+	internal float duration, delay, time;
+	internal EZAnimation.CompletionDelegate finish;
+
+	void Update()
+	{
+		time += Time.deltaTime;
+		float t = Mathf.Clamp(time - delay, 0f, duration);
+		transform.localPosition = new Vector3(interp(t, start.x, delta.x, duration), interp(t, start.y, delta.y, duration), interp(t, start.z, delta.z, duration));
+		if (time < delay + duration)
+			return;
+		Destroy(this);
+		if (finish != null)
+			finish(anim);
 	}
 }

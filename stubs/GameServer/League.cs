@@ -1,5 +1,5 @@
 // Stand-in for the game server's league commands: list 1701, details 1702, create 1722/1703, join 1705,
-// map 1706, member details 704, the manage panel's lists and acts (1715 to 1728), an invitation's mail
+// map 1706 (a member's details, 704, are PVP.cs's), the manage panel's lists and acts (1715 to 1728), an invitation's mail
 // (accepted by 1729), the league ranking 1309, presents 1731/1732, opposition 1718 and conquest 1730.
 // Leagues keep members with posts, applicants, invitations, events and presents; each answer changes
 // them so a second look shows it.
@@ -162,10 +162,6 @@ namespace GameServerStandIn {
 						"location", c.Location, "createtime", 0, "lmself", c == me ? 1 : 0));
 				}
 				return Obj("state", 1, "selfleague", me.League == l ? 1 : 0, "cityary", Arr(list));
-			});
-			On(704, (p, s) => {
-				Commander c = State.Commanders.Find(x => x.CityId == Convert.ToInt64(p["cid"].ToString()));
-				return c == null ? Obj("state", -1, "sid", p["sid"], "msg", "no such city") : Obj("state", 1, "sid", p["sid"], "data", MemberData(c, 0));
 			});
 			On(1716, (p, s) => Me(s).League == null ? Obj("state", -2, "msg", "You are no longer in a league.") : Members(Me(s).League.Members, p));
 			On(1715, (p, s) => Members(Me(s).League.Applicants, p));

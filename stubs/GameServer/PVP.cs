@@ -1,8 +1,12 @@
 // Stand-in for the game server's PVP commands: the war-merit rank 701 (the session's server's commanders
-// by PVP wins, with the player's own place), the cities near the player 702 and the enemies on offer 703
-// (the other commanders of the server; 704, a city's detail, is League.cs's), and the attack on a city,
+// by PVP wins, with the player's own place), the cities near the player 702 (the others of his district on
+// the world map) and the enemies on offer 703 (the other commanders of the server), a city's detail 704 (its
+// rank, wins and the action points an attack costs), and the attack on a city,
 // the expedition 801 of mode 2: it costs action points, takes the troops sent and starts a battle that
 // both cities' battle warnings (826, Map.cs) list, the attacker's as faction 1, from now for an hour.
+// The world map (scene 17) sends 701 to 704 too: 701 with a district (disid) gets that page of the map
+// (WorldMap.cs), 703 with a name the lords whose name holds it; 702's rows and 704 carry both forms, the
+// map's and the PVP panel's (the league map's 704 reads the PVP form), from the same state.
 using System;
 using System.Collections.Generic;
 using LitJson;
@@ -23,19 +27,51 @@ namespace GameServerStandIn {
 	public partial class Server {
 		void PVPCommands() {
 			On(701, (p, s) => {
+				if (p.ContainsKey("disid")) {
+					return MapPage(p, s);
+				}
 				Commander me = Me(s);
-				List<Commander> ranked = Rivals(s, null);
-				ranked.Sort((a, b) => b.PvpWon - a.PvpWon);
+				List<Commander> ranked = Ranked(s);
 				List<JsonData> list = new List<JsonData>();
 				foreach (Commander c in ranked) {
 					list.Add(PvpData(c, list.Count + 1));
 				}
 				return Obj("state", 1, "data", Arr(list), "self", Obj("mine", (ranked.IndexOf(me) + 1).ToString(), "win", me.PvpWon, "lose", me.PvpLost));
 			});
-			On(702, (p, s) => Obj("state", 1, "data", Arr(Rivals(s, Me(s)).ConvertAll(c => PvpData(c, 0)))));
-			On(703, (p, s) => Obj("state", 1, "data", Arr(Rivals(s, Me(s)).ConvertAll(c => PvpData(c, 0)))));
+			On(702, (p, s) => {
+				Commander me = CommanderOfCity(p, "cid", s);
+				List<Commander> near = State.MapCities(s.Server.Id).FindAll(c => c.District == me.District && c != me);
+				return Obj("state", 1, "data", Arr(near.ConvertAll(c => PvpData(c, 0))));
+			});
+			On(703, (p, s) => {
+				string name = p.ContainsKey("name") ? (string)p["name"] : null;
+				List<Commander> found = name == null ? Rivals(s, Me(s))
+					: Rivals(s, null).FindAll(c => name.Length > 0 && c.Name.IndexOf(name, StringComparison.OrdinalIgnoreCase) >= 0);
+				return Obj("state", 1, "data", Arr(found.ConvertAll(c => PvpData(c, 0))));
+			});
+			On(704, (p, s) => {
+				Commander c = State.Commanders.Find(x => x.CityId == Long(p["cid"]));
+				JsonData d = Obj("state", -1, "msg", "No such city.");
+				if (c != null) {
+					State.MapCities(c.ServerId);
+					d = CityData(c);
+					d["state"] = 1;
+					d["data"] = PvpData(c, Ranked(s).IndexOf(c) + 1);
+				}
+				if (p.ContainsKey("sid")) {
+					d["sid"] = p["sid"];
+				}
+				return d;
+			});
 			Func<JsonData, Session, JsonData> expedition = commands[801];
 			On(801, (p, s) => (int)p["mode"] == 2 ? AttackCity(p, s) : expedition(p, s));
+		}
+
+		/// <summary>The commanders of the session's server by PVP wins, the war-merit rank.</summary>
+		List<Commander> Ranked(Session s) {
+			List<Commander> ranked = Rivals(s, null);
+			ranked.Sort((a, b) => b.PvpWon - a.PvpWon);
+			return ranked;
 		}
 
 		/// <summary>The commanders of the session's server, but one.</summary>
@@ -50,6 +86,7 @@ namespace GameServerStandIn {
 			d["lose"] = c.PvpLost;
 			d["rank"] = rank.ToString();
 			d["actpoint"] = ApCost;
+			d["avata"] = c.Avatar;
 			return d;
 		}
 

@@ -88,6 +88,7 @@ namespace GameServerStandIn {
 			SeedLeagues();
 			SeedMiniGames();
 			SeedArena();
+			SeedWorldMap();
 		}
 
 		public Session SessionOf(string jid) {

@@ -1,0 +1,20 @@
+// The world map (scene 17), which the console's load plays from the city: its page of cities and a city's detail.
+using GameServerStandIn;
+using Xunit;
+
+[Collection("engine")]
+public class WorldMapTests {
+	[Fact]
+	public void MapPageListsTheDistrictsCitiesAndACityOpensItsDetail() {
+		using (Server server = GameRun.City()) {
+			GameRun.Run("load 17", "wait 2");
+			Assert.Equal("Sili", GameRun.Text("MapManager/areaTitle"));
+			Assert.Equal("1/2", GameRun.Text("MapManager/pageTitle"));
+			Assert.Equal("SunQuan", GameRun.Text("panel-1/area(Clone)/qeng_2/city(Clone)/city icon(Clone)/name"));
+			Assert.Equal("CaoCao", GameRun.Text("panel-1/area(Clone)/qeng_5/city(Clone)/city icon(Clone)/name"));
+			GameRun.Run("tap panel-1/area(Clone)/qeng_2/city(Clone)", "wait 1");
+			Assert.Equal("SunQuan, level 3", GameRun.Text("OtherCityDetailCtrl/panel/nameText"));
+			Assert.EndsWith("CaoCao", GameRun.Text("OtherCityDetailCtrl/panel/pathfinderCtrl/rightContent"));
+		}
+	}
+}
