@@ -131,7 +131,11 @@ public static class Program {
 			return;
 		}
 		string text = EZTouch.TextOf(t.gameObject);
-		lines.Add(string.IsNullOrEmpty(text) ? path : path + " = " + text);
+		// An object whose renderer is switched off shows nothing itself; its children may. (GetComponents, as a placeholder adds what GetComponent asks for.)
+		Renderer[] renderers = t.gameObject.GetComponents<Renderer>();
+		if (renderers.Length == 0 || renderers[0].enabled) {
+			lines.Add(string.IsNullOrEmpty(text) ? path : path + " = " + text);
+		}
 		for (int i = 0; i < t.childCount; i++) {
 			Transform child = t.GetChild(i);
 			Collect(child, path + "/" + child.name, lines);

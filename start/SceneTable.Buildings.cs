@@ -51,11 +51,11 @@ public static partial class SceneTable {
 	}
 
 	/// <summary>
-	/// The city's decor: a bird circling over it, and two townsfolk walking a path of four points with
+	/// The city's decor: a bird circling over it (its tweet on its own audio source), and two townsfolk walking a path of four points with
 	/// their speech bubbles, whose lines (src/Resources/city/talk_data_zh_CN.txt) the bubble panel shows.
 	/// </summary>
 	static void Decor() {
-		Child(Root("bird", typeof(BirdFlyCtrl), typeof(CharacterController)), "thebird1").AddComponent<Animation>();
+		Child(Root("bird", typeof(BirdFlyCtrl), typeof(CharacterController), typeof(AudioSource)), "thebird1").AddComponent<Animation>();
 		GameObject path = Root("people path");
 		for (int i = 0; i < 4; i++) {
 			Child(path, "" + i).transform.position = new Vector3(i % 2 * 10, 0, i / 2 * 10);

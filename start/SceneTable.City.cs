@@ -40,6 +40,7 @@ public static partial class SceneTable {
 			LeagueListPanels();
 			MiniGameHall(city);
 			PVPPanel();
+			ArenaPanels();
 			Guide(city);
 			break;
 		case 3:

@@ -2,7 +2,9 @@
 // open them: the city 2, the campaign map 3 and the league map 15), and scene 15, the league map:
 // LeagueMapManager with the city slots pos_all/pos_0.. that it fills, the toolbar with its ten buttons,
 // the league's panels (manage with its five tabs, city details, presents, opposition and conquest),
-// and the multi-player PVE building.
+// the panels its toolbar opens as the city's does (garrison, mail, ranks, league list, PVP with its
+// scouting and expedition, reports), and the multi-player PVE building. The league toolbar opens the
+// list without showing it first, so its tab wakes as the scene starts: the list shows for the first frame.
 using System;
 using UnityEngine;
 using Object = UnityEngine.Object;
@@ -67,6 +69,9 @@ public static partial class SceneTable {
 			Child(toolbar.allBtnsPrefab[i], "btn").AddComponent<UIButton>();
 		}
 		LeagueListPanels();
+		AbstractManagerPanelCtrl list = (AbstractManagerPanelCtrl)Object.FindObjectOfType(typeof(LeagueListManagePanelCtrl));
+		list.panel.gameObject.SetActive(true);
+		list.panel.gameObject.AddComponent<ShownForOneFrame>();
 		LeagueManagePanel();
 		AbstractManagerPanelCtrl present = ManagerPanel(typeof(LeaguePresentManagerPanelCtrl), new[] { "present tab" }, typeof(LeaguePresentTabCtrl));
 		present.gameObject.SetActive(true);
@@ -76,6 +81,12 @@ public static partial class SceneTable {
 		((LeagueOpposeTabCtrl)oppose.allTabCtrls[0]).insertPoint = Points(oppose.allTabCtrls[0].gameObject, "row ", 5);
 		((LeagueConquerTabCtrl)oppose.allTabCtrls[1]).insertPoint = Points(oppose.allTabCtrls[1].gameObject, "row ", 5);
 		Activate(oppose);
+		GarrisonPanel();
+		ScoutPanels();
+		RankPanel();
+		PVPPanel();
+		ExpeditionPanel();
+		PanelOn("ReportHistoryPanelCtrl", typeof(ReportHistoryPanelCtrl), "contentPanel");
 	}
 
 	/// <summary>

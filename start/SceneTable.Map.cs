@@ -1,6 +1,6 @@
 // The start's scene table, world-map part, in the city (scene 2): the gov panel's slave tab content
 // (its list row and the four content prefabs, whose army and resource slots the code indexes) and the
-// garrison panel, which the slave city's content finds in the scene, with its general and army rows,
+// garrison panel (also on the league map), which the slave city's content finds in the scene, with its general and army rows,
 // three defence plans and three general and army plans; the scouting panels (the options, and the result
 // with its resource, army and defence slots); the battle warning button and list, with the list's row; the report history, its back button on its
 // content panel.
@@ -23,7 +23,13 @@ public static partial class SceneTable {
 		Slots(slave.otherCitySlavePrefab.GetComponent<OtherCitySlaveCompCtrl>().cityGarrisonSlaveArmyCompCtrl);
 		Slots(slave.otherCitySlavePrefab.GetComponent<OtherCitySlaveCompCtrl>().cityGarrisonSlaveResCompCtrl);
 		Drop(slave, "slaveListItemPrefab", "mineCityNoSlavePrefab", "mineCitySlaveByMinePrefab", "mineCitySlaveByOtherPrefab", "otherCitySlavePrefab");
+		GarrisonPanel();
+		ScoutPanels();
+		Warnings();
+	}
 
+	/// <summary>The garrison panel, in the city and on the league map (15), whose toolbar opens it too.</summary>
+	static void GarrisonPanel() {
 		AbstractManagerPanelCtrl garrison = ManagerPanel(typeof(GarrisonManagerPanelCtrl), new[] { "garrison tab" }, typeof(GarrisonTabPanelCtrl));
 		GarrisonTabPanelCtrl tab = (GarrisonTabPanelCtrl)garrison.allTabCtrls[0];
 		tab.defSetupItemPrefab = Row("garrisonArmy", typeof(GarrisonArmyItemCtrl));
@@ -37,7 +43,10 @@ public static partial class SceneTable {
 		}
 		Drop(tab, "defSetupItemPrefab", "armyGeneralDefItemPrefab");
 		Activate(garrison);
+	}
 
+	/// <summary>The scouting panels, which the slave tab and the PVP panel open.</summary>
+	static void ScoutPanels() {
 		Panel("ScoutSelectPanelCtrl", typeof(ScoutSelectPanelCtrl));
 		ScoutSelectPanelCtrl scout = (ScoutSelectPanelCtrl)Object.FindObjectOfType(typeof(ScoutSelectPanelCtrl));
 		scout.selectPrefab = Row("scout option", typeof(ScoutSelectItemCtrl));
@@ -47,7 +56,10 @@ public static partial class SceneTable {
 		detail.resourceCompItemCtrls = ScoutItems(detail, "resource", 3);
 		detail.armyCompItemCtrls = ScoutItems(detail, "army", 4);
 		detail.defCompItemCtrls = ScoutItems(detail, "defence", 2);
+	}
 
+	/// <summary>The battle warnings and the report history.</summary>
+	static void Warnings() {
 		Panel("BattleWarningBtnPanelCtrl", typeof(BattleWarningBtnPanelCtrl));
 		Panel("BattleWarningPanelCtrl", typeof(BattleWarningPanelCtrl));
 		BattleWarningPanelCtrl warnings = (BattleWarningPanelCtrl)Object.FindObjectOfType(typeof(BattleWarningPanelCtrl));

@@ -11,8 +11,6 @@ using Object = UnityEngine.Object;
 public static partial class SceneTable {
 	/// <summary>The campaign map's panels, beside PVEMapManager (SceneTable.City.cs case 3).</summary>
 	static void CampaignMap() {
-		Panel("TipBoxCtrl", typeof(TipBoxCtrl));
-		Panel("ConfirmBoxCtrl", typeof(ConfirmBoxCtrl));
 		Panel("GateIntroCtrl", typeof(GateIntroCtrl));
 		PVEChapterCtrl chapters = (PVEChapterCtrl)Root("PVEChapterCtrl", typeof(PVEChapterCtrl)).GetComponent(typeof(PVEChapterCtrl));
 		chapters.chapterPrefab = Prefab("chapter", typeof(UIListItemContainer));
@@ -107,7 +105,7 @@ public static partial class SceneTable {
 		Drop(manager, "mainCam", "leaveWarBtn");
 		root.SetActive(true);
 		BattleField();
-		Root("SkillNameEffectPanel", typeof(SkillNameEffectPanel));
+		SkillNames();
 		Root("PVEFingerHelpCtrl", typeof(PVEFingerHelpCtrl));
 		Root("pos_chengqiang");
 		PanelOn("PVEBattleTimeCtrl", typeof(PVEBattleTimeCtrl), "contentPanel");
@@ -204,6 +202,22 @@ public static partial class SceneTable {
 		dialog.bgList = new[] { Child(panel, "bg_1").transform };
 	}
 
+	/// <summary>
+	/// The name panel that a cast skill shows: one name button a skill kind (the react's type 1 to 6),
+	/// named "name_" + the type, whose label the editor set; the panel shows the cast one's.
+	/// </summary>
+	static void SkillNames() {
+		SkillNameEffectPanel names = (SkillNameEffectPanel)PanelOn("SkillNameEffectPanel", typeof(SkillNameEffectPanel), "contentPanel");
+		string[] labels = { "Volley", "Charge", "Hold Fast", "Forced March", "Rally", "Entangle" };
+		names.btns = new UIButton[labels.Length];
+		for (int i = 0; i < labels.Length; i++) {
+			GameObject name = Child(names.contentPanel.gameObject, "name_" + (i + 1));
+			name.AddComponent<Renderer>();
+			names.btns[i] = name.AddComponent<UIButton>();
+			names.btns[i].Text = labels[i];
+		}
+	}
+
 	static void SkillPanel() {
 		GameObject root = new GameObject("PVEGeneralSkillPanelCtrl");
 		root.SetActive(false);
@@ -217,7 +231,7 @@ public static partial class SceneTable {
 		root.SetActive(true);
 	}
 
-	/// <summary>What a PVE and a PVP battle scene both hold beside their manager: the helpers the units find, the ground that the ground raycasts hit, and the tip, confirm and wait panels.</summary>
+	/// <summary>What a PVE and a PVP battle scene both hold beside their manager: the helpers the units find, the ground that the ground raycasts hit, and the wait panel.</summary>
 	static void BattleField() {
 		Root("TimeManager", typeof(TimeManager));
 		Root("PinchCamera", typeof(PinchCamera));
@@ -227,8 +241,6 @@ public static partial class SceneTable {
 		ground.layer = BattleLayer.GroundLayer;
 		ground.GetComponent<BoxCollider>().size = new Vector3(200f, 1f, 200f);
 		ground.GetComponent<BoxCollider>().center = new Vector3(0f, -0.5f, 0f);
-		Panel("TipBoxCtrl", typeof(TipBoxCtrl));
-		Panel("ConfirmBoxCtrl", typeof(ConfirmBoxCtrl));
 		Panel("WaitPanelCtrl", typeof(WaitPanelCtrl));
 	}
 

@@ -1,5 +1,5 @@
-// The start's scene table, PVP part: the city's PVP panel (PVPManagerPanelCtrl, which the player panel's
-// toolbar opens: three rank tabs, five rank rows, the two lists of cities near the player and the list of
+// The start's scene table, PVP part: the PVP panel (PVPManagerPanelCtrl, which the city's player panel's
+// toolbar and the league map's toolbar open: three rank tabs, five rank rows, the two lists of cities near the player and the list of
 // enemies, each row a player item with its select toggle; its attack button opens the city's expedition
 // panel, SceneTable.PVE.cs).
 using System;
@@ -29,7 +29,6 @@ public static partial class SceneTable {
 		PlayerListItemCtrl enemy = pvp.playerItemPrefab.GetComponent<PlayerListItemCtrl>();
 		PlayerItem(enemy.playerItemCompCtrl, enemy);
 		Drop(panel.transform, "nearAtkItemPrefab", "playerItemPrefab");
-		ArenaPanels();
 	}
 
 	/// <summary>

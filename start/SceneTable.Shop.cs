@@ -1,6 +1,5 @@
 // The start's scene table, the city's panels of the quick menu and the ranks (scene 2): missions, shop,
-// ranks, daily sign-in and the prize draw, found by ResourceLoader in the scene, and the confirm box that the VIP tab
-// finds there, and the quick menu's mission badge (the count of missions done and not yet rewarded, funType 4), with the arrays their
+// ranks, daily sign-in and the prize draw, found by ResourceLoader in the scene, and the quick menu's mission badge (the count of missions done and not yet rewarded, funType 4), with the arrays their
 // code indexes and the list item prefabs whose children it finds by name.
 using System;
 using UnityEngine;
@@ -8,7 +7,6 @@ using Object = UnityEngine.Object;
 
 public static partial class SceneTable {
 	static void ShopPanels(CityManager city) {
-		Root("ConfirmBoxCtrl", typeof(ConfirmBoxCtrl));
 		GameObject unread = Child(city.quickMenuPanelPrefab.GetComponent<QuickMenuPanelCtrl>().missionQuickBtn.gameObject, "unread");
 		unread.AddComponent<UnreadNumTipCtrl>().funType = 4;
 		unread.AddComponent<MissionQuickUnreadNumTipCtrl>().funType = 4;

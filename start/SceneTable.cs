@@ -8,6 +8,7 @@ using UnityEngine;
 
 public static partial class SceneTable {
 	public static void Build(int index) {
+		Boxes();
 		switch (index) {
 		case 0:
 			Root("SelveLixManager", typeof(SelveLixManager));
@@ -37,12 +38,27 @@ public static partial class SceneTable {
 
 	/// <summary>The login gate's own objects; GateManager starts the gate entry on its first frame.</summary>
 	static void LoginGate() {
-		Panel("TipBoxCtrl", typeof(TipBoxCtrl));
-		Panel("ConfirmBoxCtrl", typeof(ConfirmBoxCtrl));
 		Panel("WaitPanelCtrl", typeof(WaitPanelCtrl));
 		Root("SendBindEmail", typeof(SendBindEmail));
 		Root("GateManager", typeof(GateManager));
 		RegisterPanel();
+	}
+
+	/// <summary>
+	/// The shared boxes, in every scene, each its panel holding its controls: the tip, the confirm box,
+	/// the speech bubble and the picture help (whose panel is its field contentPanel).
+	/// </summary>
+	static void Boxes() {
+		Panel("TipBoxCtrl", typeof(TipBoxCtrl));
+		Panel("ConfirmBoxCtrl", typeof(ConfirmBoxCtrl));
+		Panel("BubblePanelCtrl", typeof(BubblePanelCtrl));
+		GameObject help = new GameObject("PictureHelpCtrl");
+		help.SetActive(false);
+		PictureHelpCtrl picture = help.AddComponent<PictureHelpCtrl>();
+		picture.okBtn.transform.parent = picture.pic.transform.parent = picture.contentPanel.transform;
+		picture.contentPanel.name = "panel";
+		help.SetActive(true);
+		picture.contentPanel.gameObject.SetActive(false);
 	}
 
 	/// <summary>

@@ -17,9 +17,9 @@ public class ArmyTests {
 		Assert.Equal("150", GameRun.Text(Troops + "maxPricCount"));
 		Assert.False(Program.FindPath(Troops + "pricBtn").GetComponent<UIButton>().controlIsEnabled);
 		GameRun.Run("type " + Troops + "pricSlider 0.1", "tap " + Troops + "pricBtn", "wait 1");
-		Assert.Equal("Training 15 Spearmen.", GameRun.Text("TipBoxCtrl/message"));
+		Assert.Equal("Training 15 Spearmen.", GameRun.Text("TipBoxCtrl/panel/message"));
 		Assert.Equal(3000 - 15 * 20, c.Food);
-		GameRun.Run("tap TipBoxCtrl/okBtn", "wait 1");
+		GameRun.Run("tap TipBoxCtrl/panel/okBtn", "wait 1");
 		Assert.Equal("Count: 15", GameRun.Text(Mgr + "CityPricingPanelCtrl/scrollList/pric-" + c.Training[0].Id + "/count"));
 		Thread.Sleep(3100);
 		GameRun.Run("wait 1", "tap " + Mgr + "tabs/Army Mgr Tab", "wait 1");
@@ -31,11 +31,11 @@ public class ArmyTests {
 	public void AFullQueueOffersVip() {
 		Commander c = GameRun.Manage(7);
 		for (int i = 0; i < 2; i++) {
-			GameRun.Run("type " + Troops + "pricSlider 0.2", "tap " + Troops + "pricBtn", "wait 1", "tap TipBoxCtrl/okBtn", "wait 1", "tap " + Mgr + "tabs/Army Mgr Tab", "wait 1");
+			GameRun.Run("type " + Troops + "pricSlider 0.2", "tap " + Troops + "pricBtn", "wait 1", "tap TipBoxCtrl/panel/okBtn", "wait 1", "tap " + Mgr + "tabs/Army Mgr Tab", "wait 1");
 		}
 		GameRun.Run("type " + Troops + "pricSlider 0.2", "tap " + Troops + "pricBtn", "wait 1");
 		Assert.Equal(2, c.Training.Count);
-		Assert.Equal("The training queue is full. Become a VIP for more training places?", GameRun.Text("ConfirmBoxCtrl/message"));
+		Assert.Equal("The training queue is full. Become a VIP for more training places?", GameRun.Text("ConfirmBoxCtrl/panel/message"));
 	}
 
 	[Fact]
@@ -66,9 +66,9 @@ public class ArmyTests {
 	[Fact]
 	public void CancellingAnOrderRefundsItsResources() {
 		Commander c = GameRun.Manage(7);
-		GameRun.Run("type " + Troops + "pricSlider 0.2", "tap " + Troops + "pricBtn", "wait 1", "tap TipBoxCtrl/okBtn", "wait 1");
+		GameRun.Run("type " + Troops + "pricSlider 0.2", "tap " + Troops + "pricBtn", "wait 1", "tap TipBoxCtrl/panel/okBtn", "wait 1");
 		Assert.Equal(3000 - 30 * 20, c.Food);
-		GameRun.Run("tap " + Mgr + "CityPricingPanelCtrl/scrollList/pric-" + c.Training[0].Id + "/cancelBtn", "wait 1", "tap ConfirmBoxCtrl/yesBtn", "wait 1");
+		GameRun.Run("tap " + Mgr + "CityPricingPanelCtrl/scrollList/pric-" + c.Training[0].Id + "/cancelBtn", "wait 1", "tap ConfirmBoxCtrl/panel/yesBtn", "wait 1");
 		Assert.Empty(c.Training);
 		Assert.Equal(3000, c.Food);
 		Assert.Equal("No troops in training.", GameRun.Text(Mgr + "CityPricingPanelCtrl/noPricQueue"));

@@ -1,6 +1,6 @@
 // The city's buildings as the start runs them in the city of player@example.com (CaoCao): they load on
 // their cells, the farm's ripe crop is harvested, a crop is planted and grows, a building upgrades (sped
-// up) and goes up a level, a closed field is built; and the rules these rest on.
+// up) and goes up a level, a closed field is built (its tip and confirm boxes hiding whole); and the rules these rest on.
 using GameServerStandIn;
 using UnityEngine;
 using Xunit;
@@ -30,7 +30,7 @@ public class CityBuildingTests {
 			GameRun.Run("tap " + Cb(server, 3), "wait 1");
 			Assert.NotEqual(walker, Program.FindPath("people 1(Clone)").transform.position);
 			GameRun.Run("tap bubble 1(Clone)/maskPressedBtn", "wait 1");
-			Assert.Equal("Old farmer", GameRun.Text("BubblePanelCtrl/genName"));
+			Assert.Equal("Old farmer", GameRun.Text("BubblePanelCtrl/panel/genName"));
 			Assert.Equal("3300", GameRun.Text("resourcePanelPrefab(Clone)/food"));
 			Assert.Equal("Food +300", GameRun.Text("cropResTipPrefab(Clone)/flyText"));
 			Assert.Equal(0, Of(server, 3).CropState);
@@ -66,7 +66,7 @@ public class CityBuildingTests {
 			Assert.Equal(finish - 30, Of(server, 2).Finish);
 			Assert.Equal(98, server.State.Commanders[0].Cash);
 			GameRun.Run("tap " + Cb(server, 2), "wait 1", "tap " + Crop + "speed", "wait 1", "tap SpeedUpPanelCtrl/panel/itemList/itemPrefab(Clone)#2/btn");
-			Assert.Equal("Not enough cash. Buy some in the shop?", GameRun.Text("ConfirmBoxCtrl/message"));
+			Assert.Equal("Not enough cash. Buy some in the shop?", GameRun.Text("ConfirmBoxCtrl/panel/message"));
 			Assert.Equal(98, server.State.Commanders[0].Cash);
 			GameRun.Run("wait 60");
 			Assert.Equal(2, Of(server, 2).Level);
@@ -77,9 +77,14 @@ public class CityBuildingTests {
 	[Fact]
 	public void ClosedFieldOpensForItsGoldAndOneTooDearShowsTheTip() {
 		using (Server server = GameRun.City()) {
+			Assert.Null(Program.FindPath("ConfirmBoxCtrl/panel"));
 			GameRun.Run("tap " + Cb(server, 20), "wait 1");
-			Assert.Equal("Opening this field needs 20000 gold.", GameRun.Text("TipBoxCtrl/message"));
-			GameRun.Run("tap TipBoxCtrl/okBtn", "tap " + Cb(server, 17), "wait 1", "tap ConfirmBoxCtrl/yesBtn", "wait 1");
+			Assert.Equal("Opening this field needs 20000 gold.", GameRun.Text("TipBoxCtrl/panel/message"));
+			GameRun.Run("tap TipBoxCtrl/panel/okBtn", "wait 1");
+			Assert.Null(Program.FindPath("TipBoxCtrl/panel"));
+			GameRun.Run("tap " + Cb(server, 17), "wait 1", "tap ConfirmBoxCtrl/panel/yesBtn", "wait 1");
+			// The box hides whole: its message and buttons go with its panel.
+			Assert.Null(Program.FindPath("ConfirmBoxCtrl/panel/message"));
 			Assert.Equal(2, Of(server, 17).UState);
 			Assert.Equal("4500", GameRun.Text("resourcePanelPrefab(Clone)/gold"));
 			GameRun.Run("wait 11");
@@ -93,7 +98,7 @@ public class CityBuildingTests {
 		using (Server server = GameRun.City()) {
 			GameRun.Run("tap " + Cb(server, 2), "wait 1", "tap " + Crop + "upgrade", "wait 1", "tap CityUpgradePanelCtrl/panel/upgradeBtn", "wait 1",
 				"tap " + Cb(server, 6), "wait 1", "tap " + Crop + "upgrade", "wait 1", "tap CityUpgradePanelCtrl/panel/upgradeBtn", "wait 1");
-			Assert.Equal("The upgrade queue is full.", GameRun.Text("TipBoxCtrl/message"));
+			Assert.Equal("The upgrade queue is full.", GameRun.Text("TipBoxCtrl/panel/message"));
 			Assert.Equal(1, Of(server, 6).UState);
 		}
 		using (Server server = GameRun.Start("dranenex_id", "W100002", "dranenex_wsPassword", "secret2")) {

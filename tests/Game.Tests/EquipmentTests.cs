@@ -35,14 +35,14 @@ public class EquipmentTests {
 		string armour = Eq + "bagCtrl/cells/bagcell_2/bagitem-" + c.Bag[1].Id;
 		GameRun.Run("tap " + armour, "tap " + Eq + "equipCtrl/upgradeBtn", "wait 1");
 		Assert.Equal("Defence bonus: 13", GameRun.Text("BagItemUpgradeConCtrl/content/cells/attr_1"));
-		GameRun.Run("tap BagItemUpgradeConCtrl/content/upgradeBtn", "wait 1", "tap ConfirmBoxCtrl/yesBtn", "wait 1");
-		Assert.Equal("Leather Armour is now level 2.", GameRun.Text("ConfirmBoxCtrl/message"));
+		GameRun.Run("tap BagItemUpgradeConCtrl/content/upgradeBtn", "wait 1", "tap ConfirmBoxCtrl/panel/yesBtn", "wait 1");
+		Assert.Equal("Leather Armour is now level 2.", GameRun.Text("ConfirmBoxCtrl/panel/message"));
 		Assert.Equal(5000 - 200, c.Gold);
 		Assert.Equal("lv2", GameRun.Text(armour + "/stateBtn/spriteText"));
 		c.Gold = 100;
-		GameRun.Run("tap ConfirmBoxCtrl/noBtn", "wait 1", "tap " + Eq + "equipCtrl/upgradeBtn", "wait 1", "tap BagItemUpgradeConCtrl/content/upgradeBtn", "wait 1",
-			"tap ConfirmBoxCtrl/yesBtn", "wait 1");
-		Assert.Equal("Not enough gold to upgrade Leather Armour.", GameRun.Text("TipBoxCtrl/message"));
+		GameRun.Run("tap ConfirmBoxCtrl/panel/noBtn", "wait 1", "tap " + Eq + "equipCtrl/upgradeBtn", "wait 1", "tap BagItemUpgradeConCtrl/content/upgradeBtn", "wait 1",
+			"tap ConfirmBoxCtrl/panel/yesBtn", "wait 1");
+		Assert.Equal("Not enough gold to upgrade Leather Armour.", GameRun.Text("TipBoxCtrl/panel/message"));
 		Assert.Equal(2, c.Bag[1].Level);
 	}
 }

@@ -14,19 +14,19 @@ public class GeneralTests {
 		Commander c = GameRun.Manage(8);
 		Assert.Equal("XiahouDun", GameRun.Text(Gen + "GeneralSearchTabCtrl/genSelectGenCompCtrl/genMyIconCtrl/nameText"));
 		GameRun.Run("tap " + Gen + "GeneralSearchTabCtrl/beginSearchBtn", "wait 1");
-		Assert.Equal("YueJin", GameRun.Text("BubblePanelCtrl/genName"));
+		Assert.Equal("YueJin", GameRun.Text("BubblePanelCtrl/panel/genName"));
 		Assert.Equal(5000 - 100, c.Gold);
 		GameRun.Run("tap " + Gen + "tabs/tab recruit", "wait 1");
 		Assert.Equal("YueJin", GameRun.Text(Gen + "GeneralRecruitPanelCtrl/genScroll/gen-2-" + c.Recruits[2].Cgrid + "/nameText"));
 		GameRun.Run("tap " + Gen + "GeneralRecruitPanelCtrl/recruitBtn", "wait 1");
-		Assert.Equal("ZhangLiao joins your generals.", GameRun.Text("TipBoxCtrl/message"));
-		GameRun.Run("tap TipBoxCtrl/okBtn", "wait 1", "tap " + Gen + "GeneralRecruitPanelCtrl/recruitBtn", "wait 1", "tap TipBoxCtrl/okBtn", "wait 1");
+		Assert.Equal("ZhangLiao joins your generals.", GameRun.Text("TipBoxCtrl/panel/message"));
+		GameRun.Run("tap TipBoxCtrl/panel/okBtn", "wait 1", "tap " + Gen + "GeneralRecruitPanelCtrl/recruitBtn", "wait 1", "tap TipBoxCtrl/panel/okBtn", "wait 1");
 		Assert.Equal(4, c.Generals.Count);
 		GameRun.Run("tap " + Gen + "GeneralRecruitPanelCtrl/recruitBtn", "wait 1");
-		Assert.Equal("The generals' hall holds 4 generals; dismiss one first.", GameRun.Text("TipBoxCtrl/message"));
+		Assert.Equal("The generals' hall holds 4 generals; dismiss one first.", GameRun.Text("TipBoxCtrl/panel/message"));
 		Assert.Equal(4, c.Generals.Count);
-		GameRun.Run("tap TipBoxCtrl/okBtn", "wait 1", "tap " + Gen + "tabs/tab my", "wait 1", "tap " + Gen + "GeneralMyPanelCtrl/layoffBtn", "wait 1",
-			"tap ConfirmBoxCtrl/yesBtn", "wait 1");
+		GameRun.Run("tap TipBoxCtrl/panel/okBtn", "wait 1", "tap " + Gen + "tabs/tab my", "wait 1", "tap " + Gen + "GeneralMyPanelCtrl/layoffBtn", "wait 1",
+			"tap ConfirmBoxCtrl/panel/yesBtn", "wait 1");
 		Assert.Equal(3, c.Generals.Count);
 		Assert.Equal("Generals: 3", GameRun.Text(Gen + "GeneralMyPanelCtrl/personNum"));
 	}
@@ -66,7 +66,7 @@ public class GeneralTests {
 		string row = Gen + "GeneralFunctionTabCtrl/scrollListFunction/func-0-1/";
 		GameRun.Run("tap " + Gen + "tabs/tab function", "wait 1", "tap " + row + "commissionBtn", "wait 1");
 		Assert.Equal(c.Generals[0].Id, c.Functions[1]);
-		GameRun.Run("tap BubblePanelCtrl/commandBtn", "wait 1");
+		GameRun.Run("tap BubblePanelCtrl/panel/commandBtn", "wait 1");
 		Assert.Equal("XiahouDun", GameRun.Text(row + "generalMyIconCtrl/nameText"));
 		GameRun.Run("tap " + row + "commissionBtn", "wait 1");
 		Assert.Empty(c.Functions);
@@ -84,7 +84,7 @@ public class GeneralTests {
 		Assert.Equal("[#ff0000]2", GameRun.Text(skill + "needSkillPoint/labelText"));
 		Assert.False(Program.FindPath(skill + "mustLearnBtn").GetComponent<UIButton>().controlIsEnabled);
 		GameRun.Run("tap " + my + "scrollMyGens/gen-1-" + c.Generals[1].Id + "/btn", "wait 1", "tap " + skill + "mustLearnBtn", "wait 1");
-		Assert.Equal("The general's level is too low to raise this skill.", GameRun.Text("TipBoxCtrl/message"));
+		Assert.Equal("The general's level is too low to raise this skill.", GameRun.Text("TipBoxCtrl/panel/message"));
 		Assert.Equal(1, c.SkillPoints);
 	}
 }

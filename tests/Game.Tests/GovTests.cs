@@ -24,15 +24,15 @@ public class GovTests {
 			Assert.Equal("E-mail: player@example.com", GameRun.Text(Account + "accInfo"));
 			Assert.Equal("Change password", GameRun.Text(Account + "btn1"));
 			GameRun.Run("type " + Info + "nameText LiuBei", "tap " + Info + "editNameBtn", "wait 1");
-			Assert.Equal("name already used", GameRun.Text("TipBoxCtrl/message"));
-			GameRun.Run("tap TipBoxCtrl/okBtn", "type " + Info + "nameText Mengde", "tap " + Info + "editNameBtn", "wait 1");
+			Assert.Equal("name already used", GameRun.Text("TipBoxCtrl/panel/message"));
+			GameRun.Run("tap TipBoxCtrl/panel/okBtn", "type " + Info + "nameText Mengde", "tap " + Info + "editNameBtn", "wait 1");
 			Assert.Equal("Mengde", server.State.Commanders[0].Name);
 			Assert.Equal("Mengde", GameRun.Text("PlayerPanelCtrl(Clone)/panel/nickname"));
 			Assert.Equal("50", GameRun.Text("resourcePanelPrefab(Clone)/cash"));
 			// The second rename leaves 0 cash; the third is stopped at the client with the code's tip.
-			GameRun.Run("tap TipBoxCtrl/okBtn", "wait 1", "type " + Info + "nameText Xiangguo", "tap " + Info + "editNameBtn", "wait 1",
-				"tap TipBoxCtrl/okBtn", "wait 1", "type " + Info + "nameText Weiwang", "tap " + Info + "editNameBtn", "wait 1");
-			Assert.Equal(I18NManager.Instance.GetProp("gov.info.rename.nocash"), GameRun.Text("TipBoxCtrl/message"));
+			GameRun.Run("tap TipBoxCtrl/panel/okBtn", "wait 1", "type " + Info + "nameText Xiangguo", "tap " + Info + "editNameBtn", "wait 1",
+				"tap TipBoxCtrl/panel/okBtn", "wait 1", "type " + Info + "nameText Weiwang", "tap " + Info + "editNameBtn", "wait 1");
+			Assert.Equal(I18NManager.Instance.GetProp("gov.info.rename.nocash"), GameRun.Text("TipBoxCtrl/panel/message"));
 			Assert.Equal("Xiangguo", server.State.Commanders[0].Name);
 		}
 	}
@@ -62,16 +62,16 @@ public class GovTests {
 			GameRun.Run("tap cb-10-" + c.Buildings.Find(b => b.Bid == 10).Id, "tap city Two Btns Panel(Clone)/panel/manage", "wait 1",
 				"type " + market + "buyPanelCtrl/slider food 0.3", "type " + market + "buyPanelCtrl/slider wood 0.1");
 			Assert.Equal("[#000000]4350", GameRun.Text(market + "buyPanelCtrl/resGold"));
-			GameRun.Run("tap " + market + "buyPanelCtrl/confirmBtn", "wait 1", "tap TipBoxCtrl/okBtn", "wait 1");
+			GameRun.Run("tap " + market + "buyPanelCtrl/confirmBtn", "wait 1", "tap TipBoxCtrl/panel/okBtn", "wait 1");
 			Assert.Equal("3300", GameRun.Text("resourcePanelPrefab(Clone)/food"));
 			Assert.Equal("4350", GameRun.Text("resourcePanelPrefab(Clone)/gold"));
 			Assert.Equal("99", GameRun.Text("resourcePanelPrefab(Clone)/cash"));
 			GameRun.Run("tap " + market + "Tab Sell", "wait 1", "type " + market + "sellPanelCtrl/slider wood 1",
 				"tap " + market + "sellPanelCtrl/confirmBtn", "wait 1");
-			Assert.Equal("You do not hold that much food or wood.", GameRun.Text("TipBoxCtrl/message"));
+			Assert.Equal("You do not hold that much food or wood.", GameRun.Text("TipBoxCtrl/panel/message"));
 			Assert.Equal(3100, c.Wood);
-			GameRun.Run("tap TipBoxCtrl/okBtn", "type " + market + "sellPanelCtrl/slider wood 0", "type " + market + "sellPanelCtrl/slider food 0.1",
-				"tap " + market + "sellPanelCtrl/confirmBtn", "wait 1", "tap TipBoxCtrl/okBtn", "wait 1");
+			GameRun.Run("tap TipBoxCtrl/panel/okBtn", "type " + market + "sellPanelCtrl/slider wood 0", "type " + market + "sellPanelCtrl/slider food 0.1",
+				"tap " + market + "sellPanelCtrl/confirmBtn", "wait 1", "tap TipBoxCtrl/panel/okBtn", "wait 1");
 			Assert.Equal("2800", GameRun.Text("resourcePanelPrefab(Clone)/food"));
 			Assert.Equal("4850", GameRun.Text("resourcePanelPrefab(Clone)/gold"));
 		}
@@ -89,16 +89,16 @@ public class GovTests {
 			OpenWall(server);
 			Assert.Equal("[#000000]50", GameRun.Text(Wall + "WallDefPrcCtrl/sliderCount/rightContent"));
 			GameRun.Run("type " + Wall + "WallDefPrcCtrl/slider 0.2", "tap " + Wall + "WallDefPrcCtrl/btnProduce", "wait 1");
-			Assert.Equal("Producing 10 Arrow Tower.", GameRun.Text("TipBoxCtrl/message"));
-			GameRun.Run("tap TipBoxCtrl/okBtn", "wait 1");
+			Assert.Equal("Producing 10 Arrow Tower.", GameRun.Text("TipBoxCtrl/panel/message"));
+			GameRun.Run("tap TipBoxCtrl/panel/okBtn", "wait 1");
 			long order = server.State.Commanders[0].WallQueue[0].Id;
 			Assert.Equal("Defending queue army count: 10", GameRun.Text(Wall + "CityDefingPanelCtrl/scrollList/defence order(Clone)-" + order + "/count"));
 			Assert.Equal("2700", GameRun.Text("resourcePanelPrefab(Clone)/wood"));
 			// A second order while the wall is busy is refused with the server's tip.
 			GameRun.Run("tap " + Wall + "tabs/tab wall produce", "wait 1", "type " + Wall + "WallDefPrcCtrl/slider 0.1", "tap " + Wall + "WallDefPrcCtrl/btnProduce", "wait 1");
-			Assert.Equal("The wall is still producing its last order.", GameRun.Text("TipBoxCtrl/message"));
+			Assert.Equal("The wall is still producing its last order.", GameRun.Text("TipBoxCtrl/panel/message"));
 			Thread.Sleep(2100);
-			GameRun.Run("tap TipBoxCtrl/okBtn", "tap " + Wall + "tabs/tab produce list", "wait 1", "tap " + Wall + "tabs/tab wall produce", "wait 1");
+			GameRun.Run("tap TipBoxCtrl/panel/okBtn", "tap " + Wall + "tabs/tab produce list", "wait 1", "tap " + Wall + "tabs/tab wall produce", "wait 1");
 			Assert.Equal(10, server.State.Commanders[0].Defences[101]);
 			Assert.EndsWith("Troops: 10", GameRun.Text(Wall + "WallDefPrcCtrl/selectScrollList/wall defence(Clone)#1/count"));
 		}
@@ -145,7 +145,7 @@ public class GovTests {
 			Assert.Equal(Vector3.zero, icon.localScale);
 			GameRun.Run("tap quick menu panel(Clone)/panel/shopQuickBtn", "wait 1", "tap " + shop + "tabs/tab vip", "wait 1");
 			Assert.Equal("Faster building", GameRun.Text(shop + "VIPTabPanelCtrl/vipBoxScroll/vip-0/vipTitle"));
-			GameRun.Run("tap " + shop + "VIPTabPanelCtrl/confirmBtn", "wait 1", "tap ConfirmBoxCtrl/yesBtn", "wait 1", "tap TipBoxCtrl/okBtn", "wait 1");
+			GameRun.Run("tap " + shop + "VIPTabPanelCtrl/confirmBtn", "wait 1", "tap ConfirmBoxCtrl/panel/yesBtn", "wait 1", "tap TipBoxCtrl/panel/okBtn", "wait 1");
 			Assert.Equal(Vector3.one, icon.localScale);
 		}
 	}

@@ -16,7 +16,7 @@ public class GuideTests {
 			GameRun.Run("draw self-Spearmen > Reinforcements", "draw self-Archers > Reinforcements", "wait 25");
 			GameRun.Run("tap BattleReportV2Ctrl/panel/backBtn", "wait 5");
 			Assert.Equal(2, Application.loadedLevel);
-			GameRun.Run("tap PictureHelpCtrl/okBtn", "wait 1");
+			GameRun.Run("tap PictureHelpCtrl/panel/okBtn", "wait 1");
 			Assert.False(PlayerPrefs.HasKey(Util.GetPrefKey("uid-{0}.help_show_city")));
 
 			GameRun.Run("tap NewPlayerHelpPanel/panel/command1", "wait 1");
@@ -46,7 +46,7 @@ public class GuideTests {
 			GameRun.Boot(server);
 			Assert.True(Frames.Until(() => Application.loadedLevel == 2 && !UIManager.instance.IsInputLocked, 600));
 			GameRun.Run("wait 2");
-			Assert.Null(Program.FindPath("PictureHelpCtrl"));
+			Assert.Null(Program.FindPath("PictureHelpCtrl/panel"));
 			// The guide goes on where it was left: at the explore building.
 			Assert.Equal("PVE Explore(Clone)", Program.FindPath("new player help(Clone)").GetComponent<NewPlayerHelpManager>().help5.GetComponent<BillboardCtrl>().followPivot.name);
 		}

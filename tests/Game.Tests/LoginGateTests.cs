@@ -61,12 +61,12 @@ public class LoginGateTests {
 	public void LoginChecksTheEmailThenSignsInAndSavesTheUser() {
 		using (Server server = GuestAccountItem()) {
 			Run("tap " + GovTests.Account + "btn2", "wait 1", "type WSAccountPanel/loginUI/email player@", "type WSAccountPanel/loginUI/password secret1", "tap WSAccountPanel/loginUI/btnLogin");
-			Assert.Equal("Please enter a valid e-mail address.", Text("TipBoxCtrl/message"));
+			Assert.Equal("Please enter a valid e-mail address.", Text("TipBoxCtrl/panel/message"));
 			Assert.Equal(-1000, RequestSyncLocker.Instance.locker);
 			System.Collections.Generic.List<int> loads = new System.Collections.Generic.List<int>();
 			Action<int> build = Player.SceneBuilder;
 			Player.SceneBuilder = index => { loads.Add(index); build(index); };
-			Run("tap TipBoxCtrl/okBtn", "type WSAccountPanel/loginUI/email player@example.com", "tap WSAccountPanel/loginUI/btnLogin", "wait 1");
+			Run("tap TipBoxCtrl/panel/okBtn", "type WSAccountPanel/loginUI/email player@example.com", "tap WSAccountPanel/loginUI/btnLogin", "wait 1");
 			Assert.Equal("W100001", PlayerPrefs.GetString("dranenex_id"));
 			Assert.Equal("secret1", PlayerPrefs.GetString("dranenex_wsPassword"));
 			Assert.Equal(1, loads[0]);
@@ -80,15 +80,15 @@ public class LoginGateTests {
 			Run("tap " + GovTests.Account + "btn1", "type WSAccountPanel/registerUI/email new@example.com",
 				"type WSAccountPanel/registerUI/password pass123", "type WSAccountPanel/registerUI/retypePassword pass123",
 				"tap WSAccountPanel/registerUI/btnRegister", "wait 1");
-			Assert.Equal("Your account has been registered.", Text("TipBoxCtrl/message"));
-			Run("tap TipBoxCtrl/okBtn");
+			Assert.Equal("Your account has been registered.", Text("TipBoxCtrl/panel/message"));
+			Run("tap TipBoxCtrl/panel/okBtn");
 			Assert.Equal("Change password", Text(GovTests.Account + "btn1"));
 			Run("tap " + GovTests.Account + "btn1", "type WSAccountPanel/modifyPwdUI/oldPassword pass123",
 				"type WSAccountPanel/modifyPwdUI/newPassword pass456", "type WSAccountPanel/modifyPwdUI/retypePassword pass456",
 				"tap WSAccountPanel/modifyPwdUI/btnModify", "wait 1");
-			Assert.Equal("Your password has been changed.", Text("TipBoxCtrl/message"));
+			Assert.Equal("Your password has been changed.", Text("TipBoxCtrl/panel/message"));
 			Assert.Equal("pass456", server.State.AccountByEmail("new@example.com").Password);
-			Run("tap TipBoxCtrl/okBtn", "tap " + GovTests.Account + "btn2", "wait 1", "type WSAccountPanel/switchAccUI/email player@example.com",
+			Run("tap TipBoxCtrl/panel/okBtn", "tap " + GovTests.Account + "btn2", "wait 1", "type WSAccountPanel/switchAccUI/email player@example.com",
 				"type WSAccountPanel/switchAccUI/password secret1", "tap WSAccountPanel/switchAccUI/btnLogin", "wait 1");
 			Assert.Equal("W100001", PlayerPrefs.GetString("dranenex_id"));
 			GameRun.WaitForCity(server, "W100001");

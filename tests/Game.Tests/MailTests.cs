@@ -82,10 +82,10 @@ public class MailTests {
 			Assert.Equal(queued, sun.ChatQueue.Count);
 			GameRun.Run("tap " + Chat + "changeTabBtn", "tap ChangeChatTypePanelCtrl/mainPanel/channels/say 2",
 				"type ChatInputDialogCtrl/panel/textField CaoCao", "tap ChatInputDialogCtrl/panel/leftBtn");
-			Assert.Equal("You cannot whisper to yourself.", GameRun.Text("TipBoxCtrl/message"));
-			GameRun.Run("tap TipBoxCtrl/okBtn", "type ChatInputDialogCtrl/panel/textField Nobody", "tap ChatInputDialogCtrl/panel/leftBtn", "wait 1");
-			Assert.Equal("No commander named Nobody.", GameRun.Text("TipBoxCtrl/message"));
-			GameRun.Run("tap TipBoxCtrl/okBtn", "type ChatInputDialogCtrl/panel/textField SunQuan", "tap ChatInputDialogCtrl/panel/leftBtn", "wait 1");
+			Assert.Equal("You cannot whisper to yourself.", GameRun.Text("TipBoxCtrl/panel/message"));
+			GameRun.Run("tap TipBoxCtrl/panel/okBtn", "type ChatInputDialogCtrl/panel/textField Nobody", "tap ChatInputDialogCtrl/panel/leftBtn", "wait 1");
+			Assert.Equal("No commander named Nobody.", GameRun.Text("TipBoxCtrl/panel/message"));
+			GameRun.Run("tap TipBoxCtrl/panel/okBtn", "type ChatInputDialogCtrl/panel/textField SunQuan", "tap ChatInputDialogCtrl/panel/leftBtn", "wait 1");
 			Assert.Equal("SunQuan", GameRun.Text(Chat + "changeTabBtn"));
 			GameRun.Run("type " + Chat + "chatInputText Psst", "tap " + Chat + "submitBtn", "wait 1", "tap " + Chat + "tab 2");
 			Assert.True(Shown("[#8663b4]I>SunQuan:Psst"));
@@ -136,12 +136,12 @@ public class MailTests {
 			Assert.True(Shown("My equipment level: 1"));
 			Assert.Equal("Take", GameRun.Text(Inbox + "mailContentCtrl/leftBtn"));
 			GameRun.Run("tap " + Inbox + "mailContentCtrl/leftBtn", "wait 1");
-			Assert.Equal("Taken: Iron sword.", GameRun.Text("TipBoxCtrl/message"));
+			Assert.Equal("Taken: Iron sword.", GameRun.Text("TipBoxCtrl/panel/message"));
 			Assert.Empty(gift.Items);
-			GameRun.Run("tap TipBoxCtrl/okBtn", "wait 1", "tap " + Inbox + "mailBoxList/mail-1-" + gift.Id + "/pressedBtn", "wait 1");
+			GameRun.Run("tap TipBoxCtrl/panel/okBtn", "wait 1", "tap " + Inbox + "mailBoxList/mail-1-" + gift.Id + "/pressedBtn", "wait 1");
 			Assert.Equal("Reply", GameRun.Text(Inbox + "mailContentCtrl/leftBtn"));
-			GameRun.Run("tap " + Inbox + "mailContentCtrl/rightBtn", "tap ConfirmBoxCtrl/yesBtn", "wait 1");
-			Assert.Equal("1 mail(s) deleted.", GameRun.Text("TipBoxCtrl/message"));
+			GameRun.Run("tap " + Inbox + "mailContentCtrl/rightBtn", "tap ConfirmBoxCtrl/panel/yesBtn", "wait 1");
+			Assert.Equal("1 mail(s) deleted.", GameRun.Text("TipBoxCtrl/panel/message"));
 			Assert.DoesNotContain(gift, server.State.Commanders[0].Mails);
 		}
 	}
@@ -154,15 +154,15 @@ public class MailTests {
 			GameRun.Run("tap " + row.Substring(0, row.IndexOf("/playerText")) + "/selectMask", "tap RankManagerPanelCtrl/panel/PlayerRankTabCtrl/sendMailBtn", "wait 1");
 			Assert.Equal("SunQuan", GameRun.Text(Send + "addresseeTf"));
 			GameRun.Run("type " + Send + "themeTf Hello", "type " + Send + "contentTf March at dawn", "tap " + Send + "sendBtn", "wait 1");
-			Assert.Equal("Mail sent to SunQuan.", GameRun.Text("TipBoxCtrl/message"));
+			Assert.Equal("Mail sent to SunQuan.", GameRun.Text("TipBoxCtrl/panel/message"));
 			Mail sent = Seeded(server.State.Commanders[1], "Hello");
 			Assert.Equal("CaoCao", sent.From);
 			Assert.Equal("March at dawn", sent.Content);
-			GameRun.Run("tap TipBoxCtrl/okBtn", "wait 1");
+			GameRun.Run("tap TipBoxCtrl/panel/okBtn", "wait 1");
 			Assert.Equal("", GameRun.Text(Send + "addresseeTf"));
 			Assert.False(Program.FindPath(Send + "sendBtn").GetComponent<UIButton>().controlIsEnabled);
 			GameRun.Run("type " + Send + "addresseeTf Nobody", "type " + Send + "themeTf Hello", "type " + Send + "contentTf Hi", "tap " + Send + "sendBtn", "wait 1");
-			Assert.Equal("No commander named Nobody.", GameRun.Text("TipBoxCtrl/message"));
+			Assert.Equal("No commander named Nobody.", GameRun.Text("TipBoxCtrl/panel/message"));
 		}
 	}
 

@@ -52,7 +52,7 @@ public class MapTests {
 			Assert.Equal(50, archers.Count);
 			Assert.Equal("[#000000]50", Text(Slave + "switchContentPoint/mine city garrisoned(Clone)/cityGarrisonSlaveArmyCompCtrl/army 1/labelText"));
 			GameRun.Run("tap " + Slave + "switchContentPoint/mine city garrisoned(Clone)/btnGarrison", "wait 1", "tap " + Garrison + "btnWithdraw",
-				"tap ConfirmBoxCtrl/yesBtn", "wait 2");
+				"tap ConfirmBoxCtrl/panel/yesBtn", "wait 2");
 			Assert.Null(cao.Garrison);
 			Assert.Equal(100, archers.Count);
 			Assert.NotNull(Program.FindPath(Slave + "switchContentPoint/mine city(Clone)"));
@@ -67,15 +67,15 @@ public class MapTests {
 			SlaveTab(server);
 			Assert.Equal("[#ff0000]CaoCao", Text(Slave + "switchContentPoint/mine city held(Clone)/lordName/rightContent"));
 			string option = "tap ScoutSelectPanelCtrl/panel/scroll/scout option(Clone)#";
-			GameRun.Run("tap " + Slave + "switchContentPoint/mine city held(Clone)/btnScout", "wait 1", option + "1/backgroundBtn", "tap ConfirmBoxCtrl/yesBtn", "wait 2");
+			GameRun.Run("tap " + Slave + "switchContentPoint/mine city held(Clone)/btnScout", "wait 1", option + "1/backgroundBtn", "tap ConfirmBoxCtrl/panel/yesBtn", "wait 2");
 			Assert.Equal("Owner city: CaoCao", Text("ScoutDetailPanelCtrl/panel/cityOwnerName"));
 			Assert.Equal("5000", Text("ScoutDetailPanelCtrl/panel/resource 1/iconAndContentCompCtrl/labelText"));
 			Assert.Equal(90, sun.Cash);
 			Assert.Equal(server.State.Commanders[0], sun.Scouts[0].Target);
 			GameRun.Run("tap ScoutDetailPanelCtrl/panel/closeBtn", "tap " + Slave + "switchContentPoint/mine city held(Clone)/btnScout", "wait 1");
 			Assert.Equal("90", Text("ScoutSelectPanelCtrl/panel/nowCashGroup/rightContent"));
-			GameRun.Run(option + "3/backgroundBtn", "tap ConfirmBoxCtrl/yesBtn", "wait 1");
-			Assert.StartsWith("Not enough cash", Text("ConfirmBoxCtrl/message"));
+			GameRun.Run(option + "3/backgroundBtn", "tap ConfirmBoxCtrl/panel/yesBtn", "wait 1");
+			Assert.StartsWith("Not enough cash", Text("ConfirmBoxCtrl/panel/message"));
 			Assert.Equal(90, sun.Cash);
 		}
 	}

@@ -145,11 +145,16 @@ public class PVEBattleTests {
 	[Fact]
 	public void GeneralSkillBoostsEveryArmyOnce() {
 		using (Server server = FirstBattle()) {
-			GameRun.Run("wait 3", "tap PVEDialogPanelCtrl/panel/yesBtn", "tap PVEGeneralSkillPanelCtrl/scrollList/skill_1(Clone)/btn", "wait 2");
+			GameRun.Run("wait 3", "tap PVEDialogPanelCtrl/panel/yesBtn", "tap PVEGeneralSkillPanelCtrl/scrollList/skill_1(Clone)/btn");
+			// The name panel shows the cast skill's name for a second.
+			System.Collections.Generic.List<string> shown = Program.Screen();
+			GameRun.Run("wait 2");
 			PVEUnitCtrl spearmen = Program.FindPath("self-Spearmen").GetComponent<PVEUnitCtrl>();
 			Assert.Equal(Mathf.RoundToInt(spearmen.unitInfo.minAttack * 1.5f), spearmen.unitInfo.Attack);
 			Assert.Equal("Attack +50%", Text("fly pickup 3(Clone)/flyText").Trim());
 			Assert.False(Program.FindPath("PVEGeneralSkillPanelCtrl/scrollList/skill_1(Clone)/btn").GetComponent<UIButton>().controlIsEnabled);
+			Assert.Contains("SkillNameEffectPanel/panel/name_2 = Charge", shown);
+			Assert.DoesNotContain("SkillNameEffectPanel/panel/name_1 = Volley", shown);
 		}
 	}
 

@@ -61,12 +61,12 @@ public class PVPTests {
 			Assert.Equal(1, Program.FindPath(places + "30").GetComponent<UIStateToggleBtn>().StateNum);
 			Assert.Equal(3, Program.FindPath(places + "29").GetComponent<UIStateToggleBtn>().StateNum);
 			GameRun.Run("tap " + places + "30/btn", "wait 1");
-			Assert.Equal("Signed up in place 31.", GameRun.Text("TipBoxCtrl/message"));
+			Assert.Equal("Signed up in place 31.", GameRun.Text("TipBoxCtrl/panel/message"));
 			Assert.Equal("CaoCao", server.State.ArenaPlaces[30]);
-			GameRun.Run("tap TipBoxCtrl/okBtn", "tap ArenaTwoBtnCtrl/panel/rightBtn", "wait 1", "tap " + places + "31/btn", "wait 1");
-			Assert.Equal("You have signed up already.", GameRun.Text("TipBoxCtrl/message"));
+			GameRun.Run("tap TipBoxCtrl/panel/okBtn", "tap ArenaTwoBtnCtrl/panel/rightBtn", "wait 1", "tap " + places + "31/btn", "wait 1");
+			Assert.Equal("You have signed up already.", GameRun.Text("TipBoxCtrl/panel/message"));
 			server.State.ArenaPlaces[31] = "SunQuan";
-			GameRun.Run("tap TipBoxCtrl/okBtn", "tap ArenaTwoBtnCtrl/panel/rightBtn", "wait 1");
+			GameRun.Run("tap TipBoxCtrl/panel/okBtn", "tap ArenaTwoBtnCtrl/panel/rightBtn", "wait 1");
 			Assert.Equal("SunQuan", GameRun.Text("ArenaManagerOther/panel/applyParent/31"));
 			Assert.Equal("CaoCao", GameRun.Text("ArenaManagerOther/panel/applyParent/41"));
 			Assert.Equal("Goldx5000", GameRun.Text("ArenaManagerOther/panel/reward 1/text"));

@@ -57,10 +57,10 @@ public class ShopTests {
 			GameRun.Run("wait 3", "tap " + Quick + "signinBtn", "wait 1");
 			Assert.Equal("1", Text(panel + "signDayPanel/signDayPrefab(Clone)#1/spriteText"));
 			GameRun.Run("tap " + panel + "signToggleBtn", "wait 1");
-			Assert.Equal("Signed in: day 1, 100 gold.", Text("TipBoxCtrl/message"));
+			Assert.Equal("Signed in: day 1, 100 gold.", Text("TipBoxCtrl/panel/message"));
 			Assert.Equal(1, Program.FindPath(panel + "signDayPanel/signDayPrefab(Clone)#1").GetComponent<UIStateToggleBtn>().StateNum);
 			Assert.False(Enabled(panel + "signToggleBtn"));
-			GameRun.Run("tap TipBoxCtrl/okBtn", "tap " + panel + "exitButton", "wait 1", "tap " + Quick + "signinBtn", "wait 1");
+			GameRun.Run("tap TipBoxCtrl/panel/okBtn", "tap " + panel + "exitButton", "wait 1", "tap " + Quick + "signinBtn", "wait 1");
 			Assert.False(Enabled(panel + "signToggleBtn"));
 			Assert.Equal(1, server.State.Commanders[0].SignedDays);
 		}
@@ -104,7 +104,7 @@ public class ShopTests {
 			Assert.Equal("Draw: 30 cash", Text(panel + "startCostLabel"));
 			me.Cash = 10;
 			GameRun.Run("tap " + panel + "start/startBtn", "wait 1");
-			Assert.Equal("Not enough cash to draw.", Text("TipBoxCtrl/message"));
+			Assert.Equal("Not enough cash to draw.", Text("TipBoxCtrl/panel/message"));
 		}
 	}
 
@@ -137,12 +137,12 @@ public class ShopTests {
 			string tab = "ShopManagerPanelCtrl/panel/ShopRedeemTabCtrl/";
 			GameRun.Run("tap " + Quick + "shopQuickBtn", "wait 1", "tap ShopManagerPanelCtrl/panel/tabs/tab redeem");
 			GameRun.Run("type " + tab + "redeemCodeTF NOSUCHCODE", "tap " + tab + "redeemBtn", "wait 1");
-			Assert.Equal("Unknown code.", Text("TipBoxCtrl/message"));
-			GameRun.Run("tap TipBoxCtrl/okBtn", "type " + tab + "redeemCodeTF WELCOME100", "tap " + tab + "redeemBtn", "wait 1");
-			Assert.Equal("Redeemed: 100 cash.", Text("TipBoxCtrl/message"));
+			Assert.Equal("Unknown code.", Text("TipBoxCtrl/panel/message"));
+			GameRun.Run("tap TipBoxCtrl/panel/okBtn", "type " + tab + "redeemCodeTF WELCOME100", "tap " + tab + "redeemBtn", "wait 1");
+			Assert.Equal("Redeemed: 100 cash.", Text("TipBoxCtrl/panel/message"));
 			Assert.Equal(200, Cash());
-			GameRun.Run("tap TipBoxCtrl/okBtn", "tap " + tab + "redeemBtn", "wait 1");
-			Assert.Equal("This code has been used.", Text("TipBoxCtrl/message"));
+			GameRun.Run("tap TipBoxCtrl/panel/okBtn", "tap " + tab + "redeemBtn", "wait 1");
+			Assert.Equal("This code has been used.", Text("TipBoxCtrl/panel/message"));
 			Assert.Equal(200, server.State.Commanders[0].Cash);
 		}
 	}
@@ -157,14 +157,14 @@ public class ShopTests {
 			Assert.Equal("[#000000]cash300", Text(shop + "ShopRecoveryTabCtrl/recoveryBoxScroll/redata-0/info"));
 			Assert.Equal("[#000000]30CNY", Text(shop + "ShopRecoveryTabCtrl/recoveryBoxScroll/redata-0/price"));
 			GameRun.Run("tap " + shop + "tabs/tab vip", "wait 1", "tap " + vip + "confirmBtn");
-			Assert.Equal("Not enough cash: the monthly card costs 300. Buy cash?", Text("ConfirmBoxCtrl/message"));
-			GameRun.Run("tap ConfirmBoxCtrl/noBtn");
+			Assert.Equal("Not enough cash: the monthly card costs 300. Buy cash?", Text("ConfirmBoxCtrl/panel/message"));
+			GameRun.Run("tap ConfirmBoxCtrl/panel/noBtn");
 			server.State.Commanders[0].Cash = 400;
 			GameRun.Run("tap " + shop + "tabs/tab redeem", "type " + shop + "ShopRedeemTabCtrl/redeemCodeTF HARVEST", "tap " + shop + "ShopRedeemTabCtrl/redeemBtn", "wait 1");
-			GameRun.Run("tap TipBoxCtrl/okBtn", "tap " + shop + "tabs/tab vip", "wait 1", "tap " + vip + "confirmBtn", "tap ConfirmBoxCtrl/yesBtn", "wait 1");
+			GameRun.Run("tap TipBoxCtrl/panel/okBtn", "tap " + shop + "tabs/tab vip", "wait 1", "tap " + vip + "confirmBtn", "tap ConfirmBoxCtrl/panel/yesBtn", "wait 1");
 			Assert.Equal(100, Cash());
-			Assert.Equal("You are VIP now.", Text("TipBoxCtrl/message"));
-			GameRun.Run("tap TipBoxCtrl/okBtn", "wait 1");
+			Assert.Equal("You are VIP now.", Text("TipBoxCtrl/panel/message"));
+			GameRun.Run("tap TipBoxCtrl/panel/okBtn", "wait 1");
 			Assert.Equal("Active", Text(vip + "userStateText/rightContent"));
 			Assert.False(Enabled(vip + "confirmBtn"));
 		}
