@@ -142,6 +142,7 @@ public class SpeedUpPanelCtrl : AbstractBasePanelCtrl {
 					FinishTimer();
 					break;
 				}
+				ShowSpedUp();
 				QuickCallBack(MSG_SPEEDUP_USE_GOODS, this, ChangeUIEventArgs.Empty);
 				if (IsShowing) {
 					LoadContent();
@@ -178,6 +179,22 @@ public class SpeedUpPanelCtrl : AbstractBasePanelCtrl {
 	private void UpdateRemainTime() {
 		long left = data.FinishTime - (long)UserManager.curTime;
 		remainTimeText.Text = DateTimeUtil.GetTimeStr(left < 0 ? 0L : left, DateTimeUtil.TIME_FORMAT_STYLE.ENGLISH_COUNT_DOWN);
+	}
+
+	/// <summary>
+	/// A speed-up that leaves the timer running shows at once: the city's resources reload for the cash spent, and a
+	/// building's upgrade takes its new end (its callers act only when the timer is over), in the city and the upgrading list.
+	/// </summary>
+	private void ShowSpedUp() {
+		UserManager.Instance.SendLoadCityResource(false);
+		if (speedUpType != BUILDING_TYPE) {
+			return;
+		}
+		CityManager city = CityManager.Instance;
+		city.GetCityBuildingById(targetId).FinishTime = data.FinishTime;
+		if (city.CityBuildListPanelCtrl != null) {
+			city.CityBuildListPanelCtrl.SpeedUpCall();
+		}
 	}
 
 	private void FinishTimer() {

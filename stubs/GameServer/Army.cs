@@ -59,6 +59,7 @@ namespace GameServerStandIn {
 		public void Settle(Commander c, long now) {
 			foreach (TrainingOrder order in c.Training.Where(o => o.Finish <= now).ToList()) {
 				AddTroops(c, order.Kind, order.Count);
+				Drilled(c, order.Count, now);
 				c.Training.Remove(order);
 			}
 		}

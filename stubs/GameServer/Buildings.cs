@@ -1,7 +1,8 @@
 // Stand-in for the game server's city building commands: upgrade info 305, upgrade 307, upgrade end
-// 308, open a closed field 313, the upgrading list 2400, speed-up options 2510 and speed-up 2511, crop
+// 308, open a closed field 313, the upgrading list 2400, speed-up options 2510 and speed-up 2511 of every timer, crop
 // list 600, plant 601, harvest 602, crop end 606 and the storehouse 309. The rules are in CitySeed.cs.
 using System.Collections.Generic;
+using System.Linq;
 using LitJson;
 
 namespace GameServerStandIn {
@@ -109,7 +110,7 @@ namespace GameServerStandIn {
 				object[] crop = crops[b.Cpid - 1];
 				int amount = (int)crop[5];
 				switch ((string)crop[4]) {
-				case "food": c.Food = System.Math.Min(c.Food + amount, State.Capacity(c)); break;
+				case "food": c.Food = System.Math.Min(c.Food + amount, State.Capacity(c)); c.HarvestedOn = Now() / 86400; break;
 				case "wood": c.Wood = System.Math.Min(c.Wood + amount, State.Capacity(c)); break;
 				default: c.Gold += amount; break;
 				}
@@ -127,15 +128,24 @@ namespace GameServerStandIn {
 			});
 		}
 
-		/// <summary>The speed-up options of a building's upgrade, a crop or a general's healing, after spending the item given.</summary>
+		/// <summary>
+		/// The speed-up options of a running timer, after spending the item given: a building's upgrade (type 1, its id), a
+		/// crop (2, its building's id), a training or wall order (3, the order's id), a general's healing (4) or an improvement
+		/// (8, its ctid). A timer the commander hasn't running has nothing to speed up.
+		/// </summary>
 		JsonData SpeedUp(JsonData p, Session s, object[] item) {
 			Commander c = State.CommanderByAid(s.AccountId);
-			if ((int)p["type"] == 4) {
+			int type = (int)p["type"];
+			if (type == 4) {
 				return HealSpeedUp(c, p, item);
 			}
-			bool crop = (int)p["type"] == 2;
-			Building b = c.Buildings.Find(x => x.Id == long.Parse(p["id"].ToString()));
-			if (b == null || (crop ? b.CropState != 1 : b.UState != 2)) {
+			long id = long.Parse(p["id"].ToString());
+			Building b = c.Buildings.Find(x => x.Id == id);
+			TrainingOrder order = c.Training.Concat(c.WallQueue).FirstOrDefault(o => o.Id == id);
+			Improvement imp = type == 8 && c.Improvements.ContainsKey((int)id) ? Improving(c, (int)id) : null;
+			long end = type == 1 && b != null && b.UState == 2 ? b.Finish : type == 2 && b != null && b.CropState == 1 ? b.CropFinish
+				: type == 3 && order != null ? order.Finish : imp != null && imp.Finish > 0 ? imp.Finish : -1;
+			if (end < 0) {
 				return Obj("state", -1, "msg", "Nothing to speed up.");
 			}
 			if (item != null) {
@@ -143,14 +153,15 @@ namespace GameServerStandIn {
 					return Obj("state", -1, "msg", "Not enough cash.");
 				}
 				c.Cash -= (int)item[2];
-				long finish = (int)item[3] < 0 ? Now() : (crop ? b.CropFinish : b.Finish) - (int)item[3];
-				if (crop) {
-					b.CropFinish = finish;
-				} else {
-					b.Finish = finish;
+				end = (int)item[3] < 0 ? Now() : end - (int)item[3];
+				switch (type) {
+				case 1: b.Finish = end; break;
+				case 2: b.CropFinish = end; break;
+				case 3: order.Finish = end; break;
+				default: imp.Finish = end; break;
 				}
 			}
-			return SpeedUpReply(p, c, crop ? b.CropFinish : b.Finish);
+			return SpeedUpReply(p, c, end);
 		}
 
 		/// <summary>A timer's speed-up options with the time it has left.</summary>

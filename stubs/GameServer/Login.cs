@@ -17,6 +17,10 @@ namespace GameServerStandIn {
 				return Obj("state", 1, "lid", s.Lid, "rdurl", State.Servers[0].Url, "svrid", State.Servers[0].Id.ToString());
 			});
 			On(100, (p, s) => {
+				// A closed server (state 1, Protocol.SERVER_STATE.SERVER_ISCLOSED) refuses the login: the gate shows the message.
+				if (s.Server.State == 1) {
+					return Obj("state", -2, "aid", -1, "redeemenabled", 1, "svrtime", Now(), "msg", s.Server.Name + " is closed for maintenance.");
+				}
 				s.Lid = (string)p["lid"];
 				Commander commander = State.CommanderOf(s.Lid, s.Server.Id);
 				s.AccountId = commander == null ? -1 : commander.Aid;
@@ -59,9 +63,14 @@ namespace GameServerStandIn {
 					"leapost", c.Post, "leaid", c.League == null ? 0 : c.League.Id, "leaname", c.League == null ? "" : c.League.Name,
 					"ranking", Obj("mine", "-", "win", 0, "lose", 0));
 				JsonData config = Obj("vip", 1, "switch1", 1, "switch2", 0, "switch3", 1, "leaguelevel", 3, "blacklist", "", "pvpsyncinterval", 1.0);
-				return Obj("state", 1, "name", c.Name, "avatar", c.Avatar, "fame", c.Fame, "posid", 1, "posname", "Commoner", "cid", c.CityId,
+				return Obj("state", 1, "name", c.Name, "avatar", c.Avatar, "fame", c.Fame, "posid", c.Post, "posname", PostName(c), "cid", c.CityId,
 					"pvplevel", 5, "hardmode_rlevel", 1, "data", data, "serverconfig", config, "updatecityname", RenameCash, "generalfigcap", 5);
 			});
+		}
+
+		/// <summary>A commander's post as the lists name it: his league post, a commoner outside a league.</summary>
+		static string PostName(Commander c) {
+			return c.League == null ? "Commoner" : c.Post == 1 ? "Leader" : "Member";
 		}
 
 		static long Now() {

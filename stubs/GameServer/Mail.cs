@@ -1,8 +1,9 @@
 // Stand-in for the game server's messaging commands: the mailbox 1101 (pages of five, newest first;
 // box 0 all, 1 system, 2 player), a mail's content 1102 (marks it read), send 1103 (to a commander by
-// name on the sender's server), delete 1104, reply 1105, taking a mail's items 1106, the unread count
+// name on the sender's server), delete 1104, reply 1105, taking a mail's items 1106 (into the bag), the unread count
 // 310 (funType 1 mails, 5 announcements), the user lookup 201, the announcements 3000 (list) and 3001
-// (content; "unrea" counts the opened one as it was before this read), and chat: a line 1904 goes
+// (content; "unrea" counts the opened one with those still unread, however often it is opened: the game's badge
+// shows one less), and chat: a line 1904 goes
 // into the queue of each commander it is for (world: all others of the server, league: the other
 // members, private: the one addressed), and the poll 1905 hands over and empties the queue.
 using System.Collections.Generic;
@@ -46,7 +47,7 @@ namespace GameServerStandIn {
 			long now = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 			foreach (Commander c in new[] { cao, sun }) {
 				Mail gift = AddMail(c, 1, "System", 0, "Welcome gift", "Take the items of this mail.", now - 7200);
-				gift.Items.Add(Server.Obj("id", 1, "icon", 101, "count", 1, "itelevel", 1, "quali", 2, "name", "Iron sword", "class", 1, "subclass", 1));
+				gift.Items.Add(Server.Obj("id", 1, "icon", 101, "count", 1, "itelevel", 1, "quali", 2, "name", "Iron sword", "class", 1, "subclass", 1, "attack", 10));
 				for (int i = 1; i <= 4; i++) {
 					AddMail(c, 1, "System", 0, "Daily report " + i, "Harvest of day " + i + ".", now - 86400 * i);
 				}
@@ -114,11 +115,21 @@ namespace GameServerStandIn {
 				return m == null ? Obj("state", -1, "msg", "No such mail.") : Obj("state", 1, "tonam", m.From, "emasub", "Re: " + m.Subject, "emacon", "");
 			});
 			On(1106, (p, s) => {
-				Mail m = MailOf(State.CommanderByAid(s.AccountId), p["id"]);
+				Commander c = State.CommanderByAid(s.AccountId);
+				Mail m = MailOf(c, p["id"]);
 				if (m == null || m.Items.Count == 0) {
 					return Obj("state", -1, "msg", "Nothing to take.");
 				}
 				string names = string.Join(", ", m.Items.Select(i => (string)i["name"]));
+				// Each item goes into the bag's first free slot.
+				foreach (JsonData i in m.Items) {
+					int slot = 1;
+					while (c.Bag.Exists(x => x.Wearer == 0 && x.Slot == slot)) {
+						slot++;
+					}
+					c.Bag.Add(new Item { Id = State.NextId(), Name = (string)i["name"], Type = (int)i["subclass"], Level = (int)i["itelevel"],
+						Attack = i.ContainsKey("attack") ? (int)i["attack"] : 0, Slot = slot });
+				}
 				m.Items.Clear();
 				return Obj("state", 1, "msg", "Taken: " + names + ".");
 			});
@@ -151,8 +162,8 @@ namespace GameServerStandIn {
 				if (n == null) {
 					return Obj("state", -1, "msg", "No such announcement.");
 				}
-				int unread = State.Notices.Count(x => !c.ReadNotices.Contains(x.Id));
 				c.ReadNotices.Add(n.Id);
+				int unread = State.Notices.Count(x => !c.ReadNotices.Contains(x.Id)) + 1;
 				return Obj("state", 1, "unrea", unread, "data", Obj("nid", n.Id, "subject", n.Subject, "content", n.Content, "ctime", n.Time));
 			});
 			On(1904, (p, s) => {

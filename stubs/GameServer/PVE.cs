@@ -5,6 +5,7 @@
 // other types' counts) and its detail 905 (the next open gate).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using LitJson;
 
 namespace GameServerStandIn {
@@ -46,7 +47,9 @@ namespace GameServerStandIn {
 			});
 			On(511, (p, s) => {
 				List<JsonData> list = new List<JsonData>();
-				foreach (General g in Campaigner(s).Generals) {
+				Commander c = Campaigner(s);
+				// sid 3 (GeneralFreeState.Normal) asks for the generals free to take a post: none who holds one.
+				foreach (General g in c.Generals.Where(g => (int)p["sid"] != 3 || GeneralState(c, g.Id) == 0)) {
 					list.Add(GeneralData(g));
 				}
 				return Obj("state", 1, "sid", p["sid"], "data", Arr(list));
@@ -130,9 +133,13 @@ namespace GameServerStandIn {
 			return Progress(c, hard, g.Id) != null ? 1 : g.Id == 1 || Progress(c, hard, g.Id - 1) != null ? 2 : 3;
 		}
 
-		static JsonData GeneralData(General g) {
+		/// <summary>A general with what his commander's state gives him: his post's state and the attack and defence of the items he wears.</summary>
+		JsonData GeneralData(General g) {
+			Commander c = State.Commanders.Find(x => x.Generals.Contains(g));
+			List<Item> worn = c == null ? new List<Item>() : c.Bag.FindAll(i => i.Wearer == g.Id);
 			return Obj("id", g.Id, "name", g.Name, "level", g.Level, "curexp", 0, "explim", 100, "avata", 1, "currhp", g.Hp, "hplim", g.HpMax,
-				"cursta", 1, "movspe", 4.0, "type", "Warrior", "typeid", 1, "uplimit", g.Uplimit, "attack", 20, "defence", 10);
+				"cursta", c == null ? 0 : GeneralState(c, g.Id), "movspe", 4.0, "type", "Warrior", "typeid", 1, "uplimit", g.Uplimit,
+				"attack", 20 + worn.Sum(i => i.Attack), "defence", 10 + worn.Sum(i => i.Defence));
 		}
 
 		/// <summary>The general's one battle skill (state 0, learnt): a charge that boosts the armies' attack (subclass 2).</summary>

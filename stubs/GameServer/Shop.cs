@@ -185,11 +185,18 @@ namespace GameServerStandIn {
 				Me(s).Orders.RemoveAll(o => o.Prid == Convert.ToInt64(p["prid"].ToString()));
 				return Obj("state", 1, "prid", p["prid"]);
 			});
-			On(1303, (p, s) => Rank(p, s, c => Obj("cid", c.CityId, "name", c.Name, "level", c.Level, "fame", c.Fame, "honour", 0, "pos", "Commoner", "lname", "")));
-			On(1305, (p, s) => Rank(p, s, c => Obj("cid", c.CityId, "name", c.Name, "level", c.Level, "point", c.Fame, "cretim", Now())));
-			On(1307, (p, s) => Rank(p, s, c => Obj("cid", c.CityId, "name", c.Name, "level", c.Level, "cretim", Now(), "win", c.Won, "lose", 0, "lname", "")));
-			On(1311, (p, s) => Rank(p, s, c => Obj("cid", c.CityId, "name", c.Name, "gfighting", 100 * c.Level, "fighting", 1000 * c.Level + c.Won,
-				"honour", 0, "pos", "Commoner", "gname", "")));
+			On(1303, (p, s) => Rank(p, s, c => c.Fame, c => Obj("cid", c.CityId, "name", c.Name, "level", c.Level, "fame", c.Fame, "honour", 0,
+				"pos", PostName(c), "lname", c.League == null ? "" : c.League.Name)));
+			On(1305, (p, s) => {
+				int sgid = (int)p["sgid"];
+				return Rank(p, s, c => c.MiniGameBest.GetValueOrDefault(sgid, -1),
+					c => Obj("cid", c.CityId, "name", c.Name, "level", c.Level, "point", c.MiniGameBest[sgid], "cretim", Now()), c => c.MiniGameBest.ContainsKey(sgid));
+			});
+			// Every PVP battle on the stand-in was fought since it started, so the week (1), month (2) and total (3) count the same battles.
+			On(1307, (p, s) => Rank(p, s, c => c.PvpWon, c => Obj("cid", c.CityId, "name", c.Name, "level", c.Level, "cretim", Now(), "win", c.PvpWon, "lose", c.PvpLost,
+				"lname", c.League == null ? "" : c.League.Name)));
+			On(1311, (p, s) => Rank(p, s, Fighting, c => Obj("cid", c.CityId, "name", c.Name, "gfighting", 100 * c.Level, "fighting", Fighting(c),
+				"honour", 0, "pos", PostName(c), "gname", c.League == null ? "" : c.League.Name)));
 		}
 
 		/// <summary>The monthly card, with the commander's expiry.</summary>
@@ -202,27 +209,45 @@ namespace GameServerStandIn {
 			return State.CommanderByAid(s.AccountId);
 		}
 
-		/// <summary>The commanders of the session's server, best first (more gates won, then by name), with the player's own place as "mine".</summary>
-		JsonData Rank(JsonData p, Session s, Func<Commander, JsonData> row) {
-			List<Commander> ranked = State.Commanders.Where(c => c.ServerId == s.Server.Id).OrderByDescending(c => c.Won).ThenBy(c => c.Name).ToList();
+		/// <summary>
+		/// The commanders of the session's server (those the list counts), best first by the list's measure (then by name), with
+		/// the player's own place as "mine"; a searched name keeps only the rows that hold it, each at its place.
+		/// </summary>
+		JsonData Rank(JsonData p, Session s, Func<Commander, int> measure, Func<Commander, JsonData> row, Func<Commander, bool> counted = null) {
+			List<Commander> ranked = State.Commanders.Where(c => c.ServerId == s.Server.Id && (counted == null || counted(c)))
+				.OrderByDescending(measure).ThenBy(c => c.Name).ToList();
+			string name = p.ContainsKey("name") ? (string)p["name"] : "";
 			List<JsonData> list = new List<JsonData>();
-			foreach (Commander c in ranked) {
+			foreach (Commander c in ranked.Where(c => c.Name.IndexOf(name, StringComparison.OrdinalIgnoreCase) >= 0)) {
 				JsonData item = row(c);
-				item["id"] = list.Count + 1;
-				item["sort"] = list.Count + 1;
+				item["id"] = ranked.IndexOf(c) + 1;
+				item["sort"] = ranked.IndexOf(c) + 1;
 				list.Add(item);
 			}
+			int mine = ranked.IndexOf(Me(s)) + 1;
 			return Obj("state", 1, "page", 0, "sum", 1, "type", p.ContainsKey("type") ? p["type"] : 0, "sgid", p.ContainsKey("sgid") ? p["sgid"] : 0,
-				"mine", (ranked.IndexOf(Me(s)) + 1).ToString(), "data", Arr(list));
+				"mine", mine == 0 ? "-" : mine.ToString(), "data", Arr(list));
+		}
+
+		/// <summary>A commander's fighting capacity: a thousand a level and one a gate won.</summary>
+		static int Fighting(Commander c) {
+			return 1000 * c.Level + c.Won;
 		}
 
 		List<Mission> MissionsOf(Commander c) {
 			if (!c.MissionsSeeded) {
 				c.MissionsSeeded = true;
-				c.Missions.Add(new Mission { Ctid = State.NextId(), Type = 1, Name = "Build the barracks", Target = "Have a barracks in the city", Done = true, Reward = "gold", Amount = 500 });
-				c.Missions.Add(new Mission { Ctid = State.NextId(), Type = 1, Name = "Take Hulao Pass", Target = "Win the gate of Hulao Pass", Reward = "cash", Amount = 50 });
-				c.Missions.Add(new Mission { Ctid = State.NextId(), Type = 3, Name = "Daily harvest", Target = "Collect food once today", Done = true, Reward = "food", Amount = 300 });
-				c.Missions.Add(new Mission { Ctid = State.NextId(), Type = 3, Name = "Daily drill", Target = "Train 100 soldiers today", Reward = "wood", Amount = 300 });
+				PVEGateInfo hulao = State.PVEGates.Find(g => g.Name == "Hulao Pass");
+				c.Missions.Add(new Mission { Ctid = State.NextId(), Type = 1, Name = "Build the barracks", Target = "Have a barracks in the city",
+					Met = () => c.Buildings.Exists(b => b.Bid == 7 && b.Level > 0), Reward = "gold", Amount = 500 });
+				c.Missions.Add(new Mission { Ctid = State.NextId(), Type = 1, Name = "Take Hulao Pass", Target = "Win the gate of Hulao Pass",
+					Met = () => Progress(c, 0, hulao.Id) != null, Reward = "cash", Amount = 50 });
+				c.Missions.Add(new Mission { Ctid = State.NextId(), Type = 3, Name = "Daily harvest", Target = "Collect food once today",
+					Met = () => c.HarvestedOn == Now() / 86400, Reward = "food", Amount = 300 });
+				c.Missions.Add(new Mission { Ctid = State.NextId(), Type = 3, Name = "Daily drill", Target = "Train 100 soldiers today", Met = () => {
+					State.Settle(c, Now());
+					return c.DrilledOn == Now() / 86400 && c.DrilledToday >= 100;
+				}, Reward = "wood", Amount = 300 });
 			}
 			return c.Missions;
 		}

@@ -9,7 +9,9 @@ namespace GameServerStandIn {
 		public int Type;
 		public string Name;
 		public string Target;
-		public bool Done;
+		/// <summary>Whether the commander's state meets the target now.</summary>
+		public System.Func<bool> Met;
+		public bool Done { get { return Met(); } }
 		public string Reward;
 		public int Amount;
 	}
@@ -42,12 +44,22 @@ namespace GameServerStandIn {
 		public int Refreshes;
 		public long VipExpire;
 		public readonly List<Order> Orders = new List<Order>();
+		/// <summary>The day (days since 1970) of the last harvest, and of the last training with the soldiers trained that day.</summary>
+		public long HarvestedOn = -1;
+		public long DrilledOn = -1;
+		public int DrilledToday;
 		/// <summary>The PVP draws that won battles earned, and the five prizes of the draw on offer.</summary>
 		public int PvpDraws;
 		public readonly List<Prize> PvpPrizes = new List<Prize>();
 	}
 
 	public partial class State {
+		/// <summary>Counts soldiers trained into the day's drill.</summary>
+		public static void Drilled(Commander c, int count, long now) {
+			c.DrilledToday = c.DrilledOn == now / 86400 ? c.DrilledToday + count : count;
+			c.DrilledOn = now / 86400;
+		}
+
 		/// <summary>The redeem codes the server knows: code, resource and amount.</summary>
 		public readonly Dictionary<string, KeyValuePair<string, int>> Codes = new Dictionary<string, KeyValuePair<string, int>>();
 		public readonly HashSet<string> UsedCodes = new HashSet<string>();
