@@ -65,10 +65,13 @@ public class CityBuildingTests {
 			GameRun.Run("tap " + Cb(server, 2), "wait 1", "tap " + Crop + "speed", "wait 1", "tap SpeedUpPanelCtrl/panel/itemList/itemPrefab(Clone)#1/btn", "wait 1");
 			Assert.Equal(finish - 30, Of(server, 2).Finish);
 			Assert.Equal(98, server.State.Commanders[0].Cash);
+			// The game shows the new end and the cash at once.
+			Assert.Equal("98", GameRun.Text("resourcePanelPrefab(Clone)/cash"));
+			Assert.Equal(finish - 30, CityManager.Instance.GetCityBuildingById(Of(server, 2).Id).FinishTime);
 			GameRun.Run("tap " + Cb(server, 2), "wait 1", "tap " + Crop + "speed", "wait 1", "tap SpeedUpPanelCtrl/panel/itemList/itemPrefab(Clone)#2/btn");
 			Assert.Equal("Not enough cash. Buy some in the shop?", GameRun.Text("ConfirmBoxCtrl/message"));
 			Assert.Equal(98, server.State.Commanders[0].Cash);
-			GameRun.Run("wait 60");
+			GameRun.Run("wait 32");
 			Assert.Equal(2, Of(server, 2).Level);
 			Assert.NotNull(Program.FindPath("pos/pos_2/upgradedEffectPrefab(Clone)"));
 		}

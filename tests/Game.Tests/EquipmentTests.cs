@@ -23,6 +23,7 @@ public class EquipmentTests {
 		Assert.Equal(c.Generals[0].Id, sword.Wearer);
 		Assert.Equal("lv1", GameRun.Text(Eq + "equipCtrl/equipcell_1/equipitem/stateBtn/spriteText"));
 		Assert.Equal("Attack bonus: 10", GameRun.Text(Eq + "attrCtrl/cells/attr_1"));
+		Assert.Equal("Attack: 30", GameRun.Text(Eq + "equipCtrl/attack"));
 		GameRun.Run("drag " + Eq + "equipCtrl/equipcell_1/equipitem -> " + Eq + "bagCtrl/cells/bagcell_5", "wait 1");
 		Assert.Equal(0, sword.Wearer);
 		Assert.Equal(5, sword.Slot);

@@ -42,6 +42,17 @@ public class LoginJobTests {
 	}
 
 	[Fact]
+	public void AClosedServersLoginIsRefusedWithItsMessage() {
+		using (Server server = GameRun.City()) {
+			string tab = "GovManagerPanelCtrl/panel/ServerSelectTabPanelCtrl/";
+			GameRun.Run("tap cb-1-" + server.State.Commanders[0].Buildings[0].Id, "tap city Two Btns Panel(Clone)/panel/manage", "wait 1",
+				"tap GovManagerPanelCtrl/panel/tabs/server tab", "wait 1", "tap " + tab + "serverScrollList/item- 3 - 1/btn", "tap " + tab + "enterBtn");
+			Assert.True(Frames.Until(() => Application.loadedLevel == 1 && Text("TipBoxCtrl/panel/message") == "Xuchang is closed for maintenance."));
+			Assert.Null(Program.FindPath("RegisterPanelCtrl/panel"));
+		}
+	}
+
+	[Fact]
 	public void CommanderRegistrationLoadsPlayerAndOpensCampaignMap() {
 		using (Server server = Start()) {
 			string reg = "RegisterPanelCtrl/panel/";

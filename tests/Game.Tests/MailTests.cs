@@ -143,6 +143,10 @@ public class MailTests {
 			GameRun.Run("tap " + Inbox + "mailContentCtrl/rightBtn", "tap ConfirmBoxCtrl/yesBtn", "wait 1");
 			Assert.Equal("1 mail(s) deleted.", GameRun.Text("TipBoxCtrl/message"));
 			Assert.DoesNotContain(gift, server.State.Commanders[0].Mails);
+			// The sword is in the bag's first free cell.
+			Item sword = server.State.Commanders[0].Bag.Find(i => i.Name == "Iron sword");
+			GameRun.Run("tap TipBoxCtrl/okBtn", "tap " + Bar + "toolbar 2(Clone)/btn", "wait 1");
+			Assert.NotNull(Program.FindPath("GeneralEquipmentPanelCtrl/content/bagCtrl/cells/bagcell_4/bagitem-" + sword.Id));
 		}
 	}
 
@@ -174,6 +178,8 @@ public class MailTests {
 			GameRun.Run("tap " + Bar + "toolbar 5(Clone)/btn", "wait 1");
 			Assert.Equal("Maintenance", GameRun.Text(Ann + "scrollList/itemPrefab(Clone)#1/titleText"));
 			Assert.Equal("[#000000]Maintenance on Friday.", GameRun.Text(Ann + "detailScrollList/detailObjectPrefab(Clone)/line 1"));
+			// The newest is asked for twice (directly and as its row is selected); the badge keeps the one still unread.
+			Assert.Equal("1", GameRun.Text(Bar + "toolbar 5(Clone)/unread/numText"));
 			GameRun.Run("tap " + Ann + "scrollList/itemPrefab(Clone)#2/bgBtn", "wait 1");
 			Assert.Equal("[#000000]Build your city.", GameRun.Text(Ann + "detailScrollList/detailObjectPrefab(Clone)/line 2"));
 			Assert.Equal(2, server.State.Commanders[0].ReadNotices.Count);

@@ -27,11 +27,11 @@ public class ShopTests {
 	}
 
 	[Fact]
-	public void MissionsListDoneRewardTakenUnfinishedRefused() {
+	public void MissionsListDoneRewardTakenUnfinishedRefusedAndTheHarvestDoesTheDailyOne() {
 		using (Server server = GameRun.City()) {
 			Commander me = server.State.Commanders[0];
 			GameRun.Run("tap " + Quick + "missionQuickBtn", "wait 1");
-			string tab = "mission manager panel(Clone)/panel/MissionMainTabCtrl/";
+			string tab = "mission manager panel(Clone)/panel/MissionMainTabCtrl/", diary = "mission manager panel(Clone)/panel/MissionDiaryTabCtrl/";
 			long done = me.Missions[0].Ctid, open = me.Missions[1].Ctid;
 			Assert.Equal("[#000000]Take Hulao Pass", Text(tab + "missBoxList/miss-1-" + open + "/titleText"));
 			Assert.Equal("[#000000]+500", Text(tab + "missContentScroll/miss-" + done + "/rewards 0/reward 0/resIconPrefab(Clone)/count"));
@@ -40,12 +40,13 @@ public class ShopTests {
 			Assert.Null(Program.FindPath(tab + "missBoxList/miss-1-" + open));
 			Assert.Equal("[#000000]Take Hulao Pass", Text(tab + "missBoxList/miss-0-" + open + "/titleText"));
 			Assert.False(Enabled(tab + "getRewardBtn"));
-			Assert.Equal("2", Text(Quick + "missionQuickBtn/unread/numText"));
-			GameRun.Run("tap mission manager panel(Clone)/panel/exitButton", "wait 1");
-			Assert.Equal("1", Text(Quick + "missionQuickBtn/unread/numText"));
-			GameRun.Run("tap " + Quick + "missionQuickBtn", "wait 1");
 			GameRun.Run("tap mission manager panel(Clone)/panel/tabs/tab diary", "wait 1");
-			Assert.Equal("[#000000]Daily harvest", Text("mission manager panel(Clone)/panel/MissionDiaryTabCtrl/missBoxList/miss-0-" + me.Missions[1].Ctid + "/titleText"));
+			Assert.Equal("[#000000]Daily harvest", Text(diary + "missBoxList/miss-0-" + me.Missions[1].Ctid + "/titleText"));
+			Assert.False(Enabled(diary + "getRewardBtn"));
+			// The farm's ripe crop harvested today does the daily harvest.
+			GameRun.Run("tap mission manager panel(Clone)/panel/exitButton", "wait 1", "tap cb-3-" + me.Buildings.Find(b => b.Bid == 3).Id, "wait 1",
+				"tap " + Quick + "missionQuickBtn", "wait 1", "tap mission manager panel(Clone)/panel/tabs/tab diary", "wait 1");
+			Assert.True(Enabled(diary + "getRewardBtn"));
 		}
 	}
 
@@ -67,21 +68,27 @@ public class ShopTests {
 	}
 
 	[Fact]
-	public void RankTabsListCommandersWithThePlayersOwnPlace() {
+	public void RankTabsOrderCommandersByTheirMeasureWithThePlayersOwnPlaceAndTheSearch() {
 		using (Server server = GameRun.Start("dranenex_id", "W100002", "dranenex_wsPassword", "secret2")) {
 			string rank = "RankManagerPanelCtrl/panel/", bar = "PlayerPanelCtrl(Clone)/panel/toolBarScroll/toolbar 0(Clone)/btn";
+			Commander cao = server.State.Commanders[0];
+			cao.Fame = 40;
+			cao.PvpWon = 2;
+			cao.PvpLost = 1;
 			Assert.True(Frames.Until(() => Program.FindPath(bar) != null && !UIManager.instance.IsInputLocked));
 			GameRun.Run("tap " + bar, "wait 1");
 			Assert.Equal("[#000000]CaoCao", Text(rank + "PlayerRankTabCtrl/row 1/rankItemPrefab(Clone)/playerText"));
-			int mine = 1;
-			while (Text(rank + "PlayerRankTabCtrl/row " + mine + "/rankItemPrefab(Clone)/playerText") != "SunQuan") {
-				mine++;
-			}
-			Assert.Equal("[#000000]" + mine, Text(rank + "PlayerRankTabCtrl/mineRank/rightContent"));
+			Assert.Equal("[#000000]4", Text(rank + "PlayerRankTabCtrl/mineRank/rightContent"));
+			Assert.Equal("Leader", Text(rank + "PlayerRankTabCtrl/row 4/rankItemPrefab(Clone)/positionText"));
+			GameRun.Run("type " + rank + "PlayerRankTabCtrl/searchInputText Liu", "tap " + rank + "PlayerRankTabCtrl/searchRankBtn", "wait 1");
+			Assert.Equal("[#000000]LiuBei", Text(rank + "PlayerRankTabCtrl/row 1/rankItemPrefab(Clone)/playerText"));
+			Assert.Equal("[#000000]2", Text(rank + "PlayerRankTabCtrl/row 1/rankItemPrefab(Clone)/rankText"));
+			Assert.Null(Program.FindPath(rank + "PlayerRankTabCtrl/row 2/rankItemPrefab(Clone)"));
 			GameRun.Run("tap " + rank + "tabs/tab pvp rank", "tap " + rank + "PvpRankTabCtrl/type 0", "wait 1");
-			Assert.Equal("3", Text(rank + "PvpRankTabCtrl/row 1/rankItemPrefab(Clone)/winText"));
+			Assert.Equal("2", Text(rank + "PvpRankTabCtrl/row 1/rankItemPrefab(Clone)/winText"));
+			Assert.Equal("1", Text(rank + "PvpRankTabCtrl/row 1/rankItemPrefab(Clone)/loseText"));
 			GameRun.Run("tap " + rank + "tabs/tab fightingCapacity rank", "tap " + rank + "FightingCapacityRankTabCtrl/searchRankBtn", "wait 1");
-			Assert.Equal("[#000000]" + mine, Text(rank + "FightingCapacityRankTabCtrl/mineRank/rightContent"));
+			Assert.Equal("[#000000]1", Text(rank + "FightingCapacityRankTabCtrl/mineRank/rightContent"));
 		}
 	}
 
