@@ -40,6 +40,7 @@ public static partial class SceneTable {
 			LeagueListPanels();
 			MiniGameHall(city);
 			PVPPanel();
+			ArenaPanels();
 			Guide(city);
 			break;
 		case 3:
@@ -77,6 +78,9 @@ public static partial class SceneTable {
 			break;
 		case 16:
 			Root("GuideCtrl", typeof(GuideCtrl));
+			break;
+		case 17:
+			WorldMap();
 			break;
 		}
 	}

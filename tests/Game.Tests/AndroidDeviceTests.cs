@@ -53,7 +53,7 @@ public class AndroidDeviceTests {
 		try {
 			using (Server server = Start("IOS_PP", s => s.State.AddCommander("PP-" + SystemInfo.deviceUniqueIdentifier, 1, "ZhangJiao", 1))) {
 				Commander me = ShopCostButton(server);
-				Assert.Equal("Please log in before buying.", GameRun.Text("TipBoxCtrl/message"));
+				Assert.Equal("Please log in before buying.", GameRun.Text("TipBoxCtrl/panel/message"));
 				Assert.Empty(me.Orders);
 			}
 		} finally {
@@ -66,7 +66,7 @@ public class AndroidDeviceTests {
 		try {
 			using (Server server = Start("ANDROID_DUOKU", s => s.State.AddCommander("DK-" + SystemInfo.deviceUniqueIdentifier, 1, "ZhangJiao", 1))) {
 				Commander me = ShopCostButton(server);
-				Assert.Equal("The order is not paid.", GameRun.Text("TipBoxCtrl/message"));
+				Assert.Equal("The order is not paid.", GameRun.Text("TipBoxCtrl/panel/message"));
 				Assert.False(Assert.Single(me.Orders).Paid);
 				Assert.Equal(100, me.Cash);
 				Assert.False(UIManager.instance.IsInputLocked);
