@@ -137,7 +137,7 @@ namespace GameServerStandIn {
 		JsonData GeneralData(General g) {
 			Commander c = State.Commanders.Find(x => x.Generals.Contains(g));
 			List<Item> worn = c == null ? new List<Item>() : c.Bag.FindAll(i => i.Wearer == g.Id);
-			return Obj("id", g.Id, "name", g.Name, "level", g.Level, "curexp", 0, "explim", 100, "avata", 1, "currhp", g.Hp, "hplim", g.HpMax,
+			return Obj("id", g.Id, "name", g.Name, "level", g.Level, "curexp", g.Exp, "explim", 100, "avata", 1, "currhp", g.Hp, "hplim", g.HpMax,
 				"cursta", c == null ? 0 : GeneralState(c, g.Id), "movspe", 4.0, "type", "Warrior", "typeid", 1, "uplimit", g.Uplimit,
 				"attack", 20 + worn.Sum(i => i.Attack), "defence", 10 + worn.Sum(i => i.Defence));
 		}
