@@ -204,7 +204,8 @@ public static partial class SceneTable {
 
 	/// <summary>
 	/// The name panel that a cast skill shows: one name button a skill kind (the react's type 1 to 6),
-	/// named "name_" + the type, whose label the editor set; the panel shows the cast one's.
+	/// named "name_" + the type, the name its picture (held as its text, no label of its own); the
+	/// panel shows the cast one's.
 	/// </summary>
 	static void SkillNames() {
 		SkillNameEffectPanel names = (SkillNameEffectPanel)PanelOn("SkillNameEffectPanel", typeof(SkillNameEffectPanel), "contentPanel");
@@ -214,6 +215,8 @@ public static partial class SceneTable {
 			GameObject name = Child(names.contentPanel.gameObject, "name_" + (i + 1));
 			name.AddComponent<Renderer>();
 			names.btns[i] = name.AddComponent<UIButton>();
+			Drop(names.btns[i], "spriteText");
+			names.btns[i].spriteText = null;
 			names.btns[i].Text = labels[i];
 		}
 	}
