@@ -19,7 +19,9 @@ public class PVPTests {
 			Assert.Equal("[#000000]CaoCao", GameRun.Text(Pvp + "rank row 1/playerName"));
 			string row = Pvp + "curEnemyScroll/item- " + sun.CityId + " - 0/playerItemCompCtrl/";
 			Assert.Equal("SunQuan", GameRun.Text(row + "nameText"));
-			GameRun.Run("tap " + row + "selectToggle", "wait 1", "tap " + Pvp + "msgBattleBtn", "wait 2",
+			GameRun.Run("tap " + row + "selectToggle", "wait 1");
+			Assert.Equal("[#000000]6", GameRun.Text(Pvp + "msgConsumeCompCtrl/labelText"));
+			GameRun.Run("tap " + Pvp + "msgBattleBtn", "wait 2",
 				"type ExpPanelCtrl/panel/armyScroll/exp army(Clone)#1/slider 0.5", "tap ExpPanelCtrl/panel/expBtn", "wait 2");
 			Attack attack = cao.Attacks.Find(a => a.Enemy == "SunQuan");
 			Assert.Equal(1, attack.Faction);
