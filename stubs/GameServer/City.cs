@@ -5,6 +5,12 @@ using System.Collections.Generic;
 using LitJson;
 
 namespace GameServerStandIn {
+	public partial class Commander {
+		/// <summary>The device that the commander's notices go to (108).</summary>
+		public string DeviceToken;
+		public int Device;
+	}
+
 	public partial class Server {
 		void CityCommands() {
 			On(300, (p, s) => {
@@ -15,7 +21,7 @@ namespace GameServerStandIn {
 			On(301, (p, s) => {
 				Commander c = CommanderOfCity(p, "cid", s);
 				return Obj("state", 1, "cityid", c.CityId, "gold", c.Gold, "food", c.Food, "wood", c.Wood, "stone", 0, "iron", 0, "cash", c.Cash,
-					"skpoint", 0, "actpoint", 20, "maxactpoint", 20, "pocap", 100, "focap", State.Capacity(c), "wocap", State.Capacity(c), "ircap", 5000, "stcap", 5000,
+					"skpoint", c.SkillPoints, "actpoint", c.ActPoint, "maxactpoint", 20, "pocap", 100, "focap", State.Capacity(c), "wocap", State.Capacity(c), "ircap", 5000, "stcap", 5000,
 					"defcap", 100, "gencap", 5, "genseekcap", 3, "deacap", 1000, "fame", c.Fame, "truce", Obj("state", 1, "finish", 0));
 			});
 			On(304, (p, s) => {
@@ -26,7 +32,14 @@ namespace GameServerStandIn {
 				}
 				return Obj("state", 1, "svrtime", Now(), "data", Arr(list));
 			});
-			On(108, (p, s) => Obj("state", 1));
+			On(108, (p, s) => {
+				Commander c = State.CommanderByAid(s.AccountId);
+				if (c != null) {
+					c.DeviceToken = (string)p["token"];
+					c.Device = (int)p["device"];
+				}
+				return Obj("state", 1);
+			});
 			On(1903, (p, s) => Obj("state", 1, "jid", s.Id));
 			On(826, (p, s) => Obj("state", 1, "sid", p["sid"], "systime", Now(), "data", Warnings(s)));
 		}
