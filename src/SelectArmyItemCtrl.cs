@@ -32,7 +32,16 @@ public class SelectArmyItemCtrl : AbstractCommonListItemCtrl
 		signSelect.Data = this;
 		signSelect.SetGroup(GROUP_ID);
 		changeSelectFunction = args.SendDelegate as EZValueChangedDelegate;
-		signSelect.SetValueChangedDelegate(changeSelectFunction);
+		signSelect.SetValueChangedDelegate(OnSignSelectChanged);
+	}
+
+	// The radio button fires as the others of its group pop it out too; only a selection reaches the panel.
+	private void OnSignSelectChanged(IUIObject obj)
+	{
+		if (signSelect.Value && changeSelectFunction != null)
+		{
+			changeSelectFunction(obj);
+		}
 	}
 
 	protected override void UpdateItem(object sender, ChangeUIEventArgs args)
@@ -84,9 +93,9 @@ public class SelectArmyItemCtrl : AbstractCommonListItemCtrl
 		// Force sets the value with the change delegate detached, so no selection event fires.
 		if (force)
 		{
-			signSelect.RemoveValueChangedDelegate(changeSelectFunction);
+			signSelect.RemoveValueChangedDelegate(OnSignSelectChanged);
 			signSelect.Value = isSelect;
-			signSelect.SetValueChangedDelegate(changeSelectFunction);
+			signSelect.SetValueChangedDelegate(OnSignSelectChanged);
 		}
 		else
 		{

@@ -47,7 +47,8 @@ public static class Program {
 		}
 		switch (parts[0]) {
 		case "tap":
-			Report(parts, EZTouch.Tap(FindPath(line.Trim().Substring(4).Trim())));
+			string target = line.Trim().Substring(4).Trim();
+			Report(target, EZTouch.Tap(FindPath(target)));
 			Player.Frame();
 			break;
 		case "type":
@@ -58,12 +59,18 @@ public static class Program {
 				cut = rest.IndexOf(' ', cut + 1);
 			}
 			string text = cut < 0 ? "" : rest.Substring(cut + 1);
-			Report(parts, EZTouch.Type(FindPath(cut < 0 ? rest : rest.Substring(0, cut)), text));
+			string field = cut < 0 ? rest : rest.Substring(0, cut);
+			Report(field, EZTouch.Type(FindPath(field), text));
 			Player.Frame();
 			break;
 		case "drag":
 			string[] ends = line.Trim().Substring(4).Split(new[] { " -> " }, 2, StringSplitOptions.None);
-			Report(parts, EZTouch.Drag(FindPath(ends[0].Trim()), FindPath(Arg(ends, 1)?.Trim())));
+			GameObject drop = FindPath(Arg(ends, 1)?.Trim());
+			if (drop == null) {
+				Console.WriteLine("no object at " + Arg(ends, 1)?.Trim());
+			} else {
+				Report(ends[0].Trim(), EZTouch.Drag(FindPath(ends[0].Trim()), drop));
+			}
 			Player.Frame();
 			break;
 		case "draw":
@@ -71,9 +78,14 @@ public static class Program {
 			string[] stroke = line.Trim().Substring(4).Split('>');
 			string[] xz = stroke[1].Trim().Split(' ');
 			GameObject onto = FindPath(stroke[1].Trim());
-			Vector3 to = onto != null || xz.Length != 2 ? onto.transform.position
+			if (onto == null && !(xz.Length == 2 && float.TryParse(xz[0], NumberStyles.Float, CultureInfo.InvariantCulture, out _)
+				&& float.TryParse(xz[1], NumberStyles.Float, CultureInfo.InvariantCulture, out _))) {
+				Console.WriteLine("no object at " + stroke[1].Trim());
+				break;
+			}
+			Vector3 to = onto != null ? onto.transform.position
 				: new Vector3(float.Parse(xz[0], CultureInfo.InvariantCulture), 0f, float.Parse(xz[1], CultureInfo.InvariantCulture));
-			Report(parts, EZTouch.Draw(FindPath(stroke[0].Trim()), to));
+			Report(stroke[0].Trim(), EZTouch.Draw(FindPath(stroke[0].Trim()), to));
 			Player.Frame();
 			break;
 		case "wait":
@@ -127,7 +139,7 @@ public static class Program {
 	}
 
 	static void Collect(Transform t, string path, List<string> lines) {
-		if (!t.gameObject.activeInHierarchy) {
+		if (!Shown(t.gameObject)) {
 			return;
 		}
 		string text = EZTouch.TextOf(t.gameObject);
@@ -138,25 +150,31 @@ public static class Program {
 		}
 	}
 
-	/// <summary>The active object at a path of names from a root object.</summary>
+	/// <summary>Active and not scaled to zero on an axis (such an object is neither shown nor touched).</summary>
+	static bool Shown(GameObject go) {
+		Vector3 scale = go.transform.lossyScale;
+		return go.activeInHierarchy && scale.x != 0f && scale.y != 0f && scale.z != 0f;
+	}
+
+	/// <summary>The shown object at a path of names from a root object.</summary>
 	public static GameObject FindPath(string path) {
 		if (string.IsNullOrEmpty(path)) {
 			return null;
 		}
 		string[] names = path.Split('/');
 		foreach (GameObject root in Player.RootObjects.ToList()) {
-			if (root.name != names[0] || !root.activeInHierarchy) {
+			if (root.name != names[0] || !Shown(root)) {
 				continue;
 			}
 			Transform t = Walk(root.transform, names, 1);
-			if (t != null && t.gameObject.activeInHierarchy) {
+			if (t != null && Shown(t.gameObject)) {
 				return t.gameObject;
 			}
 		}
 		return null;
 	}
 
-	/// <summary>The child at the names from index i; "name#N" is the Nth active child of that name (from 1), as copies share a name.</summary>
+	/// <summary>The child at the names from index i; "name#N" is the Nth shown child of that name (from 1), as copies share a name.</summary>
 	static Transform Walk(Transform t, string[] names, int i) {
 		if (t == null || i == names.Length) {
 			return t;
@@ -169,7 +187,7 @@ public static class Program {
 		int n = int.Parse(names[i].Substring(hash + 1));
 		for (int c = 0; c < t.childCount; c++) {
 			Transform child = t.GetChild(c);
-			if (child.name == name && child.gameObject.activeInHierarchy && --n == 0) {
+			if (child.name == name && Shown(child.gameObject) && --n == 0) {
 				return Walk(child, names, i + 1);
 			}
 		}
@@ -180,9 +198,9 @@ public static class Program {
 		return parts.Length > i ? parts[i] : null;
 	}
 
-	static void Report(string[] parts, bool done) {
+	static void Report(string path, bool done) {
 		if (!done) {
-			Console.WriteLine("no enabled control at " + Arg(parts, 1));
+			Console.WriteLine("no enabled control at " + path);
 		}
 	}
 }

@@ -236,9 +236,11 @@ public class UIRadioBtn : AutoSpriteControlBase
 			Register();
 			if (value)
 				PopOtherButtonsInGroup();
-			if (prev != value)
+			// As the kit: the change fires only when the stored value still differs once the others
+			// were popped (their handlers may have set this one back).
+			if (prev != radioValue)
 			{
-				OnValueChanged(value);
+				OnValueChanged(radioValue);
 				FireValueChanged();
 			}
 		}

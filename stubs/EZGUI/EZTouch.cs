@@ -5,7 +5,7 @@ using UnityEngine;
 public static class EZTouch
 {
 	// Presses the control on target as a touch would, with one finger down while the control answers;
-	// false when there is no enabled, shown control on an active object, or input is locked.
+	// false when there is no enabled, shown control on an active object not scaled to zero, or input is locked.
 	public static bool Tap(GameObject target)
 	{
 		ControlBase control = Control(target);
@@ -92,6 +92,10 @@ public static class EZTouch
 	private static ControlBase Control(GameObject target)
 	{
 		if (target == null || !target.activeInHierarchy || UIManager.instance.IsInputLocked)
+			return null;
+		// Scaled to zero on an axis, the control has no area to touch.
+		Vector3 scale = target.transform.lossyScale;
+		if (scale.x == 0f || scale.y == 0f || scale.z == 0f)
 			return null;
 		ControlBase control = target.GetComponent<ControlBase>();
 		if (control == null || !control.controlIsEnabled || control.IsHidden())

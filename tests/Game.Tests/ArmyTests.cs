@@ -28,6 +28,15 @@ public class ArmyTests {
 	}
 
 	[Fact]
+	public void ASecondTroopKindCanBePickedAndTrained() {
+		Commander c = GameRun.Manage(7);
+		GameRun.Run("tap " + Troops + "selectScrollList/select 1/signSelect", "type " + Troops + "pricSlider 0.1", "tap " + Troops + "pricBtn", "wait 1");
+		Assert.Equal("RGBA(1.000, 0.000, 0.000, 1.000)Archers", GameRun.Text(Troops + "armyName"));
+		Assert.Equal("Training 12 Archers.", GameRun.Text("TipBoxCtrl/message"));
+		Assert.Equal("Archers", c.Training[0].Kind.Name);
+	}
+
+	[Fact]
 	public void AFullQueueOffersVip() {
 		Commander c = GameRun.Manage(7);
 		for (int i = 0; i < 2; i++) {

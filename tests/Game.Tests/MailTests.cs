@@ -128,7 +128,7 @@ public class MailTests {
 	}
 
 	[Fact]
-	public void ReadingAMailShowsItsItemsWhichCanBeTakenOnceAndDeletingRemovesIt() {
+	public void ReadingAMailShowsItsItemsWhichCanBeTakenOnceThenHidesItsButtonAndDeletingRemovesIt() {
 		using (Server server = GameRun.City()) {
 			Mail gift = Seeded(server.State.Commanders[0], "Welcome gift");
 			GameRun.Run("tap " + Bar + "toolbar 4(Clone)/btn", "wait 1", "tap " + Inbox + "mailBoxList/mail-1-" + gift.Id + "/pressedBtn", "wait 1");
@@ -139,7 +139,11 @@ public class MailTests {
 			Assert.Equal("Taken: Iron sword.", GameRun.Text("TipBoxCtrl/message"));
 			Assert.Empty(gift.Items);
 			GameRun.Run("tap TipBoxCtrl/okBtn", "wait 1", "tap " + Inbox + "mailBoxList/mail-1-" + gift.Id + "/pressedBtn", "wait 1");
-			Assert.Equal("Reply", GameRun.Text(Inbox + "mailContentCtrl/leftBtn"));
+			// Scaled to zero, the button is neither listed nor pressed: no reply (1105) goes out.
+			Assert.Null(Program.FindPath(Inbox + "mailContentCtrl/leftBtn"));
+			Assert.DoesNotContain(Program.Screen(), line => line.StartsWith(Inbox + "mailContentCtrl/leftBtn"));
+			GameRun.Run("tap " + Inbox + "mailContentCtrl/leftBtn", "wait 1");
+			Assert.NotEqual("Re: Welcome gift", GameRun.Text(Send + "themeTf"));
 			GameRun.Run("tap " + Inbox + "mailContentCtrl/rightBtn", "tap ConfirmBoxCtrl/yesBtn", "wait 1");
 			Assert.Equal("1 mail(s) deleted.", GameRun.Text("TipBoxCtrl/message"));
 			Assert.DoesNotContain(gift, server.State.Commanders[0].Mails);
