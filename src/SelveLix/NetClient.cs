@@ -222,13 +222,17 @@ namespace SelveLix {
 		}
 
 		/// <summary>
-		/// Calls each listener in turn; one that throws is logged and the others still run.
+		/// Calls each listener in turn; one that throws is logged and the others still run. The
+		/// listener of a destroyed object (it compares equal to null) is not called.
 		/// </summary>
 		private static void Call<T>(T listeners, Action<T> call) where T : Delegate {
 			if (listeners == null) {
 				return;
 			}
 			foreach (Delegate d in listeners.GetInvocationList()) {
+				if (d.Target is UnityEngine.Object owner && owner == null) {
+					continue;
+				}
 				try {
 					call((T)d);
 				} catch (Exception e) {

@@ -141,12 +141,11 @@ public class GovTests {
 	public void VipBoughtInTheShopShowsOnThePlayerPanel() {
 		using (Server server = GameRun.City("W100003", "")) {
 			string shop = "ShopManagerPanelCtrl/panel/";
-			Transform icon = Program.FindPath("PlayerPanelCtrl(Clone)/panel/vipIcon").transform;
-			Assert.Equal(Vector3.zero, icon.localScale);
+			Assert.Null(Program.FindPath("PlayerPanelCtrl(Clone)/panel/vipIcon"));
 			GameRun.Run("tap quick menu panel(Clone)/panel/shopQuickBtn", "wait 1", "tap " + shop + "tabs/tab vip", "wait 1");
 			Assert.Equal("Faster building", GameRun.Text(shop + "VIPTabPanelCtrl/vipBoxScroll/vip-0/vipTitle"));
 			GameRun.Run("tap " + shop + "VIPTabPanelCtrl/confirmBtn", "wait 1", "tap ConfirmBoxCtrl/yesBtn", "wait 1", "tap TipBoxCtrl/okBtn", "wait 1");
-			Assert.Equal(Vector3.one, icon.localScale);
+			Assert.Equal(Vector3.one, Program.FindPath("PlayerPanelCtrl(Clone)/panel/vipIcon").transform.localScale);
 		}
 	}
 

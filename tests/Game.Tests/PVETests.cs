@@ -64,6 +64,22 @@ public class PVETests {
 	}
 
 	[Fact]
+	public void ASecondBattleInOneStartIsLoadedOnceByItsOwnManager() {
+		using (Server server = GameRun.City()) {
+			for (int battle = 1; battle <= 2; battle++) {
+				GameRun.Run("tap PVE Explore(Clone)", "wait 1", "tap PVE Explore Panel(Clone)/panel/scrollList/open stage(Clone)#1/background", "wait 2");
+				GameRun.Run("type " + Exp + "armyScroll/exp army(Clone)#1/slider 0.5", "tap " + Exp + "expBtn");
+				Assert.True(Frames.Until(() => Application.loadedLevel == 4 && Program.FindPath("PVEDialogPanelCtrl/panel/yesBtn") != null, 600));
+				Assert.Single(Player.RootObjects, root => root.name == "self-Spearmen");
+				Assert.Null(Program.FindPath("LevelLoadCtrl/panel"));
+				GameRun.Run("tap leaveWarBtn(Clone)", "tap ConfirmBoxCtrl/panel/yesBtn", "wait 4", "tap BattleReportV2Ctrl/panel/backBtn");
+				GameRun.WaitForCity(server, "W100001");
+				GameRun.Run("wait 3");
+			}
+		}
+	}
+
+	[Fact]
 	public void SetupRefusesHurtGeneralAndTooFewActionPoints() {
 		using (Server server = TaskToMap()) {
 			Setup();
