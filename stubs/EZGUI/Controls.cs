@@ -311,6 +311,15 @@ public class UIPanelTab : UIRadioBtn
 	public UIPanelManager panelManager;
 	public UIPanelBase panel;
 
+	// A tab that is off when it starts hides its panel: a panel shows only while its tab is on.
+	public override void Start()
+	{
+		bool first = !m_started;
+		base.Start();
+		if (first && !Value && panel != null && panelManager == null)
+			panel.gameObject.SetActive(false);
+	}
+
 	// The tab shows its panel (through its manager when it has one) as it turns on, and without a
 	// manager dismisses it as it turns off.
 	protected override void OnValueChanged(bool value)

@@ -1,7 +1,8 @@
 // Stand-in for the EZ GUI widget kit: panels, the panel manager, transitions and the position animation.
 // Every transition completes at once: the panel's GameObject is activated and the transition-complete
 // delegates fire before StartTransition returns. A dismissed panel goes inactive two frames later, as the
-// real dismiss takes a moment, so what the game starts on it as it dismisses it (a scene load) still runs.
+// real dismiss takes a moment, so what the game starts on it as it dismisses it (a scene load) still runs;
+// at once if its parent goes inactive first.
 using System.Collections;
 using UnityEngine;
 
@@ -38,14 +39,19 @@ public class UIPanelBase : ControlBase
 	}
 
 	private int transitionCount;
+	private bool dismissing;
 
 	public virtual void StartTransition(UIPanelManager.SHOW_MODE mode)
 	{
 		transitionCount++;
+		dismissing = false;
 		if (UIPanelManager.IsBringIn(mode))
 			gameObject.SetActive(true);
 		else if (gameObject.activeInHierarchy)
+		{
+			dismissing = true;
 			StartCoroutine(DeactivateAfterDismiss(transitionCount));
+		}
 		else
 			gameObject.SetActive(false);
 		EZTransition transition = new EZTransition(UIPanelManager.TransitionName(mode));
@@ -63,7 +69,19 @@ public class UIPanelBase : ControlBase
 		yield return null;
 		yield return null;
 		if (transition == transitionCount)
+		{
+			dismissing = false;
 			gameObject.SetActive(false);
+		}
+	}
+
+	// A panel that goes inactive with its parent while it is dismissed ends its dismiss at once.
+	private void OnDisable()
+	{
+		if (!dismissing)
+			return;
+		dismissing = false;
+		gameObject.SetActive(false);
 	}
 
 	public void BringIn()
