@@ -1,10 +1,12 @@
 // The start: does the host's part, as Unity's player would. It builds scene 0 from the scene table,
-// runs frames, and reads typed lines on standard input as the stand-in for the touch screen. A command
-// that fails prints its exception and the console goes on.
+// runs frames at the pace of the wall clock, and reads typed lines on standard input as the stand-in for
+// the touch screen. A command that fails prints its exception and the console goes on.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 
 public static class Program {
@@ -12,11 +14,22 @@ public static class Program {
 		if (args.Length > 0) {
 			SceneTable.Channel = args[0];
 		}
+		// As on a device, game time follows the wall clock and the game runs on while no line is typed.
+		Player.WallClock = true;
 		Boot();
 		Wait(1f);
-		string line;
-		while ((line = Console.ReadLine()) != null) {
-			if (!Execute(line)) {
+		BlockingCollection<string> lines = new BlockingCollection<string>();
+		new Thread(() => {
+			string typed;
+			while ((typed = Console.ReadLine()) != null) {
+				lines.Add(typed);
+			}
+			lines.CompleteAdding();
+		}) { IsBackground = true }.Start();
+		while (!lines.IsCompleted) {
+			if (!lines.TryTake(out string line)) {
+				Player.Frame();
+			} else if (!Execute(line)) {
 				break;
 			}
 		}

@@ -23,6 +23,7 @@ namespace UnityEngine
 		static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
 		static readonly List<Type> filling = new List<Type>();
 		static bool inFrame;
+		static System.Diagnostics.Stopwatch wallClock;
 		static int pendingLevel = -1;
 		static AsyncOperation pendingOp;
 		static string resourcesPath;
@@ -34,6 +35,12 @@ namespace UnityEngine
 		public static string[] SceneNames;
 		public static bool QuitRequested { get; internal set; }
 		public static int PendingRequests { get { return WWW.InFlight; } }
+		/// <summary>Set by the start: each frame ends no sooner than its time on the wall clock, as on a device (tests step frames without sleeping).</summary>
+		public static bool WallClock
+		{
+			get { return wallClock != null; }
+			set { wallClock = value ? System.Diagnostics.Stopwatch.StartNew() : null; Time.s_RealTime = 0; }
+		}
 		public static string ResourcesPath
 		{
 			get
@@ -114,6 +121,11 @@ namespace UnityEngine
 			Time.s_FrameCount++;
 			Time.s_Time += Step * Time.timeScale;
 			Time.s_RealTime += Step;
+			if (wallClock != null)
+			{
+				double ahead = Time.s_RealTime - wallClock.Elapsed.TotalSeconds;
+				if (ahead > 0) System.Threading.Thread.Sleep(TimeSpan.FromSeconds(ahead));
+			}
 		}
 
 		/// <summary>A finger lands at a screen point and stays down until ReleaseTouches.</summary>

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: the frame clock (fixed step per frame, no wall clock), the screen,
+// Stand-in for the Unity engine: the frame clock (fixed step per frame, kept to the wall clock only where
+// the host sets Player.WallClock), the screen,
 // input (no touches, no keys); physics is in Physics.cs.
 namespace UnityEngine
 {
