@@ -121,10 +121,14 @@ public static class Program {
 			Player.Frame();
 			Player.Frame();
 			break;
+		case "load":
+			// Plays scene N as the editor would: only for a scene that no code of the game loads (the world map, 17).
+			Application.LoadLevel(int.Parse(Arg(parts, 1)));
+			break;
 		case "quit":
 			return false;
 		default:
-			Console.WriteLine("commands: tap PATH | type PATH TEXT | drag PATH -> PATH | draw PATH > PATH | draw PATH > X Z | wait SECONDS | screen | touch X Y | release | press TEXT | quit");
+			Console.WriteLine("commands: tap PATH | type PATH TEXT | drag PATH -> PATH | draw PATH > PATH | draw PATH > X Z | wait SECONDS | screen | touch X Y | release | press TEXT | load N | quit");
 			break;
 		}
 		return true;
@@ -156,7 +160,11 @@ public static class Program {
 			return;
 		}
 		string text = EZTouch.TextOf(t.gameObject);
-		lines.Add(string.IsNullOrEmpty(text) ? path : path + " = " + text);
+		// An object whose renderer is switched off shows nothing itself; its children may. (GetComponents, as a placeholder adds what GetComponent asks for.)
+		Renderer[] renderers = t.gameObject.GetComponents<Renderer>();
+		if (renderers.Length == 0 || renderers[0].enabled) {
+			lines.Add(string.IsNullOrEmpty(text) ? path : path + " = " + text);
+		}
 		for (int i = 0; i < t.childCount; i++) {
 			Transform child = t.GetChild(i);
 			Collect(child, path + "/" + child.name, lines);

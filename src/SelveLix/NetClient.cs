@@ -222,8 +222,8 @@ namespace SelveLix {
 		}
 
 		/// <summary>
-		/// Calls each listener in turn; one that throws is logged and the others still run. The
-		/// listener of a destroyed object (it compares equal to null) is not called.
+		/// Calls each listener of a live object in turn (a destroyed Unity object compares equal to
+		/// null); one that throws is logged and the others still run.
 		/// </summary>
 		private static void Call<T>(T listeners, Action<T> call) where T : Delegate {
 			if (listeners == null) {

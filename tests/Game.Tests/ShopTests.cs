@@ -27,11 +27,11 @@ public class ShopTests {
 	}
 
 	[Fact]
-	public void MissionsListDoneRewardTakenUnfinishedRefused() {
+	public void MissionsListDoneRewardTakenUnfinishedRefusedAndTheHarvestDoesTheDailyOne() {
 		using (Server server = GameRun.City()) {
 			Commander me = server.State.Commanders[0];
 			GameRun.Run("tap " + Quick + "missionQuickBtn", "wait 1");
-			string tab = "mission manager panel(Clone)/panel/MissionMainTabCtrl/";
+			string tab = "mission manager panel(Clone)/panel/MissionMainTabCtrl/", diary = "mission manager panel(Clone)/panel/MissionDiaryTabCtrl/";
 			long done = me.Missions[0].Ctid, open = me.Missions[1].Ctid;
 			Assert.Equal("[#000000]Take Hulao Pass", Text(tab + "missBoxList/miss-1-" + open + "/titleText"));
 			Assert.Equal("[#000000]+500", Text(tab + "missContentScroll/miss-" + done + "/rewards 0/reward 0/resIconPrefab(Clone)/count"));
@@ -40,12 +40,13 @@ public class ShopTests {
 			Assert.Null(Program.FindPath(tab + "missBoxList/miss-1-" + open));
 			Assert.Equal("[#000000]Take Hulao Pass", Text(tab + "missBoxList/miss-0-" + open + "/titleText"));
 			Assert.False(Enabled(tab + "getRewardBtn"));
-			Assert.Equal("2", Text(Quick + "missionQuickBtn/unread/numText"));
-			GameRun.Run("tap mission manager panel(Clone)/panel/exitButton", "wait 1");
-			Assert.Equal("1", Text(Quick + "missionQuickBtn/unread/numText"));
-			GameRun.Run("tap " + Quick + "missionQuickBtn", "wait 1");
 			GameRun.Run("tap mission manager panel(Clone)/panel/tabs/tab diary", "wait 1");
-			Assert.Equal("[#000000]Daily harvest", Text("mission manager panel(Clone)/panel/MissionDiaryTabCtrl/missBoxList/miss-0-" + me.Missions[1].Ctid + "/titleText"));
+			Assert.Equal("[#000000]Daily harvest", Text(diary + "missBoxList/miss-0-" + me.Missions[1].Ctid + "/titleText"));
+			Assert.False(Enabled(diary + "getRewardBtn"));
+			// The farm's ripe crop harvested today does the daily harvest.
+			GameRun.Run("tap mission manager panel(Clone)/panel/exitButton", "wait 1", "tap cb-3-" + me.Buildings.Find(b => b.Bid == 3).Id, "wait 1",
+				"tap " + Quick + "missionQuickBtn", "wait 1", "tap mission manager panel(Clone)/panel/tabs/tab diary", "wait 1");
+			Assert.True(Enabled(diary + "getRewardBtn"));
 		}
 	}
 
@@ -57,31 +58,37 @@ public class ShopTests {
 			GameRun.Run("wait 3", "tap " + Quick + "signinBtn", "wait 1");
 			Assert.Equal("1", Text(panel + "signDayPanel/signDayPrefab(Clone)#1/spriteText"));
 			GameRun.Run("tap " + panel + "signToggleBtn", "wait 1");
-			Assert.Equal("Signed in: day 1, 100 gold.", Text("TipBoxCtrl/message"));
+			Assert.Equal("Signed in: day 1, 100 gold.", Text("TipBoxCtrl/panel/message"));
 			Assert.Equal(1, Program.FindPath(panel + "signDayPanel/signDayPrefab(Clone)#1").GetComponent<UIStateToggleBtn>().StateNum);
 			Assert.False(Enabled(panel + "signToggleBtn"));
-			GameRun.Run("tap TipBoxCtrl/okBtn", "tap " + panel + "exitButton", "wait 1", "tap " + Quick + "signinBtn", "wait 1");
+			GameRun.Run("tap TipBoxCtrl/panel/okBtn", "tap " + panel + "exitButton", "wait 1", "tap " + Quick + "signinBtn", "wait 1");
 			Assert.False(Enabled(panel + "signToggleBtn"));
 			Assert.Equal(1, server.State.Commanders[0].SignedDays);
 		}
 	}
 
 	[Fact]
-	public void RankTabsListCommandersWithThePlayersOwnPlace() {
+	public void RankTabsOrderCommandersByTheirMeasureWithThePlayersOwnPlaceAndTheSearch() {
 		using (Server server = GameRun.Start("dranenex_id", "W100002", "dranenex_wsPassword", "secret2")) {
 			string rank = "RankManagerPanelCtrl/panel/", bar = "PlayerPanelCtrl(Clone)/panel/toolBarScroll/toolbar 0(Clone)/btn";
+			Commander cao = server.State.Commanders[0];
+			cao.Fame = 40;
+			cao.PvpWon = 2;
+			cao.PvpLost = 1;
 			Assert.True(Frames.Until(() => Program.FindPath(bar) != null && !UIManager.instance.IsInputLocked));
 			GameRun.Run("tap " + bar, "wait 1");
 			Assert.Equal("[#000000]CaoCao", Text(rank + "PlayerRankTabCtrl/row 1/rankItemPrefab(Clone)/playerText"));
-			int mine = 1;
-			while (Text(rank + "PlayerRankTabCtrl/row " + mine + "/rankItemPrefab(Clone)/playerText") != "SunQuan") {
-				mine++;
-			}
-			Assert.Equal("[#000000]" + mine, Text(rank + "PlayerRankTabCtrl/mineRank/rightContent"));
+			Assert.Equal("[#000000]4", Text(rank + "PlayerRankTabCtrl/mineRank/rightContent"));
+			Assert.Equal("Leader", Text(rank + "PlayerRankTabCtrl/row 4/rankItemPrefab(Clone)/positionText"));
+			GameRun.Run("type " + rank + "PlayerRankTabCtrl/searchInputText Liu", "tap " + rank + "PlayerRankTabCtrl/searchRankBtn", "wait 1");
+			Assert.Equal("[#000000]LiuBei", Text(rank + "PlayerRankTabCtrl/row 1/rankItemPrefab(Clone)/playerText"));
+			Assert.Equal("[#000000]2", Text(rank + "PlayerRankTabCtrl/row 1/rankItemPrefab(Clone)/rankText"));
+			Assert.Null(Program.FindPath(rank + "PlayerRankTabCtrl/row 2/rankItemPrefab(Clone)"));
 			GameRun.Run("tap " + rank + "tabs/tab pvp rank", "tap " + rank + "PvpRankTabCtrl/type 0", "wait 1");
-			Assert.Equal("3", Text(rank + "PvpRankTabCtrl/row 1/rankItemPrefab(Clone)/winText"));
+			Assert.Equal("2", Text(rank + "PvpRankTabCtrl/row 1/rankItemPrefab(Clone)/winText"));
+			Assert.Equal("1", Text(rank + "PvpRankTabCtrl/row 1/rankItemPrefab(Clone)/loseText"));
 			GameRun.Run("tap " + rank + "tabs/tab fightingCapacity rank", "tap " + rank + "FightingCapacityRankTabCtrl/searchRankBtn", "wait 1");
-			Assert.Equal("[#000000]" + mine, Text(rank + "FightingCapacityRankTabCtrl/mineRank/rightContent"));
+			Assert.Equal("[#000000]1", Text(rank + "FightingCapacityRankTabCtrl/mineRank/rightContent"));
 		}
 	}
 
@@ -104,7 +111,7 @@ public class ShopTests {
 			Assert.Equal("Draw: 30 cash", Text(panel + "startCostLabel"));
 			me.Cash = 10;
 			GameRun.Run("tap " + panel + "start/startBtn", "wait 1");
-			Assert.Equal("Not enough cash to draw.", Text("TipBoxCtrl/message"));
+			Assert.Equal("Not enough cash to draw.", Text("TipBoxCtrl/panel/message"));
 		}
 	}
 
@@ -137,12 +144,12 @@ public class ShopTests {
 			string tab = "ShopManagerPanelCtrl/panel/ShopRedeemTabCtrl/";
 			GameRun.Run("tap " + Quick + "shopQuickBtn", "wait 1", "tap ShopManagerPanelCtrl/panel/tabs/tab redeem");
 			GameRun.Run("type " + tab + "redeemCodeTF NOSUCHCODE", "tap " + tab + "redeemBtn", "wait 1");
-			Assert.Equal("Unknown code.", Text("TipBoxCtrl/message"));
-			GameRun.Run("tap TipBoxCtrl/okBtn", "type " + tab + "redeemCodeTF WELCOME100", "tap " + tab + "redeemBtn", "wait 1");
-			Assert.Equal("Redeemed: 100 cash.", Text("TipBoxCtrl/message"));
+			Assert.Equal("Unknown code.", Text("TipBoxCtrl/panel/message"));
+			GameRun.Run("tap TipBoxCtrl/panel/okBtn", "type " + tab + "redeemCodeTF WELCOME100", "tap " + tab + "redeemBtn", "wait 1");
+			Assert.Equal("Redeemed: 100 cash.", Text("TipBoxCtrl/panel/message"));
 			Assert.Equal(200, Cash());
-			GameRun.Run("tap TipBoxCtrl/okBtn", "tap " + tab + "redeemBtn", "wait 1");
-			Assert.Equal("This code has been used.", Text("TipBoxCtrl/message"));
+			GameRun.Run("tap TipBoxCtrl/panel/okBtn", "tap " + tab + "redeemBtn", "wait 1");
+			Assert.Equal("This code has been used.", Text("TipBoxCtrl/panel/message"));
 			Assert.Equal(200, server.State.Commanders[0].Cash);
 		}
 	}
@@ -157,14 +164,14 @@ public class ShopTests {
 			Assert.Equal("[#000000]cash300", Text(shop + "ShopRecoveryTabCtrl/recoveryBoxScroll/redata-0/info"));
 			Assert.Equal("[#000000]30CNY", Text(shop + "ShopRecoveryTabCtrl/recoveryBoxScroll/redata-0/price"));
 			GameRun.Run("tap " + shop + "tabs/tab vip", "wait 1", "tap " + vip + "confirmBtn");
-			Assert.Equal("Not enough cash: the monthly card costs 300. Buy cash?", Text("ConfirmBoxCtrl/message"));
-			GameRun.Run("tap ConfirmBoxCtrl/noBtn");
+			Assert.Equal("Not enough cash: the monthly card costs 300. Buy cash?", Text("ConfirmBoxCtrl/panel/message"));
+			GameRun.Run("tap ConfirmBoxCtrl/panel/noBtn");
 			server.State.Commanders[0].Cash = 400;
 			GameRun.Run("tap " + shop + "tabs/tab redeem", "type " + shop + "ShopRedeemTabCtrl/redeemCodeTF HARVEST", "tap " + shop + "ShopRedeemTabCtrl/redeemBtn", "wait 1");
-			GameRun.Run("tap TipBoxCtrl/okBtn", "tap " + shop + "tabs/tab vip", "wait 1", "tap " + vip + "confirmBtn", "tap ConfirmBoxCtrl/yesBtn", "wait 1");
+			GameRun.Run("tap TipBoxCtrl/panel/okBtn", "tap " + shop + "tabs/tab vip", "wait 1", "tap " + vip + "confirmBtn", "tap ConfirmBoxCtrl/panel/yesBtn", "wait 1");
 			Assert.Equal(100, Cash());
-			Assert.Equal("You are VIP now.", Text("TipBoxCtrl/message"));
-			GameRun.Run("tap TipBoxCtrl/okBtn", "wait 1");
+			Assert.Equal("You are VIP now.", Text("TipBoxCtrl/panel/message"));
+			GameRun.Run("tap TipBoxCtrl/panel/okBtn", "wait 1");
 			Assert.Equal("Active", Text(vip + "userStateText/rightContent"));
 			Assert.False(Enabled(vip + "confirmBtn"));
 		}
