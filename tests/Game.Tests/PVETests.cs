@@ -56,7 +56,7 @@ public class PVETests {
 			Assert.Equal("Bandit Camp", Text("PVE Explore Panel(Clone)/panel/scrollList/open stage(Clone)#1/name"));
 			GameRun.Run("tap PVE Explore Panel(Clone)/panel/scrollList/open stage(Clone)#1/background", "wait 2");
 			GameRun.Run("type " + Exp + "armyScroll/exp army(Clone)#1/slider 0.5", "type " + Exp + "armyScroll/exp army(Clone)#2/slider 0.5", "tap " + Exp + "expBtn");
-			Assert.True(Frames.Until(() => Application.loadedLevel == 4 && Program.FindPath("self-Spearmen") != null, 600));
+			Assert.True(Frames.Until(() => Application.loadedLevel == 4 && Program.FindPath("PVEDialogPanelCtrl/panel/yesBtn") != null, 600));
 			Assert.Equal(6, PVEBattleManager.expType);
 			Assert.Null(Program.FindPath("PVEGoalPanelCtrl/conPanel"));
 			Assert.Equal(14, server.State.Commanders[0].ActPoint);
