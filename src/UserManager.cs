@@ -123,9 +123,12 @@ public class UserManager {
 		if (OnPlayerInfoLoaded == null) {
 			return;
 		}
-		// Each listener in turn, as NetClient calls its own: one left by a destroyed scene's panel
-		// that throws is logged, and the current scene's listeners still run.
+		// Each listener of a live object in turn, as NetClient calls its own (a destroyed scene's
+		// panel compares equal to null); one that throws is logged, and the others still run.
 		foreach (Action<PlayerInfo> listener in OnPlayerInfoLoaded.GetInvocationList()) {
+			if (!Live(listener)) {
+				continue;
+			}
 			try {
 				listener(playerInfo);
 			} catch (Exception e) {
@@ -145,7 +148,17 @@ public class UserManager {
 		}
 		cityResourceData.LoadFromUJObject(param);
 		if (cityResourceChanged != null) {
-			cityResourceChanged(this, new ChangeUIEventArgs(cityResourceData));
+			ChangeUIEventArgs args = new ChangeUIEventArgs(cityResourceData);
+			foreach (Util.UIEventHandler handler in cityResourceChanged.GetInvocationList()) {
+				if (Live(handler)) {
+					handler(this, args);
+				}
+			}
 		}
+	}
+
+	/// <summary>False for the handler of a destroyed object, which compares equal to null.</summary>
+	private static bool Live(Delegate handler) {
+		return !(handler.Target is UnityEngine.Object owner) || owner != null;
 	}
 }

@@ -59,7 +59,11 @@ namespace SelveLix {
 			get { return jobs.Count; }
 		}
 
+		/// <summary>
+		/// A listener already added is not added twice (a gate entry adds its own on every Init).
+		/// </summary>
 		public void AddResponseListener(OnResponseDelegate listener){
+			onResponse -= listener;
 			onResponse += listener;
 		}
 

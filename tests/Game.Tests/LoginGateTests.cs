@@ -66,11 +66,24 @@ public class LoginGateTests {
 			System.Collections.Generic.List<int> loads = new System.Collections.Generic.List<int>();
 			Action<int> build = Player.SceneBuilder;
 			Player.SceneBuilder = index => { loads.Add(index); build(index); };
-			Run("tap TipBoxCtrl/panel/okBtn", "type WSAccountPanel/loginUI/email player@example.com", "tap WSAccountPanel/loginUI/btnLogin", "wait 1");
-			Assert.Equal("W100001", PlayerPrefs.GetString("dranenex_id"));
-			Assert.Equal("secret1", PlayerPrefs.GetString("dranenex_wsPassword"));
-			Assert.Equal(1, loads[0]);
-			GameRun.WaitForCity(server, "W100001");
+			System.Collections.Generic.List<int> replies = new System.Collections.Generic.List<int>();
+			SelveLix.NetClient client = SelveLixManager.Instance.Client;
+			client.AddResponseListener((cmd, p) => replies.Add(cmd));
+			int kept = Debug.MAX_MSG_COUNT;
+			Debug.MAX_MSG_COUNT = int.MaxValue;
+			Debug.msgQueue.Clear();
+			try {
+				Run("tap TipBoxCtrl/panel/okBtn", "type WSAccountPanel/loginUI/email player@example.com", "tap WSAccountPanel/loginUI/btnLogin", "wait 1");
+				Assert.Equal("W100001", PlayerPrefs.GetString("dranenex_id"));
+				Assert.Equal("secret1", PlayerPrefs.GetString("dranenex_wsPassword"));
+				Assert.Equal(1, loads[0]);
+				GameRun.WaitForCity(server, "W100001");
+				// The kept gate entry signs in once, and the guest's left city hears no reply.
+				Assert.Single(replies, cmd => cmd == 100);
+				Assert.DoesNotContain(Debug.msgQueue, l => l.msg.Contains("NullReferenceException"));
+			} finally {
+				Debug.MAX_MSG_COUNT = kept;
+			}
 		}
 	}
 
