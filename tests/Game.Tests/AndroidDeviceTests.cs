@@ -66,7 +66,7 @@ public class AndroidDeviceTests {
 		try {
 			using (Server server = Start("ANDROID_DUOKU", s => s.State.AddCommander("DK-" + SystemInfo.deviceUniqueIdentifier, 1, "ZhangJiao", 1))) {
 				Commander me = ShopCostButton(server);
-				Assert.Equal("The order is not paid.", GameRun.Text("TipBoxCtrl/panel/message"));
+				Assert.True(Frames.Until(() => GameRun.Text("TipBoxCtrl/panel/message") == "The order is not paid."));
 				Assert.False(Assert.Single(me.Orders).Paid);
 				Assert.Equal(100, me.Cash);
 				Assert.False(UIManager.instance.IsInputLocked);
