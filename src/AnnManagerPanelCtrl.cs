@@ -252,9 +252,8 @@ public class AnnManagerPanelCtrl : MonoBehaviour {
 				break;
 			}
 		}
-		// The header shows the server count here, while the city badge was given that count minus
-		// one.
-		annItemList.Attr["unread"]=annNotice.unrea;
+		// The header counts as the city badge does: the server's count less the one opened.
+		annItemList.Attr["unread"]=annNotice.unrea-1;
 		
 		for(int i = 0;i<scrollList.Count;i++){
 			AnnItemCtrl item = scrollList.GetItem(i).gameObject.GetComponent<AnnItemCtrl>();

@@ -73,7 +73,7 @@ namespace GameServerStandIn {
 			return c.League == null ? "Commoner" : c.Post == 1 ? "Leader" : "Member";
 		}
 
-		static long Now() {
+		internal static long Now() {
 			return DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 		}
 	}

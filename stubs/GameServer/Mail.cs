@@ -3,7 +3,7 @@
 // name on the sender's server), delete 1104, reply 1105, taking a mail's items 1106 (into the bag), the unread count
 // 310 (funType 1 mails, 5 announcements), the user lookup 201, the announcements 3000 (list) and 3001
 // (content; "unrea" counts the opened one with those still unread, however often it is opened: the game's badge
-// shows one less), and chat: a line 1904 goes
+// and the panel show one less), and chat: a line 1904 goes
 // into the queue of each commander it is for (world: all others of the server, league: the other
 // members, private: the one addressed), and the poll 1905 hands over and empties the queue.
 using System.Collections.Generic;

@@ -15,6 +15,17 @@ namespace GameServerStandIn {
 	public partial class Commander {
 		public int PvpWon;
 		public int PvpLost;
+		/// <summary>When each PVP battle fought here ended (seconds) and whether it was won.</summary>
+		public List<KeyValuePair<long, bool>> PvpFought = new List<KeyValuePair<long, bool>>();
+
+		/// <summary>The wins (or losses) that the PVP rank's type counts: 1 the last week's, 2 the last month's, 3 all.</summary>
+		public int PvpCount(int type, bool won) {
+			if (type != 1 && type != 2) {
+				return won ? PvpWon : PvpLost;
+			}
+			long since = Server.Now() - (type == 1 ? 7 : 30) * 86400L;
+			return PvpFought.FindAll(f => f.Key >= since && f.Value == won).Count;
+		}
 	}
 
 	public partial class Attack {

@@ -228,6 +228,7 @@ namespace GameServerStandIn {
 				}
 				(u.Uid == f.Me.CityId ? losses : theirs).Add(Obj("name", u.Name, "armyid", u.Proto, "count", u.Sent, "loss", u.Sent - u.Count));
 			}
+			f.Me.PvpFought.Add(new KeyValuePair<long, bool>(Now(), won));
 			if (won) {
 				f.Me.PvpWon++;
 				f.Me.PvpDraws++;

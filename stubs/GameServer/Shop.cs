@@ -192,9 +192,12 @@ namespace GameServerStandIn {
 				return Rank(p, s, c => c.MiniGameBest.GetValueOrDefault(sgid, -1),
 					c => Obj("cid", c.CityId, "name", c.Name, "level", c.Level, "point", c.MiniGameBest[sgid], "cretim", Now()), c => c.MiniGameBest.ContainsKey(sgid));
 			});
-			// Every PVP battle on the stand-in was fought since it started, so the week (1), month (2) and total (3) count the same battles.
-			On(1307, (p, s) => Rank(p, s, c => c.PvpWon, c => Obj("cid", c.CityId, "name", c.Name, "level", c.Level, "cretim", Now(), "win", c.PvpWon, "lose", c.PvpLost,
-				"lname", c.League == null ? "" : c.League.Name)));
+			// The week's (type 1), the month's (2) or all (3) wins and losses.
+			On(1307, (p, s) => {
+				int type = (int)p["type"];
+				return Rank(p, s, c => c.PvpCount(type, true), c => Obj("cid", c.CityId, "name", c.Name, "level", c.Level, "cretim", Now(),
+					"win", c.PvpCount(type, true), "lose", c.PvpCount(type, false), "lname", c.League == null ? "" : c.League.Name));
+			});
 			On(1311, (p, s) => Rank(p, s, Fighting, c => Obj("cid", c.CityId, "name", c.Name, "gfighting", 100 * c.Level, "fighting", Fighting(c),
 				"honour", 0, "pos", PostName(c), "gname", c.League == null ? "" : c.League.Name)));
 		}

@@ -182,9 +182,12 @@ public class MailTests {
 			GameRun.Run("tap " + Bar + "toolbar 5(Clone)/btn", "wait 1");
 			Assert.Equal("Maintenance", GameRun.Text(Ann + "scrollList/itemPrefab(Clone)#1/titleText"));
 			Assert.Equal("[#000000]Maintenance on Friday.", GameRun.Text(Ann + "detailScrollList/detailObjectPrefab(Clone)/line 1"));
-			// The newest is asked for twice (directly and as its row is selected); the badge keeps the one still unread.
+			// The newest is asked for twice (directly and as its row is selected); the badge and the panel keep the one still unread.
 			Assert.Equal("1", GameRun.Text(Bar + "toolbar 5(Clone)/unread/numText"));
+			Assert.Equal("Unread: 1", GameRun.Text(Ann + "unreadTitle"));
 			GameRun.Run("tap " + Ann + "scrollList/itemPrefab(Clone)#2/bgBtn", "wait 1");
+			Assert.Equal("Unread: 0", GameRun.Text(Ann + "unreadTitle"));
+			Assert.Null(Program.FindPath(Bar + "toolbar 5(Clone)/unread"));
 			Assert.Equal("[#000000]Build your city.", GameRun.Text(Ann + "detailScrollList/detailObjectPrefab(Clone)/line 2"));
 			Assert.Equal(2, server.State.Commanders[0].ReadNotices.Count);
 		}

@@ -1,5 +1,7 @@
 // The quick menu's jobs and the ranks, typed at the start's console in the city of player@example.com
 // (CaoCao) against the server stand-in: missions, daily sign-in, the prize draw, the shop, redeem codes.
+using System;
+using System.Collections.Generic;
 using GameServerStandIn;
 using UnityEngine;
 using Xunit;
@@ -75,6 +77,10 @@ public class ShopTests {
 			cao.Fame = 40;
 			cao.PvpWon = 2;
 			cao.PvpLost = 1;
+			long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			cao.PvpFought.Add(new KeyValuePair<long, bool>(now - 86400, true));
+			cao.PvpFought.Add(new KeyValuePair<long, bool>(now - 10 * 86400, false));
+			cao.PvpFought.Add(new KeyValuePair<long, bool>(now - 40 * 86400, true));
 			Assert.True(Frames.Until(() => Program.FindPath(bar) != null && !UIManager.instance.IsInputLocked));
 			GameRun.Run("tap " + bar, "wait 1");
 			Assert.Equal("[#000000]CaoCao", Text(rank + "PlayerRankTabCtrl/row 1/rankItemPrefab(Clone)/playerText"));
@@ -87,6 +93,9 @@ public class ShopTests {
 			GameRun.Run("tap " + rank + "tabs/tab pvp rank", "tap " + rank + "PvpRankTabCtrl/type 0", "wait 1");
 			Assert.Equal("2", Text(rank + "PvpRankTabCtrl/row 1/rankItemPrefab(Clone)/winText"));
 			Assert.Equal("1", Text(rank + "PvpRankTabCtrl/row 1/rankItemPrefab(Clone)/loseText"));
+			GameRun.Run("tap " + rank + "PvpRankTabCtrl/type 2", "wait 1");
+			Assert.Equal("1", Text(rank + "PvpRankTabCtrl/row 1/rankItemPrefab(Clone)/winText"));
+			Assert.Equal("0", Text(rank + "PvpRankTabCtrl/row 1/rankItemPrefab(Clone)/loseText"));
 			GameRun.Run("tap " + rank + "tabs/tab fightingCapacity rank", "tap " + rank + "FightingCapacityRankTabCtrl/searchRankBtn", "wait 1");
 			Assert.Equal("[#000000]1", Text(rank + "FightingCapacityRankTabCtrl/mineRank/rightContent"));
 		}
