@@ -126,7 +126,7 @@ public class UserManager {
 		// Each listener of a live object in turn, as NetClient calls its own (a destroyed scene's
 		// panel compares equal to null); one that throws is logged, and the others still run.
 		foreach (Action<PlayerInfo> listener in OnPlayerInfoLoaded.GetInvocationList()) {
-			if (!Live(listener)) {
+			if (!NetClient.Live(listener)) {
 				continue;
 			}
 			try {
@@ -150,15 +150,10 @@ public class UserManager {
 		if (cityResourceChanged != null) {
 			ChangeUIEventArgs args = new ChangeUIEventArgs(cityResourceData);
 			foreach (Util.UIEventHandler handler in cityResourceChanged.GetInvocationList()) {
-				if (Live(handler)) {
+				if (NetClient.Live(handler)) {
 					handler(this, args);
 				}
 			}
 		}
-	}
-
-	/// <summary>False for the handler of a destroyed object, which compares equal to null.</summary>
-	private static bool Live(Delegate handler) {
-		return !(handler.Target is UnityEngine.Object owner) || owner != null;
 	}
 }

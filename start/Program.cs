@@ -156,7 +156,7 @@ public static class Program {
 	}
 
 	static void Collect(Transform t, string path, List<string> lines) {
-		if (!Shown(t.gameObject)) {
+		if (!EZTouch.Shown(t.gameObject)) {
 			return;
 		}
 		string text = EZTouch.TextOf(t.gameObject);
@@ -171,12 +171,6 @@ public static class Program {
 		}
 	}
 
-	/// <summary>Active and not scaled to zero on an axis (such an object is neither shown nor touched).</summary>
-	static bool Shown(GameObject go) {
-		Vector3 scale = go.transform.lossyScale;
-		return go.activeInHierarchy && scale.x != 0f && scale.y != 0f && scale.z != 0f;
-	}
-
 	/// <summary>The shown object at a path of names from a root object.</summary>
 	public static GameObject FindPath(string path) {
 		if (string.IsNullOrEmpty(path)) {
@@ -184,11 +178,11 @@ public static class Program {
 		}
 		string[] names = path.Split('/');
 		foreach (GameObject root in Player.RootObjects.ToList()) {
-			if (root.name != names[0] || !Shown(root)) {
+			if (root.name != names[0] || !EZTouch.Shown(root)) {
 				continue;
 			}
 			Transform t = Walk(root.transform, names, 1);
-			if (t != null && Shown(t.gameObject)) {
+			if (t != null && EZTouch.Shown(t.gameObject)) {
 				return t.gameObject;
 			}
 		}
@@ -208,7 +202,7 @@ public static class Program {
 		int n = int.Parse(names[i].Substring(hash + 1));
 		for (int c = 0; c < t.childCount; c++) {
 			Transform child = t.GetChild(c);
-			if (child.name == name && Shown(child.gameObject) && --n == 0) {
+			if (child.name == name && EZTouch.Shown(child.gameObject) && --n == 0) {
 				return Walk(child, names, i + 1);
 			}
 		}

@@ -235,7 +235,7 @@ namespace SelveLix {
 				return;
 			}
 			foreach (Delegate d in listeners.GetInvocationList()) {
-				if (d.Target is UnityEngine.Object owner && owner == null) {
+				if (!Live(d)) {
 					continue;
 				}
 				try {
@@ -244,6 +244,11 @@ namespace SelveLix {
 					Debug.LogError(e.ToString());
 				}
 			}
+		}
+
+		/// <summary>False for the handler of a destroyed object, which compares equal to null.</summary>
+		public static bool Live(Delegate handler) {
+			return !(handler.Target is UnityEngine.Object owner) || owner != null;
 		}
 	}
 }

@@ -50,7 +50,7 @@ public static class EZTouch
 	public static bool Draw(GameObject target, Vector3 to)
 	{
 		ControlBase control = Control(target);
-		if (control == null && (target == null || !target.activeInHierarchy || UIManager.instance.IsInputLocked || target.GetComponents<Collider>().Length == 0))
+		if (control == null && (!Shown(target) || UIManager.instance.IsInputLocked || target.GetComponents<Collider>().Length == 0))
 			return false;
 		Vector3 from = target.transform.position;
 		int steps = Mathf.Max(1, Mathf.CeilToInt(Vector3.Distance(from, to) / 0.5f));
@@ -73,6 +73,15 @@ public static class EZTouch
 		ptr.devicePos = OnScreen(p);
 		ptr.origPos = OnScreen(from);
 		UIManager.instance.Pointer(ptr);
+	}
+
+	// Active and not scaled to zero on an axis: such an object has no area, so it is neither shown nor touched.
+	public static bool Shown(GameObject target)
+	{
+		if (target == null || !target.activeInHierarchy)
+			return false;
+		Vector3 scale = target.transform.lossyScale;
+		return scale.x != 0f && scale.y != 0f && scale.z != 0f;
 	}
 
 	private static Vector3 OnScreen(Vector3 p)
@@ -103,11 +112,7 @@ public static class EZTouch
 
 	private static ControlBase Control(GameObject target)
 	{
-		if (target == null || !target.activeInHierarchy || UIManager.instance.IsInputLocked)
-			return null;
-		// Scaled to zero on an axis, the control has no area to touch.
-		Vector3 scale = target.transform.lossyScale;
-		if (scale.x == 0f || scale.y == 0f || scale.z == 0f)
+		if (!Shown(target) || UIManager.instance.IsInputLocked)
 			return null;
 		ControlBase control = target.GetComponent<ControlBase>();
 		if (control == null || !control.controlIsEnabled || control.IsHidden())

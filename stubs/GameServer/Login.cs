@@ -60,7 +60,7 @@ namespace GameServerStandIn {
 					return Obj("state", -1, "msg", "no commander");
 				}
 				JsonData data = Obj("level", c.Level, "honor", 0, "leahonor", c.League == null ? 0 : c.League.Honor, "lealevel", c.League == null ? 0 : c.League.Level,
-					"leapost", c.Post, "leaid", c.League == null ? 0 : c.League.Id, "leaname", c.League == null ? "" : c.League.Name,
+					"leapost", c.Post, "leaid", c.League == null ? 0 : c.League.Id, "leaname", LeagueName(c),
 					"ranking", Obj("mine", "-", "win", 0, "lose", 0));
 				JsonData config = Obj("vip", 1, "switch1", 1, "switch2", 0, "switch3", 1, "leaguelevel", 3, "blacklist", "", "pvpsyncinterval", 1.0);
 				return Obj("state", 1, "name", c.Name, "avatar", c.Avatar, "fame", c.Fame, "posid", c.Post, "posname", PostName(c), "cid", c.CityId,
@@ -71,6 +71,11 @@ namespace GameServerStandIn {
 		/// <summary>A commander's post as the lists name it: his league post, a commoner outside a league.</summary>
 		static string PostName(Commander c) {
 			return c.League == null ? "Commoner" : c.Post == 1 ? "Leader" : "Member";
+		}
+
+		/// <summary>The name of a commander's league, "" outside a league.</summary>
+		static string LeagueName(Commander c) {
+			return c.League == null ? "" : c.League.Name;
 		}
 
 		internal static long Now() {

@@ -26,7 +26,7 @@ namespace GameServerStandIn {
 				List<JsonData> list = new List<JsonData>();
 				for (int i = (page - 1) * 5; i < Math.Min(cities.Count, page * 5); i++) {
 					Commander c = cities[i];
-					list.Add(Obj("citname", c.Name, "leaname", c.League == null ? "" : c.League.Name, "gaid", c.CityId, "flag", c == me ? 1 : 2));
+					list.Add(Obj("citname", c.Name, "leaname", LeagueName(c), "gaid", c.CityId, "flag", c == me ? 1 : 2));
 				}
 				return Obj("state", 1, "page", page, "sum", sum, "data", Arr(list));
 			});
@@ -38,7 +38,7 @@ namespace GameServerStandIn {
 				}
 				int type = c != me ? 4 : c.Lord != null ? 3 : c.Garrison != null ? 2 : 1;
 				Commander shown = type == 3 ? c.Lord : c;
-				JsonData info = Obj("name", shown.Name, "level", shown.Level, "posname", PostName(shown), "leaname", shown.League == null ? "" : shown.League.Name, "cityid", shown.CityId,
+				JsonData info = Obj("name", shown.Name, "level", shown.Level, "posname", PostName(shown), "leaname", LeagueName(shown), "cityid", shown.CityId,
 					"avatar", shown.Avatar);
 				JsonData reply = Obj("state", 1, "type", type, "gaid", c.CityId, "cityinfo", info);
 				if (type == 2 || type == 4) {

@@ -186,7 +186,7 @@ namespace GameServerStandIn {
 				return Obj("state", 1, "prid", p["prid"]);
 			});
 			On(1303, (p, s) => Rank(p, s, c => c.Fame, c => Obj("cid", c.CityId, "name", c.Name, "level", c.Level, "fame", c.Fame, "honour", 0,
-				"pos", PostName(c), "lname", c.League == null ? "" : c.League.Name)));
+				"pos", PostName(c), "lname", LeagueName(c))));
 			On(1305, (p, s) => {
 				int sgid = (int)p["sgid"];
 				return Rank(p, s, c => c.MiniGameBest.GetValueOrDefault(sgid, -1),
@@ -196,10 +196,10 @@ namespace GameServerStandIn {
 			On(1307, (p, s) => {
 				int type = (int)p["type"];
 				return Rank(p, s, c => c.PvpCount(type, true), c => Obj("cid", c.CityId, "name", c.Name, "level", c.Level, "cretim", Now(),
-					"win", c.PvpCount(type, true), "lose", c.PvpCount(type, false), "lname", c.League == null ? "" : c.League.Name));
+					"win", c.PvpCount(type, true), "lose", c.PvpCount(type, false), "lname", LeagueName(c)));
 			});
 			On(1311, (p, s) => Rank(p, s, Fighting, c => Obj("cid", c.CityId, "name", c.Name, "gfighting", 100 * c.Level, "fighting", Fighting(c),
-				"honour", 0, "pos", PostName(c), "gname", c.League == null ? "" : c.League.Name)));
+				"honour", 0, "pos", PostName(c), "gname", LeagueName(c))));
 		}
 
 		/// <summary>The monthly card, with the commander's expiry.</summary>
