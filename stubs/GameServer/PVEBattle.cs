@@ -34,6 +34,8 @@ namespace GameServerStandIn {
 				JsonData gen = GeneralData(b.General);
 				gen["baid"] = guard;
 				int n = b.Gate.Level * 10;
+				// An explore battle (mode 6) hides the goal panel (PVEBattleManager.InitBattle): no goal changes for it.
+				Func<string, JsonData> goal = id => b.Mode == 6 ? null : Act(12, id);
 				JsonData[] rebels = {
 					Rabble(Army(1, 1, 1, 2, 20 * n, "Rebels", 12, 0, 1, 0)), Army(2, 2, 5, 2, 20 + n, "Rebel Archers", 16, -6, 1, 0),
 					Army(3, 3, 1, 2, 30, "Reinforcements", 16, 6, 1, 1),
@@ -46,10 +48,10 @@ namespace GameServerStandIn {
 					"chapter", b.Gate.Chapter, "svrtime", Now(), "svrmstime", Now() * 1000, "batarr", Arr(new[] { self, npc }),
 					"lvacts", Arr(new[] {
 						Group(1, Act(8, "0"), Act(13, "1")),
-						Group(2, Act(1), Act(12, "1"), Act(11, "1")),
+						Group(2, Act(1), goal("1"), Act(11, "1")),
 						Group(3, Act(2), Act(11, "0")),
 						Group(4, Act(8, BattleTime.ToString()), Act(11, "0")),
-						Group(5, Act(3, "Rebels"), Act(14, "3", "1", "1"), Act(12, "2")),
+						Group(5, Act(3, "Rebels"), Act(14, "3", "1", "1"), goal("2")),
 						Group(6, Act(3, "Rebel Archers"), Act(19, "1")),
 					}),
 					"reward", Arr(new[] { Obj("id", 1, "exp", 20, "fame", 5, "items", Arr(new[] { Iron() })) }),
@@ -140,7 +142,7 @@ namespace GameServerStandIn {
 		}
 
 		static JsonData Group(int id, params JsonData[] acts) {
-			return Obj("id", id, "active", 1, "acts", Arr(acts));
+			return Obj("id", id, "active", 1, "acts", Arr(acts.Where(a => a != null)));
 		}
 
 		static JsonData Act(int type, params string[] ps) {

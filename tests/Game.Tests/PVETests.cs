@@ -59,6 +59,8 @@ public class PVETests {
 			Assert.True(Frames.Until(() => Application.loadedLevel == 4 && Program.FindPath("PVEDialogPanelCtrl/panel/yesBtn") != null, 600));
 			Assert.Equal(6, PVEBattleManager.expType);
 			Assert.Null(Program.FindPath("PVEGoalPanelCtrl/conPanel"));
+			// Nor any goal change (level action 12), whose tick would look for the hidden goal panel.
+			Assert.Null(Program.FindPath("BehaviorCtrl/12(Clone)"));
 			Assert.Equal(14, server.State.Commanders[0].ActPoint);
 			// Stage 101 is level 1: its rebels are sized as the first gate's, and the seeded troops win.
 			Assert.Equal(200, Program.FindPath("Rebels").GetComponent<PVEUnitCtrl>().health);
