@@ -178,7 +178,8 @@ public static partial class SceneTable {
 		Drop(motor, "unitCtrl");
 		if (archer) {
 			ThrowBulletFire fire = unit.AddComponent<ThrowBulletFire>();
-			fire.bulletPrefab = Prefab("arrow", typeof(ThrowBulletCtrl));
+			// An asset as the unit is: a prefab of the scene would go with it, while the shaped unit serves the next battles too.
+			fire.bulletPrefab = ((GameObject)Resources.Load("prefab/pve_units/arrow")).AddComponent<ThrowBulletCtrl>().gameObject;
 			fire.firePoint = unit.transform.Find("damage point");
 			Drop(fire, "bulletPrefab", "firePoint");
 		} else {

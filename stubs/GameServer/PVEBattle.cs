@@ -1,6 +1,6 @@
 // Stand-in for the game server's campaign battle commands: the battle 802 (the player's armies as sent,
-// the general's own unit and the guard he leads, the rebels sized by the gate's or explore stage's level with
-// their AI policy, a reinforcement army, the level actions, the opening dialog, the goals and an extra
+// the general's own unit and the guard he leads, the rebels (their archers sized by the gate's or explore
+// stage's level) with their AI policy, a reinforcement army, the level actions, the opening dialog, the goals and an extra
 // reward), the sync 829, the result 903 (survivors go home; a win keeps the gate's best stars and score and
 // pays its loot, and the extra rewards that the level actions earned; the general gets the experience of
 // the military medals picked up, extrexp) and the report 812 that the result names.
@@ -33,11 +33,13 @@ namespace GameServerStandIn {
 				own.Add(Army(guard, 0, 10, 1, 20, b.General.Name + " Guard", x - 8, -3, 0, 0));
 				JsonData gen = GeneralData(b.General);
 				gen["baid"] = guard;
-				int n = b.Gate.Level * 10;
+				// The rebels are 200 at every level: their strike (a fifth of their count against defence 5) leaves a unit of 100
+				// standing, so a general's 150 soldiers win each gate, and their fall drops military medals. Their archers grow with the level.
+				int n = b.Gate.Level * 5;
 				// An explore battle (mode 6) hides the goal panel (PVEBattleManager.InitBattle): no goal changes for it.
 				Func<string, JsonData> goal = id => b.Mode == 6 ? null : Act(12, id);
 				JsonData[] rebels = {
-					Rabble(Army(1, 1, 1, 2, 20 * n, "Rebels", 12, 0, 1, 0)), Army(2, 2, 5, 2, 20 + n, "Rebel Archers", 16, -6, 1, 0),
+					Rabble(Army(1, 1, 1, 2, 200, "Rebels", 12, 0, 1, 0)), Army(2, 2, 5, 2, 25 + n, "Rebel Archers", 16, -6, 1, 0),
 					Army(3, 3, 1, 2, 30, "Reinforcements", 16, 6, 1, 1),
 				};
 				JsonData self = Obj("uid", c.CityId, "name", c.Name, "avatar", c.Avatar, "walllv", 0, "battype", 1, "type", 1, "level", c.Level,

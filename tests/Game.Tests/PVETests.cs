@@ -50,6 +50,19 @@ public class PVETests {
 	}
 
 	[Fact]
+	public void ALaterGateIsWonWithTheSoldiersThatTheGeneralLeads() {
+		using (Server server = TaskToMap()) {
+			Setup();
+			GameRun.Run("type " + Exp + "armyScroll/exp army(Clone)#1/slider 0.5", "type " + Exp + "armyScroll/exp army(Clone)#2/slider 0.5", "tap " + Exp + "expBtn");
+			Assert.True(Frames.Until(() => Application.loadedLevel == 4 && Program.FindPath("PVEDialogPanelCtrl/panel/yesBtn") != null, 600));
+			GameRun.Run("wait 3", "tap PVEDialogPanelCtrl/panel/yesBtn", "draw self-Spearmen > Rebels", "draw self-Archers > Rebel Archers", "wait 12");
+			GameRun.Run("draw self-Spearmen > Reinforcements", "draw self-Archers > Reinforcements", "wait 25");
+			Assert.Equal("Spoils of victory", Text("BattleReportV2Ctrl/panel/rewardTitle"));
+			Assert.True(server.State.Commanders[0].Gates.ContainsKey("0-4"));
+		}
+	}
+
+	[Fact]
 	public void ExploreListsStagesAndSendsAnExpeditionToItsBattle() {
 		using (Server server = GameRun.City()) {
 			GameRun.Run("tap PVE Explore(Clone)", "wait 1");
@@ -77,10 +90,13 @@ public class PVETests {
 		using (Server server = GameRun.City()) {
 			for (int battle = 1; battle <= 2; battle++) {
 				GameRun.Run("tap PVE Explore(Clone)", "wait 1", "tap PVE Explore Panel(Clone)/panel/scrollList/open stage(Clone)#1/background", "wait 2");
-				GameRun.Run("type " + Exp + "armyScroll/exp army(Clone)#1/slider 0.5", "tap " + Exp + "expBtn");
+				GameRun.Run("type " + Exp + "armyScroll/exp army(Clone)#1/slider 0.5", "type " + Exp + "armyScroll/exp army(Clone)#2/slider 0.5", "tap " + Exp + "expBtn");
 				Assert.True(Frames.Until(() => Application.loadedLevel == 4 && Program.FindPath("PVEDialogPanelCtrl/panel/yesBtn") != null, 600));
 				Assert.Single(Player.RootObjects, root => root.name == "self-Spearmen");
 				Assert.Null(Program.FindPath("LevelLoadCtrl/panel"));
+				// The archers throw in each battle (their arrow outlives the first battle's scene).
+				GameRun.Run("wait 3", "tap PVEDialogPanelCtrl/panel/yesBtn", "draw self-Archers > Rebel Archers", "wait 12");
+				Assert.True(Program.FindPath("Rebel Archers").GetComponent<PVEUnitCtrl>().health < 30, "battle " + battle);
 				GameRun.Run("tap leaveWarBtn(Clone)", "tap ConfirmBoxCtrl/panel/yesBtn", "wait 4", "tap BattleReportV2Ctrl/panel/backBtn");
 				GameRun.WaitForCity(server, "W100001");
 				GameRun.Run("wait 3");
