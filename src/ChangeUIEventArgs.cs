@@ -115,10 +115,11 @@ public class ChangeUIEventArgs : EventArgs
 			return sendDelegate;
 		}
 		set {
-			// A method set here without a cast comes as Action<IUIObject>; its readers take it as an
-			// EZValueChangedDelegate.
+			// A method set here without a cast comes as Action<IUIObject> or Action<object, ChangeUIEventArgs>;
+			// its readers take it as an EZValueChangedDelegate or a Util.UIEventHandler.
 			Action<IUIObject> action = value as Action<IUIObject>;
-			sendDelegate = action != null ? new EZValueChangedDelegate(action) : value;
+			Action<object, ChangeUIEventArgs> handler = value as Action<object, ChangeUIEventArgs>;
+			sendDelegate = action != null ? new EZValueChangedDelegate(action) : handler != null ? new Util.UIEventHandler(handler) : value;
 		}
 	}
 }

@@ -18,8 +18,12 @@ public static partial class SceneTable {
 		Root("GoodsNetManagerCtrl", typeof(GoodsNetManagerCtrl));
 		Panel("ActionPointPanelCtrl", typeof(ActionPointPanelCtrl));
 		Panel("TruceBuyPanelCtrl", typeof(TruceBuyPanelCtrl));
-		Dismissed(ManagerPanel(typeof(ArmyManagerCtrl), new[] { "Army Mgr Tab", "In Training Tab", "Ill Tab", "tab improve" },
-			typeof(ArmyManagerPanelCtrl), typeof(CityPricingPanelCtrl), typeof(ArmyIllPanelCtrl), typeof(CityImproveTabCtrl)));
+		AbstractManagerPanelCtrl manager = ManagerPanel(typeof(ArmyManagerCtrl), new[] { "Army Mgr Tab", "In Training Tab", "Ill Tab", "tab improve" },
+			typeof(ArmyManagerPanelCtrl), typeof(CityPricingPanelCtrl), typeof(ArmyIllPanelCtrl), typeof(CityImproveTabCtrl));
+		// The wounded tab's treat-all group and button stand on treatAllPoint, which the tab hides with no wounded.
+		ArmyIllPanelCtrl ill = (ArmyIllPanelCtrl)manager.allTabCtrls[2];
+		ill.treatAllGroup.transform.parent = ill.treatAllBtn.transform.parent = ill.treatAllPoint;
+		Dismissed(manager);
 		Equipment();
 	}
 

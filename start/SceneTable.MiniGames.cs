@@ -3,8 +3,8 @@
 // 13 picking gold (sgid 2) and 14 falling stone (sgid 3), in the order of SmallGameCityInfo's game ids.
 // Each scene holds its game's manager object under the name that the game's code finds
 // ("GameManager(Clone)" or "GameCtrl(Clone)", a copy of the manager prefab as the scene made it), the
-// cameras, the explain panel that starts the game, the score reporter (SmallGameCityInfo) and the
-// rolling score of the result panel.
+// cameras, the explain panel that starts the game (its button on its background), the score reporter
+// (SmallGameCityInfo) and the rolling score of the result panel.
 using System;
 using UnityEngine;
 using Object = UnityEngine.Object;
@@ -94,12 +94,18 @@ public static partial class SceneTable {
 		}
 	}
 
+	/// <summary>The explain panel, whose start button stands on its background and hides with it when the game starts.</summary>
+	static void ExplainPanel(string name, Type controller) {
+		Transform panel = Root(name, controller).transform;
+		panel.Find("commandBtn").parent = panel.Find("background");
+	}
+
 	/// <summary>
 	/// The gold game: gold drops over the field and the player's army (drawn along a path over the
 	/// ground) picks it up; the manager counts 60 seconds.
 	/// </summary>
 	static void GoldGame() {
-		Root("GoldExplainPanelCtrl", typeof(GoldExplainPanelCtrl));
+		ExplainPanel("GoldExplainPanelCtrl", typeof(GoldExplainPanelCtrl));
 		Ground();
 		GameObject gc = new GameObject("GameCtrl(Clone)");
 		gc.SetActive(false);
@@ -125,7 +131,7 @@ public static partial class SceneTable {
 	/// them; the manager counts 60 seconds.
 	/// </summary>
 	static void StoneGame() {
-		Root("StoneExplainPanelCtrl", typeof(StoneExplainPanelCtrl));
+		ExplainPanel("StoneExplainPanelCtrl", typeof(StoneExplainPanelCtrl));
 		Ground();
 		GameObject gc = new GameObject("GameCtrl(Clone)");
 		gc.SetActive(false);
@@ -154,7 +160,7 @@ public static partial class SceneTable {
 	/// (y 2798) lands on the field where the main camera shows the finger.
 	/// </summary>
 	static void WoodGame() {
-		Root("WoodExplainPanelCtrl", typeof(WoodExplainPanelCtrl));
+		ExplainPanel("WoodExplainPanelCtrl", typeof(WoodExplainPanelCtrl));
 		Ground();
 		GameObject gm = new GameObject("GameManager(Clone)");
 		gm.SetActive(false);

@@ -3,8 +3,9 @@
 // when they wake; the two city details; the search toolbar and the map's toolbar; MapManager with the
 // main camera on its pivot, looking down on the page in view, and the page prefab: MapPanelCtrl, whose
 // area holds the nine seats qeng_1.. and the ground that a drag pages on (a collider on layer 12), and the
-// touchable city (CityInfoCtrl) with its icon. The page prefab is turned round, so that its "left", where
-// the next pages go, is the way the camera moves to them.
+// touchable city (CityInfoCtrl) with its icon, its ring (roundLight) and own-city mark (txSelf) off until
+// the code lights them. The page prefab is turned round, so that its "left", where the next pages go, is
+// the way the camera moves to them.
 using UnityEngine;
 
 public static partial class SceneTable {
@@ -35,6 +36,7 @@ public static partial class SceneTable {
 		}
 		panel.cityPrefab = Prefab("city", typeof(UIButton3D), typeof(CityInfoCtrl));
 		CityInfoCtrl city = panel.cityPrefab.GetComponent<CityInfoCtrl>();
+		city.roundLight.renderer.enabled = city.txSelf.renderer.enabled = false;
 		city.iconPrefab = Prefab("city icon", typeof(BillboardCtrl), typeof(UIButton));
 		Child(city.iconPrefab, "name").AddComponent<SpriteText>();
 		Child(city.iconPrefab, "icon").AddComponent<Renderer>().gameObject.AddComponent<SimpleSprite>();

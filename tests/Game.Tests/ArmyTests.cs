@@ -51,11 +51,12 @@ public class ArmyTests {
 	public void TreatingAllWoundedPaysGoldAndReturnsThemToTheTroops() {
 		Commander c = GameRun.Manage(7);
 		GameRun.Run("tap " + Mgr + "tabs/Ill Tab", "wait 1");
-		Assert.Equal("[#000000]32", GameRun.Text(Mgr + "ArmyIllPanelCtrl/treatAllGroup/rightContent"));
-		GameRun.Run("tap " + Mgr + "ArmyIllPanelCtrl/treatAllBtn", "wait 1");
+		Assert.Equal("[#000000]32", GameRun.Text(Mgr + "ArmyIllPanelCtrl/treatAllPoint/treatAllGroup/rightContent"));
+		GameRun.Run("tap " + Mgr + "ArmyIllPanelCtrl/treatAllPoint/treatAllBtn", "wait 1");
 		Assert.Equal(5000 - 32, c.Gold);
 		Assert.Equal(205, State.TroopCount(c, 1));
 		Assert.Equal("No wounded troops.", GameRun.Text(Mgr + "ArmyIllPanelCtrl/noQueueText"));
+		Assert.DoesNotContain(Program.Screen(), l => l.Contains("ArmyIllPanelCtrl/treatAll"));
 	}
 
 	[Fact]

@@ -71,9 +71,11 @@ public class CityBuildingTests {
 			GameRun.Run("tap " + Cb(server, 2), "wait 1", "tap " + Crop + "speed", "wait 1", "tap SpeedUpPanelCtrl/panel/itemList/itemPrefab(Clone)#2/btn");
 			Assert.Equal("Not enough cash. Buy some in the shop?", GameRun.Text("ConfirmBoxCtrl/panel/message"));
 			Assert.Equal(98, server.State.Commanders[0].Cash);
-			GameRun.Run("wait 32");
+			GameRun.Run("tap ConfirmBoxCtrl/panel/noBtn", "tap SpeedUpPanelCtrl/panel/closeBtn", "tap CityBuildListPanelCtrl(Clone)/bg", "wait 32");
 			Assert.Equal(2, Of(server, 2).Level);
 			Assert.NotNull(Program.FindPath("pos/pos_2/upgradedEffectPrefab(Clone)"));
+			// The row's countdown ends with the upgrade: the list reloads and the house leaves it.
+			Assert.DoesNotContain("CityBuildListPanelCtrl(Clone)/contentPanel/row 1/cityName = House", Program.Screen());
 		}
 	}
 

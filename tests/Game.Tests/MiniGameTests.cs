@@ -18,7 +18,8 @@ public class MiniGameTests {
 			string hall = "cb-13-" + caoCao.Buildings.Find(b => b.Bid == 13).Id;
 			GameRun.Run("tap " + hall, "tap LittleGameEntrancePanel(Clone)/littleGameEntrancepanel/" + game, "wait 4");
 			Assert.Equal(scene, Application.loadedLevel);
-			GameRun.Run("tap " + explain + "/commandBtn", "wait 3");
+			GameRun.Run("tap " + explain + "/background/commandBtn", "wait 3");
+			Assert.DoesNotContain(explain + "/background/commandBtn", Program.Screen());
 			if (game == "gold") {
 				// The army, drawn onto a fallen piece of gold, picks it up.
 				int before = Program.FindPath("GameCtrl(Clone)").GetComponent<GoldScore>().currentScore;
