@@ -151,6 +151,9 @@ namespace GameServerStandIn {
 				if (g == null || c.Functions.ContainsValue(g.Id)) {
 					return Obj("state", -1, "msg", "That general already holds a function.");
 				}
+				if (c.Functions.ContainsKey(fun)) {
+					return Obj("state", -1, "msg", "That post is held already; dismiss its general first.");
+				}
 				c.Functions[fun] = g.Id;
 				return Obj("state", 1, "function", fun, "data", GeneralData(g));
 			});

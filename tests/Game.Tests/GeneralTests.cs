@@ -1,7 +1,7 @@
 // The generals' hall typed at the start against the server stand-in: searching finds a general for the
 // recruit list, recruiting pays and stops at the hall's cap with the server's tip (one is then laid off),
 // my generals show their attributes and skill, the wounded wait for treatment, a general is appointed to
-// a function and dismissed from it, and a skill is raised with skill points.
+// a function (a held one refused) and dismissed from it, and a skill is raised with skill points.
 using GameServerStandIn;
 using Xunit;
 
@@ -65,6 +65,9 @@ public class GeneralTests {
 		Commander c = GameRun.Manage(8);
 		string row = Gen + "GeneralFunctionTabCtrl/scrollListFunction/func-0-1/";
 		GameRun.Run("tap " + Gen + "tabs/tab function", "wait 1", "tap " + row + "commissionBtn", "wait 1");
+		Assert.Equal(c.Generals[0].Id, c.Functions[1]);
+		// The Appoint button still shows until the list reloads: the next candidate is refused the held post.
+		GameRun.Run("tap " + Gen + "GeneralFunctionTabCtrl/genSelectGenCompCtrl/btnRight", "wait 1", "tap " + row + "commissionBtn", "wait 1");
 		Assert.Equal(c.Generals[0].Id, c.Functions[1]);
 		GameRun.Run("tap BubblePanelCtrl/panel/commandBtn", "wait 1");
 		Assert.Equal("XiahouDun", GameRun.Text(row + "generalMyIconCtrl/nameText"));
