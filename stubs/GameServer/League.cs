@@ -293,7 +293,7 @@ namespace GameServerStandIn {
 				List<JsonData> list = new List<JsonData>();
 				foreach (League o in l == null ? new List<League>() : l.Opposed) {
 					if (string.IsNullOrEmpty((string)p["skey"]) || o.Name.Contains((string)p["skey"])) {
-						list.Add(Obj("id", o.Id, "name", o.Name, "battlecount", l.Win + l.Lose, "win", l.Win, "lose", l.Lose, "exploits", l.Win * 10));
+						list.Add(Obj("id", o.Id, "name", o.Name, "battlecount", o.Win + o.Lose, "win", o.Win, "lose", o.Lose, "exploits", o.Win * 10));
 					}
 				}
 				JsonData page = Page(list, (int)p["page"], 5);

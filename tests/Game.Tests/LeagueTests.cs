@@ -210,6 +210,7 @@ public class LeagueTests {
 			string oppose = "LeagueOpposeManagerCtrl/panel/";
 			GameRun.Run("tap " + Bar + "1(Clone)/btn", "wait 1");
 			Assert.Equal("[#000000]Shu", GameRun.Text(oppose + "LeagueOpposeTabCtrl/row 0/leagueOpposeCompPrefab(Clone)/nameText"));
+			Assert.Equal("[#000000]0", GameRun.Text(oppose + "LeagueOpposeTabCtrl/row 0/leagueOpposeCompPrefab(Clone)/winText"));
 			GameRun.Run("tap " + oppose + "tabs/tab conquer", "wait 1");
 			Assert.Equal("[#000000]Shu", GameRun.Text(oppose + "LeagueConquerTabCtrl/row 0/leagueConquerCompPrefab(Clone)/nameText"));
 			GameRun.Run("tap " + oppose + "LeagueConquerTabCtrl/row 0/leagueConquerCompPrefab(Clone)/selectMask", "tap " + oppose + "LeagueConquerTabCtrl/enterBtn");
