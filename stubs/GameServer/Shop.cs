@@ -214,7 +214,7 @@ namespace GameServerStandIn {
 
 		/// <summary>
 		/// The commanders of the session's server (those the list counts), best first by the list's measure (then by name), with
-		/// the player's own place as "mine"; a searched name keeps only the rows that hold it, each at its place.
+		/// the player's own place as "mine"; a searched name keeps only the rows that hold it, each at its place; ten rows a page.
 		/// </summary>
 		JsonData Rank(JsonData p, Session s, Func<Commander, int> measure, Func<Commander, JsonData> row, Func<Commander, bool> counted = null) {
 			List<Commander> ranked = State.Commanders.Where(c => c.ServerId == s.Server.Id && (counted == null || counted(c)))
@@ -228,8 +228,11 @@ namespace GameServerStandIn {
 				list.Add(item);
 			}
 			int mine = ranked.IndexOf(Me(s)) + 1;
-			return Obj("state", 1, "page", 0, "sum", 1, "type", p.ContainsKey("type") ? p["type"] : 0, "sgid", p.ContainsKey("sgid") ? p["sgid"] : 0,
-				"mine", mine == 0 ? "-" : mine.ToString(), "data", Arr(list));
+			JsonData page = Page(list, (int)p["page"], 10);
+			page["type"] = p.ContainsKey("type") ? p["type"] : 0;
+			page["sgid"] = p.ContainsKey("sgid") ? p["sgid"] : 0;
+			page["mine"] = mine == 0 ? "-" : mine.ToString();
+			return page;
 		}
 
 		/// <summary>A commander's fighting capacity: a thousand a level and one a gate won.</summary>

@@ -97,6 +97,7 @@ public class LeagueTests {
 			Assert.NotNull(Program.FindPath("GarrisonManagerPanelCtrl/panel/GarrisonTabPanelCtrl/gensScrollList/gen - 100040 - 0"));
 			GameRun.Run("tap GarrisonManagerPanelCtrl/panel/exitButton", "tap " + Bar + "5(Clone)/btn", "wait 2");
 			Assert.Equal("[#000000]CaoCao", GameRun.Text("RankManagerPanelCtrl/panel/PlayerRankTabCtrl/row 1/rankItemPrefab(Clone)/playerText"));
+			Assert.Equal("Page 1 / 1", GameRun.Text("RankManagerPanelCtrl/panel/PlayerRankTabCtrl/page"));
 			GameRun.Run("tap RankManagerPanelCtrl/panel/exitButton", "tap " + Bar + "7(Clone)/btn", "wait 2");
 			Assert.Equal("LiuBei", GameRun.Text("PVPManagerPanelCtrl/panel/curEnemyScroll/item- 100068 - 2/playerItemCompCtrl/nameText"));
 			GameRun.Run("tap PVPManagerPanelCtrl/panel/exitButton", "tap " + Bar + "6(Clone)/btn", "wait 2");
