@@ -1,4 +1,4 @@
-// Stand-in for the game server's city commands that the city scene sends on entry: city info 300,
+// Stand-in for the game server's city commands that the city scene sends on entry: city info 300 (as the world map seats it),
 // city resources 301, building list 304, device token 108, the chat login 1903 and the battle warnings
 // 826 (the upgrading list 2400 is in Buildings.cs; the attacks that 826 lists are in Map.cs). The chat queue 1905 and the unread count 310 are in Mail.cs.
 using System.Collections.Generic;
@@ -15,8 +15,10 @@ namespace GameServerStandIn {
 		void CityCommands() {
 			On(300, (p, s) => {
 				Commander c = CommanderOfCity(p, "id", s);
-				return Obj("state", 1, "id", c.CityId, "name", c.Name, "avata", c.Avatar, "level", c.Level, "title", "Commoner",
-					"area", 1, "distr", 1, "posit", c.CityId % 100, "lord", c.Name, "cstate", 1, "areaname", s.Server.Name, "permsg", "");
+				State.MapCities(c.ServerId);
+				JsonData city = CityData(c);
+				city["state"] = 1;
+				return city;
 			});
 			On(301, (p, s) => {
 				Commander c = CommanderOfCity(p, "cid", s);

@@ -7,6 +7,8 @@ public class WorldMapTests {
 	[Fact]
 	public void MapPageListsTheDistrictsCitiesAndACityOpensItsDetail() {
 		using (Server server = GameRun.City()) {
+			// The city's own info (300) seats it where the map does.
+			Assert.Equal(5, CityManager.Instance.cityInfo.MapIndex);
 			GameRun.Run("load 17", "wait 2");
 			Assert.Equal("Sili", GameRun.Text("MapManager/areaTitle"));
 			Assert.Equal("1/2", GameRun.Text("MapManager/pageTitle"));
