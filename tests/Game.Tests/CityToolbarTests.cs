@@ -28,10 +28,10 @@ public class CityToolbarTests {
 		using (Server server = GameRun.Start("dranenex_id", "W100002", "dranenex_wsPassword", "secret2")) {
 			Assert.True(Frames.Until(() => Program.FindPath(Bar + "toolbar 8(Clone)/btn") != null && !UIManager.instance.IsInputLocked));
 			GameRun.Run("tap " + Bar + "toolbar 8(Clone)/btn");
-			Assert.Equal("No enough government level: 5", GameRun.Text("TipBoxCtrl/panel/message"));
+			Assert.Equal("PvP opens at government level 5.", GameRun.Text("TipBoxCtrl/panel/message"));
 			Assert.False(((PVPManagerPanelCtrl)Object.FindObjectOfType(typeof(PVPManagerPanelCtrl))).IsShowing);
 			GameRun.Run("tap " + Bar + "toolbar 7(Clone)/btn", "wait 1");
-			Assert.Equal("None have city level: 3", GameRun.Text("TipBoxCtrl/panel/message"));
+			Assert.Equal("The league opens at city level 3.", GameRun.Text("TipBoxCtrl/panel/message"));
 		}
 	}
 }

@@ -41,7 +41,7 @@ public class GeneralTests {
 		GameRun.Run("tap " + Gen + "tabs/tab treat", "wait 1");
 		string row = Gen + "GeneralTreatPanelCtrl/contentList/gen - " + c.Generals[1].Id + " - 0/";
 		Assert.Equal("[#000000]XuChu", GameRun.Text(row + "genName"));
-		Assert.Equal("Recruit experience: 50 / 100", GameRun.Text(row + "lifeBarLabel/rightContent"));
+		Assert.Equal("50 / 100", GameRun.Text(row + "lifeBarLabel/rightContent"));
 	}
 
 	[Fact]

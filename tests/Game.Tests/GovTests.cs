@@ -92,7 +92,7 @@ public class GovTests {
 			Assert.Equal("Producing 10 Arrow Tower.", GameRun.Text("TipBoxCtrl/panel/message"));
 			GameRun.Run("tap TipBoxCtrl/panel/okBtn", "wait 1");
 			long order = server.State.Commanders[0].WallQueue[0].Id;
-			Assert.Equal("Defending queue army count: 10", GameRun.Text(Wall + "CityDefingPanelCtrl/scrollList/defence order(Clone)-" + order + "/count"));
+			Assert.Equal("Count: 10", GameRun.Text(Wall + "CityDefingPanelCtrl/scrollList/defence order(Clone)-" + order + "/count"));
 			Assert.Equal("2700", GameRun.Text("resourcePanelPrefab(Clone)/wood"));
 			// A second order while the wall is busy is refused with the server's tip.
 			GameRun.Run("tap " + Wall + "tabs/tab wall produce", "wait 1", "type " + Wall + "WallDefPrcCtrl/slider 0.1", "tap " + Wall + "WallDefPrcCtrl/btnProduce", "wait 1");

@@ -133,7 +133,7 @@ public class MailTests {
 			Mail gift = Seeded(server.State.Commanders[0], "Welcome gift");
 			GameRun.Run("tap " + Bar + "toolbar 4(Clone)/btn", "wait 1", "tap " + Inbox + "mailBoxList/mail-1-" + gift.Id + "/pressedBtn", "wait 1");
 			Assert.True(Shown("[#000000]Take the items of this mail."));
-			Assert.True(Shown("My equipment level: 1"));
+			Assert.True(Shown("Lv 1"));
 			Assert.Equal("Take", GameRun.Text(Inbox + "mailContentCtrl/leftBtn"));
 			GameRun.Run("tap " + Inbox + "mailContentCtrl/leftBtn", "wait 1");
 			Assert.Equal("Taken: Iron sword.", GameRun.Text("TipBoxCtrl/panel/message"));

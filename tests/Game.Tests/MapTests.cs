@@ -25,7 +25,7 @@ public class MapTests {
 		using (Server server = SlaveTab(GameRun.City())) {
 			Assert.Equal("[#000000]CaoCao", Text(Slave + "switchContentPoint/mine city(Clone)/lordName/rightContent"));
 			Assert.NotNull(Program.FindPath(Slave + "switchContentPoint/mine city(Clone)/lordIconPic").GetComponent<SimpleSprite>().renderer.material.mainTexture);
-			Assert.Equal("Garrison page format: 1 / 1", Text(Slave + "slavePageShow"));
+			Assert.Equal("Page 1 / 1", Text(Slave + "slavePageShow"));
 			GameRun.Run("tap " + Slave + "slaveScrollList/item- " + server.State.Commanders[1].CityId + " - 1/btn", "wait 1");
 			string city = Slave + "switchContentPoint/slave city(Clone)/";
 			Assert.Null(Program.FindPath(Slave + "switchContentPoint/mine city(Clone)"));
@@ -45,7 +45,7 @@ public class MapTests {
 			Troop archers = cao.Troops[1];
 			Assert.Equal("[#000000]150", Text(Garrison + "defSetupDefenceCountText/rightContent"));
 			GameRun.Run("type " + Garrison + "armyScrollList/garrisonArmy(Clone)-" + archers.Caid + "/slider 0.5");
-			Assert.Equal("Army: 1 / 4", Text(Garrison + "armyTitle"));
+			Assert.Equal("Armies: 1 / 4", Text(Garrison + "armyTitle"));
 			GameRun.Run("tap " + Garrison + "btnSubmit", "wait 2");
 			Assert.Equal(cao.Generals[0], cao.Garrison.General);
 			Assert.Equal(50, cao.Garrison.Troops[archers]);
@@ -68,7 +68,7 @@ public class MapTests {
 			Assert.Equal("[#ff0000]CaoCao", Text(Slave + "switchContentPoint/mine city held(Clone)/lordName/rightContent"));
 			string option = "tap ScoutSelectPanelCtrl/panel/scroll/scout option(Clone)#";
 			GameRun.Run("tap " + Slave + "switchContentPoint/mine city held(Clone)/btnScout", "wait 1", option + "1/backgroundBtn", "tap ConfirmBoxCtrl/panel/yesBtn", "wait 2");
-			Assert.Equal("Owner city: CaoCao", Text("ScoutDetailPanelCtrl/panel/cityOwnerName"));
+			Assert.Equal("City: CaoCao", Text("ScoutDetailPanelCtrl/panel/cityOwnerName"));
 			Assert.Equal("5000", Text("ScoutDetailPanelCtrl/panel/resource 1/iconAndContentCompCtrl/labelText"));
 			Assert.Equal(90, sun.Cash);
 			Assert.Equal(server.State.Commanders[0], sun.Scouts[0].Target);
@@ -115,12 +115,12 @@ public class MapTests {
 				server.State.AddCommander("ACC-WS-X" + i, 1, "Vassal" + i, 1).Lord = cao;
 			}
 			SlaveTab(server);
-			Assert.Equal("Garrison page format: 1 / 2", Text(Slave + "slavePageShow"));
+			Assert.Equal("Page 1 / 2", Text(Slave + "slavePageShow"));
 			Assert.False(Program.FindPath(Slave + "pageLeftArrowBtn").GetComponent<UIButton>().controlIsEnabled);
 			GameRun.Run("tap " + Slave + "pageRightArrowBtn", "wait 1");
-			Assert.Equal("Garrison page format: 2 / 2", Text(Slave + "slavePageShow"));
+			Assert.Equal("Page 2 / 2", Text(Slave + "slavePageShow"));
 			Assert.Equal("[#000000]Vassal3", Text(Slave + "slaveScrollList/item- " + server.State.Commanders.Find(c => c.Name == "Vassal3").CityId + " - 0/cityName"));
-			Assert.Equal("Garrison vassal city format: 5", Text(Slave + "slaveScrollList/item- " + server.State.Commanders.Find(c => c.Name == "Vassal3").CityId + " - 0/captureState"));
+			Assert.Equal("Vassal 5", Text(Slave + "slaveScrollList/item- " + server.State.Commanders.Find(c => c.Name == "Vassal3").CityId + " - 0/captureState"));
 			Assert.False(Program.FindPath(Slave + "pageRightArrowBtn").GetComponent<UIButton>().controlIsEnabled);
 		}
 	}

@@ -129,7 +129,7 @@ public class PVEBattleTests {
 	[Fact]
 	public void BattleArmiesFightByOrdersAndLevelActionsSpawnAndFinish() {
 		using (Server server = FirstBattle()) {
-			Assert.Equal("Offense name: " + UserManager.Instance.playerInfo.Name, Text("BattleTitleCtrl/leftText"));
+			Assert.Equal("Attacker: " + UserManager.Instance.playerInfo.Name, Text("BattleTitleCtrl/leftText"));
 			Assert.Equal(100, Unit("self-Spearmen").health);
 			Assert.Equal(0f, Time.timeScale);
 			GameRun.Run("wait 3", "tap PVEDialogPanelCtrl/panel/yesBtn");
