@@ -35,7 +35,7 @@ namespace UnityEngine
 		public static string[] SceneNames;
 		public static bool QuitRequested { get; internal set; }
 		public static int PendingRequests { get { return WWW.InFlight; } }
-		/// <summary>Set by the start: each frame ends no sooner than its time on the wall clock, as on a device (tests step frames without sleeping).</summary>
+		/// <summary>Set by the start: each frame advances the time by the real time since the last one, as on a device (tests step frames of a fixed step without sleeping).</summary>
 		public static bool WallClock
 		{
 			get { return wallClock != null; }
@@ -119,13 +119,15 @@ namespace UnityEngine
 			finally { inFrame = false; }
 			if (pendingLevel >= 0) { int level = pendingLevel; pendingLevel = -1; DoLoad(level); }
 			Time.s_FrameCount++;
-			Time.s_Time += Step * Time.timeScale;
-			Time.s_RealTime += Step;
 			if (wallClock != null)
 			{
-				double ahead = Time.s_RealTime - wallClock.Elapsed.TotalSeconds;
+				// A frame lasts at least a step; the game time then advances by the real time since the last frame, as the engine's does.
+				double ahead = Time.s_RealTime + Step - wallClock.Elapsed.TotalSeconds;
 				if (ahead > 0) System.Threading.Thread.Sleep(TimeSpan.FromSeconds(ahead));
+				Time.s_DeltaTime = wallClock.Elapsed.TotalSeconds - Time.s_RealTime;
 			}
+			Time.s_Time += Time.s_DeltaTime * Time.timeScale;
+			Time.s_RealTime += Time.s_DeltaTime;
 		}
 
 		/// <summary>A finger lands at a screen point and stays down until ReleaseTouches.</summary>

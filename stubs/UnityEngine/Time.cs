@@ -1,16 +1,16 @@
-// Stand-in for the Unity engine: the frame clock (fixed step per frame, kept to the wall clock only where
-// the host sets Player.WallClock), the screen,
+// Stand-in for the Unity engine: the frame clock (fixed step per frame, or the real time since the last
+// frame where the host sets Player.WallClock), the screen,
 // input (no touches, no keys); physics is in Physics.cs.
 namespace UnityEngine
 {
 	public static class Time
 	{
-		internal static double s_Time, s_RealTime, s_LevelLoadTime;
+		internal static double s_Time, s_RealTime, s_LevelLoadTime, s_DeltaTime = Player.Step;
 		internal static int s_FrameCount;
 		public static float timeScale { get; set; } = 1f;
 		public static float time { get { return (float)s_Time; } }
 		public static float fixedTime { get { return (float)s_Time; } }
-		public static float deltaTime { get { return Player.Step * timeScale; } }
+		public static float deltaTime { get { return (float)s_DeltaTime * timeScale; } }
 		public static float realtimeSinceStartup { get { return (float)s_RealTime; } }
 		public static float timeSinceLevelLoad { get { return (float)(s_Time - s_LevelLoadTime); } }
 		public static int frameCount { get { return s_FrameCount; } }
