@@ -179,7 +179,7 @@ public static partial class SceneTable {
 		if (archer) {
 			ThrowBulletFire fire = unit.AddComponent<ThrowBulletFire>();
 			// An asset as the unit is: a prefab of the scene would go with it, while the shaped unit serves the next battles too.
-			fire.bulletPrefab = ((GameObject)Resources.Load("prefab/pve_units/arrow")).AddComponent<ThrowBulletCtrl>().gameObject;
+			fire.bulletPrefab = ((GameObject)Resources.Load(path + " arrow")).AddComponent<ThrowBulletCtrl>().gameObject;
 			fire.firePoint = unit.transform.Find("damage point");
 			Drop(fire, "bulletPrefab", "firePoint");
 		} else {

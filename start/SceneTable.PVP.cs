@@ -108,7 +108,8 @@ public static partial class SceneTable {
 		unit.AddComponent<PVEGroupUnitAnimationCtrl>();
 		if (archer) {
 			PVPThrowBulletFire fire = unit.AddComponent<PVPThrowBulletFire>();
-			fire.bulletPrefab = Prefab("pvp arrow", typeof(PVPThrowBulletCtrl));
+			// An asset as the unit is (see PVE's Unit), so that a second battle in one start throws too.
+			fire.bulletPrefab = ((GameObject)Resources.Load(path + " arrow")).AddComponent<PVPThrowBulletCtrl>().gameObject;
 			fire.firePoint = unit.transform.Find("damage point");
 			Drop(fire, "bulletPrefab", "firePoint");
 		} else {

@@ -1,6 +1,6 @@
 // The PVP jobs typed at the start's console against the server stand-in: the PVP panel from the player
 // panel's toolbar (the rank and the enemies on offer, the attack that the
-// battle warnings then list and load), the PVP battle that a warning loads (scene 11) with its pickups, and the arena.
+// battle warnings then list and load), the PVP battle that a warning loads (scene 11) with its pickups, a second one in the same start, and the arena.
 using System;
 using GameServerStandIn;
 using UnityEngine;
@@ -59,6 +59,21 @@ public class PVPTests {
 			Assert.DoesNotContain(cao.Attacks, a => a.Enemy == "YuanShao");
 			GameRun.Run("tap BattleReportV2Ctrl/panel/backBtn", "wait 6");
 			Assert.Equal(2, Application.loadedLevel);
+		}
+	}
+
+	[Fact]
+	public void ASecondBattleInOneStartHasItsArchersThrowToo() {
+		using (Server server = GameRun.City()) {
+			string row = Pvp + "curEnemyScroll/item- " + server.State.Commanders[1].CityId + " - 0/playerItemCompCtrl/";
+			GameRun.Run("tap PlayerPanelCtrl(Clone)/panel/toolBarScroll/toolbar 8(Clone)/btn", "wait 2", "tap " + row + "selectToggle", "wait 1",
+				"tap " + Pvp + "msgBattleBtn", "wait 2", "type ExpPanelCtrl/panel/armyScroll/exp army(Clone)#1/slider 0.5", "tap ExpPanelCtrl/panel/expBtn",
+				"wait 6", "tap BattleWarningBtnPanelCtrl/panel/lookWarningBtn", "wait 1", "tap " + Warnings + "warning(Clone)#3/button", "wait 3");
+			Assert.Equal(11, Application.loadedLevel);
+			GameRun.Run("wait 40", "tap BattleReportV2Ctrl/panel/backBtn", "wait 9");
+			GameRun.Run("tap BattleWarningBtnPanelCtrl/panel/lookWarningBtn", "wait 1", "tap " + Warnings + "warning(Clone)#1/button", "wait 3",
+				"draw self Archers > remote YuanShao Archers", "wait 8");
+			Assert.True(Program.FindPath("remote YuanShao Archers").GetComponent<PVPUnitCtrl>().health < 40);
 		}
 	}
 
