@@ -15,7 +15,6 @@ namespace GameServerStandIn {
 		void CityCommands() {
 			On(300, (p, s) => {
 				Commander c = CommanderOfCity(p, "id", s);
-				State.MapCities(c.ServerId);
 				JsonData city = CityData(c);
 				city["state"] = 1;
 				return city;

@@ -64,7 +64,6 @@ namespace GameServerStandIn {
 				Commander c = State.Commanders.Find(x => x.CityId == Long(p["cid"]));
 				JsonData d = Obj("state", -1, "msg", "No such city.");
 				if (c != null) {
-					State.MapCities(c.ServerId);
 					d = CityData(c);
 					d["state"] = 1;
 					d["data"] = PvpData(c, Ranked(s).IndexOf(c) + 1);

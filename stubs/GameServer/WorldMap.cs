@@ -47,8 +47,11 @@ namespace GameServerStandIn {
 	}
 
 	public partial class Server {
-		/// <summary>A city as CityInfo reads it: 0 at peace, 1 at war (an attack on it under way).</summary>
+		/// <summary>A city as CityInfo reads it, seated: 0 at peace, 1 at war (an attack on it under way).</summary>
 		JsonData CityData(Commander c) {
+			if (c.District == 0) {
+				State.MapCities(c.ServerId);
+			}
 			long now = Now();
 			bool war = c.Attacks.Exists(a => a.Start <= now && now < a.Start + a.Duration);
 			return Obj("id", c.CityId, "name", c.Name, "avata", c.Avatar, "level", c.Level, "title", "", "area", c.District, "distr", c.District,
