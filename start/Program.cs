@@ -91,13 +91,13 @@ public static class Program {
 			string[] stroke = line.Trim().Substring(4).Split('>');
 			string[] xz = stroke[1].Trim().Split(' ');
 			GameObject onto = FindPath(stroke[1].Trim());
-			if (onto == null && !(xz.Length == 2 && float.TryParse(xz[0], NumberStyles.Float, CultureInfo.InvariantCulture, out _)
-				&& float.TryParse(xz[1], NumberStyles.Float, CultureInfo.InvariantCulture, out _))) {
+			float x = 0f, z = 0f;
+			if (onto == null && !(xz.Length == 2 && float.TryParse(xz[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
+				&& float.TryParse(xz[1], NumberStyles.Float, CultureInfo.InvariantCulture, out z))) {
 				Console.WriteLine("no object at " + stroke[1].Trim());
 				break;
 			}
-			Vector3 to = onto != null ? onto.transform.position
-				: new Vector3(float.Parse(xz[0], CultureInfo.InvariantCulture), 0f, float.Parse(xz[1], CultureInfo.InvariantCulture));
+			Vector3 to = onto != null ? onto.transform.position : new Vector3(x, 0f, z);
 			Report(stroke[0].Trim(), EZTouch.Draw(FindPath(stroke[0].Trim()), to));
 			Player.Frame();
 			break;
