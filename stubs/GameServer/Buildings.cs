@@ -1,5 +1,5 @@
 // Stand-in for the game server's city building commands: upgrade info 305, upgrade 307, upgrade end
-// 308, open a closed field 313, the upgrading list 2400, speed-up options 2510 and speed-up 2511 of every timer, crop
+// 308, open a closed field 313, the upgrading list 2400 (the upgrades still under way), speed-up options 2510 and speed-up 2511 of every timer, crop
 // list 600, plant 601, harvest 602, crop end 606 and the storehouse 309. The rules are in CitySeed.cs.
 using System.Collections.Generic;
 using System.Linq;
@@ -63,7 +63,7 @@ namespace GameServerStandIn {
 			});
 			On(2400, (p, s) => {
 				List<JsonData> list = new List<JsonData>();
-				foreach (Building b in State.CommanderByAid(s.AccountId).Buildings.FindAll(x => x.UState == 2)) {
+				foreach (Building b in State.CommanderByAid(s.AccountId).Buildings.FindAll(x => x.UState == 2 && x.Finish > Now())) {
 					list.Add(BuildingData(b));
 				}
 				return Obj("state", 1, "data", Arr(list));

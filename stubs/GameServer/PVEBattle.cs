@@ -50,10 +50,10 @@ namespace GameServerStandIn {
 					"chapter", b.Gate.Chapter, "svrtime", Now(), "svrmstime", Now() * 1000, "batarr", Arr(new[] { self, npc }),
 					"lvacts", Arr(new[] {
 						Group(1, Act(8, "0"), Act(13, "1")),
-						Group(2, Act(1), goal("1"), Act(11, "1")),
+						// Whichever rebel unit falls last brings the Reinforcements (goal 2); the battle is won once they fall too.
+						Group(2, Act(1), goal("1"), Act(14, "3", "1", "1"), goal("2"), Act(1), goal("2"), Act(11, "1")),
 						Group(3, Act(2), Act(11, "0")),
 						Group(4, Act(8, BattleTime.ToString()), Act(11, "0")),
-						Group(5, Act(3, "Rebels"), Act(14, "3", "1", "1"), goal("2")),
 						Group(6, Act(3, "Rebel Archers"), Act(19, "1")),
 					}),
 					"reward", Arr(new[] { Obj("id", 1, "exp", 20, "fame", 5, "items", Arr(new[] { Iron() })) }),

@@ -12,7 +12,7 @@ public class GuideTests {
 	[Fact]
 	public void FirstCityShowsThePictureHelpOnceAndTheGuideAdvancesByTheTapsItAsksFor() {
 		using (Server server = PVEBattleTests.FirstBattle()) {
-			GameRun.Run("wait 3", "tap PVEDialogPanelCtrl/panel/yesBtn", "draw self-Spearmen > Rebels", "draw self-Archers > Rebel Archers", "wait 10");
+			GameRun.Run("wait 3", "tap PVEDialogPanelCtrl/panel/yesBtn", "draw self-Spearmen > Rebels", "draw self-Archers > Rebel Archers", "wait 20");
 			GameRun.Run("draw self-Spearmen > Reinforcements", "draw self-Archers > Reinforcements", "wait 25");
 			GameRun.Run("tap BattleReportV2Ctrl/panel/backBtn", "wait 5");
 			Assert.Equal(2, Application.loadedLevel);

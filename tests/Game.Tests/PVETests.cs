@@ -55,7 +55,7 @@ public class PVETests {
 			Setup();
 			GameRun.Run("type " + Exp + "armyScroll/exp army(Clone)#1/slider 0.5", "type " + Exp + "armyScroll/exp army(Clone)#2/slider 0.5", "tap " + Exp + "expBtn");
 			Assert.True(Frames.Until(() => Application.loadedLevel == 4 && Program.FindPath("PVEDialogPanelCtrl/panel/yesBtn") != null, 600));
-			GameRun.Run("wait 3", "tap PVEDialogPanelCtrl/panel/yesBtn", "draw self-Spearmen > Rebels", "draw self-Archers > Rebel Archers", "wait 12");
+			GameRun.Run("wait 3", "tap PVEDialogPanelCtrl/panel/yesBtn", "draw self-Spearmen > Rebels", "draw self-Archers > Rebel Archers", "wait 20");
 			GameRun.Run("draw self-Spearmen > Reinforcements", "draw self-Archers > Reinforcements", "wait 25");
 			Assert.Equal("Spoils of victory", Text("BattleReportV2Ctrl/panel/rewardTitle"));
 			Assert.True(server.State.Commanders[0].Gates.ContainsKey("0-4"));
@@ -78,7 +78,7 @@ public class PVETests {
 			// Stage 101 is level 1: its rebels are sized as the first gate's, and the seeded troops win.
 			Assert.Equal(200, Program.FindPath("Rebels").GetComponent<PVEUnitCtrl>().health);
 			int gold = server.State.Commanders[0].Gold;
-			GameRun.Run("wait 3", "tap PVEDialogPanelCtrl/panel/yesBtn", "draw self-Spearmen > Rebels", "draw self-Archers > Rebel Archers", "wait 12");
+			GameRun.Run("wait 3", "tap PVEDialogPanelCtrl/panel/yesBtn", "draw self-Spearmen > Rebels", "draw self-Archers > Rebel Archers", "wait 20");
 			GameRun.Run("draw self-Spearmen > Reinforcements", "draw self-Archers > Reinforcements", "wait 20");
 			Assert.Equal("Spoils of victory", Text("BattleReportV2Ctrl/panel/rewardTitle"));
 			Assert.Equal(gold + 100, server.State.Commanders[0].Gold);
@@ -153,7 +153,7 @@ public class PVEBattleTests {
 			GameRun.Run("wait 3", "tap PVEDialogPanelCtrl/panel/yesBtn");
 			Assert.Equal(PVEBattleManager.State.Running, ((PVEBattleManager)UnityEngine.Object.FindObjectOfType(typeof(PVEBattleManager))).state);
 			PVEUnitCtrl rebels = Unit("Rebels");
-			GameRun.Run("draw self-Spearmen > Rebels", "draw self-Archers > Rebel Archers", "wait 12");
+			GameRun.Run("draw self-Spearmen > Rebels", "draw self-Archers > Rebel Archers", "wait 20");
 			Assert.True(rebels.Dead);
 			Assert.True(Unit("self-Spearmen").health < 100);
 			Assert.Equal("2.Beat the reinforcements", Text("PVEGoalPanelCtrl/conPanel/title_1/goal(Clone)#2"));
@@ -166,7 +166,7 @@ public class PVEBattleTests {
 	[Fact]
 	public void WinShowsSpoilsAndStarsAndTheMapShowsTheGateWon() {
 		using (Server server = FirstBattle()) {
-			GameRun.Run("wait 3", "tap PVEDialogPanelCtrl/panel/yesBtn", "draw self-Spearmen > Rebels", "draw self-Archers > Rebel Archers", "wait 10");
+			GameRun.Run("wait 3", "tap PVEDialogPanelCtrl/panel/yesBtn", "draw self-Spearmen > Rebels", "draw self-Archers > Rebel Archers", "wait 20");
 			GameRun.Run("draw self-Spearmen > Reinforcements", "draw self-Archers > Reinforcements", "wait 25");
 			const string report = "BattleReportV2Ctrl/panel/";
 			Assert.Equal("Spoils of victory", Text(report + "rewardTitle"));
