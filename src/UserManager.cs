@@ -120,21 +120,9 @@ public class UserManager {
 			playerInfo = new PlayerInfo();
 		}
 		playerInfo.LoadFromUJObject(param);
-		if (OnPlayerInfoLoaded == null) {
-			return;
-		}
 		// Each listener of a live object in turn, as NetClient calls its own (a destroyed scene's
 		// panel compares equal to null); one that throws is logged, and the others still run.
-		foreach (Action<PlayerInfo> listener in OnPlayerInfoLoaded.GetInvocationList()) {
-			if (!NetClient.Live(listener)) {
-				continue;
-			}
-			try {
-				listener(playerInfo);
-			} catch (Exception e) {
-				Debug.LogError(e.ToString());
-			}
-		}
+		NetClient.Call(OnPlayerInfoLoaded, listener => listener(playerInfo));
 	}
 
 	private void LoadCityResource(UJObject param) {

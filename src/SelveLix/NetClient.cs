@@ -230,7 +230,7 @@ namespace SelveLix {
 		/// Calls each listener of a live object in turn (a destroyed Unity object compares equal to
 		/// null); one that throws is logged and the others still run.
 		/// </summary>
-		private static void Call<T>(T listeners, Action<T> call) where T : Delegate {
+		public static void Call<T>(T listeners, Action<T> call) where T : Delegate {
 			if (listeners == null) {
 				return;
 			}

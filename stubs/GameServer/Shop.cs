@@ -223,8 +223,9 @@ namespace GameServerStandIn {
 			List<JsonData> list = new List<JsonData>();
 			foreach (Commander c in ranked.Where(c => c.Name.IndexOf(name, StringComparison.OrdinalIgnoreCase) >= 0)) {
 				JsonData item = row(c);
-				item["id"] = ranked.IndexOf(c) + 1;
-				item["sort"] = ranked.IndexOf(c) + 1;
+				int place = ranked.IndexOf(c) + 1;
+				item["id"] = place;
+				item["sort"] = place;
 				list.Add(item);
 			}
 			int mine = ranked.IndexOf(Me(s)) + 1;
