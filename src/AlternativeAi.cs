@@ -93,6 +93,7 @@ public class PVEAICtrl : MonoBehaviour
 	{
 		// Fixed speed factor of 3 units per second along the normalized direction.
 		character.Move( movementDirection * Time.deltaTime * 3f);
+		agent.nextPosition = agent.transform.position;
 		
 		Vector3 faceDir = this.facingDirection;
 		if(faceDir == Vector3.zero)

@@ -19,6 +19,7 @@ namespace UnityEngine
 		public Vector3 velocity { get; set; }
 		public float radius { get; set; } = 0.5f;
 		public bool updatePosition { get; set; } = true;
+		public Vector3 nextPosition { get; set; }
 		public bool updateRotation { get; set; } = true;
 		public ObstacleAvoidanceType obstacleAvoidanceType { get; set; } = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
 
