@@ -169,9 +169,8 @@ public class ArmsCtrl : MonoBehaviour {
 				int mask = 1 << BattleLayer.GroundLayer;	//layer的id转换成layer的LayerMask
 
 				RaycastHit hitInfo;
-				// The mask is passed as the distance argument here, so it limits ray length and
-				// does not filter by layer.
-				if(Physics.Raycast(myRay,out hitInfo,mask)){	//射线碰撞后
+				// The ray has no distance limit, and the mask restricts hits to the ground layer.
+				if(Physics.Raycast(myRay,out hitInfo,Mathf.Infinity,mask)){	//射线碰撞后
 					Vector3 p = hitInfo.point + new Vector3(0,.3f,0);
 					cloneArms.transform.position = p;	//克隆体的位置为射线碰撞后的点
 					cloneArms.transform.FindChild("ps").particleEmitter.enabled = true;	//克隆体的Partical Emitter为true
