@@ -167,10 +167,13 @@ public class BagContCtrl : MonoBehaviour
 
         if (parms.evt == EZDragDropEvent.DROP)
         {
+            SetDragState(true);
+            focusItem = null;
+
             Transform target = ((IEZDragDrop)parms.dragObj).DropTarget.transform;
 
             // Drops on anything other than bag or equip cells, items, or the auto-equip target are
-            // ignored; the unlock code at the end of the method still runs.
+            // ignored; dragging has already been unlocked above.
             if (target.name.IndexOf("bagcell") == -1 && target.name.IndexOf("equipcell") == -1
                 && target.name.IndexOf("bagitem") == -1 && target.name.IndexOf("equipitem") == -1
                 && target.name.IndexOf("autoequip") == -1)
