@@ -179,7 +179,7 @@ public class BagItemUpgradeConCtrl : MonoBehaviour
 		}
 		string msg = String.Format (I18NManager.Instance.GetProp ("equip.upgrade.cost.tip"),
 										sb.ToString(),
-										upgradeInfo.needBagItem.name);	// 道具：石头
+										upgradeInfo.needBagItem != null ? upgradeInfo.needBagItem.name : "");	// 道具：石头
 		ConfirmBoxCtrl.Instance.OpenSelf (OnEquipmentUpgradeCallback, msg, ChangeUIEventArgs.Empty);
 	}
 
@@ -307,19 +307,18 @@ public class BagItemUpgradeConCtrl : MonoBehaviour
 	private void InitRequire ()
 	{
 		BagItem reqItem = upgradeInfo.needBagItem;
-		if (reqItem == null) {
-			return;
+		if (reqItem != null) {
+			reqItemStateBtn.SetToggleState ("st_" + reqItem.quality);
+			reqItemStateBtn.spriteText.Text = "lv" + reqItem.itemLevel;
+			Debug.Log ("//"+reqItem.quality+"/"+upgradeInfo.currentBagItem.quality);
+			Texture2D itemTex = Resources.Load ("general/bag item/" + reqItem.icon)  as Texture2D;
+			reqItemIcon.renderer.materials [0].mainTexture = itemTex;
+			reqItemIcon.SetUVs (Rect.MinMaxRect (0f, 0f, 1f, 1f));
+			reqItemDesc.Text = String.Format (I18NManager.Instance.GetProp ("equip.upgrade.reqitemdesc"),
+											reqItem.name,
+											reqItem.itemLevel,
+											reqItem.count);
 		}
-		reqItemStateBtn.SetToggleState ("st_" + reqItem.quality);
-		reqItemStateBtn.spriteText.Text = "lv" + reqItem.itemLevel;
-		Debug.Log ("//"+reqItem.quality+"/"+upgradeInfo.currentBagItem.quality);
-		Texture2D itemTex = Resources.Load ("general/bag item/" + reqItem.icon)  as Texture2D;
-		reqItemIcon.renderer.materials [0].mainTexture = itemTex;
-		reqItemIcon.SetUVs (Rect.MinMaxRect (0f, 0f, 1f, 1f));
-		reqItemDesc.Text = String.Format (I18NManager.Instance.GetProp ("equip.upgrade.reqitemdesc"),
-										reqItem.name,
-										reqItem.itemLevel,
-										reqItem.count);
 		
 		// 先隐藏所有资源图标槽
 		foreach (Transform si in requireTrans) {
