@@ -12,6 +12,7 @@ public class BattleWarningBtnPanelCtrl : AbstractBasePanelCtrl
     public UIButton lookWarningBtn;
     public Animation batAnimation;
     private int state;
+    private float lastPkIconTime;
 
     protected override void Awake()
     {
@@ -133,12 +134,16 @@ public class BattleWarningBtnPanelCtrl : AbstractBasePanelCtrl
 
     private void Update()
     {
-        // An exact float comparison, so the drum plays only on a frame where the normalized time
-        // equals 0.8 exactly.
-        if (Util.IsInAssignScene(2) && (this.batAnimation["pvppkicon"].normalizedTime == 0.8f))
+        // The drum plays on the frame where the normalized time (within the current loop) passes 0.8.
+        if (Util.IsInAssignScene(2))
         {
-            Debug.Log("playe sound!");
-            SoundManager.Instance.PlayWarDrum(base.audio);
+            float t = this.batAnimation["pvppkicon"].normalizedTime % 1f;
+            if ((this.lastPkIconTime < 0.8f) && (t >= 0.8f))
+            {
+                Debug.Log("playe sound!");
+                SoundManager.Instance.PlayWarDrum(base.audio);
+            }
+            this.lastPkIconTime = t;
         }
     }
 
