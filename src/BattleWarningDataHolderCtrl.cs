@@ -83,9 +83,18 @@ public class BattleWarningDataHolderCtrl : MonoBehaviour
         }
     }
 
+    private void OnEnable()
+    {
+        if (this.initTimer && (this.client != null))
+        {
+            this.client.AddHttpCloseListener(new NetClient.OnHttpCloseDelegate(this.OnHttpEnd));
+        }
+    }
+
     private void OnDisable()
     {
         this.lastContentData = null;
+        this.battleSyncing = false;
         // The response listener stays registered; only the close listener is removed, by a new
         // delegate that refers to the same method.
         this.client.RemoveHttpCloseListener(new NetClient.OnHttpCloseDelegate(this.OnHttpEnd));
