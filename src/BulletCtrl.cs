@@ -34,8 +34,9 @@ public class BulletCtrl : MonoBehaviour {
 		
 		
 		
-		// Arrival means a distance of exactly zero; nothing in this class moves the bullet toward
-		// the target.
+		// Arrival means a distance of exactly zero; the bullet moves toward the target at moveSpeed
+		// and lands on it exactly.
+		transform.position = Vector3.MoveTowards(transform.position,targetPos,moveSpeed*Time.deltaTime);
 		float dist = Vector3.Distance(transform.position,targetPos);
 		if(dist<=0)
 			OnTarget ();
@@ -46,7 +47,7 @@ public class BulletCtrl : MonoBehaviour {
 		running = false;
 		
 		
-		GameObject go = Instantiate(explodePrefab) as GameObject;
+		GameObject go = Instantiate(explodePrefab,transform.position,explodePrefab.transform.rotation) as GameObject;
 		// DontRequireReceiver lets an explosion prefab without an Explode handler spawn without
 		// error.
 		go.SendMessage("Explode",SendMessageOptions.DontRequireReceiver);
