@@ -27,7 +27,7 @@ public class CBCropStateData {
 		this.cpid = param.GetInt("cpid"); 
 		this.level = param.GetInt("clevel"); 
 		this.cropState = param.GetInt("cstate"); 
-		this.cropFinishTime = param.GetInt("cftime");
+		this.cropFinishTime = param.GetLong("cftime");
 	}
 	
 	/// <summary>
