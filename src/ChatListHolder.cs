@@ -351,7 +351,7 @@ public class ChatListHolder : MonoBehaviour
 			ChatMsgData chatMsg = new ChatMsgData();
 			chatMsg.LoadFromUJObject(ujmsg);
 			
-			switch (chatMsg.MsgType) 
+			switch (chatMsg.Channel) 
 			{
 				case ChatChannel.CHANEL_WORLD:
 					PushWorldChat(chatMsg);
