@@ -423,11 +423,12 @@ public class ChatManagerPanelCtrl : AbstractBasePanelCtrl
     }
 
     /// <summary>
-    /// msgData is not used; switching to a tab resets the say channel with no private target.
+    /// msgData is not used; switching to the world or alliance tab resets the say channel with no
+    /// private target, while the private tab keeps the current say channel.
     /// </summary>
     public void OpenSelf(int tabIndex, ChatMsgData msgData)
     {
-        if (tabIndex != GetSelectTab())
+        if (tabIndex != GetSelectTab() && tabIndex != TAB_INDEX_PRIVATE)
         {
             SetChatSayIndex(tabIndex, null);
         }
