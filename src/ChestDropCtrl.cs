@@ -55,6 +55,7 @@ public class ChestDropCtrl : MonoBehaviour
         Vector3 newPos = myCamera.uiCamera.ScreenToWorldPoint(uiPosition) + new Vector3(0, 0, 100);
         Debug.Log(newPos);
         GameObject ui = Instantiate(uiPrefab[index], newPos, Quaternion.identity) as GameObject;
+        Destroy(ui, 5.0f);
         yield return new WaitForSeconds(5.0f);
         Destroy(chest_3);
         Destroy(ui);
