@@ -267,9 +267,9 @@ public class CityCropTwoBtnUICtrl : AbstractBasePanelCtrl {
                 break;
             case TIME_OPEN:
                 isNormal = Util.QuickJudgeTimeState(cropBuilding.CropStateData.CropFinishTime, out time);
-                // The crop countdown is always written to the LEFT_BTN_HOUSE_PRO slot, whichever
-                // left button is visible. Negative remaining time is clamped to 0.
-                leftBtns[LEFT_BTN_HOUSE_PRO].Text = DateTimeUtil.GetTimeStr(time < 0 ? 0L : time, DateTimeUtil.TIME_FORMAT_STYLE.ENGLISH_COUNT_DOWN);
+                // The crop countdown is written to the visible left button. Negative remaining
+                // time is clamped to 0.
+                leftBtns[GetShowBtnIndex(leftBtns)].Text = DateTimeUtil.GetTimeStr(time < 0 ? 0L : time, DateTimeUtil.TIME_FORMAT_STYLE.ENGLISH_COUNT_DOWN);
                 // Once the time has run out, one more frame passes before TIME_END sends
                 // BTN_CMD_CROP_TIME_END.
                 if (!isNormal) {
