@@ -33,9 +33,9 @@ public class CityGarrisonSlaveResCompCtrl : MonoBehaviour
 
 		Debug.Log("cityResourcesData.Legnth : "+cityResourcesData.Count);
 		Debug.Log(" resources.Length : "+resources.Length);
-		// The loop runs over resources.Length, so the data list must hold at least that many
-		// entries, or indexing throws.
-		for(int i = 0;i<resources.Length;i++)
+		// The loop runs over resources.Length, stopping early when the data list holds fewer
+		// entries.
+		for(int i = 0;i<resources.Length && i<cityResourcesData.Count;i++)
 		{
 			ChangeUIEventArgs tempArgs = new ChangeUIEventArgs();
 			tempArgs.Data = cityResourcesData[i];
