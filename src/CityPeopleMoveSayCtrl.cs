@@ -52,6 +52,8 @@ public class CityPeopleMoveSayCtrl : CityPeopleMoveCtrl {
 			bubbleBtnCtrl.Hide();
 		}
 		// Both branches start the walk again; only the bubble timing differs between them.
+		moveStep = 0;
+		speed = 1;
 		pMoveState = MOVE_STATE_MOVE;
 	}
 
