@@ -92,8 +92,7 @@ public class CityStorageManagerCtrl : AbstractManagerPanelCtrl
 				SendLoadMyStorageContent(cityStorageBuildingCtrl.SelfCityBuilding.Id,cityStorageBuildingCtrl.SelfCityBuilding.TechId,UserManager.Instance.playerInfo.CityId);
 				break;
 			case TAB_IMPROVE:
-				// This path always requests tid CONSTANT_1, while OpenSelf sends the building's
-				// TechId.
+				// This path always requests tid CONSTANT_1, as OpenSelf does.
 				CityManager.Instance.SendLoadImproveContent(Util.CONSTANT_1,UserManager.Instance.playerInfo.CityId);
 				break;
 			default:
@@ -121,7 +120,7 @@ public class CityStorageManagerCtrl : AbstractManagerPanelCtrl
 				SendLoadMyStorageContent(cityStorageBuildingCtrl.SelfCityBuilding.Id,cityStorageBuildingCtrl.SelfCityBuilding.TechId,UserManager.Instance.playerInfo.CityId);
 				break;
 			case TAB_IMPROVE:
-				CityManager.Instance.SendLoadImproveContent(cityStorageBuildingCtrl.SelfCityBuilding.TechId,UserManager.Instance.playerInfo.CityId);
+				CityManager.Instance.SendLoadImproveContent(Util.CONSTANT_1,UserManager.Instance.playerInfo.CityId);
 				break;
 		}
 	}
