@@ -21,14 +21,18 @@ public class CustomUIListItemContainer : UIListItemContainer , ICustomUIListObje
 		
 		base.Start();
 		
-		// Only an editor-assigned controller gets StartComplete. One found through GetComponent
-		// here does not.
+		// An editor-assigned controller gets StartComplete, and so does one found through
+		// GetComponent here.
 		if (abstractCommonListItemCtrl == null)
 		{
 			abstractCommonListItemCtrl = this.GetAbstractCommonListItemCtrl();
 			if (abstractCommonListItemCtrl == null)
 			{
 				Debug.LogWarning(" need AbstractCommonListItemCtrl!!! at "+this.gameObject.name);
+			}
+			else
+			{
+				abstractCommonListItemCtrl.StartComplete();
 			}
 		}
 		else
