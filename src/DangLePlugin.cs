@@ -82,9 +82,10 @@ public class DangLePlugin : MonoBehaviour
 	{
 		Dictionary<string, string> dictionary = Util.Str2Dic(data);
 		string text = dictionary["error_code"];
-		// On failure this clears OnAccountBack without calling it; on success nothing happens.
-		if (!text.Equals("success") && this.OnAccountBack != null)
+		// Reports the outcome to OnAccountBack once, then clears it.
+		if (this.OnAccountBack != null)
 		{
+			this.OnAccountBack(text.Equals("success"), string.Empty);
 			this.OnAccountBack = null;
 		}
 	}
