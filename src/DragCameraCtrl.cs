@@ -39,8 +39,10 @@ public class DragCameraCtrl : MonoBehaviour {
 		}
 		
 		//单手拖
-		if (Input.touchCount!=1)
+		if (Input.touchCount!=1){
+			isDraging = false;
 			return;
+		}
 		
 		switch(ptr.evt){
 		case POINTER_INFO.INPUT_EVENT.NO_CHANGE:
