@@ -158,7 +158,7 @@ public class DranenexUser
 
     public DranenexSPUser getSpUserByType(string type)
     {
-        Debug.Log("getSpUserByType " + type + "/" + ToString());
+        Debug.Log("getSpUserByType " + type);
         if(spUsers!=null)
         {
             foreach(DranenexSPUser spu in spUsers)
