@@ -111,9 +111,9 @@ public partial class GarrisonManagerPanelCtrl : AbstractManagerPanelCtrl
 
     public override void OnPanelStartDismiss1()
     {
-        // This calls the base complete-dismiss hook from the start-dismiss override, so the base
-        // completion logic runs both here and again in OnPanelCompleteDismiss1.
-        base.OnPanelCompleteDismiss1();
+        // The base start-dismiss hook runs first; the base completion logic runs only in
+        // OnPanelCompleteDismiss1.
+        base.OnPanelStartDismiss1();
         QuickCallBack(CALL_START_DISMISS, sender, attribute);
     }
 
