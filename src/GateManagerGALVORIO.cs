@@ -1,6 +1,7 @@
 using SelveLix;
 using SelveLix.Data;
 using System.Security.Cryptography;
+using UnityEngine;
 
 public class GateManagerGALVORIO : GateEntry
 {
@@ -31,7 +32,11 @@ public class GateManagerGALVORIO : GateEntry
     {
         if (null == gateManagerGalvoRio)
         {
-            gateManagerGalvoRio = new GateManagerGALVORIO();
+            gateManagerGalvoRio = FindObjectOfType(typeof(GateManagerGALVORIO)) as GateManagerGALVORIO;
+            if (null == gateManagerGalvoRio)
+            {
+                gateManagerGalvoRio = new GameObject("GateManagerGALVORIO").AddComponent<GateManagerGALVORIO>();
+            }
         }
         return gateManagerGalvoRio;
     }
