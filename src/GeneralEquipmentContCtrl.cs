@@ -529,6 +529,7 @@ public class GeneralEquipmentContCtrl: MonoBehaviour {
 			case 2:
 				// Reads attrCtrl.item at confirmation time, not when the box was opened, so the
 				// item sold is whatever is selected now.
+				if (attrCtrl.item == null) return;
 				panelCtrl.SendSell(attrCtrl.item.id);
 				closePanel = destoryCallBack = true;
 				break;
