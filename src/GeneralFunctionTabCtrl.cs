@@ -220,7 +220,7 @@ public class GeneralFunctionTabCtrl : AbstractTabPanelCtrl {
             // PageNo is used as an index into ItemList, not as a page number.
             int genIndex = gensList.PageNo;
             List<GeneralAttributeData> genList = gensList.ItemList;
-            if (genIndex < 0 && genIndex > genList.Count - 1) {
+            if (genIndex < 0 || genIndex > genList.Count - 1) {
                 return;
             }
             GeneralAttributeData genData = genList[genIndex];
