@@ -105,11 +105,11 @@ public class GeneralJiangJunFuTabCtrl : AbstractTabPanelCtrl {
                 PageList<GenFunctionData> genFunList = args.Data as PageList<GenFunctionData>;
                 List<GenFunctionData> funList = genFunList.ItemList;
                 scrollListFunction.ClearList(true);
+                funList.Sort((a, b) => GetIndexByFunctionType(a.FuncType).CompareTo(GetIndexByFunctionType(b.FuncType)));
                 for (int j = 0; j < funList.Count; j++) {
                     // The position in the list is taken from the post type, not from the order the
                     // server sends.
-                    int index = GetIndexByFunctionType(funList[j].FuncType);
-                    GameObject item = CreateFunctionItem(funList[index], index);
+                    GameObject item = CreateFunctionItem(funList[j], j);
                     scrollListFunction.AddItem(item);
                 }
                 
