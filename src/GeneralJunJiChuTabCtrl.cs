@@ -86,9 +86,9 @@ public class GeneralJunJiChuTabCtrl : AbstractTabPanelCtrl
 
             if (gensList.ItemList.Count != 0)
             {
-				// When more than ten posts are filled, browsing is switched off and the
+				// When every post is filled, browsing is switched off and the
 				// full-council text is shown instead of a candidate.
-				if (GetFunctionGenCount() - 10 > 0)
+				if (scrollListFunction.Count > 0 && GetFunctionGenCount() >= scrollListFunction.Count)
                 {
 					genSelectGenCompCtrl.SetBtnLeftControl(false);
 					
