@@ -61,6 +61,7 @@ public class GeneralReactBtnCtrl : MonoBehaviour {
 	public void InitTimer(double cdEndTime){
 		
 		startTime = UserManager.curTime;
+		clientTime = startTime;
 		endTime = cdEndTime;
 		inited = true;
 	}
