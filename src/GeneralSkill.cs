@@ -70,8 +70,8 @@ public class GeneralSkill
 
     /// <summary>
     /// "current$next" splits into the two level texts; with no '$' only the current text is set and
-    /// nextLevelDesc keeps its old value. Empty parts are dropped, so a text like "abc$" leaves
-    /// only one part and strArray[1] throws.
+    /// nextLevelDesc keeps its old value. Empty parts are kept, so a text like "abc$" gives an
+    /// empty next level text.
     /// </summary>
     public void GetRealDesc(string desc)
     {
@@ -82,7 +82,7 @@ public class GeneralSkill
 
         if (desc.IndexOf(splitChars[0]) != -1)
         {
-            string[] strArray = desc.Split(splitChars, StringSplitOptions.RemoveEmptyEntries);
+            string[] strArray = desc.Split(splitChars, StringSplitOptions.None);
             this.currentLevelDesc = strArray[0];
             this.nextLevelDesc = strArray[1];
         }
