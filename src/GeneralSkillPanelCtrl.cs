@@ -104,8 +104,8 @@ public class GeneralSkillPanelCtrl : MonoBehaviour {
     }
 
     /// <summary>
-    /// Every button is greyed at once, before the server answers; they stay off until a reply of
-    /// state 1 starts their timers.
+    /// Every button is greyed at once, before the server answers; a reply of state 1 starts their
+    /// timers, and any other state turns them back on.
     /// </summary>
     void OnSkillPressed(IUIObject obj) {
         if (!inited) { return; }
@@ -166,8 +166,8 @@ public class GeneralSkillPanelCtrl : MonoBehaviour {
     }
 
 	/// <summary>
-	/// Only state 1 applies an effect; any other state just logs the server message and leaves the
-	/// buttons greyed.
+	/// Only state 1 applies an effect; any other state logs the server message and turns the
+	/// buttons back on unless the skills have been disabled.
 	/// </summary>
 	private void Recv_GeneralReact_Itnl(UJObject param) {
 		int st = param.GetInt("state");
@@ -190,6 +190,12 @@ public class GeneralSkillPanelCtrl : MonoBehaviour {
 				break;
 			default:
                 Debug.LogWarning("Recv_GeneralReact_Itnl ST: " + st + "/" + param.GetUtfString("msg"));
+				if (inited) {
+					for (int i = 0; i < scrollList.Count; i++) {
+						GeneralSkillReactCtrl btnCtrl = ((IUIObject)scrollList.GetItem(i)).gameObject.GetComponent<GeneralSkillReactCtrl>();
+						btnCtrl.SetBtnState(true);
+					}
+				}
 				break;
 		}
 	}
