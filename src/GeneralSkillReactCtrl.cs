@@ -32,7 +32,8 @@ public class GeneralSkillReactCtrl : MonoBehaviour {
         double value = curTime - startTime;
         if (value < 0.0f) { value = 0.0f; }
 
-        double time = value / (endTime - startTime);
+        double span = endTime - startTime;
+        double time = span > 0.0 ? value / span : 1.0;
         progressBar.Value = Convert.ToSingle(time);
         if(time >= 1.0) {
             inited = false;
