@@ -90,10 +90,10 @@ public class IncreaseUnit : MonoBehaviour ,LevelAction {
 
 		int newUnitId;
 		// Picks a random id in 1000..1999 (the int max is exclusive) and retries while the id is
-		// in genArmyIds.
+		// in genArmyIds or held by an army of the battle.
 		do {
 			newUnitId =UnityEngine.Random.Range(1000, 2000);
-		}while(genArmyIds.Contains(newUnitId));
+		}while(genArmyIds.Contains(newUnitId) || battleManager.battle.GetArmyById(newUnitId) != null);
 		newUnit.id = newUnitId;
 
 		
