@@ -24,10 +24,11 @@ public class IntelListItemCtrl : AbstractCommonListItemCtrl
     {
         data = args.Data as LeagueManageEventListItemData;
 
-        // Only types 1 and 2 are accepted; any other type, 0 included, throws.
+        // Only types 0, 1 and 2 are accepted; any other type throws.
         switch (data.EveType)
         {
             // 0:叛變     1:入盟
+            case 0:
             case 1:
                 HideTransform(btnReport.transform, true);
                 break;
