@@ -33,6 +33,16 @@ public class LeagueCreateManagerCtrl : AbstractManagerPanelCtrl
         AddResponseListener();
     }
 
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        if (client != null)
+        {
+            client.RemoveResponseListener(OnResponse);
+            client = null;
+        }
+    }
+
     private void AddResponseListener()
     {
         // The null check keeps OnResponse from being added twice if this runs again; without it
