@@ -27,6 +27,7 @@ public class LeagueInviteListItemData
 		fame = param.GetInt("fame");
 		cid = param.GetLong("cid");
 		avatar = param.GetInt("avatar");
+		name = param.GetUtfString("name");
 		level = param.GetInt("level");
 		leaname = param.GetUtfString("leaname");
 		batsta = param.GetInt("batsta");
