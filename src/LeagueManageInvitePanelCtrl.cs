@@ -37,6 +37,7 @@ public class LeagueManageInvitePanelCtrl : AbstractTabPanelCtrl
     public UIButton btnInvite;
 
     private PageList<LeagueMemberData> listData;
+    private LeagueMemberData pendingDetailData;
 
     private LeagueManagePanelCtrl leagueManagePanelCtrl;
     private LeagueMapManager leagueMapManager;
@@ -77,6 +78,8 @@ public class LeagueManageInvitePanelCtrl : AbstractTabPanelCtrl
     private void OnBtnInvitePressed(IUIObject uiObj) {
         // The invite target is whatever DoContentLogic last stored in btnInvite.Data.
         LeagueMemberData contentData = ((IEZDragDrop)uiObj).Data as LeagueMemberData;
+        if (contentData == null)
+            return;
         leagueManagePanelCtrl.SendInviteJoin (contentData.CityId);
     }
 
@@ -178,8 +181,9 @@ public class LeagueManageInvitePanelCtrl : AbstractTabPanelCtrl
 
     void AddListenerGetContent(LeagueMemberData originalData)
     {
-        // The listener is added for each request and removed once the first reply arrives. Two
-        // quick selections add it twice, and the first reply removes only one copy.
+        // The listener is added once and removed when the reply for the latest request arrives.
+        pendingDetailData = originalData;
+        leagueMapManager.OnLeagueMemberDetailDataReceive -= this.OnLeagueMemberDetailReceiver;
         leagueMapManager.OnLeagueMemberDetailDataReceive += this.OnLeagueMemberDetailReceiver;
         leagueMapManager.SendLoadLeagueMemberDetail(originalData.CityId, true);
     }
@@ -215,10 +219,12 @@ public class LeagueManageInvitePanelCtrl : AbstractTabPanelCtrl
         // whose details are on screen.
         btnInvite.Data = recDetail;
         btnInvite.Data = recDetail;
-        HideTransform (this.btnInvite.transform, false);
+        HideTransform (this.btnInvite.transform, leagueMapManager.SelfLeagueCity.Post == 3);
     }
 
     private void OnLeagueMemberDetailReceiver(LeagueMemberData recDetail){
+        if (pendingDetailData != null && recDetail != null && !object.Equals(recDetail.CityId, pendingDetailData.CityId))
+            return;
         leagueMapManager.OnLeagueMemberDetailDataReceive -= this.OnLeagueMemberDetailReceiver;
 
         DoContentLogic(recDetail);
