@@ -32,6 +32,7 @@ public class LeagueManageMemberPanelCtrl : AbstractTabPanelCtrl {
     private PageList<LeagueMemberData> listData;
     private LeagueMapManager leagueMapManager;
     private LeagueManagePanelCtrl leagueManagePanelCtrl;
+    private LeagueMemberData pendingDetailMember;
 	
     public override void Init() {
         base.Init();
@@ -123,9 +124,11 @@ public class LeagueManageMemberPanelCtrl : AbstractTabPanelCtrl {
                     var go = CreateListItem(itemDatas[i], i, CalculateItemIndex(listData.PageNo, i, listData.PageCount));
                     scrollList.AddItem(go);
                 }
-                // Assumes the page holds at least one item; an empty ItemList leaves nothing at
-                // index 0 to select, so the detail request below is never reached for a valid
-                // member.
+                // An empty ItemList leaves nothing at index 0 to select, so no detail request is
+                // sent for that page.
+                if (itemDatas.Count == 0) {
+                    break;
+                }
                 var item = scrollList.GetItem(0) as CustomUIListItemContainer;
                 var listItemCtrl = item.GetAbstractCommonListItemCtrl() as LeagueManageMemberListItemCtrl;
                 listItemCtrl.SetSelect(true, true);
@@ -148,14 +151,19 @@ public class LeagueManageMemberPanelCtrl : AbstractTabPanelCtrl {
     }
     
     private void AddListenerGetContent(LeagueMemberData originalData) {
-        // The handler unsubscribes itself on the first reply, so each selection gets exactly one
-        // detail update; selecting twice before a reply arrives adds the handler twice and both
-        // copies run.
+        // The handler is attached once and unsubscribes itself on the reply for the most recently
+        // selected member; replies for earlier selections are ignored.
+        pendingDetailMember = originalData;
+        leagueMapManager.OnLeagueMemberDetailDataReceive -= OnLeagueMemberDetailReceiver;
         leagueMapManager.OnLeagueMemberDetailDataReceive += OnLeagueMemberDetailReceiver;
         leagueMapManager.SendLoadLeagueMemberDetail(originalData.CityId, true);
     }
 
     private void OnLeagueMemberDetailReceiver(LeagueMemberData recDetail) {
+        // Replies for a member other than the latest selection are skipped and the handler stays.
+        if (pendingDetailMember != null && !recDetail.CityId.Equals(pendingDetailMember.CityId)) {
+            return;
+        }
         // Unsubscribe before anything else, so the early return for a member who left the alliance
         // still leaves no handler attached.
         leagueMapManager.OnLeagueMemberDetailDataReceive -= OnLeagueMemberDetailReceiver;
