@@ -225,6 +225,7 @@ public class LeagueManageApplicantPanelCtrl : AbstractTabPanelCtrl
     private PageList<LeagueMemberData> listData;
     private LeagueManagePanelCtrl leagueManagePanelCtrl;
     private LeagueMapManager leagueMapManager;
+    private LeagueMemberData pendingDetailMember;
 
     /// <summary>初始化面板</summary>
     public override void Init()
@@ -432,8 +433,10 @@ public class LeagueManageApplicantPanelCtrl : AbstractTabPanelCtrl
 
     private void AddListenerGetContent(LeagueMemberData originalData)
     {
-        // Subscribes once per request, and the receiver unsubscribes itself. Every selection adds
-        // a subscription, so rapid selections can stack handlers until their replies arrive.
+        // The handler is attached once and unsubscribes itself on the reply for the most recently
+        // selected applicant; replies for earlier selections are ignored.
+        pendingDetailMember = originalData;
+        leagueMapManager.OnLeagueMemberDetailDataReceive -= OnLeagueMemberDetailReceiver;
         leagueMapManager.OnLeagueMemberDetailDataReceive += OnLeagueMemberDetailReceiver;
         leagueMapManager.SendLoadLeagueMemberDetail(originalData.CityId, true);
     }
@@ -445,6 +448,11 @@ public class LeagueManageApplicantPanelCtrl : AbstractTabPanelCtrl
     /// <param name="recDetail"></param>
     private void OnLeagueMemberDetailReceiver(LeagueMemberData recDetail)
     {
+        // Replies for an applicant other than the latest selection are skipped and the handler stays.
+        if (pendingDetailMember != null && !recDetail.CityId.Equals(pendingDetailMember.CityId))
+        {
+            return;
+        }
         // Unsubscribe first so that a later detail reply meant for another caller does not update
         // this panel.
         leagueMapManager.OnLeagueMemberDetailDataReceive -= OnLeagueMemberDetailReceiver;
