@@ -99,7 +99,7 @@ public class LeagueMapManager : AbstractBehaviourScript {
 
 		// Get Client
 		client = SelveLixManager.Instance.Client;
-		// The response listener is never removed in OnDestroy; only the HTTP close listener is.
+		// Both listeners are removed again in OnDestroy.
 		client.AddResponseListener(OnResponse);
 		client.AddHttpCloseListener(OnHttpEnd);
 
@@ -113,6 +113,7 @@ public class LeagueMapManager : AbstractBehaviourScript {
 
 	protected override void OnDestroy(){
 		base.OnDestroy ();
+		client.RemoveResponseListener(OnResponse);
 		client.RemoveHttpCloseListener(OnHttpEnd);
 	}
 
