@@ -42,6 +42,9 @@ public class LeagueOpposeManagerCtrl : AbstractManagerPanelCtrl {
 	
 	// recv land battle opposed list
 	private void LoadOpposeList(int cmd, SelveLix.Data.UJObject param) {
+		if (GetCurrentTabIndex() != TAB_OPPOSE) {
+			return;
+		}
 		int state = param.GetInt("state");
 		if (state == -1) {
 			TipBoxCtrl.Instance.Show(param.GetUtfString("msg"));
@@ -85,6 +88,9 @@ public class LeagueOpposeManagerCtrl : AbstractManagerPanelCtrl {
 	}
 	
 	private void LoadConquerList(int cmd, SelveLix.Data.UJObject param) {
+		if (GetCurrentTabIndex() != TAB_CONQUER) {
+			return;
+		}
 		int state = param.GetInt("state");
 		if (state == -1) {
 			TipBoxCtrl.Instance.Show(param.GetUtfString("msg"));
@@ -140,12 +146,12 @@ public class LeagueOpposeManagerCtrl : AbstractManagerPanelCtrl {
 	}
 
 	/// <summary>
-	/// Always selects tab 0 before the switch, so the conquer tab argument loads conquer data while
-	/// the oppose tab is selected.
+	/// Selects the requested tab (tab 0 for any other index) before the switch, so the loaded data
+	/// matches the selected tab.
 	/// </summary>
 	public void OpenSelf(int tabIndex) {
 		Start ();
-		TabChangeValue (0, true);
+		TabChangeValue (tabIndex == TAB_CONQUER ? TAB_CONQUER : TAB_OPPOSE, true);
 
 		switch (tabIndex) {
 		case TAB_OPPOSE:
