@@ -95,6 +95,7 @@ public class LeagueToolbarCtrl : AbstractBasePanelCtrl
     {
         if (!IsShowing)
         {
+            toolBarScroll.ClearList(true);
             lastHasLeague = hasLeague;
             ChangeLeagueListContentLogic(lastHasLeague);
 
