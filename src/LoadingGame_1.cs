@@ -12,6 +12,7 @@ public class LoadingGame_1 : MonoBehaviour {
 	public  UIButton[]  selectBtn;
 	public  bool[]   rotation;
 	private float  rotY; 
+	private bool   gameStarted;
 	public  UIPanel  littleGameEntrancepanel;
 	public bool hide=true;
 	// Use this for initialization
@@ -40,6 +41,8 @@ public class LoadingGame_1 : MonoBehaviour {
 	}
 	void SelectBtn1(IUIObject obj)
 	{
+		if(gameStarted){return;}
+		gameStarted=true;
 		// Turning off the other colliders keeps a second card from being chosen during the flip.
 		selectBtn[1].transform.collider.enabled=false;
 		selectBtn[2].transform.collider.enabled=false;
@@ -48,6 +51,8 @@ public class LoadingGame_1 : MonoBehaviour {
 	}
 	void SelectBtn2(IUIObject obj)
 	{         
+		if(gameStarted){return;}
+		gameStarted=true;
 		selectBtn[0].transform.collider.enabled=false;
 		selectBtn[2].transform.collider.enabled=false;
 		rotation[1]=true;
@@ -56,6 +61,8 @@ public class LoadingGame_1 : MonoBehaviour {
 	}
 	void SelectBtn3(IUIObject obj)
 	{       
+		if(gameStarted){return;}
+		gameStarted=true;
 		selectBtn[0].transform.collider.enabled=false;
 		selectBtn[1].transform.collider.enabled=false;
 		rotation[2]=true;
