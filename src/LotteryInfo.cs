@@ -49,6 +49,10 @@ public class LotteryInfo : MonoBehaviour
 	void OnDestroy()
 	{
 		UserManager.Instance.RemoveCityResourceChangedEvent(OnCityResourceChange);
+		if(client != null)
+		{
+			client.RemoveResponseListener(OnResponse);
+		}
 	}
 	
 	void Awake()
