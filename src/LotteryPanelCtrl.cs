@@ -81,7 +81,7 @@ public class LotteryPanelCtrl : AbstractBasePanelCtrl {
 					lotteryItemCtrl [i].huoDeText.transform.localScale = Vector3.one;
 				}
 			}
-		} else if (four == 3) {
+		} else if (four == 3 && lotteryBtn.transform.localScale != Vector3.zero) {
 			lotteryBtn.Text = I18NManager.Instance.GetProp ("pvp.lottery.btn.2");
 			for (int i = 0; i < lotteryItemCtrl.Length; i++) {
 				if (lotteryItemCtrl [i].State == 1) {
