@@ -136,6 +136,7 @@ public class GarrisonSetupContentData
         UJArray array = param.GetUJArray("cgdata");
         int count = array.Size();
         this.gens = new List<GeneralAttributeData>();
+        this.hasGarrison = false;
         this.defensivePlanType = param.GetInt("aisetting");
         for (int i = 0; i < count; i++)
         {
@@ -147,8 +148,7 @@ public class GarrisonSetupContentData
             // marks the city as garrisoned.
             if (genStateIconType == 1 || genStateIconType == 4)//isOnGauriosn 在守城状态
             {
-                // hasGarrison is only ever set to true here and never cleared, so reloading the
-                // same object cannot turn it back to false.
+                // hasGarrison is cleared at the start of each load and set to true here.
                 this.hasGarrison = true;
             }
             this.gens.Add(genAttrData);
