@@ -93,6 +93,12 @@ public class MailManagerPanelCtrl : AbstractManagerPanelCtrl
     protected override void OnDestroy()
     {
         base.OnDestroy();
+        // A destroyed panel no longer handles replies from the shared client.
+        if (client != null)
+        {
+            client.RemoveResponseListener(OnResponse);
+            client = null;
+        }
     }
 
     public override void OnPanelCompleteBring1()
