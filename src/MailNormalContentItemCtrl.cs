@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
 /// Draws a plain mail body, with one rule line under each displayed text line.
@@ -14,6 +15,7 @@ public class MailNormalContentItemCtrl : AbstractCommonListItemCtrl
     public GameObject linePrefab;
     
     private MailContentData mailContentData;
+    private List<GameObject> createdLines = new List<GameObject>();
     
     protected override void Init(object sender, ChangeUIEventArgs args)
     {
@@ -32,10 +34,20 @@ public class MailNormalContentItemCtrl : AbstractCommonListItemCtrl
         // The text must be set first so the line count reflects the new content.
         float nowLineSpan = mailContext.LineSpan;
         int lineCount = mailContext.GetDisplayLineCount();
+        foreach (GameObject oldLine in createdLines)
+        {
+            if (oldLine != null)
+            {
+                oldLine.transform.parent = null;
+                GameObject.Destroy(oldLine);
+            }
+        }
+        createdLines.Clear();
         for (int i = 0; i < lineCount; i++)
         {
             GameObject lineObj = CreateLine();
             lineObj.name = i + " line";
+            createdLines.Add(lineObj);
             lineObj.transform.parent = lineInsertPoint;
             // Lines are spaced one line span apart downward; with span 20, line 3 sits at y = -60.
             lineObj.transform.localPosition = new Vector3(0,-nowLineSpan * i,0);
