@@ -102,7 +102,8 @@ public class MailSystemPanelCtrl : AbstractTabPanelCtrl
 
                         mailManagerPanelCtrl.ShowPanel();
                     }
-                    // Subscribes again on every page load with no matching unsubscribe.
+                    // Subscribes on every page load; any earlier subscription is removed first.
+                    mailManagerPanelCtrl.OnPanelCompleteBring -= OnMailAllPanelCompleteBring;
                     mailManagerPanelCtrl.OnPanelCompleteBring += OnMailAllPanelCompleteBring;
                 }
                 break;
@@ -159,6 +160,10 @@ public class MailSystemPanelCtrl : AbstractTabPanelCtrl
     protected override void OnDestroy()
     {
         base.OnDestroy();
+        if (mailManagerPanelCtrl != null)
+        {
+            mailManagerPanelCtrl.OnPanelCompleteBring -= OnMailAllPanelCompleteBring;
+        }
         mailManagerPanelCtrl = null;
         mailContentCtrl = null;
         mailReceiveBoxData = null;
