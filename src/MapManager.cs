@@ -172,7 +172,7 @@ public class MapManager : MonoBehaviour
         // Each page is 60 units wide along x, matching the spacing in createPanel.
         dest.x += 60 * (next ? 1 : -1);
         camMoveDest = dest;
-        AnimatePosition.Do(camPivot.gameObject, EZAnimation.ANIM_MODE.By, dest, EZAnimation.GetInterpolator(EZAnimation.EASING_TYPE.ExponentialInOut), 1, 0, null, FinishMove);
+        AnimatePosition.Do(camPivot.gameObject, EZAnimation.ANIM_MODE.By, dest - camPivot.position, EZAnimation.GetInterpolator(EZAnimation.EASING_TYPE.ExponentialInOut), 1, 0, null, FinishMove);
     }
 
     protected void FinishMove(EZAnimation anim)
