@@ -54,7 +54,7 @@ public class MarketSellPanelCtrl : MonoBehaviour {
 		
 		MarketManagerPanelCtrl marketBrenchCtrl = ResourceLoader.Instance.GetObjectOf<MarketManagerPanelCtrl> () as MarketManagerPanelCtrl;
 		
-		if (marketBrenchCtrl.IsShowing) {
+		if (marketBrenchCtrl.IsShowing && this.marketSellData != null) {
 			
 			CityResourceData cityResourceData = args.Data as CityResourceData;
 			this.FlushContent (this.marketSellData);
