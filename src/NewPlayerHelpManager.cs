@@ -292,6 +292,7 @@ public class NewPlayerHelpManager : MonoBehaviour
     //引导空闲探险队 7
     void HelpCtrl6(IUIObject obj)
     {
+        obj.RemoveValueChangedDelegate(HelpCtrl6);
         btn5.transform.localScale = Vector3.zero;
         helpBtn.running = false;
         helpBtn.gameObject.transform.localScale = Vector3.zero;
@@ -327,6 +328,7 @@ public class NewPlayerHelpManager : MonoBehaviour
 
     void HelpCtrl7(IUIObject obj)
     {
+        obj.RemoveValueChangedDelegate(HelpCtrl7);
         btn6.transform.localScale = Vector3.zero;
         helpBtn.gameObject.transform.localScale = Vector3.zero;
         helpBtn.running = false;
