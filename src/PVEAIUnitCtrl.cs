@@ -28,6 +28,7 @@ public class PVEAIUnitCtrl : HateBaseUnitCtrl, IAIPolicy
     public bool goback;
 
 	float lastPunchTime;
+	bool paused;
 
 	public PVEAIPolicy policy;
 
@@ -54,19 +55,25 @@ public class PVEAIUnitCtrl : HateBaseUnitCtrl, IAIPolicy
 		base.OnBattleChanged ();
 		if(battleManager.state == PVEBattleManager.State.Running)
 		{
-			policy = battleManager.battle.GetPolicyById(unitInfo.policyId);
-			InitAIPolicy(policy);
+			if(!paused)
+			{
+				policy = battleManager.battle.GetPolicyById(unitInfo.policyId);
+				InitAIPolicy(policy);
+			}
             motor.enabled = true;
-            // The spawn point is captured when the battle starts running, and the leash and
+            // The spawn point is captured when the battle first starts running, and the leash and
             // go-home logic measure from it.
-            birthPos = transform.position;
-            running = true;
+            if(!paused)
+                birthPos = transform.position;
+            paused = false;
+            running = policy != null;
         }
 
 		if(battleManager.state == PVEBattleManager.State.Pause 
 			||battleManager.state == PVEBattleManager.State.Finished)
 		{
             motor.movementDirection = Vector3.zero;
+            paused = battleManager.state == PVEBattleManager.State.Pause;
             running = false;
         }
 	}
