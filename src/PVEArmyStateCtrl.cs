@@ -110,7 +110,9 @@ public class PVEArmyStateCtrl : PVEUnitCtrlBase
 			}
 		}
 
-		this.lifebar.Text = Convert.ToString(this.armyInfo.count);
+		if (this.lifebar != null) {
+			this.lifebar.Text = Convert.ToString(this.armyInfo.count);
+		}
 		return recoverNum;							
 	}
 	
