@@ -90,12 +90,17 @@ public class PVEBattleManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Only the close listener is removed here; the response listener added in Start stays attached
-    /// to the shared client.
+    /// Only the close listener is removed here; the response listener added in Start is removed in
+    /// OnDestroy.
     /// </summary>
     private void OnDisable()
     {
         client.RemoveHttpCloseListener(OnHttpEnd);
+    }
+
+    private void OnDestroy()
+    {
+        client.RemoveResponseListener(OnResponse);
     }
 
     private void Update()
@@ -289,6 +294,7 @@ public class PVEBattleManager : MonoBehaviour
             if (ani.GetClip(aniName) == null)
             {
                 Debug.LogWarning("ani not found " + aniName);
+                LevelLoadCtrl.Instance.HidePanel();
             }
             else
             {
@@ -302,6 +308,10 @@ public class PVEBattleManager : MonoBehaviour
                 int time = Mathf.RoundToInt(ani[aniName].length);
                 yield return new WaitForSeconds(time);
             }
+        }
+        else
+        {
+            LevelLoadCtrl.Instance.HidePanel();
         }
 
         if (battle.mapIndex == 1)
