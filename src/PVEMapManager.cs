@@ -171,7 +171,7 @@ public class PVEMapManager : MonoBehaviour {
 			index = remain + 1;
 		}
 		
-		Debug.Log("//index" + index + "/" + gate.MapIndex);
+		Debug.Log("//index" + index + "/" + (gate != null ? gate.MapIndex.ToString() : "none"));
 		
 		// Every cloud up to and including the focused group is cleared.
 		for (int i=1; i<=index; i++) {
@@ -200,6 +200,9 @@ public class PVEMapManager : MonoBehaviour {
 		// Names and score bars are built hidden, and they are only revealed after the flight ends.
 		foreach (var gt in gateList) {
 			GameObject obj = GameObject.Find("pos_" + gt.MapIndex);
+			if (obj == null) {
+				continue;
+			}
 			Transform t0 = obj.transform.FindChild("name-" + gt.MapIndex);
 			if (t0 != null) {
 				t0.renderer.enabled = true;
@@ -220,7 +223,7 @@ public class PVEMapManager : MonoBehaviour {
 		
 		// The toolbar stays hidden only while MapIndex 1 is still OPEN in normal mode. In hard
 		// mode it always shows.
-		if (gate.MapIndex != 1 || (gate.MapIndex==1 && gate.State == PVEGate.OCCUPIED || PVEType == 1)) {
+		if (gate == null || gate.MapIndex != 1 || (gate.MapIndex==1 && gate.State == PVEGate.OCCUPIED || PVEType == 1)) {
 			if(PVEType == 1){
 				toolbarCtrl.HideHardModelbtn(true);
 			}else{
