@@ -136,7 +136,7 @@ public class PVPAIUnitCtrl : MonoBehaviour {
 
         // search future target
         if (attackTarget == null || attackTarget.Dead) {
-            attackTarget = unitCtrl.SearchTarget(unitCtrl.unitInfo.policeRange);
+            attackTarget = unitCtrl.SearchTarget(inspectRange);
             if (attackTarget == null || attackTarget.Dead) {
                 return false;
             }
