@@ -95,7 +95,7 @@ public class PVPPlayerUnitCtrl : MonoBehaviour
         
         // When the path was drawn onto an enemy, the path is dropped once it is within attack
         // range and fighting takes over.
-        if (touchTarget) {
+        if (touchTarget && attackTarget != null) {
             Vector3 ray = attackTarget.transform.position - transform.position;
             ray.y = 0f;
             float dist = ray.magnitude;
