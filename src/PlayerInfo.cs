@@ -64,17 +64,20 @@ public class PlayerInfo
 		{
 			Debug.Log("playerUjObj == null");
 		}
-		// Only the null case is logged; the reads below still dereference playerUjObj.
-		cityLevel = playerUjObj.GetInt("level");
-		selfHonor = playerUjObj.GetInt("honor");
-		leagueHonor = playerUjObj.GetInt("leahonor");
-		leagueLevel = playerUjObj.GetInt("lealevel");
-		leaguePost = playerUjObj.GetInt("leapost");
-		leagueId = playerUjObj.GetLong("leaid");
-		leagueName = playerUjObj.GetUtfString("leaname");
-		mineRank = new HeroRankMineData();
-		// The "ranking" object is passed on without a null check.
-		mineRank.LoadFromUJObject(playerUjObj.GetUJObject("ranking"));
+		// The null case is logged; the reads below run only when playerUjObj is present.
+		else
+		{
+			cityLevel = playerUjObj.GetInt("level");
+			selfHonor = playerUjObj.GetInt("honor");
+			leagueHonor = playerUjObj.GetInt("leahonor");
+			leagueLevel = playerUjObj.GetInt("lealevel");
+			leaguePost = playerUjObj.GetInt("leapost");
+			leagueId = playerUjObj.GetLong("leaid");
+			leagueName = playerUjObj.GetUtfString("leaname");
+			mineRank = new HeroRankMineData();
+			// The "ranking" object is passed on without a null check.
+			mineRank.LoadFromUJObject(playerUjObj.GetUJObject("ranking"));
+		}
 		UJArray vips = param.GetUJArray("vipdate");
 		// Always a fresh list, so IsPlayerIsVIP is false when "vipdate" is absent or empty.
 		vipList = new List<ShopVipItemData>();
