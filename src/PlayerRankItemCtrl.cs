@@ -51,7 +51,7 @@ public class PlayerRankItemCtrl : AbstractCompCtrl
 	}
 	
 	/// <summary>
-	/// Binds data and the handler only; the fields are filled on the first SetSelect.
+	/// Binds data and the handler, and fills the fields in the unselected style.
 	/// </summary>
 	protected override void UpdateContent (object sender, ChangeUIEventArgs args)
 	{
