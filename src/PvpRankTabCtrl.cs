@@ -119,6 +119,9 @@ public class PvpRankTabCtrl : AbstractTabPanelCtrl
         // A click on the tab that is already on sends nothing.
         if (allTypeBtns[curSelectIndex].StateNum == BTN_TOGGLE_ON) return;
 
+        // A tab switch loads the unfiltered list, so the committed search name no longer applies.
+        searchInputText.Data = null;
+
         switch (curSelectIndex)
         {
             case RANK_TAB_TOTAL:
