@@ -21,8 +21,10 @@ public class RaycastFire : MonoBehaviour, SimpleWeapon {
 		// The weapon must sit on the same object as the firing unit.
 		PVEUnitCtrl killer = GetComponent<PVEUnitCtrl>();
 
-		// If the target is dead or null by then, Attack returns 0 and the unit still gets OnDamage
-		// with 0.
+		// If the target is dead by then, Attack returns 0 and the unit still gets OnDamage
+		// with 0. If it is null or destroyed, the shot is dropped.
+		if (target == null)
+			yield break;
 		int damage = killer.Attack(target);
 		target.OnDamage(killer, damage);
 
