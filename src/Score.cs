@@ -6,6 +6,7 @@ public class Score : MonoBehaviour
 
     public int currentScore;
     string score;
+    bool scoreTyped;
 
     public SpriteText chestScore;
 	// Use this for initialization
@@ -16,8 +17,9 @@ public class Score : MonoBehaviour
 	// Update is called once per frame
 	void Update () {
         // Exact float equality, so this triggers only on a frame where fixedTime is exactly 30.
-        if (Time.fixedTime == 30)
+        if (Time.fixedTime == 30 && !scoreTyped)
         {
+            scoreTyped = true;
             // Appends the count to the label's current text; the label is then typed out one
             // character every 0.05 seconds.
             score = chestScore.text + currentScore;
