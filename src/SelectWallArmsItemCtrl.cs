@@ -85,9 +85,9 @@ public class SelectWallArmsItemCtrl : AbstractCommonListItemCtrl
 							break;
 						}
 					}
-					// Overwrites rather than ANDs, so a later requirement that is met turns a
-					// failed earlier one back to unlocked.
-					check = lvCheck;
+					// ANDs with earlier results, so a requirement that is not met keeps the
+					// army locked.
+					check = check && lvCheck;
 				}
 				else
 				{
