@@ -5,6 +5,7 @@ public class SetChest : MonoBehaviour
     public GameObject chestPrefab;
     ChestDropCtrl dropCtrl;
     int countCtrl;
+    float chestTimer;
     public int nextChest = 2;
 	// Use this for initialization
 	void Start () {
@@ -17,10 +18,11 @@ public class SetChest : MonoBehaviour
 
 	// Update is called once per frame
 	void Update () {
-        // Meant to spawn every nextChest seconds. Depending on frame timing a window may be missed
-        // or hit on more than one frame.
-        if (Time.time % nextChest < 0.01)
+        // Spawns once every nextChest seconds, using elapsed frame time.
+        chestTimer += Time.deltaTime;
+        if (chestTimer >= nextChest)
         {
+            chestTimer -= nextChest;
             Debug.Log(Time.time);
             Vector3 pos = new Vector3(Random.Range(-4, 4), 0, Random.Range(-4, 4));
             Instantiate(chestPrefab, pos, Quaternion.identity);
