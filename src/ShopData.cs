@@ -452,7 +452,7 @@ public class ShopVipItemData
                     substr.Substring(index + 1, substr.Length - index - 1)
                 );
 
-                item = new KeyValuePair<int, KeyValuePair<string, string>>(i, secondPart);
+                item = new KeyValuePair<int, KeyValuePair<string, string>>(groupType, secondPart);
             }
                 result.Add(item);
         }
