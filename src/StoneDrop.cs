@@ -47,7 +47,7 @@ public GameObject stonePrefab;
 						RaycastHit hit;
 						int layerMask = 1 << BattleLayer.GroundLayer;
 				 
-						if (Physics.Raycast (ray, out hit, layerMask)) {
+						if (Physics.Raycast (ray, out hit, Mathf.Infinity, layerMask)) {
 								GameObject aa;
 								// Uses bigStonePos from the last TAP, not the current ray hit, so
 								// the stone lands where the hold began.
@@ -74,7 +74,7 @@ public GameObject stonePrefab;
 				 
 								RaycastHit hit;
 								int layerMask = 1 << BattleLayer.GroundLayer;
-								if (Physics.Raycast (ray, out hit, layerMask)) {
+								if (Physics.Raycast (ray, out hit, Mathf.Infinity, layerMask)) {
 					
 										newPos = myCamera.uiCamera.ScreenToWorldPoint (uiPosition); 
 						
@@ -104,7 +104,7 @@ public GameObject stonePrefab;
 				 
 						RaycastHit hit;
 						int layerMask = 1 << BattleLayer.GroundLayer;
-						if (Physics.Raycast (ray, out hit, layerMask)) {
+						if (Physics.Raycast (ray, out hit, Mathf.Infinity, layerMask)) {
 								uiPosition = myCamera.camera.WorldToScreenPoint (hit.point);
 						}
 						
@@ -134,7 +134,7 @@ public GameObject stonePrefab;
 				 
 				RaycastHit hit;
 				int layerMask = 1 << BattleLayer.GroundLayer;
-				if (Physics.Raycast (ray, out hit, layerMask)) {
+				if (Physics.Raycast (ray, out hit, Mathf.Infinity, layerMask)) {
 					aa = Instantiate (stonePrefab, bigStonePos, Quaternion.identity) as GameObject;
 									
 					Destroy(aa, 2.0f);
@@ -165,7 +165,7 @@ public GameObject stonePrefab;
 				 
 			RaycastHit hit;
 			int layerMask = 1 << BattleLayer.GroundLayer;
-			if (Physics.Raycast (ray, out hit, layerMask)) {
+			if (Physics.Raycast (ray, out hit, Mathf.Infinity, layerMask)) {
 				uiPosition = myCamera.camera.WorldToScreenPoint (hit.point);
                  Vector3 newPos=myCamera.uiCamera.ScreenToWorldPoint(uiPosition);
 				GameObject cc;
