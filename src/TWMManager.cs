@@ -50,6 +50,7 @@ public class TWMManager : MonoBehaviour
 	{
 		TWMUser.DeleteTWMUser(GetLoginDataPath());
 		user.Clear();
+		isLogin = false;
 
 	}
 	public bool IsLogined()
