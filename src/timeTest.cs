@@ -29,14 +29,14 @@ public class timeTest : MonoBehaviour {
 		ShowOrHide();
 		
         // endTime is computed from the previous frame's currentTime, so the display lags one frame
-        // behind Time.fixedTime.
+        // behind Time.timeSinceLevelLoad.
         endTime = startTime - currentTime;
 
         second = endTime % 60;	//秒数
         minute = endTime / 60;	//分钟
 
-        currentTime = Mathf.CeilToInt(Time.fixedTime);	//一秒一秒秒的加
-		currentTime2 = Time.fixedTime;	//实数
+        currentTime = Mathf.CeilToInt(Time.timeSinceLevelLoad);	//一秒一秒秒的加
+		currentTime2 = Time.timeSinceLevelLoad;	//实数
 		
 		if(second < 10){	//秒数为个位数的时候
 			printTime = ":0";	
