@@ -64,9 +64,8 @@ public class GeneralJiangJunFuTabCtrl : AbstractTabPanelCtrl {
                 gensList = args.Data as PageList<GeneralAttributeData>;
                 generalManagerPanelCtrl = managerPanelCtrl as GeneralManagerPanelCtrl;
                 if (gensList.ItemList.Count != 0) {
-                    // Once more than 10 posts are filled, paging is disabled and a "full" message
-                    // is shown.
-                    if (GetFunctionGenCount() - 10 > 0) {
+                    // Once every post is filled, paging is disabled and a "full" message is shown.
+                    if (scrollListFunction.Count > 0 && GetFunctionGenCount() >= scrollListFunction.Count) {
                         genSelectGenCompCtrl.SetBtnLeftControl(false);
                         genSelectGenCompCtrl.SetBtnRightControl(false);
                         genSelectGenCompCtrl.genMyIconCtrl.FlushContent(this, null);
@@ -243,7 +242,7 @@ public class GeneralJiangJunFuTabCtrl : AbstractTabPanelCtrl {
             // PageNo is the index of the candidate currently shown in ItemList.
             int genIndex = gensList.PageNo;
             List<GeneralAttributeData> genList = gensList.ItemList;
-            if (genIndex < 0 && genIndex > genList.Count - 1) {
+            if (genIndex < 0 || genIndex > genList.Count - 1) {
                 return;
             }
             GeneralAttributeData genData = genList[genIndex];
