@@ -40,9 +40,9 @@ public class GeneralReactBtnCtrl : MonoBehaviour {
 			double curserTime = clientTime - startTime;
 			if(curserTime < 0) curserTime = 0;
 			
-			// The ratio is elapsed time over (end - start); when end equals start it is not
-			// finite.
-			double ratio = curserTime /  (endTime - startTime);
+			// The ratio is elapsed time over (end - start); a cooldown already over counts as done.
+			double span = endTime - startTime;
+			double ratio = span > 0.0 ? curserTime / span : 1.0;
 			progressBar.Value= Convert.ToSingle(ratio);
 			if(ratio >=1){
 				inited = false;
