@@ -106,6 +106,8 @@ public class SgameRankTabCtrl : AbstractTabPanelCtrl
 		int targetTabIndex = (int)(uiObj as IEZDragDrop).Data;
 		if (this.allTypeBtns[targetTabIndex].StateNum == BTN_TOGGLE_ON)
 			return;
+		// A tab switch loads the unfiltered list, so the committed search name no longer applies.
+		this.searchInputText.Data = null;
 		switch (targetTabIndex) {
 		// Button indices and sgid do not match one to one: button 0 is sgid 2, button 1 is sgid 3
 		// and button 2 is sgid 1. UpdateContent uses the reverse mapping.
