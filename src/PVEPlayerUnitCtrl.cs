@@ -101,7 +101,7 @@ public class PVEPlayerUnitCtrl : PVEUnitCtrl
         if (pathPoints == null || pathPoints.Count <= 1) return false;
 
         //到达身边
-        if (touchTarget)
+        if (touchTarget && attackTarget != null)
         {
             // When the path was drawn onto an enemy, movement stops as soon as the enemy is in
             // attack range, even before the path ends.
