@@ -23,6 +23,8 @@ public class PVPRaycastFire : MonoBehaviour, PVPSimpleWeapon
 	IEnumerator FireRaycast(PVPUnitCtrl target) 
 	{
 		yield return new WaitForSeconds(delay);
+		if (target == null)
+			yield break;
 		
 		PVPUnitCtrl killer = GetComponent<PVPUnitCtrl>();
 		// Damage is reported only by the controlling side, whether the local owner or the client

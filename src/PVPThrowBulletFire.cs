@@ -25,6 +25,8 @@ public class PVPThrowBulletFire : MonoBehaviour, PVPSimpleWeapon
 	IEnumerator FireBullet(PVPUnitCtrl target) 
 	{
 		yield return new WaitForSeconds(delay);
+		if (target == null)
+			yield break;
 		
 		PVPUnitCtrl killer = GetComponent<PVPUnitCtrl>();
 		GameObject go = Spawner.Instance.Spawn(bulletPrefab, firePoint.position, firePoint.rotation);

@@ -16,6 +16,8 @@ public class ThrowBulletFire : MonoBehaviour, SimpleWeapon {
 	IEnumerator DoFire(PVEUnitCtrl target)
 	{
 		yield return new WaitForSeconds(delay);
+		if (target == null)
+			yield break;
 		
 		PVEUnitCtrl killer = GetComponent<PVEUnitCtrl>();
 		GameObject go = Spawner.Instance.Spawn(bulletPrefab, firePoint.position, firePoint.rotation);
