@@ -31,8 +31,7 @@ using SelveLix.Data;
 			if (truceObj != null)
 			{
 				truceState = truceObj.GetInt("state");
-				// The finish time is read with GetInt, unlike TruceData, which uses GetLong.
-				truceFinishTime = truceObj.GetInt("finish");
+				truceFinishTime = truceObj.GetLong("finish");
 			}
 
 			type = param.GetInt("type");
