@@ -121,8 +121,8 @@ public class MailAllPanelCtrl : AbstractTabPanelCtrl {
 				 	mailManagerPanelCtrl.ShowPanel();
 				 }
 				 
-                 // The handler is added on every non-empty mailbox reply and never removed in the
-                 // code shown, so it can be attached more than once.
+                 // Subscribes on every non-empty mailbox reply; any earlier subscription is removed first.
+                 mailManagerPanelCtrl.OnPanelCompleteBring -= OnMailAllPanelCompleteBring;
                  mailManagerPanelCtrl.OnPanelCompleteBring += OnMailAllPanelCompleteBring;
 			}
 			break;

@@ -105,8 +105,8 @@ public class MailPlayerPanelCtrl : AbstractTabPanelCtrl
                     {
                         mailManagerPanelCtrl.ShowPanel();
                     }
-                    // This subscribes again on every non-empty page reply and never unsubscribes,
-                    // so the handler is attached once per page load.
+                    // Subscribes on every non-empty page reply; any earlier subscription is removed first.
+                    mailManagerPanelCtrl.OnPanelCompleteBring -= OnMailAllPanelCompleteBring;
                     mailManagerPanelCtrl.OnPanelCompleteBring += OnMailAllPanelCompleteBring;
                 }
                 break;

@@ -109,8 +109,8 @@ public class MissionDiaryTabCtrl : AbstractTabPanelCtrl {
 				if(!missionManagerPanelCtrl.IsShowing){
 					missionManagerPanelCtrl.ShowPanel();
 				}
-				// This handler is added again every time the list loads, so it builds up over
-				// repeated loads.
+				// Added every time the list loads; any earlier subscription is removed first.
+				missionManagerPanelCtrl.OnPanelCompleteBring -= OnMissAllPanelCompleteBring;
 				missionManagerPanelCtrl.OnPanelCompleteBring += new PanelCompleteBringDelegate(OnMissAllPanelCompleteBring);
 			}
 			break;

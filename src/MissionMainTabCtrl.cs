@@ -109,8 +109,8 @@ public class MissionMainTabCtrl : AbstractTabPanelCtrl
 					missionManagerPanelCtrl.ShowPanel();
 				}
                 
-				// This subscribes again on every non-empty list response, so the reposition
-				// handler can run several times per bring.
+				// Subscribes on every non-empty list response; any earlier subscription is removed first.
+				missionManagerPanelCtrl.OnPanelCompleteBring-=OnMissAllPanelCompleteBring;
 				missionManagerPanelCtrl.OnPanelCompleteBring+=OnMissAllPanelCompleteBring;
                 
 			}
