@@ -108,7 +108,7 @@ public class GateManager4Samsung : GateEntry
             return;
         }
 
-        Debug.Log("// acc info " + accMgr.dranenexUser); accMgr.OnLogin = null;
+        Debug.Log("// acc info " + accMgr.dranenexUser._dranenex_id); accMgr.OnLogin = null;
         if (resultType == 0)
         {
             this.accMgr.OnCheckTicket = this.OnCheckTicket;

@@ -102,7 +102,7 @@ public class GateManagerTstore : GateEntry
 			return;
 		}
 
-		Debug.Log("// acc info " + accMgr.dranenexUser);
+		Debug.Log("// acc info " + accMgr.dranenexUser._dranenex_id);
 		// Detached so a repeated login callback does not restart the flow.
 		accMgr.OnLogin = null;
 		if(resultType == 0)
