@@ -53,6 +53,15 @@ public class CityBuildingTests {
 	}
 
 	[Fact]
+	public void AGrowingCropCountsDownOnItsSpeedUpButton() {
+		using (Server server = GameRun.City()) {
+			GameRun.Run("tap " + Cb(server, 6), "wait 1", "tap " + Crop + "crop 4", "wait 1",
+				"tap CropPanelCtrl(Clone)/panel/scroll/cropPropItemPrefab(Clone)#1/backgroudBtn", "wait 1", "tap " + Cb(server, 6), "wait 1");
+			Assert.StartsWith("00:00:", GameRun.Text(Crop + "crop 5"));
+		}
+	}
+
+	[Fact]
 	public void UpgradeCountsDownInTheListASpeedUpShortensItAndTheLevelGoesUp() {
 		using (Server server = GameRun.City()) {
 			GameRun.Run("tap " + Cb(server, 2), "wait 1", "tap " + Crop + "upgrade", "wait 1");

@@ -31,6 +31,15 @@ public class EquipmentTests {
 	}
 
 	[Fact]
+	public void ADropOnAnOccupiedCellLeavesTheBagUsable() {
+		Commander c = OpenEquipment();
+		GameRun.Run("drag " + Eq + "bagCtrl/cells/bagcell_1/bagitem-" + c.Bag[0].Id + " -> " + Eq + "bagCtrl/cells/bagcell_2", "wait 1");
+		Assert.Equal(1, c.Bag[0].Slot);
+		GameRun.Run("tap " + Eq + "bagCtrl/cells/bagcell_2/bagitem-" + c.Bag[1].Id, "tap " + Eq + "equipCtrl/upgradeBtn", "wait 1");
+		Assert.Equal("Defence bonus: 13", GameRun.Text("BagItemUpgradeConCtrl/content/cells/attr_1"));
+	}
+
+	[Fact]
 	public void AnItemIsUpgradedForGoldAndRefusedWhenGoldIsShort() {
 		Commander c = OpenEquipment();
 		string armour = Eq + "bagCtrl/cells/bagcell_2/bagitem-" + c.Bag[1].Id;

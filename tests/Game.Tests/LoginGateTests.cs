@@ -41,7 +41,17 @@ public class LoginGateTests {
 			Player.Frame();
 			Assert.Equal("sg_add", ScopeHolder.attr["app_name"]);
 			Assert.NotNull(Program.FindPath("LevelLoadCtrl/panel"));
-			Run("wait 1");
+			int kept = Debug.MAX_MSG_COUNT;
+			Debug.MAX_MSG_COUNT = int.MaxValue;
+			Debug.msgQueue.Clear();
+			try {
+				Run("wait 1");
+				// The signed-in account is logged by its id, without its secret and tickets.
+				Assert.Contains(Debug.msgQueue, l => l.msg.StartsWith("// acc info W"));
+				Assert.DoesNotContain(Debug.msgQueue, l => l.msg.Contains("_loginTicket") || l.msg.Contains("_dranenex_app_secret"));
+			} finally {
+				Debug.MAX_MSG_COUNT = kept;
+			}
 			WSAccMgr accMgr = UnityEngine.Object.FindObjectOfType(typeof(WSAccMgr)) as WSAccMgr;
 			Assert.Equal("ACC-WS-" + accMgr.dranenexUser._dranenex_id, ScopeHolder.attr["req_auth_key"]);
 		}

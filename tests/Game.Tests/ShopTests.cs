@@ -96,6 +96,11 @@ public class ShopTests {
 			GameRun.Run("tap " + rank + "PvpRankTabCtrl/type 2", "wait 1");
 			Assert.Equal("1", Text(rank + "PvpRankTabCtrl/row 1/rankItemPrefab(Clone)/winText"));
 			Assert.Equal("0", Text(rank + "PvpRankTabCtrl/row 1/rankItemPrefab(Clone)/loseText"));
+			GameRun.Run("type " + rank + "PvpRankTabCtrl/searchInputText Sun", "tap " + rank + "PvpRankTabCtrl/searchRankBtn", "wait 1");
+			Assert.Null(Program.FindPath(rank + "PvpRankTabCtrl/row 2/rankItemPrefab(Clone)"));
+			// A tab switch drops the name searched for, so the search button then lists everyone.
+			GameRun.Run("tap " + rank + "PvpRankTabCtrl/type 0", "wait 1", "tap " + rank + "PvpRankTabCtrl/searchRankBtn", "wait 1");
+			Assert.NotNull(Program.FindPath(rank + "PvpRankTabCtrl/row 2/rankItemPrefab(Clone)"));
 			GameRun.Run("tap " + rank + "tabs/tab fightingCapacity rank", "tap " + rank + "FightingCapacityRankTabCtrl/searchRankBtn", "wait 1");
 			Assert.Equal("[#000000]1", Text(rank + "FightingCapacityRankTabCtrl/mineRank/rightContent"));
 		}
