@@ -304,9 +304,9 @@ public class CityStorageBuildingCtrl : AbstractCityBuildingCtrl {
 				long timeShard;
 				// This repeats each frame until the finish time passes, then drops to END for one
 				// completion request.
-				bool downgraded = Util.QuickJudgeTimeState(selfCityBuilding.FinishTime, out timeShard);
+				bool upgrading = Util.QuickJudgeTimeState(selfCityBuilding.FinishTime, out timeShard);
 				//做判断开关
-				if(!downgraded) {
+				if(!upgrading) {
 					//升级结束
 					upgradeTimeState = Const.TIME_STATE_END;
 				}

@@ -97,7 +97,7 @@ public class LotteryItemCtrl : MonoBehaviour {
 		lotteryPic.renderer.materials [0].mainTexture = lotteryTex;
 		// Refunds the 10 jade that ruling out this card cost.
 		lotteryPanelCtrl.UseJadeAmount (-10);
-		lotteryPanelCtrl.Four (-1);
+		lotteryPanelCtrl.CountRuledOut (-1);
 		curNum.transform.localPosition = new Vector3 (0, curNum.transform.localPosition.y, -5);
 		paiChuBtn.transform.localScale = Vector3.one;
 		huiFuBtn.transform.localScale = Vector3.zero;
@@ -116,7 +116,7 @@ public class LotteryItemCtrl : MonoBehaviour {
 		// Each ruled-out card costs 10 jade and adds 1 to the panel's counter, which then equals
 		// the number of ruled-out cards.
 		lotteryPanelCtrl.UseJadeAmount (10);
-		lotteryPanelCtrl.Four (1);
+		lotteryPanelCtrl.CountRuledOut (1);
 		curNum.transform.localPosition = new Vector3 (0, curNum.transform.localPosition.y, 0);
 		paiChuBtn.transform.localScale = Vector3.zero;
 		huiFuBtn.transform.localScale = Vector3.one;

@@ -12,7 +12,7 @@ public class LotteryPanelCtrl : AbstractBasePanelCtrl {
 	public GameObject colliderObj;
 	public int useJadeAmount;
 	public int amountJade;
-	private int four;
+	private int ruledOutCount;
 	private Path[] path;
 	private PathMiddle[] pathMiddle;
 	private LotteryItemCtrl[] lotteryItemCtrl;
@@ -69,11 +69,11 @@ public class LotteryPanelCtrl : AbstractBasePanelCtrl {
 	}
 	
 	/// <summary>
-	/// four counts ruled-out cards. At 4, hiding every rule-out button prevents a fifth. At 3, the
-	/// buttons come back on the cards still in the draw.
+	/// ruledOutCount counts ruled-out cards. At 4, hiding every rule-out button prevents a fifth. At
+	/// 3, the buttons come back on the cards still in the draw.
 	/// </summary>
 	void Update () {
-		if (four == 4) {
+		if (ruledOutCount == 4) {
 			lotteryBtn.Text = I18NManager.Instance.GetProp ("pvp.lottery.btn.1");
 			for (int i = 0; i < lotteryItemCtrl.Length; i++) {
 				if (lotteryItemCtrl [i].paiChuBtn.transform.localScale != Vector3.zero) {
@@ -81,7 +81,7 @@ public class LotteryPanelCtrl : AbstractBasePanelCtrl {
 					lotteryItemCtrl [i].huoDeText.transform.localScale = Vector3.one;
 				}
 			}
-		} else if (four == 3 && lotteryBtn.transform.localScale != Vector3.zero) {
+		} else if (ruledOutCount == 3 && lotteryBtn.transform.localScale != Vector3.zero) {
 			lotteryBtn.Text = I18NManager.Instance.GetProp ("pvp.lottery.btn.2");
 			for (int i = 0; i < lotteryItemCtrl.Length; i++) {
 				if (lotteryItemCtrl [i].State == 1) {
@@ -97,8 +97,8 @@ public class LotteryPanelCtrl : AbstractBasePanelCtrl {
 		useJade.Text = "" + useJadeAmount;
 	}
 	
-	public void Four (int i) {
-		four += i;
+	public void CountRuledOut (int i) {
+		ruledOutCount += i;
 	}
 	
 	private void OnCloseBtnPress (IUIObject obj) {
@@ -123,7 +123,7 @@ public class LotteryPanelCtrl : AbstractBasePanelCtrl {
 		colliderObj.collider.enabled = true;
 		lotteryBtn.collider.enabled = false;
 		// With four cards ruled out, the one left is awarded directly with no shuffle.
-		if (four == 4) {
+		if (ruledOutCount == 4) {
 			backBtn.transform.localScale = Vector3.one;   
 			Debug.Log ("zhi jie huo qu");
 			colliderObj.collider.enabled = false;

@@ -48,11 +48,11 @@ public GameObject stonePrefab;
 						int layerMask = 1 << BattleLayer.GroundLayer;
 				 
 						if (Physics.Raycast (ray, out hit, Mathf.Infinity, layerMask)) {
-								GameObject aa;
+								GameObject stone;
 								// Uses bigStonePos from the last TAP, not the current ray hit, so
 								// the stone lands where the hold began.
-								aa = Instantiate (stonePrefabBig, bigStonePos, Quaternion.identity) as GameObject;
-								Destroy (aa, 2.0f);
+								stone = Instantiate (stonePrefabBig, bigStonePos, Quaternion.identity) as GameObject;
+								Destroy (stone, 2.0f);
 								if (particleIns != null)
 								{
 										Destroy (particleIns);
@@ -129,15 +129,15 @@ public GameObject stonePrefab;
 					Destroy(particleIns);//在某个范围之内可以松手
 											
 				time=0f;
-				GameObject aa;
+				GameObject stone;
 				Ray ray = myCamera.camera.ScreenPointToRay (ptr.devicePos);
 				 
 				RaycastHit hit;
 				int layerMask = 1 << BattleLayer.GroundLayer;
 				if (Physics.Raycast (ray, out hit, Mathf.Infinity, layerMask)) {
-					aa = Instantiate (stonePrefab, bigStonePos, Quaternion.identity) as GameObject;
+					stone = Instantiate (stonePrefab, bigStonePos, Quaternion.identity) as GameObject;
 									
-					Destroy(aa, 2.0f);
+					Destroy(stone, 2.0f);
 					}
 					
 				}
