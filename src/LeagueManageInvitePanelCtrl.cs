@@ -218,7 +218,6 @@ public class LeagueManageInvitePanelCtrl : AbstractTabPanelCtrl
         // The shown player becomes the invite target, so the button always invites the player
         // whose details are on screen.
         btnInvite.Data = recDetail;
-        btnInvite.Data = recDetail;
         HideTransform (this.btnInvite.transform, leagueMapManager.SelfLeagueCity.Post == 3);
     }
 
