@@ -293,8 +293,8 @@ public class BagContCtrl : MonoBehaviour
             }
         }
 
-        // Always unlocks dragging and clears focus when a drag ends, handled or not.
-        if (parms.evt == EZDragDropEvent.DRAG_CANCEL || parms.evt == EZDragDropEvent.DROP)
+        // A cancelled drag unlocks dragging and clears focus; a drop has done so as it began.
+        if (parms.evt == EZDragDropEvent.DRAG_CANCEL)
         {
             SetDragState(true);
             focusItem = null;

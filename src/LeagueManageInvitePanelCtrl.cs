@@ -37,7 +37,7 @@ public class LeagueManageInvitePanelCtrl : AbstractTabPanelCtrl
     public UIButton btnInvite;
 
     private PageList<LeagueMemberData> listData;
-    private LeagueMemberData pendingDetailData;
+    private LeagueMemberData pendingDetailMember;
 
     private LeagueManagePanelCtrl leagueManagePanelCtrl;
     private LeagueMapManager leagueMapManager;
@@ -182,7 +182,7 @@ public class LeagueManageInvitePanelCtrl : AbstractTabPanelCtrl
     void AddListenerGetContent(LeagueMemberData originalData)
     {
         // The listener is added once and removed when the reply for the latest request arrives.
-        pendingDetailData = originalData;
+        pendingDetailMember = originalData;
         leagueMapManager.OnLeagueMemberDetailDataReceive -= this.OnLeagueMemberDetailReceiver;
         leagueMapManager.OnLeagueMemberDetailDataReceive += this.OnLeagueMemberDetailReceiver;
         leagueMapManager.SendLoadLeagueMemberDetail(originalData.CityId, true);
@@ -222,8 +222,9 @@ public class LeagueManageInvitePanelCtrl : AbstractTabPanelCtrl
     }
 
     private void OnLeagueMemberDetailReceiver(LeagueMemberData recDetail){
-        if (pendingDetailData != null && recDetail != null && !object.Equals(recDetail.CityId, pendingDetailData.CityId))
+        if (pendingDetailMember != null && !recDetail.CityId.Equals(pendingDetailMember.CityId)) {
             return;
+        }
         leagueMapManager.OnLeagueMemberDetailDataReceive -= this.OnLeagueMemberDetailReceiver;
 
         DoContentLogic(recDetail);
