@@ -30,9 +30,9 @@ public class ActionPointTipPanelCtrl : AbstractBasePanelCtrl {
 	}
 	
 	/// <summary>
-	/// The delegate is passed by value, so adding to it here does not change the caller's event.
+	/// The delegate is passed by reference, so the handler is added to the caller's event.
 	/// </summary>
-	public void RegisterCityResourceChanged(Util.UIEventHandler resourceChangeDelegate){
+	public void RegisterCityResourceChanged(ref Util.UIEventHandler resourceChangeDelegate){
 		resourceChangeDelegate += new Util.UIEventHandler(OnCityResourceChanged);
 	}
 	
