@@ -50,6 +50,7 @@ public class CityDefInfo {
         this.name = unit.GetUtfString("name");
         this.description = unit.GetUtfString("descr");
         this.armyType = unit.GetInt("type");
+        this.armyLevel = unit.GetInt("level");
         this.racial= unit.GetInt("racial");
         this.costFood = unit.GetInt("cosfood");
         this.costWood = unit.GetInt("coswood");
