@@ -250,6 +250,15 @@ public class LeagueOpposeManagerCtrl : AbstractManagerPanelCtrl {
 		}
 	}
 
+	protected override void OnDestroy() {
+		base.OnDestroy();
+		// A destroyed panel no longer handles replies from the shared client.
+		if (client != null) {
+			client.RemoveResponseListener(OnResponse);
+			client = null;
+		}
+	}
+
 	public override void OnPanelStartBring1() {
 		base.OnPanelStartBring1();
 	}

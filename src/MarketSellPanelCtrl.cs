@@ -33,6 +33,7 @@ public class MarketSellPanelCtrl : MonoBehaviour {
 	void OnDestroy()
 	{
 		marketSellData = null;
+		UserManager.Instance.RemoveCityResourceChangedEvent (OnCityResourceChanged);
 	}
 
 	void Start ()

@@ -44,6 +44,7 @@ public class ResourcePanelCtrl : AbstractBasePanelCtrl {
 	
 	protected override void OnDestroy(){
 		base.OnDestroy();
+		UserManager.Instance.RemoveCityResourceChangedEvent(UpdateCityResorce);
 	}
 	
 	protected override UIPanelBase GetBasePanel(){
