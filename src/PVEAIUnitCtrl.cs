@@ -78,8 +78,9 @@ public class PVEAIUnitCtrl : HateBaseUnitCtrl, IAIPolicy
         }
 	}
 
-    void OnDisable()
+    protected override void OnDisable()
 	{
+        base.OnDisable();
         motor.enabled = false;
         // Static event: unsubscribing stops the event from keeping disabled units alive and
         // calling them.

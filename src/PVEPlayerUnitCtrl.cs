@@ -77,8 +77,9 @@ public class PVEPlayerUnitCtrl : PVEUnitCtrl
         }
     }
 
-    private void OnDisable()
+    protected override void OnDisable()
     {
+        base.OnDisable();
         motor.enabled = false;
         running = false;
     }

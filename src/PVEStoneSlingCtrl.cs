@@ -27,14 +27,19 @@ public class PVEStoneSlingCtrl : HateBaseUnitCtrl, IAIPolicy
 	public override void Awake()
 	{
         base.Awake();
+    }
 
-        // Subscribed in Awake and removed in OnDisable; the handler ignores events until a policy
-        // is set.
+    protected override void OnEnable()
+    {
+        base.OnEnable();
+        // Subscribed in OnEnable and removed in OnDisable; the handler ignores events until a
+        // policy is set.
         HateBaseUnitCtrl.OnGroupHateChanged += OnGroupHateChanged;
     }
 
-    private void OnDisable()
+    protected override void OnDisable()
     {
+        base.OnDisable();
         HateBaseUnitCtrl.OnGroupHateChanged -= OnGroupHateChanged;
         running = false;
     }

@@ -19,13 +19,19 @@ public class PVETurretUnitCtrl : HateBaseUnitCtrl, IAIPolicy
 	public override void Awake()
 	{	
 		base.Awake();
+	}
+
+	protected override void OnEnable()
+	{
+		base.OnEnable();
 		// The handler is static, so every turret hears every group hate event; OnDisable removes
-		// it so disabled turrets stop receiving them.
+		// it so disabled turrets stop receiving them, and enabling adds it again.
 		HateBaseUnitCtrl.OnGroupHateChanged += OnGroupHateChanged;
 	}
 
-	void OnDisable()
+	protected override void OnDisable()
 	{
+		base.OnDisable();
 		HateBaseUnitCtrl.OnGroupHateChanged -= OnGroupHateChanged;
 		running = false;
 	}

@@ -28,12 +28,12 @@ public class PVEUnitCtrl : MonoBehaviour
 		damagePoint = transform.FindChild("damage point");
 	}
 
-	void OnEnable()
+	protected virtual void OnEnable()
 	{
 		// battleManager is set in Awake, which Unity calls before OnEnable.
 		battleManager.OnBattleChanged += OnBattleChanged;
 	}
-	void OnDisable()
+	protected virtual void OnDisable()
 	{
 		battleManager.OnBattleChanged -= OnBattleChanged;
 	}

@@ -14,11 +14,17 @@ public class PVEWallUnitCtrl : HateBaseUnitCtrl
 	public override void Awake()
 	{	
 		base.Awake();
+	}
+
+	protected override void OnEnable()
+	{
+		base.OnEnable();
 		HateBaseUnitCtrl.OnGroupHateChanged += OnGroupHateChanged;
 	}
 
-	void OnDisable()
+	protected override void OnDisable()
 	{
+		base.OnDisable();
 		HateBaseUnitCtrl.OnGroupHateChanged -= OnGroupHateChanged;
 		running = false;
 	}

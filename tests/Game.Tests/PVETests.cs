@@ -155,6 +155,8 @@ public class PVEBattleTests {
 			PVEUnitCtrl rebels = Unit("Rebels");
 			GameRun.Run("draw self-Spearmen > Rebels", "draw self-Archers > Rebel Archers", "wait 20");
 			Assert.True(rebels.Dead);
+			// A fallen unit no longer hears the battle's state changes.
+			Assert.DoesNotContain(((PVEBattleManager)UnityEngine.Object.FindObjectOfType(typeof(PVEBattleManager))).OnBattleChanged.GetInvocationList(), d => d.Target == rebels);
 			Assert.True(Unit("self-Spearmen").health < 100);
 			Assert.Equal("2.Beat the reinforcements", Text("PVEGoalPanelCtrl/conPanel/title_1/goal(Clone)#2"));
 			GameRun.Run("draw self-Spearmen > Reinforcements", "draw self-Archers > Reinforcements", "wait 20");
