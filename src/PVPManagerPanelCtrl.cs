@@ -201,15 +201,16 @@ public class PVPManagerPanelCtrl : AbstractBasePanelCtrl
 			break;
 			case FOCUS_NEAR_ATK:
 				focusType = GetFocusTypeByCustomUIListItemContainer(listItemCtrl.GetCustomUIListItemContainer());
-				// compNearAtk and compCurEnemy are used without a null check. These branches
-				// assume the current focus list still holds a selected item.
+				// compNearAtk and compCurEnemy are null when the current focus list holds no selected
+				// item (a failed detail reply), and then there is no highlight to remove.
 				PlayerItemCompCtrl compNearAtk = FindSelectNearAtkList();
 				switch(focusType)
 				{
 					//如果进入这里。只有可能是敌情
 					case FOCUS_NO_CURSOR:
 						//先除去当前高亮。
-						compNearAtk.SetSelect(false, true);
+						if(compNearAtk != null)
+							compNearAtk.SetSelect(false, true);
 					break;
 					case FOCUS_NEAR_ATK:
 						//必须防止重复刷新。
@@ -217,7 +218,8 @@ public class PVPManagerPanelCtrl : AbstractBasePanelCtrl
 						if(compNearAtk != imageComp)
 						{
 							//先除去当前高亮。
-							compNearAtk.SetSelect(false, true);
+							if(compNearAtk != null)
+								compNearAtk.SetSelect(false, true);
 							//当前焦点是敌情，所以任何情况都不需要刷新。直接刷新详细信息内容
 							//加载该玩家的详细数据
 							SendLoadPlayerDetail(playerDetailData.CityId, true);
@@ -225,7 +227,8 @@ public class PVPManagerPanelCtrl : AbstractBasePanelCtrl
 					break;
 					case FOCUS_RANDOM_ENEMY:
 						//先除去当前高亮。
-						compNearAtk.SetSelect(false, true);
+						if(compNearAtk != null)
+							compNearAtk.SetSelect(false, true);
 						//从【敌情】到【当前敌国】，标明曾经是敌情。但是界面未显示由敌情进入的详细信息。此时scrollList必须先刷新。
 						SetPVPScreenFocus(focusType);
 						//加载该玩家的详细数据
@@ -243,7 +246,8 @@ public class PVPManagerPanelCtrl : AbstractBasePanelCtrl
 					break;
 					case FOCUS_NEAR_ATK:
 						//先除去当前高亮。
-						compCurEnemy.SetSelect(false, true);
+						if(compCurEnemy != null)
+							compCurEnemy.SetSelect(false, true);
 						//只需要修改当前焦点即可。
 						SetPVPScreenFocus(focusType);
 						SendLoadPlayerDetail(playerDetailData.CityId, true);
@@ -254,7 +258,8 @@ public class PVPManagerPanelCtrl : AbstractBasePanelCtrl
 						if(compCurEnemy != imageComp)
 						{
 							//先除去当前高亮。
-							compCurEnemy.SetSelect(false, true);
+							if(compCurEnemy != null)
+								compCurEnemy.SetSelect(false, true);
 							//当前焦点是当前敌国，所以任何情况都不需要刷新。直接刷新详细信息内容
 							//加载该玩家的详细数据
 							SendLoadPlayerDetail(playerDetailData.CityId, true);

@@ -20,6 +20,15 @@ public class PVPTests {
 			string row = Pvp + "curEnemyScroll/item- " + sun.CityId + " - 0/playerItemCompCtrl/";
 			Assert.Equal("SunQuan", GameRun.Text(row + "nameText"));
 			GameRun.Run("tap " + row + "selectToggle", "wait 1");
+			// A refused detail (the city is gone) leaves no enemy selected; the next enemy is still picked.
+			Commander ma = server.State.Commanders.Find(c => c.Name == "MaTeng"), liu = server.State.Commanders.Find(c => c.Name == "LiuBei");
+			long maCity = ma.CityId;
+			ma.CityId = 0;
+			GameRun.Run("tap " + Pvp + "curEnemyScroll/item- " + maCity + " - 1/playerItemCompCtrl/selectToggle", "wait 1");
+			ma.CityId = maCity;
+			GameRun.Run("tap " + Pvp + "curEnemyScroll/item- " + liu.CityId + " - 2/playerItemCompCtrl/selectToggle", "wait 1");
+			Assert.Equal("LiuBei, level 3", GameRun.Text(Pvp + "msgPlayerNameAndLevelText"));
+			GameRun.Run("tap " + row + "selectToggle", "wait 1");
 			Assert.Equal("[#000000]6", GameRun.Text(Pvp + "msgConsumeCompCtrl/labelText"));
 			GameRun.Run("tap " + Pvp + "msgBattleBtn", "wait 2",
 				"type ExpPanelCtrl/panel/armyScroll/exp army(Clone)#1/slider 0.5", "tap ExpPanelCtrl/panel/expBtn", "wait 2");
