@@ -42,10 +42,11 @@ public class AndroidDeviceTests {
 	}
 
 	static Commander ShopCostButton(Server server) {
-		Assert.True(Frames.Until(() => Program.FindPath("quick menu panel(Clone)/panel/shopQuickBtn") != null && !UIManager.instance.IsInputLocked));
+		Commander me = server.State.Commanders[server.State.Commanders.Count - 1];
+		GameRun.WaitForCity(me);
 		GameRun.Run("tap quick menu panel(Clone)/panel/shopQuickBtn", "wait 1");
 		GameRun.Run("tap ShopManagerPanelCtrl/panel/ShopTabCtrl/shopPaymentList/shopPaymentItemPrefab(Clone)#1/costBtn", "wait 1");
-		return server.State.Commanders[server.State.Commanders.Count - 1];
+		return me;
 	}
 
 	[Fact]

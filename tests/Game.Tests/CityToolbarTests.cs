@@ -26,7 +26,7 @@ public class CityToolbarTests {
 	[Fact]
 	public void PvpAndLeagueBelowTheirGovernmentLevelsShowTheTip() {
 		using (Server server = GameRun.Start("dranenex_id", "W100002", "dranenex_wsPassword", "secret2")) {
-			Assert.True(Frames.Until(() => Program.FindPath(Bar + "toolbar 8(Clone)/btn") != null && !UIManager.instance.IsInputLocked));
+			GameRun.WaitForCity(server, "W100002");
 			GameRun.Run("tap " + Bar + "toolbar 8(Clone)/btn");
 			Assert.Equal("PvP opens at government level 5.", GameRun.Text("TipBoxCtrl/panel/message"));
 			Assert.False(((PVPManagerPanelCtrl)Object.FindObjectOfType(typeof(PVPManagerPanelCtrl))).IsShowing);

@@ -38,7 +38,15 @@ public static class GameRun {
 	}
 
 	public static void WaitForCity(Server server, string account) {
-		string gov = "cb-1-" + server.State.Commanders.Find(c => c.Lid == "ACC-WS-" + account).Buildings[0].Id;
+		WaitForCity(server.State.Commanders.Find(c => c.Lid == "ACC-WS-" + account));
+	}
+
+	/// <summary>
+	/// Waits until the commander's government building stands and the city takes touches. The city's panels
+	/// and their buttons are made before its building list comes, while input is not yet locked.
+	/// </summary>
+	public static void WaitForCity(Commander commander) {
+		string gov = "cb-1-" + commander.Buildings[0].Id;
 		Assert.True(Frames.Until(() => Application.loadedLevel == 2 && Program.FindPath(gov) != null && !UIManager.instance.IsInputLocked));
 	}
 

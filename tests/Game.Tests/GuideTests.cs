@@ -44,7 +44,7 @@ public class GuideTests {
 
 			Frames.Fresh();
 			GameRun.Boot(server);
-			Assert.True(Frames.Until(() => Application.loadedLevel == 2 && !UIManager.instance.IsInputLocked, 600));
+			GameRun.WaitForCity(server.State.Commanders[server.State.Commanders.Count - 1]);
 			GameRun.Run("wait 2");
 			Assert.Null(Program.FindPath("PictureHelpCtrl/panel"));
 			// The guide goes on where it was left: at the explore building.

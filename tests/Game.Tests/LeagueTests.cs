@@ -28,7 +28,7 @@ public class LeagueTests {
 	static Server SunQuanLeagueWith(System.Action<Server> seed) {
 		Server server = GameRun.Start("dranenex_id", "W100002", "dranenex_wsPassword", "secret2");
 		seed(server);
-		Assert.True(Frames.Until(() => Program.FindPath("PlayerPanelCtrl(Clone)/panel/toolBarScroll/toolbar 9(Clone)/btn") != null && !UIManager.instance.IsInputLocked));
+		GameRun.WaitForCity(server, "W100002");
 		GameRun.Run("tap PlayerPanelCtrl(Clone)/panel/toolBarScroll/toolbar 9(Clone)/btn", "wait 3", "tap PVEToolbarCtrl/panel/leagueBtn");
 		Assert.True(Frames.Until(() => Application.loadedLevel == 15 && Program.FindPath(Bar + "0(Clone)/btn") != null));
 		GameRun.Run("wait 1");

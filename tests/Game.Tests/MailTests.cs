@@ -115,7 +115,7 @@ public class MailTests {
 	[Fact]
 	public void TheLeagueMapsToolbarAndChatBarOpenTheMailAndChatPanels() {
 		using (Server server = GameRun.Start("dranenex_id", "W100002", "dranenex_wsPassword", "secret2")) {
-			Assert.True(Frames.Until(() => Program.FindPath(Bar + "toolbar 9(Clone)/btn") != null && !UIManager.instance.IsInputLocked));
+			GameRun.WaitForCity(server, "W100002");
 			GameRun.Run("tap " + Bar + "toolbar 9(Clone)/btn");
 			Assert.True(Frames.Until(() => UnityEngine.Application.loadedLevel == 3, 2000));
 			GameRun.Run("wait 3", "tap PVEToolbarCtrl/panel/leagueBtn");

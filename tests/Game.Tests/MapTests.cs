@@ -62,7 +62,7 @@ public class MapTests {
 	[Fact]
 	public void ScoutFromHeldCityPaysJadeShowsResultAndOffersShopWhenShort() {
 		using (Server server = GameRun.Start("dranenex_id", "W100002", "dranenex_wsPassword", "secret2")) {
-			Assert.True(Frames.Until(() => Program.FindPath("PlayerPanelCtrl(Clone)/panel/toolBarScroll/toolbar 1(Clone)/btn") != null && !UIManager.instance.IsInputLocked));
+			GameRun.WaitForCity(server, "W100002");
 			Commander sun = server.State.Commanders[1];
 			SlaveTab(server);
 			Assert.Equal("[#ff0000]CaoCao", Text(Slave + "switchContentPoint/mine city held(Clone)/lordName/rightContent"));

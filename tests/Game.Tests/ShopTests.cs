@@ -81,7 +81,7 @@ public class ShopTests {
 			cao.PvpFought.Add(new KeyValuePair<long, bool>(now - 86400, true));
 			cao.PvpFought.Add(new KeyValuePair<long, bool>(now - 10 * 86400, false));
 			cao.PvpFought.Add(new KeyValuePair<long, bool>(now - 40 * 86400, true));
-			Assert.True(Frames.Until(() => Program.FindPath(bar) != null && !UIManager.instance.IsInputLocked));
+			GameRun.WaitForCity(server, "W100002");
 			GameRun.Run("tap " + bar, "wait 1");
 			Assert.Equal("[#000000]CaoCao", Text(rank + "PlayerRankTabCtrl/row 1/rankItemPrefab(Clone)/playerText"));
 			Assert.Equal("[#000000]4", Text(rank + "PlayerRankTabCtrl/mineRank/rightContent"));
